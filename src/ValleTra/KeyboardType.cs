@@ -1,0 +1,12 @@
+namespace ValleTra
+{
+    public enum KeyboardType
+    {
+        /// <summary>
+        /// KeybordSymbol keeps its spelling as declared.
+        /// </summary>
+        KeyboardUpperLetter = 0,
+        KeyboardLowerLetter,
+        KeybordSymbol
+    }
+}
