@@ -1,8 +1,6 @@
 using System;
 using System.Text;
 using ValleTra;
-using ValleTra.Service;
-using ValleTra.QypbFormat.Model;
 
 public class CommonStatisticService : StatisticService {
     /// <summary>
@@ -52,9 +50,9 @@ public class CommonStatisticService : StatisticService {
         int ret = base.Initialize(param);
         // Events and timers are wired only when the base initialization returns SUCCESS; otherwise
         // the result is passed back with no registration done.
-        if (ret == (int)ValleTra.Service.ServiceResult.SUCCESS) {
-            VRServiceManager.GetGameObjectService().RegisterEventAction((int)ValleTra.Service.GameObjectService.Events.ApplicationPause, OnApplicationPause);
-            VRServiceManager.GetGameObjectService().RegisterEventAction((int)ValleTra.Service.GameObjectService.Events.ApplicationQuit, OnApplicationQuit);
+        if (ret == VRService.Status.Succeeded) {
+            VRServiceManager.GetGameObjectService().RegisterEventAction(GameObjectService.EventType.EVENT_ON_PAUSE, OnApplicationPause, null, true);
+            VRServiceManager.GetGameObjectService().RegisterEventAction(GameObjectService.EventType.VRAPP_QUIT, OnApplicationQuit, null, true);
 
             // Each worker has its check timer started before it loads its saved statistics.
             foreach (StatisticWorker statisticWorker in mStatistics) {
@@ -67,11 +65,11 @@ public class CommonStatisticService : StatisticService {
 
     public override int Uninitialize() {
         int ret = base.Uninitialize();
-        if (ret == (int)ValleTra.Service.ServiceResult.SUCCESS) {
+        if (ret == VRService.Status.Succeeded) {
             // These unregister the same handlers registered in Initialize, so a later Initialize
             // does not add a second subscription.
-            VRServiceManager.GetGameObjectService().UnregisterEventAction((int)ValleTra.Service.GameObjectService.Events.ApplicationPause, OnApplicationPause);
-            VRServiceManager.GetGameObjectService().UnregisterEventAction((int)ValleTra.Service.GameObjectService.Events.ApplicationQuit, OnApplicationQuit);
+            VRServiceManager.GetGameObjectService().UnregisterEventAction(GameObjectService.EventType.EVENT_ON_PAUSE, OnApplicationPause);
+            VRServiceManager.GetGameObjectService().UnregisterEventAction(GameObjectService.EventType.VRAPP_QUIT, OnApplicationQuit);
 
             foreach (StatisticWorker statisticWorker in mStatistics) {
                 statisticWorker.EnableCheckTimer(false);

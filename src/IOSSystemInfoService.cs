@@ -182,11 +182,11 @@ public class IOSSystemInfoService : SystemInfoService
         }
     }
 
-    protected override void RefreshQyid()
+    protected override void RefreshZenlelio()
     {
         StString qyid = new StString();
         GetQyid(out qyid);
-        mQyid = ValleTra.StringUtil.GetString(qyid.str);
+        mZenlelio = ValleTra.StringUtil.GetString(qyid.str);
     }
 
     protected override void RefreshQyidv2()
@@ -195,6 +195,8 @@ public class IOSSystemInfoService : SystemInfoService
         GetQyidv2(out qyidv2);
         mQyidv2 = ValleTra.StringUtil.GetString(qyidv2.str);
     }
+
+    protected override void RefreshFingerPrint() { }
 
     protected override void RefreshMacAddress()
     {

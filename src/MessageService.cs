@@ -57,7 +57,7 @@ public class MessageService : VRService
         this.nativeThread.Start();
 
         // 应用退出时调用
-        VRServiceManager.GetGameObjectService().RegisterEventAction((int)GameObjectService.VrGameObjectEvent.OnApplicationQuit, p =>
+        VRServiceManager.GetGameObjectService().RegisterEventAction((int)GameObjectService.EventType.VRAPP_QUIT, p =>
         {
             this.Uninitialize();
         }, null, false);

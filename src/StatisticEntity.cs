@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using ValleTra;
 
 /// <summary>
 /// One statistic event held as an ordered list of key-value pairs; events order themselves by

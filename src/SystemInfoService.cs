@@ -1,5 +1,4 @@
 using ValleTra;
-using ValleTra.Loader.Entry;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -10,11 +10,6 @@ using ThreadPriority = System.Threading.ThreadPriority;
 namespace VRThreadPool
 {
     /// <summary>
-    /// Runs on a worker thread; its return value reaches the callback as the result object on the
-    /// main update loop.
-    /// </summary>
-    public delegate object UserTask(object param);
-    /// <summary>
     /// 线程池类
     /// </summary>
     public class ThreadPool

@@ -188,7 +188,7 @@ namespace ValleTra
         {
             DordatorLog.Log("AndroidLiteLoginService.OnLogin3DFinished : " + onLogin3DResult);
             VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageKeyOnLogin3DFinished, OnLogin3DFinished);
-            VRServiceManager.GetGameObjectService().RegisterEventAction((int)GameObjectService.EventType.UPDATE, (_p) => 
+            VRServiceManager.GetGameObjectService().RegisterEventAction((int)GameObjectService.EventType.EVENT_ON_UPDATE, (_p) => 
             {
                 if(mUpdateUserInfoRequestCallback != null)
                 {

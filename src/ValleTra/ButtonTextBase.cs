@@ -1,6 +1,5 @@
 using UnityEngine;
 using VRStandardAssets.Utils;
-using VRStandardAssets.Common;
 namespace ValleTra
 {
 	/// <summary>

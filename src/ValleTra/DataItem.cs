@@ -1,6 +1,3 @@
-using ValleTra.Data;
-using ValleTra.MiVR;
-using ValleTra.Proto;
 using UnityEngine;
 
 namespace ValleTra

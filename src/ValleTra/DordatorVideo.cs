@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using ValleTra.Protocol;
 using ValleTra;
 
 // VR动态库接口声明
@@ -19,7 +18,7 @@ namespace ValleTra
         /// platform (for example libqiyivideo.so on Android). Renaming it here rebinds every entry
         /// point at once.
         /// </summary>
-        private const string QV_DLL_NAME = "qiyivideo";
+        internal const string QV_DLL_NAME = "qiyivideo";
 
         #region SendBarrage
 

@@ -14,7 +14,7 @@ namespace ValleTra
 		/// </summary>
 		public override void DecodeImage(byte[] imageByteArray, Action<int, Texture, object> OnFinish, object obj = null, float scale = 1, TextureFormat format = TextureFormat.ARGB32, bool mipmap = false, bool linear = false)
 		{
-			VRServiceManager.GetGameObjectService().RegisterEventAction(GameObjectManager.GameObjectEventType.UPDATE, (object param)=>
+			VRServiceManager.GetGameObjectService().RegisterEventAction(GameObjectService.EventType.EVENT_ON_UPDATE, (object param)=>
 			{
 				DecodeImageArray(imageByteArray, OnFinish, obj, scale, format, mipmap, linear);
 			}, null, false);

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using ValleTra.GlobalData;
-using ValleTra.Protocol;
 using ValleTra.UI.Manager;
 using ValleTra.TwoD;
 using ValleTra;
@@ -133,12 +132,12 @@ public class Entry : MonoBehaviour {
     {
         if (PlatformManager.CheckIfCardboardAndroidPlugin())
         {
-            var tvApiServices = VRServiceManager.GetTVApiService();
+            var pluginTVApiServices = VRServiceManager.GetTVApiService();
             // On the plugin path, initialisation runs synchronously on the calling thread, and
             // channel and resource info are not loaded.
-            tvApiServices.Initialize(1);
+            pluginTVApiServices.Initialize(1);
             //cardboard初始化顺序不一样没有任何数据，所以要等到初始化后才能请求动态配置
-            tvApiServices.GetDynamicConfig();
+            pluginTVApiServices.GetDynamicConfig();
             return;
         }
 

@@ -184,7 +184,7 @@ namespace ValleTra
             qv_dynamic_config dynamic_config;
             DordatorVideo.qvGetDynamicConfig(out dynamic_config);
 
-            return (dynamic_config.yuv_gpu_conversion == true) ? RenderType.FrameCallback_GPU : RenderType.FrameCallBack;
+            return (dynamic_config.yuv_gpu_conversion == true) ? RenderType.FrameCallback_GPU : RenderType.FrameCallback_CPU;
         }
 
 

@@ -131,7 +131,7 @@ namespace ValleTra
             mScriptMgr.NativeMessageMgr.OnBluetoothKeyAndroid += NativeMessageMgr_OnBluetoothKeyAndroid;
             mScriptMgr.NativeMessageMgr.OnBluetoothKeyIOS += NativeMessageMgr_OnBluetoothKeyIOS;
 
-            mBluetoothHelper = ScriptManager.GetInstance().SceneMgr.IQIYIVR.GetComponent<BluetoothHelper>();
+            mBluetoothHelper = ScriptManager.GetInstance().SceneMgr.gameObject.GetComponent<BluetoothHelper>();
             GetConnectedBTAndEnable();
         }
 

@@ -200,7 +200,7 @@ namespace ValleTra
             // The final argument here is true, while MessageService passes false for the same quit
             // hook.
             VRServiceManager.GetGameObjectService().RegisterEventAction(
-                   (int)GameObjectService.VrGameObjectEvent.OnApplicationQuit, p =>
+                   (int)GameObjectService.EventType.VRAPP_QUIT, p =>
                 {
                     this.Uninitialize();
                 }, null, true);

@@ -35,7 +35,7 @@ namespace ValleTra
 
         public override int Initialize(object param)
         {
-            VRServiceManager.GetGameObjectService().RegisterEventAction(GameObjectManager.GameObjectEventType.ONAPPLICATIONQUIT, OnApplicationQuit, null, true);
+            VRServiceManager.GetGameObjectService().RegisterEventAction(GameObjectService.EventType.VRAPP_QUIT, OnApplicationQuit, null, true);
             mIsInitialized = true;
             return 0;
         }

@@ -297,7 +297,7 @@ namespace ValleTra
             {
                 // Enter3DView runs from the Unity Update event rather than inside the message
                 // dispatch. Non-string parameters are dropped.
-                VRServiceManager.GetGameObjectService().RegisterEventAction(UnityEventType.Unity_Update, (p) =>
+                VRServiceManager.GetGameObjectService().RegisterEventAction(GameObjectService.EventType.EVENT_ON_UPDATE, (p) =>
                 {
                     Enter3DView((string)param);
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using VRStandardAssets.Menu;
 using VRStandardAssets.Utils;
-using VRStandardAssets.Utils.Reticle;
+using static VRStandardAssets.Utils.Reticle;
 
 namespace ValleTra
 {

@@ -485,10 +485,10 @@ namespace ValleTra
             {
                 PanoType type = (PanoType)(int)panoType;
                 // Unlike IsPanorama, partial panorama also gets a panorama badge here. 3D combines
-                // with it into PanoramaThreeD.
+                // with it into ThreeDPanorama.
                 if (type == PanoType.AllPanorama || type == PanoType.PartialParanorama)
                 {
-                    markFlag = is3D ? PosterMarkFlag.PanoramaThreeD : PosterMarkFlag.Panorama;
+                    markFlag = is3D ? PosterMarkFlag.ThreeDPanorama : PosterMarkFlag.Panorama;
                 }
                 else if (type != PanoType.AllPanorama && is3D)
                 {
@@ -510,7 +510,7 @@ namespace ValleTra
                 VideoType type = (VideoType)((int)videoType);
                 if (type != VideoType.Normal)
                 {
-                    markFlag = is3D ? PosterMarkFlag.PanoramaThreeD : PosterMarkFlag.Panorama;
+                    markFlag = is3D ? PosterMarkFlag.ThreeDPanorama : PosterMarkFlag.Panorama;
                 }
                 else if (type == VideoType.Normal && is3D)
                 {
@@ -553,9 +553,9 @@ namespace ValleTra
         public static bool IsPanorama(VideoParam videoParam)
         {
             bool isPano = false;
-            if (videoParam.playCategory == PlayCategory.Booth)
+            if (videoParam.playCategory == PlayCategory.Dordator)
             {
-                if (videoParam.dordatorPlayType == DordatorPlayType.Normal)
+                if (videoParam.dordatorPlayType == DordatorPlayType.Vod)
                 {//此时必须用albuminfo类型，播放器在更新albumInfo时，会重新赋值panorama类型                  
                     // The series flag decides whether the album's own video type is enough or the
                     // current episode has to be fetched.

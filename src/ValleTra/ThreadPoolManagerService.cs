@@ -102,7 +102,7 @@ namespace ValleTra
 
         //向线程池插入任务,回调带回 处理的结果
 
-        public ClientHandle QueueUserTask(ThreadPoolType poolType, UserTask userTask, Action<ClientHandle, TaskStatus, object> userTaskCallback, string taskName, object userTaskParam)
+        public ClientHandle QueueUserTask(ThreadPoolType poolType, UserTask userTask, Action<ClientHandle, TaskStatus, object> userTaskCallback, string taskName, object userTaskParam = null)
         {
             ClientHandle result = null;
             ThreadPool pool = GetThreadPool(poolType);

@@ -1,4 +1,3 @@
-using DordatorCommon;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -92,7 +92,7 @@ namespace ValleTra
 
             // The registration relies on Release to cancel any running download when the game
             // quits.
-            VRServiceManager.GetGameObjectService().RegisterEventAction(GameObjectService.GameObjectServiceEvents.EVENT_GAME_QUIT, delegate(System.Object _param) {
+            VRServiceManager.GetGameObjectService().RegisterEventAction(GameObjectService.EventType.VRAPP_QUIT, delegate(System.Object _param) {
                 Release();
             }, null, false);
 

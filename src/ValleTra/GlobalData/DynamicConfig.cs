@@ -1,5 +1,4 @@
 using UnityEngine;
-using ValleTra.Protocol;
 
 namespace ValleTra.GlobalData{
 	public class DynamicConfig  {

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using VRThreadPool;
-using DordatorVideo;
+using static ValleTra.DordatorVideo;
 
 namespace ValleTra.ThreeD
 {

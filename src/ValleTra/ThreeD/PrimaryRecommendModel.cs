@@ -311,7 +311,7 @@ namespace ValleTra.ThreeD
                                                                                                 // event action before mDownloadStatus changes and
                                                                                                 // RetrieveOneAlbumData is reported.
                                                                                                 DownloadEntryUtil.GetDownloadStatus(mDataItems[go], (downloadStatus) => {
-                                                                                                    VRServiceManager.GetGameObjectService().RegisterEventAction(GameObjectEvent.ButtonCommonBack, (obj)=>{
+                                                                                                    VRServiceManager.GetGameObjectService().RegisterEventAction(GameObjectService.EventType.EVENT_ON_UPDATE, (obj)=>{
                                                                                                         LOG(string.Format("Retrieved Download Status:{0} - {1}", mDataItems[go].AlbumAbstract.name, downloadStatus));
                                                                                                         mDownloadStatus[go] = downloadStatus;
 

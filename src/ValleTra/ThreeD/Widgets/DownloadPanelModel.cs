@@ -852,7 +852,7 @@ namespace ValleTra.ThreeD.Widgets
         {
             mDownloadTasks = tasks;
             VRServiceManager.GetGameObjectService().RegisterEventAction(
-            (int)GameObjectService.GameObjectEvent.OnLateUpdate,
+            (int)GameObjectService.EventType.EVENT_ON_LATE_UPDATE,
             (param) =>
             {
                 if (WidgetCtrlManager.GetInstance().GetWidgetStatus(this.mRequsetDataInfo.reqWidget) == WidgetStatus.Destroy)

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ValleTra.Ui.PrimaryMenu.Model;
 using UnityEngine;
 using UnityEngine.UI;
 using VRStandardAssets.Menu;

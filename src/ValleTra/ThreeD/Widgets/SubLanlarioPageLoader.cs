@@ -1,7 +1,6 @@
 using UnityEngine;
 using ValleTra.UI.Manager;
 using UnityEngine.UI;
-using ValleTra.Protocol;
 using LitJson;
 
 namespace ValleTra.ThreeD.Widgets

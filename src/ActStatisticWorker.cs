@@ -1,0 +1,6 @@
+public class ActStatisticWorker : StatisticWorker
+{
+    public ActStatisticWorker() : base("act")
+    {
+    }
+}

@@ -1,0 +1,257 @@
+using System;
+using System.IO;
+using UnityEngine;
+using ValleTra;
+
+/// <summary>
+/// Android implementation of the system info service over the Java system info service. Where the
+/// Java side is missing, values come from the engine, and the ids are random ones kept in
+/// PlayerPrefs under "systeminfo.&lt;name&gt;" (the UUID is what ProcessService shares as
+/// ("systeminfo", "UUID")).
+/// </summary>
+public class AndroidSystemInfoService : SystemInfoService
+{
+    protected const string NativeMessageKeyVolume = "MessageKeyVolumeChanged";
+
+    private AndroidJavaObject mJavaService;
+    private float mVolume = 1f;
+
+    public AndroidSystemInfoService()
+    {
+        using (AndroidJavaClass serviceManager = new AndroidJavaClass("com.dordator.vr.service.VRServiceManager"))
+        {
+            mJavaService = serviceManager.CallStatic<AndroidJavaObject>("getSystemInfoService");
+        }
+    }
+
+    private void CallJava(string method, params object[] args)
+    {
+        if (mJavaService != null)
+        {
+            mJavaService.Call(method, args);
+        }
+    }
+
+    private T QueryJava<T>(string method, T fallback, params object[] args)
+    {
+        return mJavaService != null ? mJavaService.Call<T>(method, args) : fallback;
+    }
+
+    private string QueryJavaString(string method, string fallback)
+    {
+        string value = QueryJava<string>(method, null);
+        return string.IsNullOrEmpty(value) ? fallback : value;
+    }
+
+    private static string GetPersistedId(string name)
+    {
+        string key = "systeminfo." + name;
+        string id = PlayerPrefs.GetString(key, string.Empty);
+        if (string.IsNullOrEmpty(id))
+        {
+            id = Guid.NewGuid().ToString("N");
+            PlayerPrefs.SetString(key, id);
+        }
+        return id;
+    }
+
+    private static DriveInfo GetDataDrive()
+    {
+        return new DriveInfo(Directory.CreateDirectory(Application.persistentDataPath).FullName);
+    }
+
+    public string GetUUID()
+    {
+        return QueryJavaString("getUUID", GetPersistedId("UUID"));
+    }
+
+    public string GetChannelName()
+    {
+        return QueryJavaString("getChannelName", mReleaseChannel);
+    }
+
+    protected override void RefreshNetworkInfo()
+    {
+        NetworkReachability reachability = Application.internetReachability;
+        mNetworkInfo = QueryJavaString("getNetworkType", reachability == NetworkReachability.ReachableViaLocalAreaNetwork ? "WIFI"
+            : reachability == NetworkReachability.ReachableViaCarrierDataNetwork ? "Unknown" : string.Empty);
+    }
+
+    protected override void RefreshZenlelio()
+    {
+        mZenlelio = QueryJavaString("getZenlelio", mDeviceId);
+    }
+
+    protected override void RefreshQyidv2()
+    {
+        mQyidv2 = QueryJavaString("getQyidv2", mZenlelio);
+    }
+
+    protected override void RefreshFingerPrint()
+    {
+        mFingerPrint = QueryJavaString("getFingerPrint", string.Empty);
+    }
+
+    protected override void RefreshMacAddress()
+    {
+        mMacAddress = QueryJavaString("getMacAddress", "02:00:00:00:00:00");
+    }
+
+    protected override void RefreshDeviceId()
+    {
+        mDeviceId = QueryJavaString("getDeviceId", GetPersistedId("DeviceId"));
+    }
+
+    protected override void RefreshMobileDeviceId()
+    {
+        mMobileDeviceId = QueryJavaString("getMobileDeviceId", mDeviceId);
+    }
+
+    protected override void RefreshBrand()
+    {
+        mBrand = QueryJavaString("getBrand", (mDeviceModel ?? string.Empty).Split(' ')[0]);
+    }
+
+    protected override void RefreshOSVersion()
+    {
+        mOSVersion = QueryJavaString("getOSVersion", mOSInfo);
+    }
+
+    protected override void RefreshAppVersionName()
+    {
+        mAppVersionName = QueryJavaString("getAppVersionName", Application.version);
+    }
+
+    public override void SetVolume(float volume)
+    {
+        mVolume = volume;
+        CallJava("setVolume", volume);
+    }
+
+    public override float GetVolume()
+    {
+        return QueryJava("getVolume", mVolume);
+    }
+
+    public override void RegisterVolumeChangeListener()
+    {
+        VRServiceManager.GetMessageService().RegisterMessageReceiver(NativeMessageKeyVolume, OnVolumeChanged);
+        CallJava("enableNotifyVolumeChanged", true);
+    }
+
+    public override void UnregisterVolumeChangeListener()
+    {
+        CallJava("enableNotifyVolumeChanged", false);
+        VRServiceManager.GetMessageService().UnregisterMessageReceiver(NativeMessageKeyVolume, OnVolumeChanged);
+    }
+
+    public override void RefreshUUID(string uuid)
+    {
+        CallJava("updateUUID", uuid);
+    }
+
+    public override void RefreshApiKey(string apiKey)
+    {
+        CallJava("updateApiKey", apiKey);
+    }
+
+    public override string GetPlatformId()
+    {
+        return QueryJavaString("getPlatformId", string.Empty);
+    }
+
+    public override void RefreshPlayerSDKPlatformID(PlatformManager.DeviceType deviceType)
+    {
+        CallJava("setPlayerSDKPlatformID", (int)deviceType);
+    }
+
+    public override void CopyToClipboard(string text)
+    {
+        CallJava("copyToClipboard", text);
+    }
+
+    public override string GetBossId()
+    {
+        return QueryJavaString("getBossId", string.Empty);
+    }
+
+    public override bool IsSmallMemory()
+    {
+        return QueryJava("isSmallMemory", false);
+    }
+
+    public override void XcrashInvoke()
+    {
+        CallJava("xcrashInvoke");
+    }
+
+    public override void XcrashInvokeEnd()
+    {
+        CallJava("xcrashInvokeEnd");
+    }
+
+    public override void XCrashSetLaunchStatisticSendSuccess(bool success)
+    {
+        CallJava("xcrashSetLaunchStatisticSendSuccess", success);
+    }
+
+    public override long GetFreeSpace()
+    {
+        return mJavaService != null ? mJavaService.Call<long>("getFreeSpace") : GetDataDrive().AvailableFreeSpace;
+    }
+
+    public override long GetTotalSpace()
+    {
+        return mJavaService != null ? mJavaService.Call<long>("getTotalSpace") : GetDataDrive().TotalSize;
+    }
+
+    public override void OpenWifiSettings()
+    {
+        CallJava("openWifiSettings");
+    }
+
+    public override void OpenBluetoothSettings()
+    {
+        CallJava("openBluetoothSettings");
+    }
+
+    public override void OpenAppSettings()
+    {
+        CallJava("openAppSettings");
+    }
+
+    public override void InstallAppLocal(string uri)
+    {
+        CallJava("installAppLocal", uri);
+    }
+
+    public override bool IsAppInstalled(string uri)
+    {
+        return QueryJava("isAppInstalled", false, uri);
+    }
+
+    public override void DownloadApp(string uri)
+    {
+        CallJava("downloadApp", uri);
+    }
+
+    public override void OpenApp(string uri)
+    {
+        CallJava("openApp", uri);
+    }
+
+    public override bool CheckSystemPermission(SystemPermission permision)
+    {
+        return QueryJava("checkSystemPermission", true, (int)permision);
+    }
+
+    public override void OpenSystemPermissionSetting(SystemPermission permision)
+    {
+        CallJava("openSystemPermissionSetting", (int)permision);
+    }
+
+    public override void RequestSystemPermission(SystemPermission permision)
+    {
+        CallJava("requestSystemPermission", (int)permision);
+    }
+}

@@ -1,0 +1,6 @@
+public class ErrStatisticWorker : StatisticWorker
+{
+    public ErrStatisticWorker() : base("err")
+    {
+    }
+}

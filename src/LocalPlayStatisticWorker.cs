@@ -1,0 +1,6 @@
+public class LocalPlayStatisticWorker : StatisticWorker
+{
+    public LocalPlayStatisticWorker() : base("localplay")
+    {
+    }
+}

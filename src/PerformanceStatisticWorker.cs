@@ -1,0 +1,6 @@
+public class PerformanceStatisticWorker : StatisticWorker
+{
+    public PerformanceStatisticWorker() : base("perf")
+    {
+    }
+}

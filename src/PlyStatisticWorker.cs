@@ -1,0 +1,6 @@
+public class PlyStatisticWorker : StatisticWorker
+{
+    public PlyStatisticWorker() : base("ply")
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public class StpStatisticWorker : StatisticWorker
+{
+    public StpStatisticWorker() : base("stp")
+    {
+    }
+}

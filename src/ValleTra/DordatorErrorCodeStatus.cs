@@ -1,0 +1,7 @@
+namespace ValleTra
+{
+    public enum DordatorErrorCodeStatus
+    {
+        OK = 0,
+    }
+}

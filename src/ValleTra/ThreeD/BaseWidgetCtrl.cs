@@ -1,0 +1,52 @@
+using UnityEngine;
+
+namespace ValleTra.ThreeD
+{
+    /// <summary>
+    /// Base of the 3D widget controllers. WidgetCtrlManager loads the prefab AbName/AssetName into
+    /// mWidgetObj, then calls OnCreate and drives show, hide, freeze and destroy.
+    /// </summary>
+    public abstract class BaseWidgetCtrl : IWidgetCtrl
+    {
+        protected GameObject mWidgetObj;
+
+        public WidgetStatus WidgetStatus { get; set; }
+        public WidgetType WidgetType { get; set; }
+
+        public GameObject WidgetObj
+        {
+            get { return mWidgetObj; }
+            set { mWidgetObj = value; }
+        }
+
+        public virtual string StatisticsWidgetName { get { return string.Empty; } }
+        public virtual string AbName { get { return string.Empty; } }
+        public virtual string AssetName { get { return string.Empty; } }
+        public virtual bool IsSharedStatusWidgetBetweenPage { get { return false; } }
+
+        // The current page, spelled as the widgets call it.
+        protected BasePageCtrl CurrentPageBaesCtrl { get { return PageCtrlManager.GetInstance().CurrentPageBaseCtrl; } }
+        protected IPageCtrl CurrentPageCtrl { get { return PageCtrlManager.GetInstance().CurrentPageCtrl; } }
+        protected ViewManager ViewMgr { get { return ViewManager.GetInstance(); } }
+
+        public virtual void OnCreate(Navigator nav) { }
+        public virtual void OnRefreshData(object data, RequestInfo requestInfo) { }
+        public virtual void OnShow(Navigator nav) { }
+        public virtual void OnHide(Navigator nav) { }
+        public virtual void OnFreeze(Navigator nav) { }
+        public virtual void OnUnFreeze(Navigator nav) { }
+        public virtual void OnDestroy(Navigator nav) { }
+        public virtual void OnDereferenceTeture(Navigator nav) { }
+        public virtual void OnMessage(WidgetMessageData messageData) { }
+
+        protected void NotifyCurrentPageWidgetFrameLoaded()
+        {
+            CurrentPageBaesCtrl.OnWidgetFrameLoaded(WidgetType);
+        }
+
+        protected void LOG(string msg)
+        {
+            DordatorLog.LogDebugInfo(GetType().Name + ": " + msg);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ValleTra.TwoD
+{
+    /// <summary>
+    /// The 2D UI root that NativeMessageManager keeps a reference to.
+    /// </summary>
+    public class UIManager
+    {
+    }
+}

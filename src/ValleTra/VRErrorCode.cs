@@ -1,0 +1,7 @@
+namespace ValleTra
+{
+    public static class VRErrorCode
+    {
+        public const int QErrorNone = 0;
+    }
+}

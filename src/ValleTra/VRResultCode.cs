@@ -1,0 +1,7 @@
+namespace ValleTra
+{
+    public enum VRResultCode
+    {
+        RESULT_SUCCEED = 0,
+    }
+}

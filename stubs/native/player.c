@@ -1,0 +1,300 @@
+/* Stand-in for the player library (MessageService's DllImport name): the native message queue, and players whose
+   play position runs on the clock and whose events are posted to the queue. No decoding.
+   Event keys are "<serviceType>_<playerId>_<name>" (CppVideoPlayer.CreateMessageKeyPrefix gives "<serviceType>_<playerId>_"). */
+#define _GNU_SOURCE
+#include <pthread.h>
+#include <stdarg.h>
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <time.h>
+#include <unistd.h>
+
+typedef struct Msg { char* key; char* value; struct Msg* next; } Msg;
+typedef struct { char* key; char* message; } NativeMessage;
+typedef struct { const char* videoCodec; const char* audioCodec; } Codec;
+
+enum { IDLE, PREPARED, STARTED, PAUSED, STOPPED, COMPLETED };
+typedef struct { int service, state, textureReady; long long base, startedAt, duration; } Player;
+
+enum { FRAME_WIDTH = 1920, FRAME_HEIGHT = 1080, DEFAULT_DURATION_MS = 60000 };
+
+static pthread_mutex_t sLock = PTHREAD_MUTEX_INITIALIZER;
+static pthread_cond_t sCond;
+static Msg *sHead, *sTail;
+static int sStopRequests;
+static Player* sPlayers;
+static int sPlayerCount;
+
+__attribute__((constructor)) static void initCond(void)
+{
+    pthread_condattr_t attr;
+    pthread_condattr_init(&attr);
+    pthread_condattr_setclock(&attr, CLOCK_MONOTONIC);
+    pthread_cond_init(&sCond, &attr);
+}
+
+static long long nowMs(void)
+{
+    struct timespec t;
+    clock_gettime(CLOCK_MONOTONIC, &t);
+    return t.tv_sec * 1000LL + t.tv_nsec / 1000000;
+}
+
+/* The post* and player helpers run with sLock held. */
+static void post(const char* key, const char* value)
+{
+    Msg* m = malloc(sizeof *m);
+    m->key = strdup(key);
+    m->value = strdup(value ? value : "");
+    m->next = NULL;
+    if (sTail)
+        sTail->next = m;
+    else
+        sHead = m;
+    sTail = m;
+    pthread_cond_broadcast(&sCond);
+}
+
+static void postEvent(int playerId, const char* name, const char* fmt, ...)
+{
+    char key[128], value[128];
+    va_list args;
+    snprintf(key, sizeof key, "%d_%d_%s", sPlayers[playerId].service, playerId, name);
+    va_start(args, fmt);
+    vsnprintf(value, sizeof value, fmt, args);
+    va_end(args);
+    post(key, value);
+}
+
+static Player* find(int service, int id)
+{
+    return id >= 0 && id < sPlayerCount && sPlayers[id].service == service ? &sPlayers[id] : NULL;
+}
+
+static long long position(Player* p)
+{
+    long long pos = p->base + (p->state == STARTED ? nowMs() - p->startedAt : 0);
+    return pos < p->duration ? pos : p->duration;
+}
+
+static void checkCompletion(void)
+{
+    for (int i = 0; i < sPlayerCount; i++) {
+        Player* p = &sPlayers[i];
+        if (p->state == STARTED && position(p) >= p->duration) {
+            p->state = COMPLETED;
+            p->base = p->duration;
+            postEvent(i, "MessageKeyOnCompleted", "");
+        }
+    }
+}
+
+static long long nextCompletion(void)
+{
+    long long next = -1;
+    for (int i = 0; i < sPlayerCount; i++) {
+        Player* p = &sPlayers[i];
+        long long at = p->startedAt + p->duration - p->base;
+        if (p->state == STARTED && (next < 0 || at < next))
+            next = at;
+    }
+    return next;
+}
+
+static Player* lockPlayer(int service, int id)
+{
+    pthread_mutex_lock(&sLock);
+    checkCompletion();
+    return find(service, id);
+}
+
+static int unlockWith(int result)
+{
+    pthread_mutex_unlock(&sLock);
+    return result;
+}
+
+void HandleNativeMessage(NativeMessage* out)
+{
+    pthread_mutex_lock(&sLock);
+    out->key = out->message = NULL;
+    for (;;) {
+        checkCompletion();
+        if (sStopRequests > 0) {
+            sStopRequests--;
+            break;
+        }
+        if (sHead) {
+            Msg* m = sHead;
+            sHead = m->next;
+            if (!sHead)
+                sTail = NULL;
+            out->key = m->key;
+            out->message = m->value;
+            free(m);
+            break;
+        }
+        long long next = nextCompletion();
+        if (next < 0) {
+            pthread_cond_wait(&sCond, &sLock);
+        } else {
+            struct timespec at = { next / 1000, next % 1000 * 1000000 };
+            pthread_cond_timedwait(&sCond, &sLock, &at);
+        }
+    }
+    pthread_mutex_unlock(&sLock);
+}
+
+void StopHandlingNativeMessage(void)
+{
+    pthread_mutex_lock(&sLock);
+    sStopRequests++;
+    pthread_cond_broadcast(&sCond);
+    pthread_mutex_unlock(&sLock);
+}
+
+void ReleaseStr(char* str) { free(str); }
+
+void PostNativeMessage(const char* key, const char* value)
+{
+    pthread_mutex_lock(&sLock);
+    post(key ? key : "", value);
+    pthread_mutex_unlock(&sLock);
+}
+
+int CreateVideoPlayer(int serviceType)
+{
+    pthread_mutex_lock(&sLock);
+    Player* grown = realloc(sPlayers, (sPlayerCount + 1) * sizeof *grown);
+    if (!grown)
+        return unlockWith(-1);
+    sPlayers = grown;
+    memset(&sPlayers[sPlayerCount], 0, sizeof *grown);
+    sPlayers[sPlayerCount].service = serviceType;
+    return unlockWith(sPlayerCount++);
+}
+
+int LitchPlayerPrepare(int service, int id, const char* filePath, int enableHWDecode, long long startPosition)
+{
+    const char* duration = getenv("PLAYER_DURATION_MS");
+    Player* p = lockPlayer(service, id);
+    if (!p || !filePath || access(filePath, R_OK) != 0)
+        return unlockWith(0);
+    p->duration = duration && atoll(duration) > 0 ? atoll(duration) : DEFAULT_DURATION_MS;
+    p->base = startPosition < 0 ? 0 : startPosition < p->duration ? startPosition : p->duration;
+    p->state = PREPARED;
+    p->textureReady = 0;
+    postEvent(id, "MessageKeyOnPrepared", "%lld", p->duration);
+    postEvent(id, "MessageKeyOnFrameChanged", "%d,%d,709", FRAME_WIDTH, FRAME_HEIGHT);
+    return unlockWith(1);
+}
+
+int LitchPlayerReset(int service, int id)
+{
+    Player* p = lockPlayer(service, id);
+    if (!p)
+        return unlockWith(0);
+    p->state = IDLE;
+    p->base = p->duration = 0;
+    p->textureReady = 0;
+    return unlockWith(1);
+}
+
+int LitchPlayerGetCodec(int service, int id, Codec* codec)
+{
+    Player* p = lockPlayer(service, id);
+    int known = p && p->state != IDLE;
+    codec->videoCodec = known ? "h264" : NULL;
+    codec->audioCodec = known ? "aac" : NULL;
+    return unlockWith(known);
+}
+
+int PlayerStart(int service, int id)
+{
+    Player* p = lockPlayer(service, id);
+    if (!p || p->state == IDLE || p->state == STOPPED)
+        return unlockWith(0);
+    if (p->state == COMPLETED)
+        p->base = 0;
+    if (p->state != STARTED) {
+        p->state = STARTED;
+        p->startedAt = nowMs();
+        pthread_cond_broadcast(&sCond);
+    }
+    postEvent(id, "MessageKeyOnStarted", "%lld", position(p));
+    return unlockWith(1);
+}
+
+int PlayerPause(int service, int id)
+{
+    Player* p = lockPlayer(service, id);
+    if (!p || p->state != STARTED)
+        return unlockWith(0);
+    p->base = position(p);
+    p->state = PAUSED;
+    postEvent(id, "MessageKeyOnPaused", "%lld", p->base);
+    return unlockWith(1);
+}
+
+int PlayerStop(int service, int id)
+{
+    Player* p = lockPlayer(service, id);
+    if (!p || p->state == IDLE || p->state == STOPPED)
+        return unlockWith(0);
+    p->state = STOPPED;
+    p->base = 0;
+    postEvent(id, "MessageKeyOnStopped", "");
+    return unlockWith(1);
+}
+
+int PlayerSeekTo(int service, int id, long long pos)
+{
+    Player* p = lockPlayer(service, id);
+    if (!p || p->state == IDLE || p->state == STOPPED)
+        return unlockWith(0);
+    p->base = pos < 0 ? 0 : pos < p->duration ? pos : p->duration;
+    p->startedAt = nowMs();
+    if (p->state == COMPLETED)
+        p->state = PAUSED;
+    pthread_cond_broadcast(&sCond);
+    postEvent(id, "MessageKeyOnSeekComplete", "%lld", p->base);
+    return unlockWith(1);
+}
+
+int PlayerGetDuration(int service, int id)
+{
+    Player* p = lockPlayer(service, id);
+    return unlockWith(p ? (int)p->duration : 0);
+}
+
+long long PlayerGetCurrentPosition(int service, int id)
+{
+    Player* p = lockPlayer(service, id);
+    long long pos = p ? position(p) : 0;
+    pthread_mutex_unlock(&sLock);
+    return pos;
+}
+
+void PlayerNotifyTextureReady(int service, int id, void* texId)
+{
+    Player* p = lockPlayer(service, id);
+    if (p)
+        p->textureReady = 1;
+    pthread_mutex_unlock(&sLock);
+}
+
+void PlayerNotifyYUVTextureReady(int service, int id, void* texY, void* texU, void* texV)
+{
+    PlayerNotifyTextureReady(service, id, texY);
+}
+
+void PlayerRender(int service, int id)
+{
+    Player* p = lockPlayer(service, id);
+    if (p && p->textureReady && p->state != IDLE && p->state != STOPPED) {
+        p->textureReady = 0;
+        postEvent(id, "MessageKeyOnFrameRendered", "");
+    }
+    pthread_mutex_unlock(&sLock);
+}

@@ -1,0 +1,47 @@
+using System;
+using System.Runtime.InteropServices;
+using UnityEngine;
+using ValleTra;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ValleTra.Tests
+{
+    /// <summary>
+    /// The program as the host starts it: the "Entry" object of the first scene, started once for
+    /// the test run, with frames run on the test's thread.
+    /// </summary>
+    public static class App
+    {
+        private static Entry sEntry;
+
+        public static Entry Start()
+        {
+            if (sEntry == null)
+            {
+                sEntry = new GameObject("Entry").AddComponent<Entry>();
+                Host.RunFrames(2);
+            }
+            return sEntry;
+        }
+
+        public static void RunUntil(Func<bool> done, float timeoutSeconds = 10f)
+        {
+            Assert.True(Host.RunUntil(done, timeoutSeconds), "timed out");
+        }
+
+        private delegate void PostNativeMessageFn(string key, string value);
+
+        /// <summary>
+        /// Posts a message into the player library's native queue, as the native side does; the
+        /// library is the one MessageService imports.
+        /// </summary>
+        public static void PostNativeMessage(string key, string value)
+        {
+            var import = (DllImportAttribute)typeof(MessageService).GetMethod("ReleaseStr").GetCustomAttributes(typeof(DllImportAttribute), false)[0];
+            IntPtr library = NativeLibrary.Load(import.Value, typeof(MessageService).Assembly, null);
+            Marshal.GetDelegateForFunctionPointer<PostNativeMessageFn>(NativeLibrary.GetExport(library, "PostNativeMessage"))(key, value);
+        }
+    }
+}
