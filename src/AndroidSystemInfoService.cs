@@ -197,12 +197,14 @@ public class AndroidSystemInfoService : SystemInfoService
 
     public override long GetFreeSpace()
     {
-        return mJavaService != null ? mJavaService.Call<long>("getFreeSpace") : GetDataDrive().AvailableFreeSpace;
+        long space = mJavaService != null ? mJavaService.Call<long>("getFreeSpace") : 0;
+        return space > 0 ? space : GetDataDrive().AvailableFreeSpace;
     }
 
     public override long GetTotalSpace()
     {
-        return mJavaService != null ? mJavaService.Call<long>("getTotalSpace") : GetDataDrive().TotalSize;
+        long space = mJavaService != null ? mJavaService.Call<long>("getTotalSpace") : 0;
+        return space > 0 ? space : GetDataDrive().TotalSize;
     }
 
     public override void OpenWifiSettings()

@@ -150,18 +150,19 @@ public abstract class StatisticWorker
         {
             return;
         }
-        StringBuilder sb = new StringBuilder();
-        lock (mLock)
-        {
-            foreach (StatisticEntity entity in mCache)
-            {
-                sb.Append(ToQuery(entity)).Append('\n');
-            }
-        }
         try
         {
+            // The cache is read under the file lock, so a later write always holds a later cache.
             lock (mFileLock)
             {
+                StringBuilder sb = new StringBuilder();
+                lock (mLock)
+                {
+                    foreach (StatisticEntity entity in mCache)
+                    {
+                        sb.Append(ToQuery(entity)).Append('\n');
+                    }
+                }
                 Directory.CreateDirectory(Path.GetDirectoryName(mFilePath));
                 File.WriteAllText(mFilePath, sb.ToString());
             }

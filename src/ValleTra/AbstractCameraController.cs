@@ -59,13 +59,21 @@ namespace ValleTra
 
         /// <summary>
         /// The rig is complete: the head is tracked, and cancel input is read from now on and
-        /// handled by the back-key handler added here.
+        /// handled by the back-key handler added here, with the controller laser and the Bluetooth
+        /// controller input where the platform supports one.
         /// </summary>
         protected virtual void PostCreate()
         {
             headTracked = true;
             mCreated = true;
             gameObject.AddComponent<VRStandardAssets.Menu.UiEvent>();
+            gameObject.AddComponent<ControllerLaser>();
+            if (mPlatformProperty.ContainFeatureChange(BaseVPlatformProperty.MinorFeatureChange.SupportNormalBTController))
+            {
+                // JoystickControllerInput finds the helper on the scene manager's object.
+                mScriptMgr.SceneMgr.gameObject.AddComponent<BluetoothHelper>();
+                CameraView.MainCamera.AddComponent<JoystickControllerInput>();
+            }
             DordatorLog.LogKeyInfo("Camera rig created for " + PlatformName);
         }
 

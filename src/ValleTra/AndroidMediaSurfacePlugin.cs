@@ -51,7 +51,9 @@ namespace ValleTra
 		public static extern void QRD_Media_Surface_Init ();
 
 		[DllImport("DordatorRenderMediaSurface", EntryPoint="QRD_Media_Surface_CreateMediaSurface")]
-		protected static extern void QRD_Media_Surface_CreateMediaSurface (int mediaSurfaceId, Action<int, int> OnMediaSurfaceInited);
+		protected static extern void QRD_Media_Surface_CreateMediaSurface (int mediaSurfaceId, MediaSurfaceInited OnMediaSurfaceInited);
+
+		protected delegate void MediaSurfaceInited(int mediaSurfaceId, int videoTextureId);
 
 		[DllImport("DordatorRenderMediaSurface", EntryPoint="QRD_Media_Surface_BindRenderTexture")]
 		public static extern void QRD_Media_Surface_BindRenderTexture (int mediaSurfaceId, IntPtr renderTextureId, int renderWidth, int renderHeight, int videoWidth, int videoHeight);
@@ -90,7 +92,7 @@ namespace ValleTra
         /// The attribute is required for IL2CPP/AOT builds to call back into a static method;
         /// native code passes the surface id and the video texture id.
         /// </summary>
-        [MonoPInvokeCallback(typeof(Action<int>))]
+        [MonoPInvokeCallback(typeof(MediaSurfaceInited))]
         private static void OnMediaSurfaceInitedAOT(int mediaSurfaceId, int videoTextureId)
         {
             Action<int> action = null;

@@ -358,13 +358,14 @@ namespace ValleTra
 			}
 
 			/// <summary>
-			/// A user pause drops the task from the queue, so the next task can run. A pause caused
-			/// internally goes through InvokePause alone and keeps its queue position.
+			/// A user pause drops the task from the queue before pausing it, so the SDK's answer reads
+			/// as Paused and the next task can run. A pause caused internally goes through InvokePause
+			/// alone and keeps its queue position.
 			/// </summary>
 			public void Pause()
 			{
-				InvokePause();
 				mDownloadService.RemoveAndStartNext(this);
+				InvokePause();
 			}
 
 			public void InvokePause()

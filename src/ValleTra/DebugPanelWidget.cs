@@ -43,6 +43,15 @@ namespace ValleTra
             {
                 return;
             }
+            mViewer.BackendSwitchRelease.SetOnSelected(null, OnSelectReleaseBackend);
+            mViewer.BackendSwitchTest.SetOnSelected(null, OnSelectTestBackend);
+            mViewer.StatisticSwitchRelease.SetOnSelected(null, OnSelectReleaseStatistic);
+            mViewer.StatisticSwitchTest.SetOnSelected(null, OnSelectTestStatistic);
+            mViewer.LogLevelSwitchDebug.SetOnSelected(null, OnSelectLogLevelDebug);
+            mViewer.LogLevelSwitchInfo.SetOnSelected(null, OnSelectLogLevelInfo);
+            mViewer.LogLevelSwitchKeyInfo.SetOnSelected(null, OnSelectLogLevelKeyInfo);
+            mViewer.LogLevelSwitchWarning.SetOnSelected(null, OnSelectLogLevelWarning);
+            mViewer.LogLevelSwitchError.SetOnSelected(null, OnSelectLogLevelError);
         }
 
         public override void OnRefreshData(object data, RequestInfo requestInfo)

@@ -25,7 +25,7 @@ namespace ValleTra
                 // Collected on first use; an empty result is searched again on every access.
                 if (mLabels.Count == 0)
                 {
-                    foreach (Text label in gameObject.transform.GetComponentsInChildren<Text>())
+                    foreach (Text label in gameObject.transform.GetComponentsInChildren<Text>(true))
                     {
                         mLabels.Add(label);
                     }

@@ -1,22 +1,17 @@
 using System;
 using System.Collections.Generic;
-using Debugger;
 using ValleTra.ThreeD;
 using VRStandardAssets.Menu;
 using VRStandardAssets.Utils;
 using System.Collections;
 using UnityEngine;
-using qyvrproto.protocols.qymsgboxproto;
-using com.dordator.vr.widget.content;
-using com.dordator.vr.service.message;
 using LitJson;
-using com.dordator.vr.widget;
 
 namespace ValleTra
 {
     /// <summary>
     /// Paged vertical list of tab names built from list-type cards. Each page shows Labels.Count
-    /// names, and mCurIndex is the index of the first card on the visible page.
+    /// names, and mCurIndex is the index of the visible page.
     /// </summary>
     public class ListTabWidget: BaseWidgetCtrl
     {
@@ -261,7 +256,7 @@ namespace ValleTra
         }
 
         /// <summary>
-        /// The slide view passes the index of the first item on the page it is about to show. That
+        /// The slide view passes the index of the page it is about to show. That
         /// value becomes the new mCurIndex for the paging checks.
         /// </summary>
         protected void OnScroll(SlideView.SlidePanel panel, uint startIndex)

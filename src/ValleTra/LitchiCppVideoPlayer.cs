@@ -23,6 +23,36 @@ namespace ValleTra
         [DllImport("qiyiplayer", EntryPoint = "LitchPlayerGetCodec")]
         private static extern int LitchPlayerGetCodec(int playerServiceId, int playerId, out StCodec codec);
 
+        [DllImport("qiyiplayer", EntryPoint = "CreateVideoPlayer")]
+        internal static extern int CreateVideoPlayer(int playerServiceId);
+
+        [DllImport("qiyiplayer", EntryPoint = "PlayerStart")]
+        internal static extern int PlayerStart(int playerServiceId, int playerId);
+
+        [DllImport("qiyiplayer", EntryPoint = "PlayerPause")]
+        internal static extern int PlayerPause(int playerServiceId, int playerId);
+
+        [DllImport("qiyiplayer", EntryPoint = "PlayerStop")]
+        internal static extern int PlayerStop(int playerServiceId, int playerId);
+
+        [DllImport("qiyiplayer", EntryPoint = "PlayerSeekTo")]
+        internal static extern int PlayerSeekTo(int playerServiceId, int playerId, long position);
+
+        [DllImport("qiyiplayer", EntryPoint = "PlayerGetDuration")]
+        internal static extern int PlayerGetDuration(int playerServiceId, int playerId);
+
+        [DllImport("qiyiplayer", EntryPoint = "PlayerGetCurrentPosition")]
+        internal static extern long PlayerGetCurrentPosition(int playerServiceId, int playerId);
+
+        [DllImport("qiyiplayer", EntryPoint = "PlayerSetMute")]
+        internal static extern int PlayerSetMute(int playerServiceId, int playerId, int isMute);
+
+        [DllImport("qiyiplayer", EntryPoint = "LitchPlayerPrepare")]
+        internal static extern int PlayerPrepareFile(int playerServiceId, int playerId, string filePath, int enableHWDecode, long startPosition);
+
+        [DllImport("qiyiplayer", EntryPoint = "PlayerPrepareVod")]
+        internal static extern int PlayerPrepareVod(int playerServiceId, int playerId, ulong albumId, ulong tvId, long startPosition);
+
         private string NativeMessageKeyOnInfo = "MessageKeyOnInfo";
 
         public LitchiCppVideoPlayer(PlayerService.PlayerServiceType playerServiceType, int playerId) : base(playerServiceType, playerId)

@@ -462,9 +462,8 @@ namespace ValleTra
             {
                 DordatorLog.Log("vr.qy: ReceivedMessageDecodeJson jsonData isArray,count=" + jsonData.Count);
             }
-            // For a single object, Count is its number of keys, so the same object is decoded once
-            // per key and added that many times.
-            for (int i = 0; i < jsonData.Count; i++)
+            // A single object is decoded once (its Count is its number of keys).
+            for (int i = 0; i < (jsonData.IsArray ? jsonData.Count : 1); i++)
             {
                 LiveChatReceievedMessage msg = new LiveChatReceievedMessage();
                 LitJson.JsonData item = jsonData.IsArray ? jsonData[i] : jsonData;

@@ -17,7 +17,7 @@ namespace ValleTra
 
         public RecommendCardItemView mItemView;
 
-        protected UiAlbumAbstract mCurAlbumAbs = null;
+        protected UiAlbumAbstract mCurAlbumAbs;
 
         protected bool m_QueriedAlbumInfo = false;
 

@@ -76,5 +76,45 @@ namespace ValleTra
 
         private PluginVideoPlayMsgHandler mPluginVideoPlayMsgHandler = new PluginVideoPlayMsgHandler();
         public PluginVideoPlayMsgHandler PluginVideoPlayMsgHandler { get { return mPluginVideoPlayMsgHandler; } }
+
+        private PosterImageManager mImageMgr;
+        public PosterImageManager ImageMgr
+        {
+            get
+            {
+                if (mImageMgr == null)
+                {
+                    GameObject go = new GameObject("PosterImageManager");
+                    Object.DontDestroyOnLoad(go);
+                    mImageMgr = go.AddComponent<PosterImageManager>();
+                }
+                return mImageMgr;
+            }
+        }
+        private TextureCacheManager mTextureCacheMgr;
+        public TextureCacheManager TextureCacheMgr { get { return mTextureCacheMgr ?? (mTextureCacheMgr = new TextureCacheManager()); } }
+        private CommonResource mCommonRsc;
+        public CommonResource CommonRsc { get { return mCommonRsc ?? (mCommonRsc = new CommonResource()); } }
+        private TimerManager mTimerMgr;
+        public TimerManager TimerMgr { get { return mTimerMgr ?? (mTimerMgr = new TimerManager()); } }
+        private LuaInterface.LuaScriptMgr mLuaScriptMgr;
+        public LuaInterface.LuaScriptMgr LuaScriptMgr { get { return mLuaScriptMgr ?? (mLuaScriptMgr = new LuaInterface.LuaScriptMgr()); } }
+        public SubVideoPage SubVideoPage { get { return ThreeD.Widgets.VideoPlayWidgetCtrl.CurrentPage; } }
+        public SubPanoramaPage SubPanoramaPage { get { return ThreeD.Widgets.VideoPlayWidgetCtrl.CurrentPage as SubPanoramaPage; } }
+        private MovieHallManager mMovieHallMgr;
+        public MovieHallManager MovieHallMgr { get { if (mMovieHallMgr == null) { mMovieHallMgr = new MovieHallManager(); mMovieHallMgr.Init(); } return mMovieHallMgr; } }
+        private GameObject mUIWidgetLayer;
+        public GameObject UIWidgetLayer
+        {
+            get
+            {
+                if (mUIWidgetLayer == null)
+                {
+                    mUIWidgetLayer = new GameObject("UIWidgetLayer");
+                    Object.DontDestroyOnLoad(mUIWidgetLayer);
+                }
+                return mUIWidgetLayer;
+            }
+        }
     }
 }

@@ -21,6 +21,7 @@ namespace ValleTra
         private static TVApiService mTVApiService;
         private static ASRService mASRService;
         private static PluginService mPluginService;
+        private static LiveChatService mLiveChatService;
 
         public static void GlobalInitialize(GameObject host)
         {
@@ -42,6 +43,9 @@ namespace ValleTra
             mTVApiService = TVApiService.Create();
             mASRService = new ASRService();
             mPluginService = new PluginService();
+            Init(mLiveChatService = LiveChatService.Create(), null);
+            Init(mMediaService = MediaService.Create(), null);
+            Init(mVideoDownloadService = VideoDownloadService.Create(), null);
             DordatorLog.LogKeyInfo("VRServiceManager: services initialized");
         }
 
@@ -68,5 +72,22 @@ namespace ValleTra
         public static TVApiService GetTVApiService() { return mTVApiService; }
         public static ASRService GetASRService() { return mASRService; }
         public static PluginService GetPluginService() { return mPluginService; }
+        private static MediaService mMediaService;
+        public static MediaService GetMediaService() { return mMediaService; }
+        private static VideoDownloadService mVideoDownloadService;
+        public static VideoDownloadService GetVideoDownloadService() { return mVideoDownloadService; }
+        public static LiveChatService GetLiveChatService() { return mLiveChatService; }
+        private static readonly System.Collections.Generic.Dictionary<PlayerService.PlayerServiceType, CppPlayerService> mPlayerServices = new System.Collections.Generic.Dictionary<PlayerService.PlayerServiceType, CppPlayerService>();
+        public static PlayerService GetPlayerService(PlayerService.PlayerServiceType type)
+        {
+            CppPlayerService service;
+            if (!mPlayerServices.TryGetValue(type, out service))
+            {
+                service = type == PlayerService.PlayerServiceType.Litchi ? (CppPlayerService)new LitchiCppPlayerService(type) : new DordatorCppPlayerService(type);
+                service.Initialize(null);
+                mPlayerServices.Add(type, service);
+            }
+            return service;
+        }
     }
 }

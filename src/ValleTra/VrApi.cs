@@ -77,5 +77,50 @@ namespace ValleTra
                 return NotLoggedIn;
             }
         }
+
+        public int QueryTotalPlayMenuItemCount(ulong qpId, ref uint count)
+        {
+            return DordatorVideo.qvQueryTotalPlayMenuItemCount(qpId, out count);
+        }
+
+        public int QueryPlayMenuItems(ulong qpId, uint queryCount, int startIndex)
+        {
+            return DordatorVideo.qvQueryPlayMenuItems(qpId, queryCount, (uint)startIndex);
+        }
+
+        public int GetPlayMenuItemCount(ulong qpId, ref uint count)
+        {
+            return DordatorVideo.qvGetPlayMenuItemCount(qpId, out count);
+        }
+
+        public int GetPlayMenuItem(ulong qpId, uint index, ref qv_play_menu_item item)
+        {
+            int status = DordatorVideo.qvGetPlayMenuItem(qpId, index, out item);
+            if (status == 0)
+            {
+                item.MarshalData();
+            }
+            return status;
+        }
+
+        public int GetAlbumFatherCollectionCount(ulong qpId, out uint count)
+        {
+            return DordatorVideo.qvGetAlbumFatherCollectionCount(qpId, out count);
+        }
+
+        public int GetAlbumFatherCollection(ulong qpId, uint index, out uint fatherQpId)
+        {
+            return DordatorVideo.qvGetAlbumFatherCollection(qpId, index, out fatherQpId);
+        }
+
+        public int QueryBulletScreens(out uint count)
+        {
+            return DordatorVideo.qvQueryBulletScreens(out count);
+        }
+
+        public int GetBulletScreen(uint index, out qv_pchar_wrapper bulletScreen)
+        {
+            return DordatorVideo.qvGetBulletScreen(index, out bulletScreen);
+        }
     }
 }

@@ -65,7 +65,8 @@ namespace UnityEngine
 
         public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
         public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
-        public Object LoadAsset(string name, Type type) => Resources.Placeholder(Path.GetFileNameWithoutExtension(name), type);
+        // A bundle's text assets come from files under <Host.ResourcesFolder>/<bundle name>/, as Resources' do.
+        public Object LoadAsset(string name, Type type) => Resources.Load(Path.Combine(Path.GetFileNameWithoutExtension(this.name), Path.GetFileNameWithoutExtension(name)), type);
         public AssetBundleRequest LoadAssetAsync(string name) => LoadAssetAsync(name, typeof(Object));
         public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object => LoadAssetAsync(name, typeof(T));
         public AssetBundleRequest LoadAssetAsync(string name, Type type) => new AssetBundleRequest { asset = LoadAsset(name, type) };

@@ -209,3 +209,745 @@ int qvGetVerticalResInfo(uint32_t chnId, uint32_t index, qv_vertical_res_info* i
     info->count = num(r, 5);
     return unlockWith(QV_OK);
 }
+
+/* ---- Content of cards, albums, episodes, records, play menus, movie halls, live-show gifts ----
+   Callers: the TVApiService members of the same names (cards, movie halls, records, episodes,
+   guess-like albums, gifts, comments) and VrApi (play menus, father collections, bullet screens).
+   The albums of cards, records and guess-like lists are "album" records looked up by qpId. */
+
+typedef struct { int32_t curQueriedCount, allQueriedCount; uint32_t serverCount; } qv_query_count;
+typedef struct {
+    uint32_t chnId; uint64_t qpId; const char *name, *shortName; int32_t type, source;
+    const char *pic, *tvPic, *resPic, *verticalPic, *panoPic;
+    uint32_t panoType, videoType, renderingType, tvCount;
+    const char *topicMovieHallIdPtr, *topicDynamicHallIdPtr, *payMark;
+    uint32_t is3D; int32_t typeof3D; uint32_t len; const char *score, *time;
+    uint64_t ugcUploaderId; const char *icon, *nickname;
+    uint32_t isLive; uint64_t liveStartPlayTime, liveStopPlayTime, liveMaxPlayBackPeriod, liveVodId, liveChnId;
+    const char *liveFOV, *movieHallID, *liveModels;
+    uint64_t roomId; int32_t shouldDisplay, isEnable; const char* chatRights; int32_t isSendFake, showPopups;
+    const char *models, *promptDesc; uint32_t episodesNum, tvsets; const char* latesttime;
+    int32_t isDown; uint32_t isInteract; uint64_t onlineTime; int32_t albumSourceType, isSubscribe;
+    uint64_t freetime, offtime, trailers;
+} qv_album_abstract;
+typedef struct {
+    uint64_t userId; const char* nickName; uint32_t roomId, isLive, isFullLive, totalNum; const char* flv;
+    int32_t isVrAnchor; const char* userIcon; int32_t live_platform; uint32_t livePlatform;
+    const char *liveImagePtr, *liveImage11, *recImage11, *liveImage34, *imageWideBig, *imageSquareBig,
+        *imageSquareSmall, *recImage34, *categoryName;
+} qv_lanlario_abstract;
+typedef struct {
+    int64_t userId; const char* liveTitlePtr; int64_t roomId; uint32_t isLive, isVrAnchor; int32_t live_platform;
+    const char *flvPtr, *liveImageBigPtr, *liveImageSmallPtr;
+    char* strings[4];
+} qv_lanlario_vrlive_abstract;
+typedef struct {
+    int64_t userId; const char* liveTitlePtr; int64_t roomId; uint32_t isLive, isVrAnchor; int32_t live_platform;
+    const char *flvPtr, *userIconPtr, *liveImageBigPtr, *liveImageSmallPtr;
+    char* strings[5];
+} qv_lanlario_folanch_abstract;
+typedef struct { const char *url, *id, *openMainColor, *closeMainColor; char* strings[4]; } qv_movie_hall_abstract;
+typedef struct {
+    uint32_t chnId; uint64_t qpId; uint32_t episodeId, year, month, day, hour, minute, second, cur_play_timestamp, stream;
+    uint64_t tvId, reserved[3];
+} qv_record;
+typedef struct {
+    uint64_t qpId; uint32_t epProbation; const char* vid; uint32_t type;
+    const char *name, *subordinateTitle, *pic, *panoPic; uint32_t len; const char *time, *score;
+    uint32_t is3D; int32_t typeOf3D; uint32_t videoType; float viewAngleX, viewAngleY, zoomRate; uint32_t renderingType;
+    const char* payMark; uint32_t order; uint64_t bsRate; const char* properTitle; int64_t playCount;
+    int32_t albumSourceType, upDownStatus, isSensitive; const char* sensitivePerson;
+    char* strings[10];
+} qv_episode_info;
+typedef struct {
+    uint32_t chnId; uint64_t qpId; const char* name; uint32_t superId; const char* superName; uint32_t type;
+    const char *desc, *pic, *tvPic, *score; int32_t isSeries; const char* tag; uint64_t ugcUploaderId;
+    const char* people[15]; /* movieHallId, dynamicHallId, composer ... director, shortName */
+    int32_t exclusive; uint32_t sourceCode; int32_t is3D, typeOf3D; uint32_t tvsets; const char* time;
+    uint32_t tvCount, isPurchase, len; uint64_t bsRate; uint32_t panoType, videoType;
+    float viewAngleX, viewAngleY, zoomRate; uint32_t renderingType; const char* vipItems;
+    int32_t isVod, isVip, isCoupon, isPkg; const char* payMark; int32_t sttlPrc, orgPrc; const char* validTime;
+    int32_t isDown; const char* isDownItems; int32_t isMemberOnlyDown; const char* isMemberOnlyDownItems;
+    uint32_t isInteract; const char* interactMinVer; uint32_t yearCount, fatherCollectionCount, episodesNum;
+    const char *subordinateTitle, *tagType, *version, *place; uint32_t prevueNum; const char *latestTime, *promptDesc;
+    int32_t albumSourceType, bulletscreenCount, isBulletscreenStart; const char *panoPic, *properTitle;
+    uint64_t playCount; const char *opPic, *opDesc; int32_t isLive; const char* streamFormatType;
+    uint64_t liveStartPlayTime, liveStopPlayTime, liveMaxPlayBackPeriod, liveVodId, liveChnId;
+    const char *liveFOV, *liveMovieHallID, *liveDynamicHallID, *liveModels; uint64_t roomId;
+    int32_t shouldDisplay, isEnable; const char* chatRights; int32_t isSendFake, showPopups, upDownStatus, isSensitive;
+    const char* sensitivePerson;
+    char* strings[45];
+} qv_album_info;
+typedef struct {
+    uint64_t qpId; int32_t epProbation; const char* vid; int32_t type; const char* name; uint64_t len;
+    int32_t is3D, videoType, order; const char *payMark, *pic; int32_t chnId, tvsets, episodesNum;
+    const char *latesttime, *score; int32_t panoType, albumSourceType;
+    char* strings[6];
+} qv_play_menu_item;
+typedef struct { const char* p; } qv_pchar_wrapper;
+typedef struct { int32_t v; } qv_int_value;
+typedef struct { int64_t v; } qv_int64_value;
+typedef struct { const char* platform; int64_t time; const char *netstat, *ua, *dfp; } qv_p2_share_params;
+typedef struct { const char* nickNamePtr; int32_t charmLevel, badgeLevel, guardLevel; char* nickName; } qv_user_role_info;
+typedef struct {
+    const char *name, *pic_png, *pic; float price, discount_price;
+    int32_t product_id, product_type, is_weekstar, sub_type, is_virtual_dressing, effect_num; char* strings[3];
+} qv_lanlario_gift_buy;
+typedef struct { const char *entity_pic2, *entity_name; int32_t total_num, effect_num, price, product_id; char* strings[2]; } qv_lanlario_gift_package;
+typedef struct { int64_t toUid; const char* productId; int32_t num, moneyType; int64_t roomId; } qv_buy_give_param;
+typedef struct { const char *taskId, *desc, *icon; int32_t credits, isCompleted, rewardStatus; char* strings[3]; } qv_lanlario_task_info;
+typedef struct { const char *productId, *name; int32_t credits; const char* icon; char* strings[3]; } qv_exchange_product_info;
+
+/* retCode of a purchase nobody paid for; a package gift the backpack holds is given. */
+enum { QV_NOT_PAID = 2, MONEY_TYPE_PACKAGE = 1 };
+
+static uint64_t num64(Rec* r, int i) { return strtoull(fld(r, i), NULL, 10); }
+static const char* u64key(char* buf, uint64_t v) { sprintf(buf, "%llu", (unsigned long long)v); return buf; }
+
+/* album|<qpId>|<chnId>|<name>|<pic>|<videoType>|<panoType>|<tvCount>|<isSeries>|<bsRate mask>|<yearCount>
+        |<is3D>|<typeof3D>|<len s>|<score>|<payMark>|<isLive>|<liveStart ms>|<liveStop ms>|<roomId>|<isDown>|<desc> */
+static Rec* album(uint64_t qpId)
+{
+    char key[24];
+    return find("album", u64key(key, qpId), 0);
+}
+
+static int fillAlbum(Rec* a, qv_album_abstract* o)
+{
+    memset(o, 0, sizeof *o);
+    if (!a)
+        return QV_FAILED;
+    o->qpId = num64(a, 1);
+    o->chnId = num(a, 2);
+    o->name = o->shortName = fld(a, 3);
+    o->pic = o->tvPic = o->resPic = o->verticalPic = fld(a, 4);
+    o->videoType = num(a, 5);
+    o->panoType = num(a, 6);
+    o->tvCount = o->episodesNum = o->tvsets = num(a, 7);
+    o->is3D = num(a, 11);
+    o->typeof3D = (int32_t)num(a, 12);
+    o->len = num(a, 13);
+    o->score = fld(a, 14);
+    o->payMark = fld(a, 15);
+    o->isLive = num(a, 16);
+    o->liveStartPlayTime = num64(a, 17);
+    o->liveStopPlayTime = num64(a, 18);
+    o->roomId = num64(a, 19);
+    o->shouldDisplay = o->isEnable = o->roomId != 0;
+    o->isDown = (int32_t)num(a, 20);
+    return QV_OK;
+}
+
+/* card_album|<cardId>|<qpId>   card_lanlario|<cardId>|<userId>|<nickName>|<roomId>|<isLive>|<viewers>|<flv>|<image>|<category>
+   A card's items are its records in file order. */
+int qvSetVRLanlarioExtraParams(void* params) { return QV_OK; }
+
+int qvQueryContents(int layout, int queryMode, const char* key, int isPageQuery, int startIndex, int requestCount,
+                    int forceFresh, qv_query_count* qc, int* haveCache)
+{
+    lock();
+    int total = (int)(count("card_album", key) + count("card_lanlario", key));
+    int start = startIndex > 0 ? startIndex : 0;
+    int end = requestCount > 0 && start + requestCount < total ? start + requestCount : total;
+    qc->allQueriedCount = end > start ? end : start;
+    qc->curQueriedCount = end > start ? end - start : 0;
+    qc->serverCount = (uint32_t)total;
+    *haveCache = !forceFresh;
+    return unlockWith(sLoaded && total > 0 ? QV_OK : QV_FAILED);
+}
+
+int qvGetContentAlbum(const char* key, int index, qv_album_abstract* o)
+{
+    lock();
+    Rec* r = find("card_album", key, (uint32_t)index);
+    return unlockWith(fillAlbum(r ? album(num64(r, 2)) : NULL, o));
+}
+
+int qvGetContentLanlario(const char* key, int index, qv_lanlario_abstract* o)
+{
+    lock();
+    Rec* r = find("card_lanlario", key, (uint32_t)index);
+    memset(o, 0, sizeof *o);
+    if (!r)
+        return unlockWith(QV_FAILED);
+    o->userId = num64(r, 2);
+    o->nickName = fld(r, 3);
+    o->roomId = num(r, 4);
+    o->isLive = o->isFullLive = num(r, 5);
+    o->totalNum = num(r, 6);
+    o->flv = fld(r, 7);
+    o->liveImage11 = o->recImage11 = o->imageSquareBig = o->imageWideBig = fld(r, 8);
+    o->categoryName = fld(r, 9);
+    o->isVrAnchor = 1;
+    return unlockWith(QV_OK);
+}
+
+int qvGetContentLanlarioVrlive(const char* key, int index, qv_lanlario_vrlive_abstract* o)
+{
+    lock();
+    Rec* r = find("card_lanlario", key, (uint32_t)index);
+    memset(o, 0, sizeof *o);
+    if (!r)
+        return unlockWith(QV_FAILED);
+    o->userId = (int64_t)num64(r, 2);
+    o->liveTitlePtr = fld(r, 3);
+    o->roomId = (int64_t)num64(r, 4);
+    o->isLive = num(r, 5);
+    o->isVrAnchor = 1;
+    o->flvPtr = fld(r, 7);
+    o->liveImageBigPtr = o->liveImageSmallPtr = fld(r, 8);
+    return unlockWith(QV_OK);
+}
+
+int qvGetContentLanlarioFolanch(const char* key, int index, qv_lanlario_folanch_abstract* o)
+{
+    lock();
+    Rec* r = find("card_lanlario", key, (uint32_t)index);
+    memset(o, 0, sizeof *o);
+    if (!r)
+        return unlockWith(QV_FAILED);
+    o->userId = (int64_t)num64(r, 2);
+    o->liveTitlePtr = fld(r, 3);
+    o->roomId = (int64_t)num64(r, 4);
+    o->isLive = num(r, 5);
+    o->flvPtr = fld(r, 7);
+    o->userIconPtr = o->liveImageBigPtr = o->liveImageSmallPtr = fld(r, 8);
+    return unlockWith(QV_OK);
+}
+
+/* The viewers of a room are its card_lanlario record's, else 0. */
+int qvLiveFrequency(uint64_t roomId, uint64_t* freq)
+{
+    lock();
+    *freq = 0;
+    for (int i = 0; i < sRecCount; i++)
+        if (!strcmp(sRecs[i].f[0], "card_lanlario") && num64(&sRecs[i], 4) == roomId)
+            *freq = num64(&sRecs[i], 6);
+    return unlockWith(QV_OK);
+}
+
+/* movie_hall|<id>|<url>|<openMainColor>|<closeMainColor> */
+int qvQueryMovieHallAbstractList(void)
+{
+    lock();
+    return unlockWith(sLoaded ? QV_OK : QV_FAILED);
+}
+
+int qvGetMovieHallAbstractCount(qv_count* c)
+{
+    lock();
+    c->count = count("movie_hall", NULL);
+    return unlockWith(QV_OK);
+}
+
+int qvGetMovieHallAbstract(uint32_t index, qv_movie_hall_abstract* o)
+{
+    lock();
+    Rec* r = find("movie_hall", NULL, index);
+    memset(o, 0, sizeof *o);
+    if (!r)
+        return unlockWith(QV_FAILED);
+    o->id = fld(r, 1);
+    o->url = fld(r, 2);
+    o->openMainColor = fld(r, 3);
+    o->closeMainColor = fld(r, 4);
+    return unlockWith(QV_OK);
+}
+
+/* record|<qpId>|<episodeId>|<play position s>|<tvId>|<YYYYMMDDhhmmss>: the latest play of an album, newest first */
+static uint32_t sRecordQueried;
+
+int qvGetTotalRecordAlbumAbstractCount(const char* authcookie, qv_count* c)
+{
+    lock();
+    c->count = count("record", NULL);
+    return unlockWith(QV_OK);
+}
+
+int qvQueryRecordAlbumAbstracts(const char* authcookie, uint32_t queryCount)
+{
+    lock();
+    uint32_t n = count("record", NULL);
+    sRecordQueried = queryCount < n ? queryCount : n;
+    return unlockWith(QV_OK);
+}
+
+int qvGetRecordAlbumAbstractCount(qv_count* c)
+{
+    lock();
+    c->count = sRecordQueried;
+    return unlockWith(QV_OK);
+}
+
+int qvGetRecordAlbumAbstract(uint32_t index, qv_album_abstract* o)
+{
+    lock();
+    Rec* r = index < sRecordQueried ? find("record", NULL, index) : NULL;
+    int ret = fillAlbum(r ? album(num64(r, 1)) : NULL, o);
+    o->albumSourceType = -1;
+    return unlockWith(ret);
+}
+
+int qvGetLatestEpisodeRecord(uint64_t qpId, qv_record* o)
+{
+    char key[24];
+    lock();
+    Rec* r = find("record", u64key(key, qpId), 0);
+    memset(o, 0, sizeof *o);
+    if (!r)
+        return unlockWith(QV_FAILED);
+    Rec* a = album(qpId);
+    o->chnId = a ? num(a, 2) : 0;
+    o->qpId = qpId;
+    o->episodeId = num(r, 2);
+    o->cur_play_timestamp = num(r, 3);
+    o->tvId = num64(r, 4);
+    sscanf(fld(r, 5), "%4u%2u%2u%2u%2u%2u", &o->year, &o->month, &o->day, &o->hour, &o->minute, &o->second);
+    return unlockWith(QV_OK);
+}
+
+/* episode|<album qpId>|<order, from 1>|<episode qpId>|<vid>|<name>|<pic>|<len s>|<videoType>|<YYYYMMDD>|<bsRate mask>
+   Episode i (from 0) of an album is its i-th record; record and guess-like episodes are the same. */
+static int fillEpisode(Rec* r, qv_episode_info* o)
+{
+    memset(o, 0, sizeof *o);
+    if (!r)
+        return QV_FAILED;
+    o->qpId = num64(r, 3);
+    o->order = num(r, 2);
+    o->vid = fld(r, 4);
+    o->name = o->properTitle = fld(r, 5);
+    o->pic = fld(r, 6);
+    o->len = num(r, 7);
+    o->videoType = num(r, 8);
+    o->time = fld(r, 9);
+    o->bsRate = num64(r, 10);
+    return QV_OK;
+}
+
+static int episodeOf(uint64_t qpId, uint32_t index, qv_episode_info* o)
+{
+    char key[24];
+    lock();
+    Rec* r = find("episode", u64key(key, qpId), index);
+    return unlockWith(o ? fillEpisode(r, o) : r ? QV_OK : QV_FAILED);
+}
+
+int qvQueryEpisode(uint64_t qpId, uint32_t index) { return episodeOf(qpId, index, NULL); }
+int qvGetEpisodeInfo(uint64_t qpId, uint32_t index, qv_episode_info* o) { return episodeOf(qpId, index, o); }
+int qvQueryRelatedEpisode(uint64_t qpId, uint32_t index) { return episodeOf(qpId, index, NULL); }
+int qvGetRelatedEpisodeInfo(uint64_t qpId, uint32_t index, qv_episode_info* o) { return episodeOf(qpId, index, o); }
+int qvGetRecordEpisodeInfo(uint64_t qpId, uint32_t index, qv_episode_info* o) { return episodeOf(qpId, index, o); }
+
+int qvQueryRecordEpisode(uint64_t qpId, uint32_t index, qv_count* c)
+{
+    char key[24];
+    lock();
+    c->count = count("episode", u64key(key, qpId));
+    return unlockWith(index < c->count ? QV_OK : QV_FAILED);
+}
+
+/* The index-th episode of an album dated in year/month (month 0: any month of the year). */
+static Rec* episodeByDate(uint64_t qpId, uint32_t year, uint32_t month, uint32_t index)
+{
+    char key[24];
+    u64key(key, qpId);
+    for (uint32_t i = 0; ; i++) {
+        Rec* r = find("episode", key, i);
+        if (!r)
+            return NULL;
+        uint32_t date = num(r, 9);
+        if (date / 10000 == year && (!month || date / 100 % 100 == month) && index-- == 0)
+            return r;
+    }
+}
+
+int qvQueryEpisodeByDate(uint64_t qpId, uint32_t year, uint32_t month)
+{
+    lock();
+    return unlockWith(episodeByDate(qpId, year, month, 0) ? QV_OK : QV_FAILED);
+}
+
+int qvGetEpisodeCountByDate(uint64_t qpId, uint32_t year, uint32_t month, uint32_t* n)
+{
+    lock();
+    for (*n = 0; episodeByDate(qpId, year, month, *n); (*n)++)
+        ;
+    return unlockWith(QV_OK);
+}
+
+int qvGetEpisodeByDate(uint64_t qpId, uint32_t year, uint32_t month, uint32_t index, qv_episode_info* o)
+{
+    lock();
+    return unlockWith(fillEpisode(episodeByDate(qpId, year, month, index), o));
+}
+
+/* The years of an album's episodes, newest first, and the months of each, latest first (records are newest first). */
+static int yearAt(uint64_t qpId, uint32_t yearIndex, uint32_t* year)
+{
+    char key[24];
+    uint32_t last = 0;
+    Rec* r;
+    u64key(key, qpId);
+    for (uint32_t i = 0; (r = find("episode", key, i)); i++) {
+        uint32_t y = num(r, 9) / 10000;
+        if (y != last && yearIndex-- == 0) {
+            *year = y;
+            return QV_OK;
+        }
+        last = y;
+    }
+    return QV_FAILED;
+}
+
+static int monthAt(uint64_t qpId, uint32_t yearIndex, uint32_t monthIndex, uint32_t* month)
+{
+    uint32_t year, last = 0;
+    Rec* r;
+    if (yearAt(qpId, yearIndex, &year))
+        return QV_FAILED;
+    for (uint32_t i = 0; (r = episodeByDate(qpId, year, 0, i)); i++) {
+        uint32_t m = num(r, 9) / 100 % 100;
+        if (m != last && monthIndex-- == 0) {
+            *month = m;
+            return QV_OK;
+        }
+        last = m;
+    }
+    return QV_FAILED;
+}
+
+int qvGetYearOfAlbum(uint64_t qpId, uint32_t yearIndex, uint32_t* year)
+{
+    lock();
+    return unlockWith(yearAt(qpId, yearIndex, year));
+}
+
+int qvGetMonthCountPerYearOfAlbum(uint64_t qpId, uint32_t yearIndex, uint32_t* n)
+{
+    uint32_t month;
+    lock();
+    for (*n = 0; !monthAt(qpId, yearIndex, *n, &month); (*n)++)
+        ;
+    return unlockWith(QV_OK);
+}
+
+int qvGetMonthOfAlbum(uint64_t qpId, uint32_t yearIndex, uint32_t monthIndex, uint32_t* month)
+{
+    lock();
+    return unlockWith(monthAt(qpId, yearIndex, monthIndex, month));
+}
+
+int qvGetAlbumInfo(uint32_t chnId, uint64_t qpId, qv_album_info* o, int32_t* originChnId)
+{
+    char key[24];
+    qv_album_abstract a;
+    lock();
+    Rec* r = album(qpId);
+    memset(o, 0, sizeof *o);
+    *originChnId = 0;
+    if (fillAlbum(r, &a))
+        return unlockWith(QV_FAILED);
+    *originChnId = (int32_t)a.chnId;
+    o->chnId = a.chnId;
+    o->qpId = qpId;
+    o->name = o->people[14] = a.name;
+    o->pic = o->tvPic = a.pic;
+    o->score = a.score;
+    o->payMark = a.payMark;
+    o->desc = fld(r, 21);
+    o->isSeries = (int32_t)num(r, 8);
+    o->bsRate = num64(r, 9);
+    o->yearCount = num(r, 10);
+    o->is3D = (int32_t)a.is3D;
+    o->typeOf3D = a.typeof3D;
+    o->len = a.len;
+    o->tvCount = o->tvsets = o->episodesNum = a.tvCount;
+    o->videoType = a.videoType;
+    o->panoType = a.panoType;
+    o->isDown = a.isDown;
+    o->isLive = (int32_t)a.isLive;
+    o->liveStartPlayTime = a.liveStartPlayTime;
+    o->liveStopPlayTime = a.liveStopPlayTime;
+    o->roomId = a.roomId;
+    o->fatherCollectionCount = count("father", u64key(key, qpId));
+    return unlockWith(QV_OK);
+}
+
+/* related|<album qpId>|<guess-like album qpId> */
+static uint64_t sRelatedOf;
+
+int qvQueryRelatedAlbumAbstracts(uint32_t chnId, uint64_t qpId, qv_count* c)
+{
+    char key[24];
+    lock();
+    sRelatedOf = qpId;
+    c->count = count("related", u64key(key, qpId));
+    return unlockWith(QV_OK);
+}
+
+int qvGetRelatedAlbumAbstract(uint32_t index, qv_album_abstract* o)
+{
+    char key[24];
+    lock();
+    Rec* r = find("related", u64key(key, sRelatedOf), index);
+    return unlockWith(fillAlbum(r ? album(num64(r, 2)) : NULL, o));
+}
+
+/* play_menu|<topic qpId>|<item qpId>|<name>|<pic>: the items of a topic, all held locally
+   father|<album qpId>|<collection (topic) qpId> */
+int qvQueryTotalPlayMenuItemCount(uint64_t qpId, uint32_t* n)
+{
+    char key[24];
+    lock();
+    *n = count("play_menu", u64key(key, qpId));
+    return unlockWith(QV_OK);
+}
+
+int qvQueryPlayMenuItems(uint64_t qpId, uint32_t queryCount, uint32_t startIndex) { return QV_OK; }
+int qvGetPlayMenuItemCount(uint64_t qpId, uint32_t* n) { return qvQueryTotalPlayMenuItemCount(qpId, n); }
+
+int qvGetPlayMenuItem(uint64_t qpId, uint32_t index, qv_play_menu_item* o)
+{
+    char key[24];
+    lock();
+    Rec* r = find("play_menu", u64key(key, qpId), index);
+    memset(o, 0, sizeof *o);
+    if (!r)
+        return unlockWith(QV_FAILED);
+    Rec* a = album(num64(r, 2));
+    o->qpId = num64(r, 2);
+    o->name = fld(r, 3);
+    o->pic = fld(r, 4);
+    o->order = (int32_t)index + 1;
+    o->chnId = a ? (int32_t)num(a, 2) : 0;
+    o->videoType = a ? (int32_t)num(a, 5) : 0;
+    return unlockWith(QV_OK);
+}
+
+int qvGetAlbumFatherCollectionCount(uint64_t qpId, uint32_t* n)
+{
+    char key[24];
+    lock();
+    *n = count("father", u64key(key, qpId));
+    return unlockWith(QV_OK);
+}
+
+int qvGetAlbumFatherCollection(uint64_t qpId, uint32_t index, uint32_t* father)
+{
+    char key[24];
+    lock();
+    Rec* r = find("father", u64key(key, qpId), index);
+    *father = r ? num(r, 2) : 0;
+    return unlockWith(r ? QV_OK : QV_FAILED);
+}
+
+/* bullet|<text>: the quick barrage messages */
+int qvQueryBulletScreens(uint32_t* n)
+{
+    lock();
+    *n = count("bullet", NULL);
+    return unlockWith(QV_OK);
+}
+
+int qvGetBulletScreen(uint32_t index, qv_pchar_wrapper* o)
+{
+    lock();
+    Rec* r = find("bullet", NULL, index);
+    o->p = r ? fld(r, 1) : NULL;
+    return unlockWith(r ? QV_OK : QV_FAILED);
+}
+
+/* gift|<giftType>|<productId>|<name>|<price>|<sub_type>|<pic>   package|<productId>|<name>|<total_num>|<price>|<pic>
+   wallet|<balance>   role|<nickName>|<charmLevel>|<badgeLevel>|<guardLevel>   effect|<productId>|<url> */
+int qvQueryBuyGiftList(qv_p2_share_params* common, int64_t roomId)
+{
+    lock();
+    return unlockWith(sLoaded ? QV_OK : QV_FAILED);
+}
+
+int qvGetBuyGiftInfo(int giftType, int index, qv_lanlario_gift_buy* o)
+{
+    char key[16];
+    snprintf(key, sizeof key, "%d", giftType);
+    lock();
+    Rec* r = find("gift", key, (uint32_t)index);
+    memset(o, 0, sizeof *o);
+    if (!r)
+        return unlockWith(QV_FAILED);
+    o->product_id = (int32_t)num(r, 2);
+    o->product_type = giftType;
+    o->name = fld(r, 3);
+    o->price = o->discount_price = (float)atof(fld(r, 4));
+    o->sub_type = (int32_t)num(r, 5);
+    o->pic = o->pic_png = fld(r, 6);
+    o->effect_num = 1;
+    return unlockWith(QV_OK);
+}
+
+int qvQueryPackageGiftList(qv_p2_share_params* common, const char* authcookie, qv_int_value* n)
+{
+    lock();
+    n->v = (int32_t)count("package", NULL);
+    return unlockWith(QV_OK);
+}
+
+int qvGetPackageGiftInfo(int index, qv_lanlario_gift_package* o)
+{
+    lock();
+    Rec* r = find("package", NULL, (uint32_t)index);
+    memset(o, 0, sizeof *o);
+    if (!r)
+        return unlockWith(QV_FAILED);
+    o->product_id = (int32_t)num(r, 1);
+    o->entity_name = fld(r, 2);
+    o->total_num = (int32_t)num(r, 3);
+    o->price = (int32_t)num(r, 4);
+    o->entity_pic2 = fld(r, 5);
+    o->effect_num = 1;
+    return unlockWith(QV_OK);
+}
+
+int qvBuyGiveGift(qv_p2_share_params* common, const char* authcookie, qv_buy_give_param* p, qv_int_value* retCode)
+{
+    lock();
+    Rec* r = p->moneyType == MONEY_TYPE_PACKAGE && p->productId ? find("package", p->productId, 0) : NULL;
+    retCode->v = r && num(r, 3) >= (uint32_t)p->num ? QV_OK : QV_NOT_PAID;
+    return unlockWith(QV_OK);
+}
+
+int qvQueryQiDouRemainder(qv_p2_share_params* common, const char* authcookie, qv_int_value* o)
+{
+    lock();
+    Rec* r = find("wallet", NULL, 0);
+    o->v = r ? (int32_t)num(r, 1) : 0;
+    return unlockWith(QV_OK);
+}
+
+int qvGetEffectUrl(qv_p2_share_params* common, const char* productId, int num_, qv_pchar_wrapper* url, qv_int64_value* updateTime, int bUpdate)
+{
+    lock();
+    Rec* r = productId ? find("effect", productId, 0) : NULL;
+    url->p = r ? fld(r, 2) : NULL;
+    updateTime->v = 0;
+    return unlockWith(r ? QV_OK : QV_FAILED);
+}
+
+int qvQueryUserRoleInfo(qv_p2_share_params* common, const char* authcookie, int64_t roomId, qv_user_role_info* o)
+{
+    lock();
+    Rec* r = find("role", NULL, 0);
+    memset(o, 0, sizeof *o);
+    if (!r)
+        return unlockWith(QV_FAILED);
+    o->nickNamePtr = fld(r, 1);
+    o->charmLevel = (int32_t)num(r, 2);
+    o->badgeLevel = (int32_t)num(r, 3);
+    o->guardLevel = (int32_t)num(r, 4);
+    return unlockWith(QV_OK);
+}
+
+int qvPublishComment(qv_p2_share_params* common, const char* authcookie, int64_t roomId, const char* comment, qv_pchar_wrapper* msg)
+{
+    fprintf(stderr, "content-API stand-in: comment to room %lld: %s\n", (long long)roomId, comment ? comment : "");
+    msg->p = "";
+    return QV_OK;
+}
+
+/* task|<taskId>|<desc>|<credits>|<isCompleted>|<rewardStatus>|<icon>   exchange|<productId>|<name>|<credits>|<icon>   scores|<n> */
+int qvQueryLanlarioTasks(const char* platform, const char* authcookie, qv_int_value* n)
+{
+    lock();
+    n->v = (int32_t)count("task", NULL);
+    return unlockWith(QV_OK);
+}
+
+int qvGetLanlarioTaskInfo(int index, qv_lanlario_task_info* o)
+{
+    lock();
+    Rec* r = find("task", NULL, (uint32_t)index);
+    memset(o, 0, sizeof *o);
+    if (!r)
+        return unlockWith(QV_FAILED);
+    o->taskId = fld(r, 1);
+    o->desc = fld(r, 2);
+    o->credits = (int32_t)num(r, 3);
+    o->isCompleted = (int32_t)num(r, 4);
+    o->rewardStatus = (int32_t)num(r, 5);
+    o->icon = fld(r, 6);
+    return unlockWith(QV_OK);
+}
+
+int qvQueryExchangeProducts(qv_int_value* n)
+{
+    lock();
+    n->v = (int32_t)count("exchange", NULL);
+    return unlockWith(QV_OK);
+}
+
+int qvGetExchangeProductInfo(int index, qv_exchange_product_info* o)
+{
+    lock();
+    Rec* r = find("exchange", NULL, (uint32_t)index);
+    memset(o, 0, sizeof *o);
+    if (!r)
+        return unlockWith(QV_FAILED);
+    o->productId = fld(r, 1);
+    o->name = fld(r, 2);
+    o->credits = (int32_t)num(r, 3);
+    o->icon = fld(r, 4);
+    return unlockWith(QV_OK);
+}
+
+int qvQueryAccountScores(qv_p2_share_params* common, const char* authcookie, qv_int_value* o)
+{
+    lock();
+    Rec* r = find("scores", NULL, 0);
+    o->v = r ? (int32_t)num(r, 1) : 0;
+    return unlockWith(QV_OK);
+}
+
+/* ---- Pages and their cards ----
+   Callers: TVApiService.GetPageCards, for the 3D pages' BroadcastShowPage.
+   page_card|<pageId>|<cardId>|<name>|<module>|<dataLayout>|<block>: the cards of a page, in order. */
+typedef struct {
+    const char* name; uint32_t pageId; const char* pic; int32_t type; const char *model, *bgColor, *bgColorSystem;
+    int32_t cardCount; const char* rpage; char* strings[6];
+} qv_page_info;
+typedef struct {
+    const char *name, *cardID, *block; int32_t type, module, dataLayout; const char* pic;
+    struct { const char *bgPic, *bgColor, *url, *bgColorSystem; } background;
+    int32_t lineNum; struct { int64_t pageId; const char* displayName; } jmp; char* strings[8];
+} qv_card_info;
+
+int qvGetQueryPageInfo(int mode, uint32_t pageId, int forceFresh, qv_page_info* o, int* haveCache)
+{
+    char key[16];
+    snprintf(key, sizeof key, "%u", pageId);
+    lock();
+    memset(o, 0, sizeof *o);
+    o->pageId = pageId;
+    o->cardCount = (int32_t)count("page_card", key);
+    *haveCache = 0;
+    return unlockWith(o->cardCount > 0 ? QV_OK : QV_FAILED);
+}
+
+int qvGetPageCardInfo(uint32_t pageId, int index, const char* cardID, qv_card_info* o)
+{
+    char key[16];
+    snprintf(key, sizeof key, "%u", pageId);
+    lock();
+    Rec* r = find("page_card", key, (uint32_t)index);
+    memset(o, 0, sizeof *o);
+    if (!r)
+        return unlockWith(QV_FAILED);
+    o->cardID = fld(r, 2);
+    o->name = fld(r, 3);
+    o->module = (int32_t)num(r, 4);
+    o->dataLayout = (int32_t)num(r, 5);
+    o->block = fld(r, 6);
+    return unlockWith(QV_OK);
+}
+
+/* VrApi.GetDecrypKey (SystemInfoService start-up): the stand-in holds no key. */
+const char* qvGetDecrypKey(void) { return ""; }

@@ -9,3 +9,7 @@ void QRD_Media_Surface_CreateMediaSurface(int mediaSurfaceId, SurfaceInited onIn
     if (onInited)
         onInited(mediaSurfaceId, textureId);
 }
+
+void QRD_Media_Surface_BindRenderTexture(int mediaSurfaceId, void* renderTextureId, int renderWidth, int renderHeight, int videoWidth, int videoHeight) {}
+
+void QRD_Media_Surface_SetSkipFrame(int mediaSurfaceId, int skipCount) {}

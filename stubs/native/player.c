@@ -175,12 +175,9 @@ int CreateVideoPlayer(int serviceType)
     return unlockWith(sPlayerCount++);
 }
 
-int LitchPlayerPrepare(int service, int id, const char* filePath, int enableHWDecode, long long startPosition)
+static int prepare(Player* p, int id, long long startPosition)
 {
     const char* duration = getenv("PLAYER_DURATION_MS");
-    Player* p = lockPlayer(service, id);
-    if (!p || !filePath || access(filePath, R_OK) != 0)
-        return unlockWith(0);
     p->duration = duration && atoll(duration) > 0 ? atoll(duration) : DEFAULT_DURATION_MS;
     p->base = startPosition < 0 ? 0 : startPosition < p->duration ? startPosition : p->duration;
     p->state = PREPARED;
@@ -188,6 +185,29 @@ int LitchPlayerPrepare(int service, int id, const char* filePath, int enableHWDe
     postEvent(id, "MessageKeyOnPrepared", "%lld", p->duration);
     postEvent(id, "MessageKeyOnFrameChanged", "%d,%d,709", FRAME_WIDTH, FRAME_HEIGHT);
     return unlockWith(1);
+}
+
+int LitchPlayerPrepare(int service, int id, const char* filePath, int enableHWDecode, long long startPosition)
+{
+    Player* p = lockPlayer(service, id);
+    if (!p || !filePath || access(filePath, R_OK) != 0)
+        return unlockWith(0);
+    return prepare(p, id, startPosition);
+}
+
+/* Online video: no file is read; the album and episode ids only name the source. */
+int PlayerPrepareVod(int service, int id, unsigned long long albumId, unsigned long long tvId, long long startPosition)
+{
+    Player* p = lockPlayer(service, id);
+    if (!p || albumId == 0)
+        return unlockWith(0);
+    return prepare(p, id, startPosition);
+}
+
+int PlayerSetMute(int service, int id, int isMute)
+{
+    Player* p = lockPlayer(service, id);
+    return unlockWith(p != NULL);
 }
 
 int LitchPlayerReset(int service, int id)

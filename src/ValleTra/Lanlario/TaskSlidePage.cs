@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ValleTra.Lanlario;
-using SlideView;
+using static SlideView;
 using UnityEngine;
 using VRStandardAssets.Menu;
 

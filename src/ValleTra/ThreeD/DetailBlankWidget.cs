@@ -104,6 +104,7 @@ namespace ValleTra.ThreeD
             }
             mPageType   = param.mPageType;
             mPageSource = param.mSource;               
+            OnRetry = param.OnClickRetryButton;
 
             GameObject mRoot = param.mRoot;
 

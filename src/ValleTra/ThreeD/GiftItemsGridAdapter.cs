@@ -281,9 +281,9 @@ namespace ValleTra.ThreeD
         public void ScrollToNextLine()
         {
 			int tempIndex = _CurrentIndex + _Params.numCellsPerGroup;
-			// Does not page down when the next start index would reach Data.Count - 5. Example: 4
-			// per row and 20 items allow starts below 15, so 0, 4, 8 and 12.
-			if( tempIndex >= (Data.Count - 5) )
+			// Does not page down when the two rows from the current start already reach the end.
+			// Example: 4 per row and 9 items allow starts 0 and 4.
+			if( tempIndex >= (Data.Count - _Params.numCellsPerGroup) )
 			{
 				return;
 			}
@@ -291,7 +291,7 @@ namespace ValleTra.ThreeD
 			_CurrentIndex = tempIndex;
 
             // Marks the bottom when one more step would reach that same limit.
-            if ( _CurrentIndex + _Params.numCellsPerGroup >= ( Data.Count - 5 ) )
+            if ( _CurrentIndex + _Params.numCellsPerGroup >= ( Data.Count - _Params.numCellsPerGroup ) )
 			{
                 IsBottom = true;
 			}

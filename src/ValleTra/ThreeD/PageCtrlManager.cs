@@ -14,11 +14,11 @@ namespace ValleTra.ThreeD
         // written later replace their entry here.
         private static readonly Dictionary<PageType, Func<BasePageCtrl>> sPageTable = new Dictionary<PageType, Func<BasePageCtrl>>
         {
-            { PageType.Recommend, () => new BasePageCtrl(PageType.Recommend, RPAGE.VR_Home_Page, new WidgetInfo(WidgetType.TopMainNav), new WidgetInfo(WidgetType.PrimaryRecommend), new WidgetInfo(WidgetType.PrimaryHistory), new WidgetInfo(WidgetType.UFOEntry), new WidgetInfo(WidgetType.LeftRecommend, false), new WidgetInfo(WidgetType.RightRecommend, false), new WidgetInfo(WidgetType.BottomNavBar)) },
-            { PageType.Second, () => ListPage(PageType.Second, RPAGE.VR_List_Nav2_Page) },
-            { PageType.Third, () => ListPage(PageType.Third, RPAGE.VR_List_Nav3_Page) },
-            { PageType.Fourth, () => ListPage(PageType.Fourth, RPAGE.VR_List_Nav4_Page) },
-            { PageType.More, () => ListPage(PageType.More, RPAGE.VR_List_Nav5_Page) },
+            { PageType.Recommend, () => new CardPageCtrl(1, PageType.Recommend, RPAGE.VR_Home_Page, new WidgetInfo(WidgetType.TopMainNav), new WidgetInfo(WidgetType.PrimaryRecommend), new WidgetInfo(WidgetType.PrimaryHistory), new WidgetInfo(WidgetType.UFOEntry), new WidgetInfo(WidgetType.LeftRecommend, false), new WidgetInfo(WidgetType.RightRecommend, false), new WidgetInfo(WidgetType.BottomNavBar)) },
+            { PageType.Second, () => ListPage(2, PageType.Second, RPAGE.VR_List_Nav2_Page) },
+            { PageType.Third, () => ListPage(3, PageType.Third, RPAGE.VR_List_Nav3_Page) },
+            { PageType.Fourth, () => ListPage(4, PageType.Fourth, RPAGE.VR_List_Nav4_Page) },
+            { PageType.More, () => ListPage(5, PageType.More, RPAGE.VR_List_Nav5_Page) },
             { PageType.Local, () => new BasePageCtrl(PageType.Local, RPAGE.VR_Loacl_Play_Page, new WidgetInfo(WidgetType.TopMainNav), new WidgetInfo(WidgetType.LocalVideoTab), new WidgetInfo(WidgetType.LocalVideoList), new WidgetInfo(WidgetType.BottomNavBar)) },
             { PageType.History, () => new BasePageCtrl(PageType.History, RPAGE.VR_History_Page, new WidgetInfo(WidgetType.HistoryList), new WidgetInfo(WidgetType.BottomNavBar)) },
             { PageType.Panorama, () => new BasePageCtrl(PageType.Panorama, RPAGE.VR_Video_Play_Page, new WidgetInfo(WidgetType.VideoPlay)) },
@@ -28,9 +28,9 @@ namespace ValleTra.ThreeD
             { PageType.HealTip, () => new BasePageCtrl(PageType.HealTip, RPAGE.VR_Health_Page, new WidgetInfo(WidgetType.HealthTip)) },
         };
 
-        private static BasePageCtrl ListPage(PageType pageType, string statisticsPageName)
+        private static BasePageCtrl ListPage(uint pageId, PageType pageType, string statisticsPageName)
         {
-            return new BasePageCtrl(pageType, statisticsPageName, new WidgetInfo(WidgetType.TopMainNav), new WidgetInfo(WidgetType.ListTab, false),
+            return new CardPageCtrl(pageId, pageType, statisticsPageName, new WidgetInfo(WidgetType.TopMainNav), new WidgetInfo(WidgetType.ListTab, false),
                 new WidgetInfo(WidgetType.LandscapeList, false), new WidgetInfo(WidgetType.PortraitList, false), new WidgetInfo(WidgetType.SquareList, false), new WidgetInfo(WidgetType.BottomNavBar));
         }
 

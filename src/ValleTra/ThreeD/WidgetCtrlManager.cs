@@ -23,6 +23,14 @@ namespace ValleTra.ThreeD
             { WidgetType.DebugWidget, "DebugPanelWidget" },
             { WidgetType.DetailPageBlank, "DetailBlankWidget" },
             { WidgetType.VoiceBarrage, "VoiceBarrageWidget" },
+            { WidgetType.PrimaryRecommend, "PrimaryRecommendWidget" },
+            { WidgetType.HistoryList, "HistoryListWidget" },
+            { WidgetType.AbNormalTip, "AbnormalTip" },
+            { WidgetType.LocalVideoList, "LocalVideoWidget" },
+            { WidgetType.DownloadIndex, "DownloadPanelWidgetAnthology" },
+            { WidgetType.DownloadPlay, "DownloadPanelWidgetAnthology" },
+            { WidgetType.VideoPlay, "VideoPlayWidgetCtrl" },
+            { WidgetType.VideoPlayGuide, "GuideWidgetController" },
         };
 
         private static Type[] sTypes;

@@ -1,4 +1,4 @@
-using LiveChatService;
+using static ValleTra.LiveChatService;
 using System;
 using System.Collections;
 using UnityEngine;
@@ -15,7 +15,7 @@ namespace ValleTra.UFO
 		/// The service instance is fetched once per controller, when the controller is constructed,
 		/// and every connect, disconnect and send goes through it.
 		/// </summary>
-		private LiveChatService.LiveChatService mLiveChatService = VRServiceManager.GetLiveChatService();
+		private LiveChatService mLiveChatService = VRServiceManager.GetLiveChatService();
 		private System.Action<CbParam> mCallBack;
 		private ulong mRoomId;
 		private LiveChatService.LiveChatConnectStatusType mConnectStatus;

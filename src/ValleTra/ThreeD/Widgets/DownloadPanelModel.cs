@@ -500,7 +500,7 @@ namespace ValleTra.ThreeD.Widgets
                 obj =>
                 {
                     ZongyiEpisodeItemViewer viewInBackgroundThread = (ZongyiEpisodeItemViewer)obj;
-                    qv_episode_info info = null;
+                    qv_episode_info info;
                     int status = VRServiceManager.GetTVApiService().GetEpisodeByDate(viewInBackgroundThread.AlbumQPID, viewInBackgroundThread.Year, viewInBackgroundThread.Month, view.Index, out info);
                     if (status == 0)
                     {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using LitJson;
 using ValleTra.ThreeD;
-using ValleTra.ThreeD.WidgetsEvent;
+using PlayerLib;
 
 namespace ValleTra.ThreeD.Widgets
 {

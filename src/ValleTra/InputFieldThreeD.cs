@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace ValleTra
+{
+    /// <summary>
+    /// Text input of the 3D live panel.
+    /// </summary>
+    public class InputFieldThreeD : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace ValleTra
+{
+    /// <summary>
+    /// The live-show play page.
+    /// </summary>
+    public class SubLanlarioPage : SubVideoPage
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace ValleTra
+{
+    public class TVApi
+    {
+        public enum SEError
+        {
+            SUC = 0,
+        }
+    }
+}

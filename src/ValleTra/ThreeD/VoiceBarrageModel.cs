@@ -1,0 +1,19 @@
+namespace ValleTra.ThreeD
+{
+    /// <summary>
+    /// The video the voice barrage is about: its channel, its id (the live room a barrage is
+    /// posted to) and the play position in seconds.
+    /// </summary>
+    public class VoiceBarrageModel
+    {
+        public int ChnId { get; private set; }
+        public int QpId { get; private set; }
+        public uint VideoPosition { get; set; }
+
+        public void SetData(int chnId, int qpId)
+        {
+            ChnId = chnId;
+            QpId = qpId;
+        }
+    }
+}

@@ -1,0 +1,229 @@
+using System;
+using UnityEngine;
+using PlayerLib;
+
+namespace ValleTra
+{
+    /// <summary>
+    /// Plays the page's video: creates the player of its category, prepares it, starts it once
+    /// prepared and follows its events. Completion and failure are handed to the page.
+    /// </summary>
+    public class VideoController : VideoPageController, VideoPlayer.PlayerCallback
+    {
+        public enum VideoStatus
+        {
+            Idle,
+            Preparing,
+            Prepared,
+            Playing,
+            Paused,
+            Stopped,
+            Completed,
+            Error,
+        }
+
+        private static bool sIsResourceLoaded;
+        private static Shader sShader;
+
+        private readonly VideoPlayData mPlayData;
+        private readonly Action<VideoStatus> mOnStatusChanged;
+        private VideoPlayer mPlayer;
+        private VideoStatus mStatus = VideoStatus.Idle;
+        private int mDuration;
+
+        public VideoController(VideoPlayData playData, Action<VideoStatus> onStatusChanged) : base(true)
+        {
+            mPlayData = playData;
+            mOnStatusChanged = onStatusChanged;
+        }
+
+        public static void LoadResource(ValleTra.UI.Manager.ResourceManager resourceManager, Action onLoaded)
+        {
+            if (!sIsResourceLoaded)
+            {
+                sShader = FrameCallbackRenderer.LoadShader();
+                sIsResourceLoaded = true;
+            }
+            if (onLoaded != null)
+            {
+                onLoaded();
+            }
+        }
+
+        public static bool IsResourceLoaded()
+        {
+            return sIsResourceLoaded;
+        }
+
+        public VideoStatus Status { get { return mStatus; } }
+        public VideoPlayer Player { get { return mPlayer; } }
+        public Shader Shader { get { return sShader; } }
+        public int Duration { get { return mDuration; } }
+        public long CurrentPosition { get { return mPlayer != null ? mPlayer.GetCurrentPosition() : 0; } }
+
+        protected override string LogTag()
+        {
+            return "VideoController";
+        }
+
+        public override void OnEnter()
+        {
+            base.OnEnter();
+            VideoParam param = mPlayData.VideoParam;
+            var serviceType = param.playCategory == PlayCategory.Litchi ? PlayerService.PlayerServiceType.Litchi : PlayerService.PlayerServiceType.Dordator;
+            var service = (CppPlayerService)VRServiceManager.GetPlayerService(serviceType);
+            mPlayer = service.CreatePlayer();
+            if (mPlayer == null)
+            {
+                SetStatus(VideoStatus.Error);
+                return;
+            }
+            mPlayer.SetPlayerCallback(this);
+            mPlayer.Initialize((isSucceed) => Log("Initialize : " + isSucceed));
+            Prepare();
+        }
+
+        public override void OnExit()
+        {
+            base.OnExit();
+            if (mPlayer != null)
+            {
+                mPlayer.SetPlayerCallback(null);
+                mPlayer.Stop();
+                mPlayer.Uninitialize();
+                mPlayer = null;
+            }
+            mStatus = VideoStatus.Idle;
+        }
+
+        public override void OnUpdate(MonoBehaviour monoBehaviour)
+        {
+            if (mPlayer != null && (mStatus == VideoStatus.Playing || mStatus == VideoStatus.Paused))
+            {
+                mPlayer.CheckUpdate();
+            }
+        }
+
+        public override void OnApplicationQuit(MonoBehaviour monoBehaviour)
+        {
+            OnExit();
+        }
+
+        /// <summary>
+        /// A local video goes to the local player; a downloaded file, a VOD episode (the one the
+        /// model looked up, else the album) or a live channel to the online player.
+        /// </summary>
+        public void Prepare()
+        {
+            if (mPlayer == null)
+            {
+                return;
+            }
+            VideoParam param = mPlayData.VideoParam;
+            VideoPlayData.VideoInfoData input = mPlayData.InputVideoInfoData;
+            bool isPrepared;
+            SetStatus(VideoStatus.Preparing);
+            if (param.playCategory == PlayCategory.Litchi)
+            {
+                isPrepared = PlayerUtil.CastILitchiPlayer(mPlayer).Prepare(input.FilePath, true, 0);
+            }
+            else
+            {
+                SyleVoPlayer player = PlayerUtil.CastSyleVoPlayer(mPlayer);
+                int videoType = (int)param.panoramaType;
+                string c1 = param.channelId.ToString();
+                string s2 = input.VideoSrcStatistic != null ? input.VideoSrcStatistic.ToString() : string.Empty;
+                if (input.IsLocalFile)
+                {
+                    isPrepared = player.Prepare(input.FilePath, videoType, c1, s2, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
+                }
+                else if (param.dordatorPlayType == DordatorPlayType.Live)
+                {
+                    isPrepared = player.Prepare(param.albumAbstract.liveChnId, param.albumAbstract.liveVodId, false, 0, 0, videoType, c1, s2, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
+                }
+                else
+                {
+                    ulong tvId = param.episodeInfo != null ? param.episodeInfo.Item2.qpId : param.albumInfo.qpId;
+                    string vid = param.episodeInfo != null ? param.episodeInfo.Item2.vid : string.Empty;
+                    bool isVip = PlayerService.IsVipUser(VRServiceManager.GetLoginService().GetUserInfo());
+                    isPrepared = player.Prepare(param.albumInfo.qpId, tvId, vid, isVip, 0, 0, 0, videoType, c1, s2, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
+                }
+            }
+            Log("Prepare : " + isPrepared + ", " + input);
+            if (!isPrepared)
+            {
+                SetStatus(VideoStatus.Error);
+            }
+        }
+
+        public void Pause()
+        {
+            if (mPlayer != null && mStatus == VideoStatus.Playing)
+            {
+                mPlayer.Pause();
+            }
+        }
+
+        public void Resume()
+        {
+            if (mPlayer != null && (mStatus == VideoStatus.Paused || mStatus == VideoStatus.Completed))
+            {
+                mPlayer.Resume();
+            }
+        }
+
+        public void SeekTo(long position)
+        {
+            if (mPlayer != null)
+            {
+                mPlayer.SeekTo(position);
+            }
+        }
+
+        public void Stop()
+        {
+            if (mPlayer != null)
+            {
+                mPlayer.Stop();
+            }
+        }
+
+        public void OnPlayerEvent(string eventKey, object eventParam)
+        {
+            Log("OnPlayerEvent : " + eventKey + ", " + eventParam);
+            switch (eventKey)
+            {
+                case VideoPlayer.EventKeyOnPrepared:
+                    int.TryParse(eventParam as string, out mDuration);
+                    SetStatus(VideoStatus.Prepared);
+                    mPlayer.Start();
+                    break;
+                case VideoPlayer.EventKeyOnStarted:
+                    SetStatus(VideoStatus.Playing);
+                    VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnVideoStarted, mPlayData.InputVideoInfoData);
+                    break;
+                case VideoPlayer.EventKeyOnPaused:
+                    SetStatus(VideoStatus.Paused);
+                    break;
+                case VideoPlayer.EventKeyOnStopped:
+                    SetStatus(VideoStatus.Stopped);
+                    break;
+                case VideoPlayer.EventKeyOnCompleted:
+                    SetStatus(VideoStatus.Completed);
+                    break;
+                case VideoPlayer.EventKeyOnError:
+                    SetStatus(VideoStatus.Error);
+                    break;
+            }
+        }
+
+        private void SetStatus(VideoStatus status)
+        {
+            mStatus = status;
+            if (mOnStatusChanged != null)
+            {
+                mOnStatusChanged(status);
+            }
+        }
+    }
+}

@@ -1,0 +1,331 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using ValleTra.Lanlario;
+using ValleTra.ThreeD;
+using ValleTra.UFO;
+using VRStandardAssets.Utils;
+using Wellalia;
+using Xunit;
+using static ValleTra.LiveChatService;
+
+namespace ValleTra.Tests
+{
+    public class LiveShowTests
+    {
+        private static void Click(Transform button)
+        {
+            button.GetComponent<VRInteractiveItem>().Click();
+        }
+
+        [Fact]
+        public void EnteringALiveRoomJoinsItGetsItsMessagesEchoesSendsAndReconnectsWhenLost()
+        {
+            App.Start();
+            LiveChatService chat = VRServiceManager.GetLiveChatService();
+            var statuses = new List<LiveChatConnectStatusType>();
+            chat.SetCallback(null, statuses.Add, LiveChatCallbackFromType.ScreenModel);
+            var received = new List<LiveChatReceievedMessage>();
+            var room = new UFOVideoDataController(9001);
+            try
+            {
+                room.ConnectRoom(received.Add);
+                App.RunUntil(() => chat.mConnectStatus == LiveChatConnectStatusType.Connected);
+
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyReceived,
+                    "300001|{\"id\":1,\"r\":9001,\"ts\":5,\"u\":7,\"ct\":{\"op_userInfo\":{\"nick_name\":\"Ann\"},\"op_info\":{\"msg\":\"hi\"}}}");
+                App.RunUntil(() => received.Count == 1);
+                Assert.Equal("Ann", received[0].op_userInfo.nickName);
+                Assert.Equal("hi", received[0].op_info.content);
+                // A plain chat message that is one object, not an array, arrives once.
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyReceived, "51|{\"id\":2,\"r\":9001,\"st\":0,\"ts\":6,\"u\":8,\"ct\":\"plain\"}");
+                App.RunUntil(() => received.Count > 1);
+                Assert.Equal("plain", received.Single(m => m.msgType == LiveChatMessageType.ChatMsg).op_info.content);
+                received.Clear();
+
+                LiveChatSendMsgResult sent = null;
+                chat.SendChatMsg(new LiveChatMessageParam { roomId = 9001, content = "hello" }, r => sent = r);
+                App.RunUntil(() => sent != null);
+                Assert.True(sent.sendResult);
+                Assert.Equal("hello", received[0].op_info.content);
+
+                // Signed out, the room's own send finds no session and sends nothing.
+                room.SendMessage("dropped");
+                Host.RunFrames(20);
+                Assert.Single(received);
+
+                // A lost connection reconnects at once, and again on every failure while offline.
+                statuses.Clear();
+                Application.internetReachability = NetworkReachability.NotReachable;
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.ConnectLost).ToString());
+                App.RunUntil(() => statuses.Count(s => s == LiveChatConnectStatusType.ConnectFailure) >= 3);
+                Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+                App.RunUntil(() => statuses.Last() == LiveChatConnectStatusType.Connected);
+                Assert.Equal(LiveChatConnectStatusType.ConnectLost, statuses[0]);
+            }
+            finally
+            {
+                Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+                chat.SetCallback(null, null, LiveChatCallbackFromType.ScreenModel);
+                room.DisConnectRoom();
+                Host.RunFrames(2);
+            }
+        }
+
+        [Fact]
+        public void GiftListAndBackpackFillFromTheContentApiAndABoughtGiftIsRefusedUnpaid()
+        {
+            App.Start();
+            var model = (GiftGivingWidgetModel)WidgetModelMgr.GetWidgetModel(WidgetType.GiftGiving, PageType.None);
+            var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GiftGivingAsset")).AddComponent<GiftGivingWidgetView>();
+            try
+            {
+                model.RequestWidgetData(null, WidgetType.GiftGiving, new GiftGivingWidgetModel.ReqParam { giftType = GiftGivingWidgetModel.GiftType.Knapsack });
+                App.RunUntil(() => model.GetPackageItemCount(801) > 0);
+                Assert.Equal(1, model.GetPackageItemCount(821));
+
+                var gifts = model.GetGiftList(9001, GiftGivingWidgetModel.GiftType.Routine);
+                Assert.Equal(new[] { "Rose", "Cake", "Rocket" }, gifts.Select(g => g.GetName()));
+                view.CellGridAdapter.RefreshGiftCells(gifts.Cast<GiftGivingWidgetModel.IGiftData>().ToList());
+                App.RunUntil(() => view.CellGridAdapter.CurrentSelectedCellModel != null);
+                Assert.Equal(3, view.CellGridAdapter.Data.Count);
+                Assert.Equal("Rose", view.CellGridAdapter.CurrentSelectedCellModel.GetName());
+
+                object bought = null, given = null;
+                model.BuyAndGiveGift(7, "803", 1, 9001, false, ret => bought = ret);
+                model.GivePackageGift(7, "801", 1, 9001, false, ret => given = ret);
+                App.RunUntil(() => bought != null && given != null);
+                Assert.NotEqual(0, ((GiftGivingWidgetModel.RetParam)bought).retCode);
+                Assert.Equal(0, ((GiftGivingWidgetModel.RetParam)given).retCode);
+            }
+            finally
+            {
+                UnityEngine.Object.Destroy(view.gameObject);
+                GiftCellViewHolder.SSelectedCellViewHolder = null;
+                GiftCellViewHolder.SOverCellViewHolder = null;
+            }
+        }
+
+        [Fact]
+        public void GiftGridPagesDownUntilItsLastRowShows()
+        {
+            App.Start();
+            var model = (GiftGivingWidgetModel)WidgetModelMgr.GetWidgetModel(WidgetType.GiftGiving, PageType.None);
+            var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GiftGivingAsset")).AddComponent<GiftGivingWidgetView>();
+            try
+            {
+                // 9 gifts in rows of 4: two rows show, so one step down is needed for the ninth.
+                var routine = model.GetGiftList(9001, GiftGivingWidgetModel.GiftType.Routine);
+                var gifts = Enumerable.Repeat(routine, 3).SelectMany(g => g).Cast<GiftGivingWidgetModel.IGiftData>().ToList();
+                view.CellGridAdapter.RefreshGiftCells(gifts);
+                App.RunUntil(() => view.CellGridAdapter.Data.Count == 9);
+                Assert.False(view.CellGridAdapter.IsBottom);
+                view.CellGridAdapter.ScrollToNextLine();
+                Assert.True(view.CellGridAdapter.IsBottom);
+                Assert.False(view.CellGridAdapter.IsTop);
+            }
+            finally
+            {
+                UnityEngine.Object.Destroy(view.gameObject);
+                GiftCellViewHolder.SSelectedCellViewHolder = null;
+                GiftCellViewHolder.SOverCellViewHolder = null;
+            }
+        }
+
+        [Fact]
+        public void TaskAndExchangeRowsShowTheirStatesAndReportClicks()
+        {
+            App.Start();
+            var page = Resources.Load<GameObject>("giftBag");
+            var sprites = page.AddComponent<GiftBagSpriteTable>();
+            sprites.TaskNormal = new Sprite();
+            sprites.TaskCanntGet = new Sprite();
+            sprites.TaskGoted = new Sprite();
+            sprites.ProductChangeBtnNormal = new Sprite();
+            sprites.ProductChangeDisable = new Sprite();
+            sprites.ProductLockBtn = new Sprite();
+            object clicked = null;
+
+            qv_int_value count;
+            DordatorVideo.qvQueryLanlarioTasks("android", string.Empty, out count);
+            var taskPage = page.transform.Find("tasks/Page0").gameObject.AddComponent<TaskSlidePage>();
+            for (int i = 0; i < count.intValue; i++)
+            {
+                taskPage.transform.Find("task" + i).gameObject.AddComponent<TaskItem>();
+            }
+            var taskImages = new List<Image>();
+            for (int i = 0; i < count.intValue; i++)
+            {
+                qv_lanlario_task_info task;
+                DordatorVideo.qvGetLanlarioTaskInfo(i, out task);
+                task.MarshalData();
+                taskPage.Items[i].Init(sprites, t => clicked = t.taskId);
+                taskPage.Items[i].UpdateUIData(task);
+                taskImages.Add(taskPage.Items[i].transform.Find("beautyliveChangeBtn").GetComponent<Image>());
+            }
+            Assert.Equal(new[] { sprites.TaskNormal, sprites.TaskGoted, sprites.TaskCanntGet }, taskImages.Select(image => image.sprite));
+            Assert.Equal(new[] { true, false, false }, taskImages.Select(image => image.GetComponent<BoxCollider>().enabled));
+            Click(taskImages[0].transform);
+            Assert.Equal("t1", clicked);
+
+            DordatorVideo.qvQueryExchangeProducts(out count);
+            var exchangePage = page.transform.Find("exchange/Page0").gameObject.AddComponent<ChangeSlidePage>();
+            for (int i = 0; i <= count.intValue; i++)
+            {
+                exchangePage.transform.Find("product" + i).gameObject.AddComponent<ChangeItem>().Init(sprites, p => clicked = p.productId);
+            }
+            var productImages = new List<Image>();
+            for (int i = 0; i <= count.intValue; i++)
+            {
+                var product = new qv_exchange_product_info();
+                if (i < count.intValue)
+                {
+                    DordatorVideo.qvGetExchangeProductInfo(i, out product);
+                    product.MarshalData();
+                }
+                exchangePage.Items[i].UpdateUIData(product, 15);
+                productImages.Add(exchangePage.Items[i].transform.Find("beautyliveexChangeBtn").GetComponent<Image>());
+            }
+            Assert.Equal(new[] { sprites.ProductChangeBtnNormal, sprites.ProductChangeDisable, sprites.ProductLockBtn }, productImages.Select(image => image.sprite));
+            Assert.Equal(new[] { true, false, false }, productImages.Select(image => image.GetComponent<BoxCollider>().enabled));
+            Click(productImages[0].transform);
+            Assert.Equal("p1", clicked);
+        }
+
+        [Fact]
+        public void VoicePanelRecordsShowsTheTextAndSendingPostsItAsABarrage()
+        {
+            App.Start();
+            LiveChatService chat = VRServiceManager.GetLiveChatService();
+            var widget = Resources.Load<GameObject>("VoiceBarrageAsset").transform;
+            var model = new VoiceBarrageModel();
+            model.SetData(9, 9002);
+            var input = new VoiceInputPanel();
+            var send = new BarrageSendPanel();
+            try
+            {
+                input.Create(widget, "VoiceInputPanel", null, model);
+                string heard = null;
+                input.VoiceInputListener += text => heard = text;
+                input.ShowPanel(null);
+                Assert.Equal("倾听中", widget.Find("VoiceInputPanel/layout/beautyliveVoiceTextBg/Text").GetComponent<Text>().text);
+                App.PostNativeMessage(ASRService.MessageKeyResult, "hello everyone and you");
+                App.RunUntil(() => heard != null);
+                Assert.Equal("hello ever\nyone and y", widget.Find("VoiceInputPanel/layout/beautyliveVoiceTextBg/Text").GetComponent<Text>().text);
+                Assert.Equal("hello everyone and y", heard);
+
+                send.Create(widget, "BarrageSendPanel", null, model);
+                send.ShowPanel(new WellaliaTuple<string, float>(heard, 30f));
+                Assert.Equal(heard, widget.Find("BarrageSendPanel/layout/Text").GetComponent<Text>().text);
+                Click(widget.Find("BarrageSendPanel/layout/sendBtn"));
+                // The barrage waits for the chat's signed-in connection, then is published.
+                Host.RunFrames(5);
+                Assert.True(widget.Find("BarrageSendPanel").gameObject.activeSelf);
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.UserLoginConnected).ToString());
+                App.RunUntil(() => !widget.Find("BarrageSendPanel").gameObject.activeSelf);
+            }
+            finally
+            {
+                input.Destroy();
+                send.Destroy();
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.Disconnected).ToString());
+                App.RunUntil(() => chat.mConnectStatus == LiveChatConnectStatusType.Disconnected);
+            }
+        }
+
+        [Fact]
+        public void SignInPanelOpensWithTheBridgeLoginStateAndShowsTheSignInResult()
+        {
+            App.Start();
+            LoginController login = LoginController.GetInstance();
+            try
+            {
+                login.Show(null);
+                App.RunUntil(() => login.PageVisStatus == PageVisibleStatus.Visible);
+                LoginWidget panel = ScriptManager.GetInstance().UIWidgetLayer.GetComponentInChildren<LoginWidget>();
+                var viewer = panel.GetComponent<LoginWidgetViewer>();
+                Assert.False(VRServiceManager.GetLoginService().IsLogin());
+                Assert.Equal(LoginType.NotLogin, VRServiceManager.GetLoginService().GetLoginType());
+                Assert.Equal(string.Empty, viewer.UserName.text);
+                Assert.True(viewer.LoginBtn.Enabled);
+
+                Click(viewer.LoginBtn.transform);
+                Assert.Equal("未登录", viewer.ErrorTips.text);
+                Assert.True(viewer.LoginBtn.Enabled);
+
+                login.Hide();
+                Assert.False(panel.gameObject.activeSelf);
+                Assert.Equal(PageVisibleStatus.Invisible, login.PageVisStatus);
+            }
+            finally
+            {
+                login.Destroy();
+            }
+        }
+
+        [Fact]
+        public void ApngLoadsFromAFileUrlAndPlaysItsFramesWithTheirDelays()
+        {
+            App.Start();
+            string path = Path.Combine(Path.GetTempPath(), "two-frames-" + Guid.NewGuid() + ".png");
+            File.WriteAllBytes(path, TwoFrameApng());
+            var go = new GameObject("apng");
+            var image = go.AddComponent<RawImage>();
+            go.AddComponent<APNGLoader>().apngUrl = "file://" + path;
+            try
+            {
+                App.RunUntil(() => go.GetComponent<APNGPlayer>() != null);
+                var player = go.GetComponent<APNGPlayer>();
+                float started = Time.realtimeSinceStartup, completed = -1f;
+                player.OnComplete = p => completed = Time.realtimeSinceStartup;
+                Assert.NotNull(image.texture);
+                Assert.Equal(2, image.texture.width);
+                App.RunUntil(() => completed >= 0f);
+                // Frame delays 1/10 s and 2/10 s.
+                Assert.InRange(completed - started, 0.28f, 1.5f);
+            }
+            finally
+            {
+                UnityEngine.Object.Destroy(go);
+                File.Delete(path);
+            }
+        }
+
+        private static byte[] TwoFrameApng()
+        {
+            var bytes = new MemoryStream();
+            bytes.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+            void Chunk(string type, params byte[][] parts)
+            {
+                byte[] data = parts.SelectMany(p => p).ToArray();
+                bytes.Write(BigEndian(data.Length));
+                bytes.Write(System.Text.Encoding.ASCII.GetBytes(type));
+                bytes.Write(data);
+                bytes.Write(new byte[4]);
+            }
+            byte[] fcTL(int seq, short delayNum) => BigEndian(seq).Concat(BigEndian(2)).Concat(BigEndian(2)).Concat(new byte[8])
+                .Concat(new byte[] { (byte)(delayNum >> 8), (byte)delayNum, 0, 10, 0, 0 }).ToArray();
+            var pixels = new MemoryStream();
+            using (var zlib = new System.IO.Compression.ZLibStream(pixels, System.IO.Compression.CompressionLevel.Fastest, true))
+            {
+                zlib.Write(new byte[2 * 9]);
+            }
+            Chunk("IHDR", BigEndian(2), BigEndian(2), new byte[] { 8, 6, 0, 0, 0 });
+            Chunk("acTL", BigEndian(2), BigEndian(1));
+            Chunk("fcTL", fcTL(0, 1));
+            Chunk("IDAT", pixels.ToArray());
+            Chunk("fcTL", fcTL(1, 2));
+            Chunk("fdAT", BigEndian(2), pixels.ToArray());
+            Chunk("IEND");
+            return bytes.ToArray();
+        }
+
+        private static byte[] BigEndian(int value)
+        {
+            return new[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value };
+        }
+    }
+}

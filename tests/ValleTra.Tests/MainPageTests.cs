@@ -1,0 +1,328 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using ValleTra.ThreeD;
+using ValleTra.ThreeD.Widgets;
+using VRStandardAssets.Menu;
+using VRStandardAssets.Utils;
+using Xunit;
+
+namespace ValleTra.Tests
+{
+    /// <summary>
+    /// The main page and the 3D widgets around it. The prefabs are blank placeholders here, so
+    /// where a widget fills items the prefab would hold, the test puts those items under the
+    /// widget's object first.
+    /// </summary>
+    public class MainPageTests
+    {
+        /// <summary>
+        /// A widget's object (or a part of it by path), shown or hidden.
+        /// </summary>
+        private static GameObject Widget(string path)
+        {
+            GameObject root = GameObject.Find("ThreeDWidgets");
+            Transform found = root == null ? null : root.transform.Find(path);
+            return found == null ? null : found.gameObject;
+        }
+
+        private static string Text(GameObject root, string path)
+        {
+            Transform t = root.transform.Find(path);
+            return t == null ? null : t.GetComponent<Text>().text;
+        }
+
+        private static void ShowHomePage()
+        {
+            PageCtrlManager.GetInstance().ShowPage(new Navigator(ViewType.SelectFilm, PageType.Recommend, ViewType.SelectFilm, PageType.Recommend, WidgetType.None, null, false), true);
+        }
+
+        private static bool Click(GameObject button)
+        {
+            return button.GetComponent<VRInteractiveItem>().Click();
+        }
+
+        private static RecommendItemCtrl AddPosterSlot(GameObject widget, string name)
+        {
+            GameObject slot = new GameObject(name);
+            slot.transform.SetParent(widget.transform, false);
+            return slot.AddComponent<RecommendItemCtrl>();
+        }
+
+        [Fact]
+        public void MainPageFillsItsPostersFromTheRecommendCardAndShowsTheNoNetworkTipOnFirstUse()
+        {
+            App.Start();
+            App.RunUntil(() => Widget("primaryRecommend/list/poster3") != null && Text(Widget("primaryRecommend/list/poster3"), "nameText") == "River Town", 20);
+            GameObject[] posters = Enumerable.Range(0, 4).Select(i => Widget("primaryRecommend/list/poster" + i)).ToArray();
+            Assert.Equal(new[] { "Aurora Sky", "Night Concert", "Match Tonight", "River Town" }, posters.Select(p => Text(p, "nameText")));
+            Assert.Equal("VIP", Text(posters[0], "cornerPayType"));
+            Assert.Equal("全景", Text(posters[0], "corner3DType"));
+            Assert.False(posters[0].transform.Find("cornerLiveTime").gameObject.activeSelf);
+            Assert.Equal("直播", Text(posters[1], "cornerContent"));
+            Assert.Equal("直播中 共有 2万人正在看", Text(posters[1], "cornerLiveTime"));
+            Assert.StartsWith("直播未开始", Text(posters[2], "cornerLiveTime"));
+            Assert.Equal("专题", Text(posters[3], "cornerContent"));
+            // Nothing is queued for download, so every poster offers its download button.
+            Assert.All(posters, p => Assert.True(p.transform.Find("download").gameObject.activeSelf));
+            Assert.All(posters, p => Assert.False(p.transform.Find("downloaded").gameObject.activeSelf));
+
+            // The model was made on this device's first run, so offline it reports no network
+            // without asking the content API.
+            Application.internetReachability = NetworkReachability.NotReachable;
+            try
+            {
+                ShowHomePage();
+                App.RunUntil(() => ToastManager.GetInstance().CurrentToast != null && ToastManager.GetInstance().CurrentToast.Text == "Oops, 当前无网络连接请检查");
+                Assert.False(Widget("primaryRecommend/list").activeSelf);
+            }
+            finally
+            {
+                Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+                ToastManager.GetInstance().CurrentToast.Hide();
+            }
+            ShowHomePage();
+            App.RunUntil(() => Widget("primaryRecommend/list").activeSelf);
+        }
+
+        [Fact]
+        public void LeftRecommendCardFillsItsSlotsFromItsCard()
+        {
+            App.Start();
+            App.RunUntil(() => Widget("letftRecommendPoster") != null && Widget("letftRecommendPoster").activeSelf, 20);
+            GameObject card = Widget("letftRecommendPoster");
+            List<RecommendItemCtrl> slots = Enumerable.Range(0, 4).Select(i => AddPosterSlot(card, "poster" + i)).ToList();
+            try
+            {
+                // Shown again, the card asks for its content again and fills the slots in order;
+                // the card has three albums, so the fourth slot is hidden.
+                ShowHomePage();
+                App.RunUntil(() => slots[0].mItemView.Title.text == "River Town");
+                Assert.Equal(new[] { "River Town", "Glacier 360", "Harbor Lights" }, slots.Take(3).Select(s => s.mItemView.Title.text));
+                Assert.False(slots[3].gameObject.activeSelf);
+            }
+            finally
+            {
+                slots.ForEach(s => UnityEngine.Object.Destroy(s.gameObject));
+                Host.RunFrame();
+            }
+        }
+
+        private static GameObject AddButton(Transform parent, string name, string label)
+        {
+            GameObject button = new GameObject(name);
+            button.transform.SetParent(parent, false);
+            button.AddComponent<VRInteractiveItem>();
+            button.AddComponent<BoxCollider>();
+            button.AddComponent<Image>();
+            button.AddComponent<ImageButton>();
+            GameObject text = new GameObject("Text");
+            text.transform.SetParent(button.transform, false);
+            text.AddComponent<Text>().text = label;
+            return button;
+        }
+
+        [Fact]
+        public void CategoryTabsNameTheListCardsPageUpAndDownAndTellTheLandscapeListTheCard()
+        {
+            App.Start();
+            PageCtrlManager.GetInstance().SwitchToPage(PageType.Second, WidgetType.None, null, null);
+            ListTabWidget tabs = new ListTabWidget();
+            GameObject root = new GameObject("listTab");
+            try
+            {
+                App.RunUntil(() => Widget("ListPageLandScape") != null);
+                GameObject landscape = Widget("ListPageLandScape");
+                List<RecommendItemCtrl> slots = Enumerable.Range(0, 3).Select(i => AddPosterSlot(landscape, "poster" + i)).ToList();
+
+                // The tab widget as its prefab holds it: two pages of three tabs, and up/down.
+                root.AddComponent<ListTabWidgetView>();
+                root.AddComponent<SlideView>();
+                AddButton(root.transform, "up", string.Empty);
+                AddButton(root.transform, "down", string.Empty);
+                for (int p = 0; p < 2; p++)
+                {
+                    GameObject page = new GameObject("Page" + p);
+                    page.transform.SetParent(root.transform, false);
+                    page.AddComponent<RectTransform>();
+                    page.AddComponent<CanvasGroup>();
+                    for (int b = 0; b < 3; b++)
+                    {
+                        AddButton(page.transform, "tab" + b, string.Empty);
+                    }
+                    page.AddComponent<ListTabPage>();
+                }
+                tabs.WidgetObj = root;
+                tabs.OnCreate(null);
+                Host.RunFrame();
+                List<qv_card_info> cards = new List<qv_card_info>();
+                Assert.Equal(0, VRServiceManager.GetTVApiService().GetPageCards(2, cards));
+                tabs.OnMessage(new WidgetMessageData(WidgetType.None, WidgetMessageKey.BroadcastShowPage, cards));
+                tabs.OnShow(null);
+                ListTabPage[] pages = root.GetComponentsInChildren<ListTabPage>(true);
+                Assert.Equal(new[] { "Movie", "Serie", "Live " }, pages[0].Labels.Select(l => l.text));
+                Assert.False(root.transform.Find("up").GetComponent<BoxCollider>().enabled);
+                Assert.True(root.transform.Find("down").GetComponent<BoxCollider>().enabled);
+
+                // A swipe up selects the next tab; the landscape list shows that tab's card.
+                VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnGlobalSwipe, VRInput.SwipeDirection.UP);
+                App.RunUntil(() => slots[0].mItemView.Title.text == "River Town");
+                Assert.Equal(new[] { "River Town", "Glacier 360", "Harbor Lights" }, slots.Select(s => s.mItemView.Title.text));
+                Assert.True(landscape.activeSelf);
+
+                // Past the page's last tab the next page slides in with the remaining cards.
+                VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnGlobalSwipe, VRInput.SwipeDirection.UP);
+                VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnGlobalSwipe, VRInput.SwipeDirection.UP);
+                App.RunUntil(() => pages[1].gameObject.activeSelf && pages[1].Labels[0].text == "Top r" && ListTabWidget.mCurBtn == pages[1].Buttons[0]);
+                Assert.Equal("New r", pages[1].Labels[1].text);
+                Assert.False(pages[1].Labels[2].gameObject.activeSelf);
+                Assert.True(root.transform.Find("up").GetComponent<BoxCollider>().enabled);
+                Assert.False(root.transform.Find("down").GetComponent<BoxCollider>().enabled);
+                App.RunUntil(() => slots[0].mItemView.Title.text == "Harbor Lights");
+
+                // A swipe down from the first tab goes back a page, to its last tab.
+                VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnGlobalSwipe, VRInput.SwipeDirection.DOWN);
+                App.RunUntil(() => ListTabWidget.mCurBtn == pages[0].Buttons[2]);
+                Assert.Equal("Movie", pages[0].Labels[0].text);
+                slots.ForEach(s => UnityEngine.Object.Destroy(s.gameObject));
+            }
+            finally
+            {
+                VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageServiceKeys.OnClickPosterListTab, (MessageService.MessageReceiver)Delegate.CreateDelegate(typeof(MessageService.MessageReceiver), tabs, "OnClickTabs"));
+                VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageServiceKeys.OnGlobalSwipe, (MessageService.MessageReceiver)Delegate.CreateDelegate(typeof(MessageService.MessageReceiver), tabs, "OnGlobalSwipe"));
+                UnityEngine.Object.Destroy(root);
+                ViewManager.GetInstance().BackToHome();
+                Host.RunFrame();
+            }
+        }
+
+        [Fact]
+        public void WatchHistoryPanelAndPageFillFromPlayRecordsAndAnItemOpensItsVideo()
+        {
+            App.Start();
+            // A poster of the main page's history panel opens its album once the records are in.
+            App.RunUntil(() => Widget("history/poster1/play") != null, 20);
+            try
+            {
+                // The play button shows while the gaze is on the poster.
+                App.RunUntil(() =>
+                {
+                    Widget("history/poster1").GetComponent<VRInteractiveItem>().Over();
+                    return Click(Widget("history/poster1/play")) && PageCtrlManager.GetInstance().CurrentPage == PageType.VideoPage;
+                });
+                Assert.Equal(ViewType.PlayFilm, ViewManager.GetInstance().CurrentView);
+            }
+            finally
+            {
+                ViewManager.GetInstance().BackToHome();
+                Host.RunFrame();
+            }
+
+            PageCtrlManager.GetInstance().SwitchToPage(PageType.History, WidgetType.PrimaryHistory, null, null);
+            try
+            {
+                App.RunUntil(() => Widget("listPageVertical") != null);
+                GameObject list = Widget("listPageVertical");
+                List<SubHistoryPageItem> tiles = new List<SubHistoryPageItem>();
+                for (int i = 0; i < 4; i++)
+                {
+                    GameObject tile = new GameObject("listPageVerticalItem" + i);
+                    tile.transform.SetParent(list.transform.Find("subListPage0"), false);
+                    tile.AddComponent<DataItem>();
+                    tiles.Add(tile.AddComponent<SubHistoryPageItem>());
+                }
+                PageCtrlManager.GetInstance().SwitchToPage(PageType.History, WidgetType.PrimaryHistory, null, null);
+                App.RunUntil(() => tiles[0].GetComponent<TextMesh>().text == "River Town");
+                Assert.Equal(new[] { "River Town", "Harbor Lights", "Glacier 360" }, tiles.Take(3).Select(t => t.GetComponent<TextMesh>().text));
+                Assert.False(tiles[3].gameObject.activeSelf);
+
+                Assert.True(Click(tiles[1].transform.Find("listPagePostPlay").gameObject));
+                Assert.Equal(ViewType.PlayFilm, ViewManager.GetInstance().CurrentView);
+                Assert.Equal(PageType.VideoPage, PageCtrlManager.GetInstance().CurrentPage);
+            }
+            finally
+            {
+                ViewManager.GetInstance().BackToHome();
+                Host.RunFrame();
+            }
+            Assert.Equal(PageType.Recommend, PageCtrlManager.GetInstance().CurrentPage);
+        }
+
+        [Fact]
+        public void DetailBlankPageShowsLoadingThenTheErrorAndItsRetryAsksAgain()
+        {
+            App.Start();
+            int requests = 0;
+            BasePageCtrl page = PageCtrlManager.GetInstance().CurrentPageBaseCtrl;
+            page.ShowWidget(WidgetType.DetailPageBlank, new DetailBlankParam(DetailBlankPageSource.SourceDetail, DetailBlankPageType.TypeLoading, null));
+            try
+            {
+                App.RunUntil(() => Widget("blank") != null && Widget("blank").activeSelf);
+                GameObject blank = Widget("blank");
+                Assert.True(blank.transform.Find("blank/loading").gameObject.activeSelf);
+                Assert.False(blank.transform.Find("blank/blank1").gameObject.activeSelf);
+
+                // The request failed: the error page's retry runs the request again.
+                page.SendMessageToWidget(WidgetType.DetailPageBlank, new WidgetMessageData(WidgetType.None, WidgetMessageKey.DetailBlankToNetworkError,
+                    new DetailBlankParam(DetailBlankPageSource.SourceDetail, DetailBlankPageType.TypeNetworkError, null, () => requests++)));
+                Assert.True(blank.transform.Find("blank/blank1").gameObject.activeSelf);
+                Assert.True(Click(blank.transform.Find("blank/blank1/retryButton").gameObject));
+                Assert.Equal(1, requests);
+
+                // Shown straight on the error page (an empty page), its retry is the shown one's.
+                page.ShowWidget(WidgetType.DetailPageBlank, new DetailBlankParam(DetailBlankPageSource.SourceDetail, DetailBlankPageType.TypeNetworkError, null, () => requests += 10));
+                Assert.True(Click(blank.transform.Find("blank/blank1/retryButton").gameObject));
+                Assert.Equal(11, requests);
+            }
+            finally
+            {
+                WidgetCtrlManager.GetInstance().HideWidget(WidgetType.DetailPageBlank);
+            }
+        }
+
+        [Fact]
+        public void BottomBarLeavesForThe2DSceneAndTheDebugPanelSetsTheBackDoor()
+        {
+            App.Start();
+            App.RunUntil(() => Widget("BottomNavBar") != null && Widget("BottomNavBar").activeSelf, 20);
+            SceneManager scenes = ScriptManager.GetInstance().SceneMgr;
+            Assert.True(Click(Widget("BottomNavBar/bar/quit")));
+            try
+            {
+                Assert.Equal(SceneType.TwoDScene, scenes.CurrentSceneType);
+            }
+            finally
+            {
+                scenes.SwitchToPreviousScene();
+            }
+            Assert.Equal(SceneType.ThreeDScene, scenes.CurrentSceneType);
+
+            int server = PlayerPrefs.GetInt(PlayerPrefsKey.BackDoorServerPrefStr, -1);
+            string pingback = PlayerPrefs.GetString(PlayerPrefsKey.BackDoorPingbackPrefStr, null);
+            int logLevel = PlayerPrefs.GetInt(PlayerPrefsKey.BackDoorLogLevelPrefStr, -1);
+            PageCtrlManager.GetInstance().CurrentPageBaseCtrl.ShowWidget(WidgetType.DebugWidget);
+            try
+            {
+                App.RunUntil(() => Widget("DebugPanel") != null);
+                DebugPanel panel = Widget("DebugPanel").GetComponent<DebugPanel>();
+                Assert.True(Click(panel.BackendSwitchTest.gameObject));
+                Assert.Equal(1, PlayerPrefs.GetInt(PlayerPrefsKey.BackDoorServerPrefStr, -1));
+                Assert.True(Click(panel.BackendSwitchRelease.gameObject));
+                Assert.Equal(0, PlayerPrefs.GetInt(PlayerPrefsKey.BackDoorServerPrefStr, -1));
+                Assert.True(Click(panel.StatisticSwitchTest.gameObject));
+                Assert.Equal("4", PlayerPrefs.GetString(PlayerPrefsKey.BackDoorPingbackPrefStr, null));
+                Assert.True(Click(panel.LogLevelSwitchWarning.gameObject));
+                Assert.Equal(5, PlayerPrefs.GetInt(PlayerPrefsKey.BackDoorLogLevelPrefStr, -1));
+            }
+            finally
+            {
+                WidgetCtrlManager.GetInstance().HideWidget(WidgetType.DebugWidget);
+                if (server < 0) PlayerPrefs.DeleteKey(PlayerPrefsKey.BackDoorServerPrefStr); else PlayerPrefs.SetInt(PlayerPrefsKey.BackDoorServerPrefStr, server);
+                if (pingback == null) PlayerPrefs.DeleteKey(PlayerPrefsKey.BackDoorPingbackPrefStr); else PlayerPrefs.SetString(PlayerPrefsKey.BackDoorPingbackPrefStr, pingback);
+                if (logLevel < 0) PlayerPrefs.DeleteKey(PlayerPrefsKey.BackDoorLogLevelPrefStr); else PlayerPrefs.SetInt(PlayerPrefsKey.BackDoorLogLevelPrefStr, logLevel);
+            }
+        }
+    }
+}

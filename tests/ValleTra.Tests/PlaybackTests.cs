@@ -1,0 +1,268 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Threading.Tasks;
+using UnityEngine;
+using ValleTra.ThreeD;
+using ValleTra.ThreeD.Widgets;
+using VRStandardAssets.Utils;
+using Xunit;
+
+namespace ValleTra.Tests
+{
+    /// <summary>
+    /// The play page: a chosen video opens the page of its type, the native player's events drive
+    /// it through the message bus, an ended video goes on to the next, and the page's dialogs.
+    /// </summary>
+    public class PlaybackTests
+    {
+        private static UiVideoSrcStatistic.VideoSrcStatistic Src()
+        {
+            return new UiVideoSrcStatistic.VideoSrcStatistic(StatisticDict.VideoSourceL1.ThreeD, StatisticDict.VideoSourceL2.home_channel_list, "home_channel_list", "test", "test");
+        }
+
+        private static SubVideoPage Play(VideoPlayData.VideoInfoData video)
+        {
+            App.Start();
+            ViewManager.GetInstance().SwithchToView(ViewType.PlayFilm, PageType.VideoPage, WidgetType.None, video);
+            App.RunUntil(() => VideoPlayWidgetCtrl.CurrentPage != null && VideoPlayWidgetCtrl.CurrentPage.VideoCtrl.Status == VideoController.VideoStatus.Playing);
+            return VideoPlayWidgetCtrl.CurrentPage;
+        }
+
+        private static void Leave()
+        {
+            ViewManager.GetInstance().BackToHome();
+            Host.RunFrames(2);
+        }
+
+        [Fact]
+        public void PosterAlbumPlaysPausesSeeksAndStops()
+        {
+            var album = new UiAlbumAbstract { qpId = 10002, chnId = 2, name = "River Town" };
+            SubVideoPage page = Play(new VideoPlayData.VideoInfoData(album, VideoPlayData.VideoSourceType.Default, Src()));
+            try
+            {
+                Assert.Same(page, ScriptManager.GetInstance().SubVideoPage);
+                Assert.IsNotType<SubPanoramaPage>(page);
+                VideoController video = page.VideoCtrl;
+                long start = video.CurrentPosition;
+                Host.RunUntil(() => video.CurrentPosition > start + 150, 3f);
+                Assert.True(video.CurrentPosition > start + 150);
+                Assert.Equal(60000, video.Duration);
+
+                video.Pause();
+                App.RunUntil(() => video.Status == VideoController.VideoStatus.Paused);
+                video.SeekTo(30000);
+                Host.RunFrames(3);
+                Assert.Equal(30000, video.CurrentPosition);
+                video.Stop();
+                App.RunUntil(() => video.Status == VideoController.VideoStatus.Stopped);
+            }
+            finally
+            {
+                Leave();
+            }
+            Assert.Null(VideoPlayWidgetCtrl.CurrentPage);
+        }
+
+        [Fact]
+        public void PanoramaAlbumOpensThePanoramaPageAndFramesReachTheRenderer()
+        {
+            var album = new UiAlbumAbstract { qpId = 10003, chnId = 5, name = "Glacier 360", videoType = (uint)VideoType.Panorama360 };
+            SubVideoPage page = Play(new VideoPlayData.VideoInfoData(album, VideoPlayData.VideoSourceType.Default, Src()));
+            try
+            {
+                Assert.IsType<SubPanoramaPage>(page);
+                Assert.True(ScriptManager.GetInstance().SubPanoramaPage.IsOn());
+                VideoPlayer player = page.VideoCtrl.Player;
+                Assert.Equal(RenderType.FrameCallback_CPU, player.GetRenderType());
+                App.RunUntil(() => player.GetRenderTexture() != null && player.GetRenderTexture().width == 1920);
+                Assert.Equal(1080, player.GetRenderTexture().height);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
+        [Fact]
+        public void LocalFilePlaysThroughTheMediaSurface()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                SubVideoPage page = Play(new VideoPlayData.VideoInfoData(file, "clip", 0, 0, 0, 0, 0, 0, 0, 0, null));
+                VideoPlayer player = page.VideoCtrl.Player;
+                Assert.IsAssignableFrom<ILitchiPlayer>(player);
+                Assert.Equal(RenderType.SurfaceTexture, player.GetRenderType());
+                App.RunUntil(() => player.GetRenderTexture().name.StartsWith("SurfaceTextureRenderer.VideoTexture"));
+            }
+            finally
+            {
+                Leave();
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void EndedVideoGoesOnToTheNextEpisodeThenToTheGuessLikeAlbum()
+        {
+            var started = new List<VideoPlayData.VideoInfoData>();
+            MessageService.MessageReceiver onStarted = (msg) => started.Add((VideoPlayData.VideoInfoData)msg);
+            var album = new UiAlbumAbstract { qpId = 10002, chnId = 2, name = "River Town" };
+            SubVideoPage page = Play(new VideoPlayData.VideoInfoData(album, VideoPlayData.VideoSourceType.Default, Src(), 0, -1));
+            VRServiceManager.GetMessageService().RegisterMessageReceiver(MessageServiceKeys.OnVideoStarted, onStarted);
+            try
+            {
+                page.VideoCtrl.SeekTo(page.VideoCtrl.Duration);
+                App.RunUntil(() => started.Count == 1);
+                Assert.Equal(10002ul, started[0].AlbumAbstract.qpId);
+                Assert.Equal(1, started[0].Episode);
+                Assert.Null(page.VideoCtrl.Player);
+
+                ViewManager.GetInstance().BackToHome();
+                page = Play(new VideoPlayData.VideoInfoData(album, VideoPlayData.VideoSourceType.Default, Src(), 2, -1));
+                page.VideoCtrl.SeekTo(page.VideoCtrl.Duration);
+                App.RunUntil(() => started.Count == 3);
+                Assert.Equal(10001ul, started[2].AlbumAbstract.qpId);
+                Assert.Equal(VideoPlayData.VideoSourceType.RelatedVideo, started[2].VideoSourceType);
+            }
+            finally
+            {
+                VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageServiceKeys.OnVideoStarted, onStarted);
+                Leave();
+            }
+        }
+
+        [Fact]
+        public void PlayRequestFromTheNativeSideOpensTheVideoPage()
+        {
+            App.Start();
+            try
+            {
+                TwoDVideoPlayMessageHandler.GetInstance().HandleTwoDPlayMessage("{\"VrPage\":1,\"ChnId\":1,\"AlbumQpId\":10001,\"Order\":1,\"Title\":\"Harbor Lights\"}");
+                App.RunUntil(() => VideoPlayWidgetCtrl.CurrentPage != null && VideoPlayWidgetCtrl.CurrentPage.VideoCtrl.Status == VideoController.VideoStatus.Playing);
+                Assert.Equal(PageType.VideoPage, PageCtrlManager.GetInstance().CurrentPage);
+            }
+            finally
+            {
+                TwoDVideoPlayMessageHandler.GetInstance().Init();
+                Leave();
+            }
+        }
+
+        private class DialogHost : DialogController.DialogCallback
+        {
+            public int allClosed;
+            public bool backShown = true;
+            public void OnAllDialogClosed() { allClosed++; }
+            public void ShowBackBtnForDialog(bool isShow) { backShown = isShow; }
+        }
+
+        private static GameObject DialogObj()
+        {
+            return GameObject.Find(DialogBoxConfig.PrefabName + "_" + ValleTra.DialogType.Alert + "_" + PageCtrlManager.GetInstance().CurrentPage);
+        }
+
+        [Fact]
+        public void DialogsReplaceEachOtherAndRunTheChosenButton()
+        {
+            App.Start();
+            var host = new DialogHost();
+            var dialogs = new DialogController(true, host);
+            string clicked = null;
+            dialogs.ShowDialog(DialogController.DialogType.VideoCellular, () => clicked = "continue", () => clicked = "exit", () => clicked = "closed-cellular");
+            Assert.False(host.backShown);
+            dialogs.ShowDialog(DialogController.DialogType.VideoRetry, () => clicked = "retry", () => clicked = "cancel", null);
+            Assert.Equal(DialogController.DialogType.VideoRetry, dialogs.CurrentDialog());
+            App.RunUntil(() => DialogObj() != null);
+            Assert.Null(clicked);
+
+            DialogObj().transform.Find(DialogBox.NegativeButtonName).GetComponent<VRInteractiveItem>().Click();
+            Assert.Equal("cancel", clicked);
+            Assert.False(dialogs.IsShowingDialog());
+            Assert.Equal(1, host.allClosed);
+            Assert.True(host.backShown);
+            Host.RunFrames(2);
+            Assert.Null(DialogObj());
+        }
+
+        [Fact]
+        public void MovieHallListLoadsAndItsResourcesDownloadFromTheLocalServer()
+        {
+            App.Start();
+            var requests = new List<string>();
+            var listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:8780/halls/");
+            listener.Start();
+            Task.Run(() =>
+            {
+                while (listener.IsListening)
+                {
+                    try
+                    {
+                        HttpListenerContext context = listener.GetContext();
+                        lock (requests) { requests.Add(context.Request.Url.PathAndQuery); }
+                        byte[] body = new byte[2048];
+                        context.Response.ContentLength64 = body.Length;
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                        context.Response.Close();
+                    }
+                    catch (Exception)
+                    {
+                        return;
+                    }
+                }
+            });
+            var downloaded = new List<string>();
+            MessageService.MessageReceiver onDownloaded = (msg) => { lock (downloaded) { downloaded.Add((string)msg); } };
+            VRServiceManager.GetMessageService().RegisterMessageReceiver(MessageServiceKeys.OnMovieHallTexDownloaded, onDownloaded);
+            try
+            {
+                MovieHallManager halls = ScriptManager.GetInstance().MovieHallMgr;
+                VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnStartDownLoadResources, null);
+                App.RunUntil(() => { lock (downloaded) { return downloaded.Count == 2; } });
+                Assert.Equal(new[] { "hall-1", "hall-2" }, downloaded.ToArray());
+                Assert.Contains(requests, r => r.StartsWith("/halls/hall-1.bundle?ppid="));
+                Assert.True(halls.IsMovieHall("hall-2"));
+                Assert.True(halls.CheckDownloadFileExist("hall-1"));
+                Assert.False(halls.bHasUnDownloadFile());
+            }
+            finally
+            {
+                VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageServiceKeys.OnMovieHallTexDownloaded, onDownloaded);
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void PlayGuideStepsFromPlayToQuitAndIsStoredAsDone()
+        {
+            App.Start();
+            ViewManager.GetInstance().BackToHome();
+            ViewManager.GetInstance().SwithchToView(ViewType.UserGuide, PageType.UserGuide, WidgetType.None, null);
+            try
+            {
+                App.RunUntil(() => WidgetCtrlManager.GetInstance().GetWidgetStatus(WidgetType.VideoPlayGuide) == WidgetStatus.Show);
+                var view = GameObject.Find("ThreeDWidgets").transform.Find(UserGuideConfig.VideoPlayGuidePrefab).GetComponent<VideoPlayGuideView>();
+                Assert.True(view.GuidePlay.activeSelf);
+                Assert.False(view.GuidePlayImage.activeSelf);
+
+                view.PlayBtn.GetComponent<VRInteractiveItem>().Click();
+                Assert.False(view.GuidePlay.activeSelf);
+                Assert.True(view.GuidePlayImage.activeSelf);
+                Assert.False(GuideWidgetController.IsGuideDone());
+
+                view.GuideQuitBtn.GetComponent<VRInteractiveItem>().Click();
+                Assert.True(GuideWidgetController.IsGuideDone());
+                Assert.Equal(ViewType.SelectFilm, ViewManager.GetInstance().CurrentView);
+            }
+            finally
+            {
+                PlayerPrefs.DeleteKey(UserGuideConfig.VideoPlayGuideKey);
+                Leave();
+            }
+        }
+    }
+}
