@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using UnityEngine;
@@ -263,6 +264,49 @@ namespace ValleTra.Tests
                 PlayerPrefs.DeleteKey(UserGuideConfig.VideoPlayGuideKey);
                 Leave();
             }
+        }
+
+        [Fact]
+        public void EpisodePagesPlayTheChosenEpisodeAndAGuessLikeClickIsCountedAndOpensItsAlbum()
+        {
+            var started = new List<VideoPlayData.VideoInfoData>();
+            MessageService.MessageReceiver onStarted = (msg) => started.Add((VideoPlayData.VideoInfoData)msg);
+            var album = new UiAlbumAbstract { qpId = 10007, chnId = 2, name = "Long River" };
+            Play(new VideoPlayData.VideoInfoData(album, VideoPlayData.VideoSourceType.Default, Src(), 0, -1));
+            VRServiceManager.GetMessageService().RegisterMessageReceiver(MessageServiceKeys.OnVideoStarted, onStarted);
+            string statisticFile = Path.Combine(Application.persistentDataPath, "statistic", "act.txt");
+            try
+            {
+                Transform widgets = GameObject.Find("ThreeDWidgets").transform;
+                var episodes = widgets.Find(PlayRightLabelConfig.AssetName).GetComponent<ListEpisodeViewer>();
+                App.RunUntil(() => episodes.Pages[0].Buttons[9].gameObject.activeSelf);
+                episodes.ButtonDown.GetComponent<VRInteractiveItem>().Click();
+                ListEpisodePage second = episodes.Pages[1];
+                Assert.Equal(new[] { true, true, false }, new[] { 0, 1, 2 }.Select(i => second.Buttons[i].gameObject.activeSelf));
+                Assert.Equal("12", second.Buttons[1].transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
+                second.Buttons[1].GetComponent<VRInteractiveItem>().Click();
+                App.RunUntil(() => started.Count == 1);
+                Assert.Equal(10007ul, started[0].AlbumAbstract.qpId);
+                Assert.Equal(11, started[0].Episode);
+
+                Transform likes = widgets.Find(PlayLikeListConfig.AssetPrefabName);
+                App.RunUntil(() => likes.Find("content1").gameObject.activeSelf);
+                Assert.Equal("Harbor Lights", likes.Find("content1/selectLabel/Text").GetComponent<UnityEngine.UI.Text>().text);
+                Assert.False(likes.Find("content2").gameObject.activeSelf);
+                likes.Find("content1/Poster/play").GetComponent<VRInteractiveItem>().Click();
+                App.RunUntil(() => started.Count == 2);
+                Assert.Equal(10001ul, started[1].AlbumAbstract.qpId);
+                Assert.Equal(VideoPlayData.VideoSourceType.RelatedVideo, started[1].VideoSourceType);
+            }
+            finally
+            {
+                VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageServiceKeys.OnVideoStarted, onStarted);
+                Leave();
+            }
+            // The click statistic is in the worker's cache file once a pause saves it.
+            Host.Pause(true);
+            App.RunUntil(() => { try { return File.ReadAllText(statisticFile).Contains("rpage=vr_videoplay&block=vr_list&rseat=vr_related_play&position=1"); } catch (IOException) { return false; } });
+            Host.Pause(false);
         }
     }
 }

@@ -22,7 +22,7 @@ namespace ValleTra.ThreeD
             { PageType.Local, () => new BasePageCtrl(PageType.Local, RPAGE.VR_Loacl_Play_Page, new WidgetInfo(WidgetType.TopMainNav), new WidgetInfo(WidgetType.LocalVideoTab), new WidgetInfo(WidgetType.LocalVideoList), new WidgetInfo(WidgetType.BottomNavBar)) },
             { PageType.History, () => new BasePageCtrl(PageType.History, RPAGE.VR_History_Page, new WidgetInfo(WidgetType.HistoryList), new WidgetInfo(WidgetType.BottomNavBar)) },
             { PageType.Panorama, () => new BasePageCtrl(PageType.Panorama, RPAGE.VR_Video_Play_Page, new WidgetInfo(WidgetType.VideoPlay)) },
-            { PageType.VideoPage, () => new BasePageCtrl(PageType.VideoPage, RPAGE.VR_Video_Play_Page, new WidgetInfo(WidgetType.VideoPlay)) },
+            { PageType.VideoPage, () => new BasePageCtrl(PageType.VideoPage, RPAGE.VR_Video_Play_Page, new WidgetInfo(WidgetType.VideoPlay), new WidgetInfo(WidgetType.PlayLeftLabel), new WidgetInfo(WidgetType.PlayRightLabel)) },
             { PageType.UFOPage, () => new BasePageCtrl(PageType.UFOPage, RPAGE.VR_LIST_BEAUTYLIVE, new WidgetInfo(WidgetType.UFOVideoEntry)) },
             { PageType.UserGuide, () => new BasePageCtrl(PageType.UserGuide, RPAGE.VR_Tutorial_Page, new WidgetInfo(WidgetType.VideoPlayGuide)) },
             { PageType.HealTip, () => new BasePageCtrl(PageType.HealTip, RPAGE.VR_Health_Page, new WidgetInfo(WidgetType.HealthTip)) },

@@ -31,6 +31,8 @@ namespace ValleTra.ThreeD
             { WidgetType.DownloadPlay, "DownloadPanelWidgetAnthology" },
             { WidgetType.VideoPlay, "VideoPlayWidgetCtrl" },
             { WidgetType.VideoPlayGuide, "GuideWidgetController" },
+            { WidgetType.PlayLeftLabel, "PlayLikeListWidget" },
+            { WidgetType.PlayRightLabel, "PlayRightLabelWidget" },
         };
 
         private static Type[] sTypes;
