@@ -37,10 +37,5 @@ namespace ValleTra
             mWidgetObj.transform.FindChild("tipText").GetComponent<Text>().text = TipType == AbnormalTipType.NoNetwork ? NoNetworkText : NoContentText;
             mWidgetObj.SetActive(TipType != AbnormalTipType.None);
         }
-
-        public override void OnHide(Navigator nav)
-        {
-            mWidgetObj.SetActive(false);
-        }
     }
 }

@@ -19,6 +19,7 @@ namespace ValleTra
         public override string AbName { get { return HistoryConfig.mListPageAssetBundlebName; } }
         public override string AssetName { get { return HistoryConfig.mHistorySubPagePrefabName; } }
         public override string StatisticsWidgetName { get { return "vr_history_list"; } }
+        protected override bool FreezesColliders { get { return true; } }
 
         public override void OnCreate(Navigator nav)
         {
@@ -72,21 +73,6 @@ namespace ValleTra
                 }
                 items[i].gameObject.SetActive(filled);
             }
-        }
-
-        public override void OnHide(Navigator nav)
-        {
-            mWidgetObj.SetActive(false);
-        }
-
-        public override void OnFreeze(Navigator nav)
-        {
-            Util.SetCollider(mWidgetObj, false, false);
-        }
-
-        public override void OnUnFreeze(Navigator nav)
-        {
-            Util.SetCollider(mWidgetObj, true, false);
         }
 
         /// <summary>

@@ -18,8 +18,6 @@ namespace ValleTra
         public override string AssetName { get { return "ListPagePortrait"; } }
         public override string StatisticsWidgetName { get { return GetBlock(); } }
 
-        public qv_card_info CardInfo { get { return mCardInfo; } }
-
         public string GetBlock()
         {
             return mHasCard ? mCardInfo.block : string.Empty;
@@ -47,25 +45,7 @@ namespace ValleTra
             }
         }
 
-        public override void OnShow(Navigator nav)
-        {
-            mWidgetObj.SetActive(true);
-        }
-
-        public override void OnHide(Navigator nav)
-        {
-            mWidgetObj.SetActive(false);
-        }
-
-        public override void OnFreeze(Navigator nav)
-        {
-            Util.SetCollider(mWidgetObj, false, false);
-        }
-
-        public override void OnUnFreeze(Navigator nav)
-        {
-            Util.SetCollider(mWidgetObj, true, false);
-        }
+        protected override bool FreezesColliders { get { return true; } }
 
         public override void OnMessage(WidgetMessageData messageData)
         {

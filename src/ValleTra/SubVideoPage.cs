@@ -16,8 +16,6 @@ namespace ValleTra
         private Action mOnExit;
 
         public VideoController VideoCtrl { get { return mVideoController; } }
-        public DialogController DialogCtrl { get { return mDialogController; } }
-        public UILayerController UILayerCtrl { get { return mUILayerController; } }
 
         /// <summary>
         /// pageObjs are the loader's slots; the last one holds the page's UI layer.

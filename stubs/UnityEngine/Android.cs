@@ -37,7 +37,6 @@ namespace UnityEngine
         public void Set<T>(string fieldName, T val) => Log("set " + mClassName + "." + fieldName, new object[] { val });
         public T GetStatic<T>(string fieldName) { Log("get " + mClassName + "." + fieldName, null); return Result<T>(fieldName); }
         public void SetStatic<T>(string fieldName, T val) => Log("set " + mClassName + "." + fieldName, new object[] { val });
-        public IntPtr GetRawObject() => IntPtr.Zero;
         public void Dispose() { }
         public override string ToString() => mClassName;
     }

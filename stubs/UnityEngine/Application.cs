@@ -26,7 +26,6 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
 
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isEditor => false;
         public static bool isMobilePlatform => true;
         public static bool isPlaying => true;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -65,13 +64,10 @@ namespace UnityEngine
 
         public static void Log(object message) => Write(LogType.Log, message, "");
         public static void Log(object message, Object context) => Write(LogType.Log, message, "");
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args), "");
         public static void LogWarning(object message) => Write(LogType.Warning, message, "");
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message, "");
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args), "");
         public static void LogError(object message) => Write(LogType.Error, message, StackTraceUtility.ExtractStackTrace());
         public static void LogError(object message, Object context) => LogError(message);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
         public static void LogException(Exception exception, Object context) => LogException(exception);
         public static void DrawRay(Vector3 start, Vector3 dir) { }
@@ -133,7 +129,6 @@ namespace UnityEngine
                 return 0;
             }
         }
-        public static int systemMemorySize => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20);
         public static string graphicsDeviceName => "Null Device";
         public static int graphicsMemorySize => 0;
     }
@@ -194,7 +189,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => Get(key, "s:") ?? defaultValue;
         public static bool HasKey(string key) { lock (sLock) return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { lock (sLock) { Values.Remove(key); Save(); } }
-        public static void DeleteAll() { lock (sLock) { Values.Clear(); Save(); } }
         public static void Save() { lock (sLock) File.WriteAllText(Path.Combine(Host.DataFolder, "playerprefs.json"), JsonSerializer.Serialize(Values)); }
 
         internal static void Reset() { lock (sLock) { sValues = null; sFile = null; } }

@@ -217,7 +217,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static float realtimeSinceStartup => (float)sClock.Elapsed.TotalSeconds;
-        public static float timeSinceLevelLoad => time;
 
         internal static void Advance()
         {

@@ -42,17 +42,9 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => Held("key:" + key);
         public static bool GetKeyDown(KeyCode key) => Has(sDown, "key:" + key);
-        public static bool GetKeyUp(KeyCode key) => Has(sUp, "key:" + key);
-        public static bool GetButton(string buttonName) => Held("button:" + buttonName);
         public static bool GetButtonDown(string buttonName) => Has(sDown, "button:" + buttonName);
         public static bool GetButtonUp(string buttonName) => Has(sUp, "button:" + buttonName);
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static float GetAxis(string axisName) { lock (sLock) return sAxes.TryGetValue(axisName, out float v) ? v : 0f; }
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-        public static bool anyKey { get { lock (sLock) return sHeld.Count > 0; } }
-        public static bool anyKeyDown { get { lock (sLock) return sDown.Count > 0; } }
 
         static bool Held(string id) { lock (sLock) return sHeld.Contains(id); }
         static bool Has(HashSet<string> set, string id) { lock (sLock) return set.Contains(id); }

@@ -74,13 +74,11 @@ namespace UnityEngine
         public void StopAllCoroutines() => Host.StopCoroutines(this, null);
 
         public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => Host.CancelInvokes(this, null);
         public void CancelInvoke(string methodName) => Host.CancelInvokes(this, methodName);
         public bool IsInvoking(string methodName) => Host.sInvokes.Exists(i => i.Owner == this && i.Method == methodName);
         public bool IsInvoking() => Host.sInvokes.Exists(i => i.Owner == this);
 
-        public static void print(object message) => Debug.Log(message);
     }
 
     sealed class Messages
@@ -134,7 +132,6 @@ namespace UnityEngine
         internal Func<bool> mCheck;
         public bool isDone => mCheck == null || mCheck();
         public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
         public int priority { get; set; }
     }
 

@@ -107,10 +107,7 @@ namespace UnityEngine.Networking
         public bool isNetworkError => isDone && mTransfer.NetworkError;
         public bool isHttpError => isDone && !mTransfer.NetworkError && mTransfer.Code >= 400;
         public bool isError => isNetworkError;
-        public long responseCode => isDone ? mTransfer.Code : 0;
         public string error => isDone ? mTransfer.Error : null;
-        public float downloadProgress => isDone ? 1f : 0f;
-        public ulong downloadedBytes => isDone ? (ulong)mTransfer.Data.Length : 0;
 
         public UnityWebRequest() { }
         public UnityWebRequest(string url, string method = kHttpVerbGET) { this.url = url; this.method = method; }
@@ -120,8 +117,6 @@ namespace UnityEngine.Networking
             new UnityWebRequest(uri, kHttpVerbPOST) { downloadHandler = new DownloadHandlerBuffer(), mBody = Encoding.UTF8.GetBytes(postData ?? "") }.WithHeader("Content-Type", "application/x-www-form-urlencoded");
 
         UnityWebRequest WithHeader(string name, string value) { mHeaders[name] = value; return this; }
-        public void SetRequestHeader(string name, string value) => mHeaders[name] = value;
-        public string GetResponseHeader(string name) => isDone && mTransfer.ResponseHeaders.TryGetValue(name, out string v) ? v : null;
 
         public UnityWebRequestAsyncOperation Send() => SendWebRequest();
         public UnityWebRequestAsyncOperation SendWebRequest()
@@ -157,7 +152,6 @@ namespace UnityEngine
         public string error => isDone ? mTransfer.Error : null;
         public byte[] bytes => isDone ? mTransfer.Data : new byte[0];
         public string text => isDone ? Encoding.UTF8.GetString(mTransfer.Data) : "";
-        public Dictionary<string, string> responseHeaders => isDone ? new Dictionary<string, string>(mTransfer.ResponseHeaders) : new Dictionary<string, string>();
         public void Dispose() => mTransfer.Abort();
         object IEnumerator.Current => null;
         bool IEnumerator.MoveNext() => !isDone;

@@ -15,8 +15,6 @@ namespace UnityEngine
         internal bool mDestroyed;
 
         public virtual string name { get => mName; set => mName = value; }
-        public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() => mId;
         public override int GetHashCode() => mId;
         public override bool Equals(object o) => o is Object ob ? this == ob : o == null && mDestroyed;
         public override string ToString() => name + " (" + GetType().FullName + ")";

@@ -27,18 +27,9 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly string[] sNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
         public int value { get; set; }
         public static implicit operator int(LayerMask mask) => mask.value;
         public static implicit operator LayerMask(int mask) => new LayerMask { value = mask };
-        public static int NameToLayer(string layerName) => Array.IndexOf(sNames, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < sNames.Length ? sNames[layer] : "";
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-            return mask;
-        }
     }
 
     public class Collider : Component
@@ -88,7 +79,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
     }
 
     public static class Physics
@@ -108,8 +98,6 @@ namespace UnityEngine
         }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
             Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            Cast(ray, maxDistance, layerMask).ToArray();
         public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             List<RaycastHit> hits = Cast(ray, maxDistance, layerMask);

@@ -14,7 +14,7 @@ namespace UnityEngine
         {
             RenderTexture.active = null;
             lock (RenderTexture.sPool) RenderTexture.sPool.Clear();
-            Texture2D.sBlack = Texture2D.sWhite = null;
+            Texture2D.sBlack = null;
             UI.Text.sDefaultFont = null;
             EventSystems.EventSystem.current = null;
             GUI.skin = new GUISkin();
@@ -38,14 +38,13 @@ namespace UnityEngine
         public int width { get; protected set; }
         public int height { get; protected set; }
         public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public IntPtr GetNativeTexturePtr() => new IntPtr(mId);
     }
 
     public class Texture2D : Texture
     {
         Color[] mPixels;
-        internal static Texture2D sBlack, sWhite;
+        internal static Texture2D sBlack;
         public TextureFormat format { get; private set; }
         public bool mipmap { get; private set; }
         public byte[] imageBytes { get; private set; }
@@ -58,7 +57,6 @@ namespace UnityEngine
         }
 
         public static Texture2D blackTexture => sBlack ??= Filled("black", Color.black);
-        public static Texture2D whiteTexture => sWhite ??= Filled("white", Color.white);
         static Texture2D Filled(string name, Color c)
         {
             var t = new Texture2D(4, 4, TextureFormat.RGBA32, false) { name = name };
@@ -68,10 +66,7 @@ namespace UnityEngine
 
         Color[] Pixels => mPixels != null && mPixels.Length == width * height ? mPixels : (mPixels = new Color[width * height]);
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) Pixels[y * width + x] = c; }
-        public Color GetPixel(int x, int y) => width == 0 || height == 0 ? Color.clear
-            : Pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
         public void SetPixels(Color[] colors) { Array.Copy(colors, Pixels, Math.Min(colors.Length, width * height)); }
-        public Color[] GetPixels() => (Color[])Pixels.Clone();
         public void Apply() { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) { }
@@ -183,7 +178,6 @@ namespace UnityEngine
         }
 
         T Get<T>(string n) => mProps.TryGetValue(n, out object v) && v is T t ? t : default;
-        public bool HasProperty(string n) => mProps.ContainsKey(n);
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Color color { get => mProps.ContainsKey("_Color") ? GetColor("_Color") : Color.white; set => SetColor("_Color", value); }
         public void SetTexture(string n, Texture t) => mProps[n] = t;
@@ -194,10 +188,7 @@ namespace UnityEngine
         public int GetInt(string n) => (int)Get<float>(n);
         public void SetColor(string n, Color c) => mProps[n] = c;
         public Color GetColor(string n) => Get<Color>(n);
-        public void SetVector(string n, Vector4 v) => mProps[n] = v;
-        public Vector4 GetVector(string n) => Get<Vector4>(n);
         public void SetMatrix(string n, Matrix4x4 m) => mProps[n] = m;
-        public Matrix4x4 GetMatrix(string n) => Get<Matrix4x4>(n);
     }
 
     public class Mesh : Object
@@ -242,8 +233,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public bool isVisible => enabled && gameObject.activeInHierarchy;
         public UnityEngine.Rendering.ShadowCastingMode shadowCastingMode { get; set; } = UnityEngine.Rendering.ShadowCastingMode.On;
-        public bool receiveShadows { get; set; } = true;
-        public int sortingOrder { get; set; }
         public Material sharedMaterial { get => mShared ??= new Material(Shader.Find("Standard")); set { mShared = value; mOwn = false; } }
         public Material material
         {
@@ -278,12 +267,8 @@ namespace UnityEngine
         public float endWidth { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
-        public bool useWorldSpace { get; set; } = true;
-        public int positionCount { get => mPositions.Length; set => Array.Resize(ref mPositions, value); }
         public void SetPosition(int i, Vector3 p) => mPositions[i] = p;
-        public Vector3 GetPosition(int i) => mPositions[i];
         public void SetPositions(Vector3[] ps) { mPositions = (Vector3[])ps.Clone(); }
-        public int GetPositions(Vector3[] ps) { Array.Copy(mPositions, ps, Math.Min(ps.Length, mPositions.Length)); return mPositions.Length; }
     }
 
     public class Sprite : Object
@@ -332,8 +317,6 @@ namespace UnityEngine
         public FontStyle fontStyle { get; set; }
         public float characterSize { get; set; } = 1f;
         public float lineSpacing { get; set; } = 1f;
-        public float offsetZ { get; set; }
-        public float tabSize { get; set; } = 4f;
         public bool richText { get; set; } = true;
         public Color color { get; set; } = Color.white;
         public TextAnchor anchor { get; set; }
@@ -350,12 +333,9 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float fieldOfView { get; set; } = 60f;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public RenderTexture targetTexture { get; set; }
 
         public static Camera main
         {
@@ -389,8 +369,6 @@ namespace UnityEngine
         float mAlpha = 1f;
         public float alpha { get => mAlpha; set => mAlpha = Mathf.Clamp01(value); }
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
 
     public static class StaticBatchingUtility
@@ -405,7 +383,6 @@ namespace UnityEngine
         public static void PopMatrix() { }
         public static void LoadPixelMatrix() { }
         public static void LoadPixelMatrix(float left, float right, float bottom, float top) { }
-        public static void LoadOrtho() { }
         public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor, float depth = 1f) { }
         public static void IssuePluginEvent(int eventID) { }
         public static void IssuePluginEvent(IntPtr callback, int eventID) { }

@@ -121,6 +121,38 @@ static uint32_t count(const char* type, const char* key)
     return n;
 }
 
+/* A number as a record key; the text stays valid until the thread's next call. */
+static const char* idKey(uint64_t id)
+{
+    static __thread char key[24];
+    snprintf(key, sizeof key, "%llu", (unsigned long long)id);
+    return key;
+}
+
+/* Takes the lock, clears the answer o and finds the record to fill it from; done unlocks. */
+static Rec* lookup(void* o, size_t size, const char* type, const char* key, uint32_t index)
+{
+    lock();
+    memset(o, 0, size);
+    return find(type, key, index);
+}
+#define LOOKUP(o, type, key, index) lookup(o, sizeof *(o), type, key, index)
+
+static int done(Rec* r) { return unlockWith(r ? QV_OK : QV_FAILED); }
+
+static int counted(uint32_t* n, const char* type, const char* key)
+{
+    lock();
+    *n = count(type, key);
+    return unlockWith(QV_OK);
+}
+
+static int loaded(void)
+{
+    lock();
+    return unlockWith(sLoaded ? QV_OK : QV_FAILED);
+}
+
 int qvInit(qv_init_param* param)
 {
     pthread_mutex_lock(&sLock);
@@ -130,11 +162,7 @@ int qvInit(qv_init_param* param)
 
 int qvUninit(void) { return QV_OK; }
 
-int qvQueryDynamicConfig(void)
-{
-    lock();
-    return unlockWith(sLoaded ? QV_OK : QV_FAILED);
-}
+int qvQueryDynamicConfig(void) { return loaded(); }
 
 /* dynamic_config|<field of qv_dynamic_config>|<0 or 1> */
 int qvGetDynamicConfig(qv_dynamic_config* config)
@@ -169,45 +197,37 @@ int qvQueryVerticalChannels(qv_count* c)
 
 int qvGetVerticalChannel(uint32_t index, qv_channel_desc* d)
 {
-    lock();
-    Rec* r = find("vertical_channel", NULL, index);
-    memset(d, 0, sizeof *d);
-    if (!r)
-        return unlockWith(QV_FAILED);
-    d->chnId = num(r, 1);
-    d->namePtr = fld(r, 2);
-    d->resType = (int32_t)num(r, 3);
-    d->isVertical = (int32_t)num(r, 4);
-    d->chnType = num(r, 5);
-    d->chnIdVerticalGroup = num(r, 6);
-    d->movieHallIdPtr = fld(r, 7);
-    return unlockWith(QV_OK);
+    Rec* r = LOOKUP(d, "vertical_channel", NULL, index);
+    if (r) {
+        d->chnId = num(r, 1);
+        d->namePtr = fld(r, 2);
+        d->resType = (int32_t)num(r, 3);
+        d->isVertical = (int32_t)num(r, 4);
+        d->chnType = num(r, 5);
+        d->chnIdVerticalGroup = num(r, 6);
+        d->movieHallIdPtr = fld(r, 7);
+    }
+    return done(r);
 }
 
 /* vertical_res|<chnId>|<resId>|<name>|<module>|<count> */
 int qvGetVerticalResInfoCount(uint32_t chnId, qv_count* c)
 {
-    char key[16];
-    snprintf(key, sizeof key, "%u", chnId);
     lock();
-    c->count = count("vertical_res", key);
+    c->count = count("vertical_res", idKey(chnId));
     return unlockWith(sLoaded ? QV_OK : QV_FAILED);
 }
 
 int qvGetVerticalResInfo(uint32_t chnId, uint32_t index, qv_vertical_res_info* info)
 {
-    char key[16];
-    snprintf(key, sizeof key, "%u", chnId);
-    lock();
-    Rec* r = find("vertical_res", key, index);
-    memset(info, 0, sizeof *info);
-    if (!r)
-        return unlockWith(QV_FAILED);
-    info->resId = num(r, 2);
-    info->name = fld(r, 3);
-    info->module = num(r, 4);
-    info->count = num(r, 5);
-    return unlockWith(QV_OK);
+    Rec* r = LOOKUP(info, "vertical_res", idKey(chnId), index);
+    if (r) {
+        info->resId = num(r, 2);
+        info->name = fld(r, 3);
+        info->module = num(r, 4);
+        info->count = num(r, 5);
+    }
+    return done(r);
 }
 
 /* ---- Content of cards, albums, episodes, records, play menus, movie halls, live-show gifts ----
@@ -238,13 +258,11 @@ typedef struct {
 } qv_lanlario_abstract;
 typedef struct {
     int64_t userId; const char* liveTitlePtr; int64_t roomId; uint32_t isLive, isVrAnchor; int32_t live_platform;
-    const char *flvPtr, *liveImageBigPtr, *liveImageSmallPtr;
-    char* strings[4];
-} qv_lanlario_vrlive_abstract;
+    const char* flvPtr;
+} qv_live_head; /* the fields both live abstracts begin with */
+typedef struct { qv_live_head h; const char *liveImageBigPtr, *liveImageSmallPtr; char* strings[4]; } qv_lanlario_vrlive_abstract;
 typedef struct {
-    int64_t userId; const char* liveTitlePtr; int64_t roomId; uint32_t isLive, isVrAnchor; int32_t live_platform;
-    const char *flvPtr, *userIconPtr, *liveImageBigPtr, *liveImageSmallPtr;
-    char* strings[5];
+    qv_live_head h; const char *userIconPtr, *liveImageBigPtr, *liveImageSmallPtr; char* strings[5];
 } qv_lanlario_folanch_abstract;
 typedef struct { const char *url, *id, *openMainColor, *closeMainColor; char* strings[4]; } qv_movie_hall_abstract;
 typedef struct {
@@ -295,22 +313,15 @@ typedef struct {
 } qv_lanlario_gift_buy;
 typedef struct { const char *entity_pic2, *entity_name; int32_t total_num, effect_num, price, product_id; char* strings[2]; } qv_lanlario_gift_package;
 typedef struct { int64_t toUid; const char* productId; int32_t num, moneyType; int64_t roomId; } qv_buy_give_param;
-typedef struct { const char *taskId, *desc, *icon; int32_t credits, isCompleted, rewardStatus; char* strings[3]; } qv_lanlario_task_info;
-typedef struct { const char *productId, *name; int32_t credits; const char* icon; char* strings[3]; } qv_exchange_product_info;
 
 /* retCode of a purchase nobody paid for; a package gift the backpack holds is given. */
 enum { QV_NOT_PAID = 2, MONEY_TYPE_PACKAGE = 1 };
 
 static uint64_t num64(Rec* r, int i) { return strtoull(fld(r, i), NULL, 10); }
-static const char* u64key(char* buf, uint64_t v) { sprintf(buf, "%llu", (unsigned long long)v); return buf; }
 
 /* album|<qpId>|<chnId>|<name>|<pic>|<videoType>|<panoType>|<tvCount>|<isSeries>|<bsRate mask>|<yearCount>
         |<is3D>|<typeof3D>|<len s>|<score>|<payMark>|<isLive>|<liveStart ms>|<liveStop ms>|<roomId>|<isDown>|<desc> */
-static Rec* album(uint64_t qpId)
-{
-    char key[24];
-    return find("album", u64key(key, qpId), 0);
-}
+static Rec* album(uint64_t qpId) { return find("album", idKey(qpId), 0); }
 
 static int fillAlbum(Rec* a, qv_album_abstract* o)
 {
@@ -338,6 +349,9 @@ static int fillAlbum(Rec* a, qv_album_abstract* o)
     return QV_OK;
 }
 
+/* Fills o from the album whose qpId is field i of r (none when r is NULL), and unlocks. */
+static int albumAt(Rec* r, int i, qv_album_abstract* o) { return unlockWith(fillAlbum(r ? album(num64(r, i)) : NULL, o)); }
+
 /* card_album|<cardId>|<qpId>   card_lanlario|<cardId>|<userId>|<nickName>|<roomId>|<isLive>|<viewers>|<flv>|<image>|<category>
    A card's items are its records in file order. */
 int qvSetVRLanlarioExtraParams(void* params) { return QV_OK; }
@@ -359,60 +373,56 @@ int qvQueryContents(int layout, int queryMode, const char* key, int isPageQuery,
 int qvGetContentAlbum(const char* key, int index, qv_album_abstract* o)
 {
     lock();
-    Rec* r = find("card_album", key, (uint32_t)index);
-    return unlockWith(fillAlbum(r ? album(num64(r, 2)) : NULL, o));
+    return albumAt(find("card_album", key, (uint32_t)index), 2, o);
 }
 
 int qvGetContentLanlario(const char* key, int index, qv_lanlario_abstract* o)
 {
-    lock();
-    Rec* r = find("card_lanlario", key, (uint32_t)index);
-    memset(o, 0, sizeof *o);
-    if (!r)
-        return unlockWith(QV_FAILED);
-    o->userId = num64(r, 2);
-    o->nickName = fld(r, 3);
-    o->roomId = num(r, 4);
-    o->isLive = o->isFullLive = num(r, 5);
-    o->totalNum = num(r, 6);
-    o->flv = fld(r, 7);
-    o->liveImage11 = o->recImage11 = o->imageSquareBig = o->imageWideBig = fld(r, 8);
-    o->categoryName = fld(r, 9);
-    o->isVrAnchor = 1;
-    return unlockWith(QV_OK);
+    Rec* r = LOOKUP(o, "card_lanlario", key, (uint32_t)index);
+    if (r) {
+        o->userId = num64(r, 2);
+        o->nickName = fld(r, 3);
+        o->roomId = num(r, 4);
+        o->isLive = o->isFullLive = num(r, 5);
+        o->totalNum = num(r, 6);
+        o->flv = fld(r, 7);
+        o->liveImage11 = o->recImage11 = o->imageSquareBig = o->imageWideBig = fld(r, 8);
+        o->categoryName = fld(r, 9);
+        o->isVrAnchor = 1;
+    }
+    return done(r);
+}
+
+/* Clears a live abstract of the given size and fills its head from the card's index-th card_lanlario record. */
+static Rec* liveHead(qv_live_head* h, size_t size, const char* key, int index)
+{
+    Rec* r = lookup(h, size, "card_lanlario", key, (uint32_t)index);
+    if (r) {
+        h->userId = (int64_t)num64(r, 2);
+        h->liveTitlePtr = fld(r, 3);
+        h->roomId = (int64_t)num64(r, 4);
+        h->isLive = num(r, 5);
+        h->flvPtr = fld(r, 7);
+    }
+    return r;
 }
 
 int qvGetContentLanlarioVrlive(const char* key, int index, qv_lanlario_vrlive_abstract* o)
 {
-    lock();
-    Rec* r = find("card_lanlario", key, (uint32_t)index);
-    memset(o, 0, sizeof *o);
-    if (!r)
-        return unlockWith(QV_FAILED);
-    o->userId = (int64_t)num64(r, 2);
-    o->liveTitlePtr = fld(r, 3);
-    o->roomId = (int64_t)num64(r, 4);
-    o->isLive = num(r, 5);
-    o->isVrAnchor = 1;
-    o->flvPtr = fld(r, 7);
-    o->liveImageBigPtr = o->liveImageSmallPtr = fld(r, 8);
-    return unlockWith(QV_OK);
+    Rec* r = liveHead(&o->h, sizeof *o, key, index);
+    if (r) {
+        o->h.isVrAnchor = 1;
+        o->liveImageBigPtr = o->liveImageSmallPtr = fld(r, 8);
+    }
+    return done(r);
 }
 
 int qvGetContentLanlarioFolanch(const char* key, int index, qv_lanlario_folanch_abstract* o)
 {
-    lock();
-    Rec* r = find("card_lanlario", key, (uint32_t)index);
-    memset(o, 0, sizeof *o);
-    if (!r)
-        return unlockWith(QV_FAILED);
-    o->userId = (int64_t)num64(r, 2);
-    o->liveTitlePtr = fld(r, 3);
-    o->roomId = (int64_t)num64(r, 4);
-    o->isLive = num(r, 5);
-    o->flvPtr = fld(r, 7);
-    o->userIconPtr = o->liveImageBigPtr = o->liveImageSmallPtr = fld(r, 8);
-    return unlockWith(QV_OK);
+    Rec* r = liveHead(&o->h, sizeof *o, key, index);
+    if (r)
+        o->userIconPtr = o->liveImageBigPtr = o->liveImageSmallPtr = fld(r, 8);
+    return done(r);
 }
 
 /* The viewers of a room are its card_lanlario record's, else 0. */
@@ -427,42 +437,26 @@ int qvLiveFrequency(uint64_t roomId, uint64_t* freq)
 }
 
 /* movie_hall|<id>|<url>|<openMainColor>|<closeMainColor> */
-int qvQueryMovieHallAbstractList(void)
-{
-    lock();
-    return unlockWith(sLoaded ? QV_OK : QV_FAILED);
-}
+int qvQueryMovieHallAbstractList(void) { return loaded(); }
 
-int qvGetMovieHallAbstractCount(qv_count* c)
-{
-    lock();
-    c->count = count("movie_hall", NULL);
-    return unlockWith(QV_OK);
-}
+int qvGetMovieHallAbstractCount(qv_count* c) { return counted(&c->count, "movie_hall", NULL); }
 
 int qvGetMovieHallAbstract(uint32_t index, qv_movie_hall_abstract* o)
 {
-    lock();
-    Rec* r = find("movie_hall", NULL, index);
-    memset(o, 0, sizeof *o);
-    if (!r)
-        return unlockWith(QV_FAILED);
-    o->id = fld(r, 1);
-    o->url = fld(r, 2);
-    o->openMainColor = fld(r, 3);
-    o->closeMainColor = fld(r, 4);
-    return unlockWith(QV_OK);
+    Rec* r = LOOKUP(o, "movie_hall", NULL, index);
+    if (r) {
+        o->id = fld(r, 1);
+        o->url = fld(r, 2);
+        o->openMainColor = fld(r, 3);
+        o->closeMainColor = fld(r, 4);
+    }
+    return done(r);
 }
 
 /* record|<qpId>|<episodeId>|<play position s>|<tvId>|<YYYYMMDDhhmmss>: the latest play of an album, newest first */
 static uint32_t sRecordQueried;
 
-int qvGetTotalRecordAlbumAbstractCount(const char* authcookie, qv_count* c)
-{
-    lock();
-    c->count = count("record", NULL);
-    return unlockWith(QV_OK);
-}
+int qvGetTotalRecordAlbumAbstractCount(const char* authcookie, qv_count* c) { return counted(&c->count, "record", NULL); }
 
 int qvQueryRecordAlbumAbstracts(const char* authcookie, uint32_t queryCount)
 {
@@ -482,28 +476,24 @@ int qvGetRecordAlbumAbstractCount(qv_count* c)
 int qvGetRecordAlbumAbstract(uint32_t index, qv_album_abstract* o)
 {
     lock();
-    Rec* r = index < sRecordQueried ? find("record", NULL, index) : NULL;
-    int ret = fillAlbum(r ? album(num64(r, 1)) : NULL, o);
+    int ret = albumAt(index < sRecordQueried ? find("record", NULL, index) : NULL, 1, o);
     o->albumSourceType = -1;
-    return unlockWith(ret);
+    return ret;
 }
 
 int qvGetLatestEpisodeRecord(uint64_t qpId, qv_record* o)
 {
-    char key[24];
-    lock();
-    Rec* r = find("record", u64key(key, qpId), 0);
-    memset(o, 0, sizeof *o);
-    if (!r)
-        return unlockWith(QV_FAILED);
-    Rec* a = album(qpId);
-    o->chnId = a ? num(a, 2) : 0;
-    o->qpId = qpId;
-    o->episodeId = num(r, 2);
-    o->cur_play_timestamp = num(r, 3);
-    o->tvId = num64(r, 4);
-    sscanf(fld(r, 5), "%4u%2u%2u%2u%2u%2u", &o->year, &o->month, &o->day, &o->hour, &o->minute, &o->second);
-    return unlockWith(QV_OK);
+    Rec* r = LOOKUP(o, "record", idKey(qpId), 0);
+    if (r) {
+        Rec* a = album(qpId);
+        o->chnId = a ? num(a, 2) : 0;
+        o->qpId = qpId;
+        o->episodeId = num(r, 2);
+        o->cur_play_timestamp = num(r, 3);
+        o->tvId = num64(r, 4);
+        sscanf(fld(r, 5), "%4u%2u%2u%2u%2u%2u", &o->year, &o->month, &o->day, &o->hour, &o->minute, &o->second);
+    }
+    return done(r);
 }
 
 /* episode|<album qpId>|<order, from 1>|<episode qpId>|<vid>|<name>|<pic>|<len s>|<videoType>|<YYYYMMDD>|<bsRate mask>
@@ -527,9 +517,8 @@ static int fillEpisode(Rec* r, qv_episode_info* o)
 
 static int episodeOf(uint64_t qpId, uint32_t index, qv_episode_info* o)
 {
-    char key[24];
     lock();
-    Rec* r = find("episode", u64key(key, qpId), index);
+    Rec* r = find("episode", idKey(qpId), index);
     return unlockWith(o ? fillEpisode(r, o) : r ? QV_OK : QV_FAILED);
 }
 
@@ -541,17 +530,15 @@ int qvGetRecordEpisodeInfo(uint64_t qpId, uint32_t index, qv_episode_info* o) { 
 
 int qvQueryRecordEpisode(uint64_t qpId, uint32_t index, qv_count* c)
 {
-    char key[24];
     lock();
-    c->count = count("episode", u64key(key, qpId));
+    c->count = count("episode", idKey(qpId));
     return unlockWith(index < c->count ? QV_OK : QV_FAILED);
 }
 
 /* The index-th episode of an album dated in year/month (month 0: any month of the year). */
 static Rec* episodeByDate(uint64_t qpId, uint32_t year, uint32_t month, uint32_t index)
 {
-    char key[24];
-    u64key(key, qpId);
+    const char* key = idKey(qpId);
     for (uint32_t i = 0; ; i++) {
         Rec* r = find("episode", key, i);
         if (!r)
@@ -585,10 +572,9 @@ int qvGetEpisodeByDate(uint64_t qpId, uint32_t year, uint32_t month, uint32_t in
 /* The years of an album's episodes, newest first, and the months of each, latest first (records are newest first). */
 static int yearAt(uint64_t qpId, uint32_t yearIndex, uint32_t* year)
 {
-    char key[24];
+    const char* key = idKey(qpId);
     uint32_t last = 0;
     Rec* r;
-    u64key(key, qpId);
     for (uint32_t i = 0; (r = find("episode", key, i)); i++) {
         uint32_t y = num(r, 9) / 10000;
         if (y != last && yearIndex-- == 0) {
@@ -640,7 +626,6 @@ int qvGetMonthOfAlbum(uint64_t qpId, uint32_t yearIndex, uint32_t monthIndex, ui
 
 int qvGetAlbumInfo(uint32_t chnId, uint64_t qpId, qv_album_info* o, int32_t* originChnId)
 {
-    char key[24];
     qv_album_abstract a;
     lock();
     Rec* r = album(qpId);
@@ -670,7 +655,7 @@ int qvGetAlbumInfo(uint32_t chnId, uint64_t qpId, qv_album_info* o, int32_t* ori
     o->liveStartPlayTime = a.liveStartPlayTime;
     o->liveStopPlayTime = a.liveStopPlayTime;
     o->roomId = a.roomId;
-    o->fatherCollectionCount = count("father", u64key(key, qpId));
+    o->fatherCollectionCount = count("father", idKey(qpId));
     return unlockWith(QV_OK);
 }
 
@@ -679,110 +664,80 @@ static uint64_t sRelatedOf;
 
 int qvQueryRelatedAlbumAbstracts(uint32_t chnId, uint64_t qpId, qv_count* c)
 {
-    char key[24];
     lock();
     sRelatedOf = qpId;
-    c->count = count("related", u64key(key, qpId));
+    c->count = count("related", idKey(qpId));
     return unlockWith(QV_OK);
 }
 
 int qvGetRelatedAlbumAbstract(uint32_t index, qv_album_abstract* o)
 {
-    char key[24];
     lock();
-    Rec* r = find("related", u64key(key, sRelatedOf), index);
-    return unlockWith(fillAlbum(r ? album(num64(r, 2)) : NULL, o));
+    return albumAt(find("related", idKey(sRelatedOf), index), 2, o);
 }
 
 /* play_menu|<topic qpId>|<item qpId>|<name>|<pic>: the items of a topic, all held locally
    father|<album qpId>|<collection (topic) qpId> */
-int qvQueryTotalPlayMenuItemCount(uint64_t qpId, uint32_t* n)
-{
-    char key[24];
-    lock();
-    *n = count("play_menu", u64key(key, qpId));
-    return unlockWith(QV_OK);
-}
+int qvQueryTotalPlayMenuItemCount(uint64_t qpId, uint32_t* n) { return counted(n, "play_menu", idKey(qpId)); }
 
 int qvQueryPlayMenuItems(uint64_t qpId, uint32_t queryCount, uint32_t startIndex) { return QV_OK; }
 int qvGetPlayMenuItemCount(uint64_t qpId, uint32_t* n) { return qvQueryTotalPlayMenuItemCount(qpId, n); }
 
 int qvGetPlayMenuItem(uint64_t qpId, uint32_t index, qv_play_menu_item* o)
 {
-    char key[24];
-    lock();
-    Rec* r = find("play_menu", u64key(key, qpId), index);
-    memset(o, 0, sizeof *o);
-    if (!r)
-        return unlockWith(QV_FAILED);
-    Rec* a = album(num64(r, 2));
-    o->qpId = num64(r, 2);
-    o->name = fld(r, 3);
-    o->pic = fld(r, 4);
-    o->order = (int32_t)index + 1;
-    o->chnId = a ? (int32_t)num(a, 2) : 0;
-    o->videoType = a ? (int32_t)num(a, 5) : 0;
-    return unlockWith(QV_OK);
+    Rec* r = LOOKUP(o, "play_menu", idKey(qpId), index);
+    if (r) {
+        Rec* a = album(num64(r, 2));
+        o->qpId = num64(r, 2);
+        o->name = fld(r, 3);
+        o->pic = fld(r, 4);
+        o->order = (int32_t)index + 1;
+        o->chnId = a ? (int32_t)num(a, 2) : 0;
+        o->videoType = a ? (int32_t)num(a, 5) : 0;
+    }
+    return done(r);
 }
 
-int qvGetAlbumFatherCollectionCount(uint64_t qpId, uint32_t* n)
-{
-    char key[24];
-    lock();
-    *n = count("father", u64key(key, qpId));
-    return unlockWith(QV_OK);
-}
+int qvGetAlbumFatherCollectionCount(uint64_t qpId, uint32_t* n) { return counted(n, "father", idKey(qpId)); }
 
 int qvGetAlbumFatherCollection(uint64_t qpId, uint32_t index, uint32_t* father)
 {
-    char key[24];
     lock();
-    Rec* r = find("father", u64key(key, qpId), index);
+    Rec* r = find("father", idKey(qpId), index);
     *father = r ? num(r, 2) : 0;
-    return unlockWith(r ? QV_OK : QV_FAILED);
+    return done(r);
 }
 
 /* bullet|<text>: the quick barrage messages */
-int qvQueryBulletScreens(uint32_t* n)
-{
-    lock();
-    *n = count("bullet", NULL);
-    return unlockWith(QV_OK);
-}
+int qvQueryBulletScreens(uint32_t* n) { return counted(n, "bullet", NULL); }
 
 int qvGetBulletScreen(uint32_t index, qv_pchar_wrapper* o)
 {
     lock();
     Rec* r = find("bullet", NULL, index);
     o->p = r ? fld(r, 1) : NULL;
-    return unlockWith(r ? QV_OK : QV_FAILED);
+    return done(r);
 }
 
 /* gift|<giftType>|<productId>|<name>|<price>|<sub_type>|<pic>   package|<productId>|<name>|<total_num>|<price>|<pic>
    wallet|<balance>   role|<nickName>|<charmLevel>|<badgeLevel>|<guardLevel>   effect|<productId>|<url> */
-int qvQueryBuyGiftList(qv_p2_share_params* common, int64_t roomId)
-{
-    lock();
-    return unlockWith(sLoaded ? QV_OK : QV_FAILED);
-}
+int qvQueryBuyGiftList(qv_p2_share_params* common, int64_t roomId) { return loaded(); }
 
 int qvGetBuyGiftInfo(int giftType, int index, qv_lanlario_gift_buy* o)
 {
     char key[16];
     snprintf(key, sizeof key, "%d", giftType);
-    lock();
-    Rec* r = find("gift", key, (uint32_t)index);
-    memset(o, 0, sizeof *o);
-    if (!r)
-        return unlockWith(QV_FAILED);
-    o->product_id = (int32_t)num(r, 2);
-    o->product_type = giftType;
-    o->name = fld(r, 3);
-    o->price = o->discount_price = (float)atof(fld(r, 4));
-    o->sub_type = (int32_t)num(r, 5);
-    o->pic = o->pic_png = fld(r, 6);
-    o->effect_num = 1;
-    return unlockWith(QV_OK);
+    Rec* r = LOOKUP(o, "gift", key, (uint32_t)index);
+    if (r) {
+        o->product_id = (int32_t)num(r, 2);
+        o->product_type = giftType;
+        o->name = fld(r, 3);
+        o->price = o->discount_price = (float)atof(fld(r, 4));
+        o->sub_type = (int32_t)num(r, 5);
+        o->pic = o->pic_png = fld(r, 6);
+        o->effect_num = 1;
+    }
+    return done(r);
 }
 
 int qvQueryPackageGiftList(qv_p2_share_params* common, const char* authcookie, qv_int_value* n)
@@ -794,18 +749,16 @@ int qvQueryPackageGiftList(qv_p2_share_params* common, const char* authcookie, q
 
 int qvGetPackageGiftInfo(int index, qv_lanlario_gift_package* o)
 {
-    lock();
-    Rec* r = find("package", NULL, (uint32_t)index);
-    memset(o, 0, sizeof *o);
-    if (!r)
-        return unlockWith(QV_FAILED);
-    o->product_id = (int32_t)num(r, 1);
-    o->entity_name = fld(r, 2);
-    o->total_num = (int32_t)num(r, 3);
-    o->price = (int32_t)num(r, 4);
-    o->entity_pic2 = fld(r, 5);
-    o->effect_num = 1;
-    return unlockWith(QV_OK);
+    Rec* r = LOOKUP(o, "package", NULL, (uint32_t)index);
+    if (r) {
+        o->product_id = (int32_t)num(r, 1);
+        o->entity_name = fld(r, 2);
+        o->total_num = (int32_t)num(r, 3);
+        o->price = (int32_t)num(r, 4);
+        o->entity_pic2 = fld(r, 5);
+        o->effect_num = 1;
+    }
+    return done(r);
 }
 
 int qvBuyGiveGift(qv_p2_share_params* common, const char* authcookie, qv_buy_give_param* p, qv_int_value* retCode)
@@ -830,21 +783,19 @@ int qvGetEffectUrl(qv_p2_share_params* common, const char* productId, int num_, 
     Rec* r = productId ? find("effect", productId, 0) : NULL;
     url->p = r ? fld(r, 2) : NULL;
     updateTime->v = 0;
-    return unlockWith(r ? QV_OK : QV_FAILED);
+    return done(r);
 }
 
 int qvQueryUserRoleInfo(qv_p2_share_params* common, const char* authcookie, int64_t roomId, qv_user_role_info* o)
 {
-    lock();
-    Rec* r = find("role", NULL, 0);
-    memset(o, 0, sizeof *o);
-    if (!r)
-        return unlockWith(QV_FAILED);
-    o->nickNamePtr = fld(r, 1);
-    o->charmLevel = (int32_t)num(r, 2);
-    o->badgeLevel = (int32_t)num(r, 3);
-    o->guardLevel = (int32_t)num(r, 4);
-    return unlockWith(QV_OK);
+    Rec* r = LOOKUP(o, "role", NULL, 0);
+    if (r) {
+        o->nickNamePtr = fld(r, 1);
+        o->charmLevel = (int32_t)num(r, 2);
+        o->badgeLevel = (int32_t)num(r, 3);
+        o->guardLevel = (int32_t)num(r, 4);
+    }
+    return done(r);
 }
 
 int qvPublishComment(qv_p2_share_params* common, const char* authcookie, int64_t roomId, const char* comment, qv_pchar_wrapper* msg)
@@ -852,59 +803,6 @@ int qvPublishComment(qv_p2_share_params* common, const char* authcookie, int64_t
     fprintf(stderr, "content-API stand-in: comment to room %lld: %s\n", (long long)roomId, comment ? comment : "");
     msg->p = "";
     return QV_OK;
-}
-
-/* task|<taskId>|<desc>|<credits>|<isCompleted>|<rewardStatus>|<icon>   exchange|<productId>|<name>|<credits>|<icon>   scores|<n> */
-int qvQueryLanlarioTasks(const char* platform, const char* authcookie, qv_int_value* n)
-{
-    lock();
-    n->v = (int32_t)count("task", NULL);
-    return unlockWith(QV_OK);
-}
-
-int qvGetLanlarioTaskInfo(int index, qv_lanlario_task_info* o)
-{
-    lock();
-    Rec* r = find("task", NULL, (uint32_t)index);
-    memset(o, 0, sizeof *o);
-    if (!r)
-        return unlockWith(QV_FAILED);
-    o->taskId = fld(r, 1);
-    o->desc = fld(r, 2);
-    o->credits = (int32_t)num(r, 3);
-    o->isCompleted = (int32_t)num(r, 4);
-    o->rewardStatus = (int32_t)num(r, 5);
-    o->icon = fld(r, 6);
-    return unlockWith(QV_OK);
-}
-
-int qvQueryExchangeProducts(qv_int_value* n)
-{
-    lock();
-    n->v = (int32_t)count("exchange", NULL);
-    return unlockWith(QV_OK);
-}
-
-int qvGetExchangeProductInfo(int index, qv_exchange_product_info* o)
-{
-    lock();
-    Rec* r = find("exchange", NULL, (uint32_t)index);
-    memset(o, 0, sizeof *o);
-    if (!r)
-        return unlockWith(QV_FAILED);
-    o->productId = fld(r, 1);
-    o->name = fld(r, 2);
-    o->credits = (int32_t)num(r, 3);
-    o->icon = fld(r, 4);
-    return unlockWith(QV_OK);
-}
-
-int qvQueryAccountScores(qv_p2_share_params* common, const char* authcookie, qv_int_value* o)
-{
-    lock();
-    Rec* r = find("scores", NULL, 0);
-    o->v = r ? (int32_t)num(r, 1) : 0;
-    return unlockWith(QV_OK);
 }
 
 /* ---- Pages and their cards ----
@@ -922,31 +820,25 @@ typedef struct {
 
 int qvGetQueryPageInfo(int mode, uint32_t pageId, int forceFresh, qv_page_info* o, int* haveCache)
 {
-    char key[16];
-    snprintf(key, sizeof key, "%u", pageId);
     lock();
     memset(o, 0, sizeof *o);
     o->pageId = pageId;
-    o->cardCount = (int32_t)count("page_card", key);
+    o->cardCount = (int32_t)count("page_card", idKey(pageId));
     *haveCache = 0;
     return unlockWith(o->cardCount > 0 ? QV_OK : QV_FAILED);
 }
 
 int qvGetPageCardInfo(uint32_t pageId, int index, const char* cardID, qv_card_info* o)
 {
-    char key[16];
-    snprintf(key, sizeof key, "%u", pageId);
-    lock();
-    Rec* r = find("page_card", key, (uint32_t)index);
-    memset(o, 0, sizeof *o);
-    if (!r)
-        return unlockWith(QV_FAILED);
-    o->cardID = fld(r, 2);
-    o->name = fld(r, 3);
-    o->module = (int32_t)num(r, 4);
-    o->dataLayout = (int32_t)num(r, 5);
-    o->block = fld(r, 6);
-    return unlockWith(QV_OK);
+    Rec* r = LOOKUP(o, "page_card", idKey(pageId), (uint32_t)index);
+    if (r) {
+        o->cardID = fld(r, 2);
+        o->name = fld(r, 3);
+        o->module = (int32_t)num(r, 4);
+        o->dataLayout = (int32_t)num(r, 5);
+        o->block = fld(r, 6);
+    }
+    return done(r);
 }
 
 /* VrApi.GetDecrypKey (SystemInfoService start-up): the stand-in holds no key. */

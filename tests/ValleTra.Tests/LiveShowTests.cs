@@ -149,21 +149,22 @@ namespace ValleTra.Tests
             sprites.ProductLockBtn = new Sprite();
             object clicked = null;
 
-            qv_int_value count;
-            DordatorVideo.qvQueryLanlarioTasks("android", string.Empty, out count);
+            var tasks = new[]
+            {
+                new qv_lanlario_task_info { taskId = "t1", desc = "Watch a show for 5 minutes", credits = 10, isCompleted = 1, rewardStatus = 1 },
+                new qv_lanlario_task_info { taskId = "t2", desc = "Send a barrage", credits = 5, isCompleted = 1, rewardStatus = 2 },
+                new qv_lanlario_task_info { taskId = "t3", desc = "Give a gift", credits = 20 },
+            };
             var taskPage = page.transform.Find("tasks/Page0").gameObject.AddComponent<TaskSlidePage>();
-            for (int i = 0; i < count.intValue; i++)
+            for (int i = 0; i < tasks.Length; i++)
             {
                 taskPage.transform.Find("task" + i).gameObject.AddComponent<TaskItem>();
             }
             var taskImages = new List<Image>();
-            for (int i = 0; i < count.intValue; i++)
+            for (int i = 0; i < tasks.Length; i++)
             {
-                qv_lanlario_task_info task;
-                DordatorVideo.qvGetLanlarioTaskInfo(i, out task);
-                task.MarshalData();
                 taskPage.Items[i].Init(sprites, t => clicked = t.taskId);
-                taskPage.Items[i].UpdateUIData(task);
+                taskPage.Items[i].UpdateUIData(tasks[i]);
                 taskImages.Add(taskPage.Items[i].transform.Find("beautyliveChangeBtn").GetComponent<Image>());
             }
             Assert.Equal(new[] { sprites.TaskNormal, sprites.TaskGoted, sprites.TaskCanntGet }, taskImages.Select(image => image.sprite));
@@ -171,22 +172,22 @@ namespace ValleTra.Tests
             Click(taskImages[0].transform);
             Assert.Equal("t1", clicked);
 
-            DordatorVideo.qvQueryExchangeProducts(out count);
+            // Two products on offer and an empty slot, for an account of 15 credits.
+            var products = new[]
+            {
+                new qv_exchange_product_info { productId = "p1", name = "Rose", credits = 10, icon = "http://127.0.0.1/img/gift801.png" },
+                new qv_exchange_product_info { productId = "p2", name = "Rocket", credits = 500, icon = "http://127.0.0.1/img/gift803.png" },
+                new qv_exchange_product_info(),
+            };
             var exchangePage = page.transform.Find("exchange/Page0").gameObject.AddComponent<ChangeSlidePage>();
-            for (int i = 0; i <= count.intValue; i++)
+            for (int i = 0; i < products.Length; i++)
             {
                 exchangePage.transform.Find("product" + i).gameObject.AddComponent<ChangeItem>().Init(sprites, p => clicked = p.productId);
             }
             var productImages = new List<Image>();
-            for (int i = 0; i <= count.intValue; i++)
+            for (int i = 0; i < products.Length; i++)
             {
-                var product = new qv_exchange_product_info();
-                if (i < count.intValue)
-                {
-                    DordatorVideo.qvGetExchangeProductInfo(i, out product);
-                    product.MarshalData();
-                }
-                exchangePage.Items[i].UpdateUIData(product, 15);
+                exchangePage.Items[i].UpdateUIData(products[i], 15);
                 productImages.Add(exchangePage.Items[i].transform.Find("beautyliveexChangeBtn").GetComponent<Image>());
             }
             Assert.Equal(new[] { sprites.ProductChangeBtnNormal, sprites.ProductChangeDisable, sprites.ProductLockBtn }, productImages.Select(image => image.sprite));

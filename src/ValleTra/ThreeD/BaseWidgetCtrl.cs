@@ -31,10 +31,13 @@ namespace ValleTra.ThreeD
 
         public virtual void OnCreate(Navigator nav) { }
         public virtual void OnRefreshData(object data, RequestInfo requestInfo) { }
-        public virtual void OnShow(Navigator nav) { }
-        public virtual void OnHide(Navigator nav) { }
-        public virtual void OnFreeze(Navigator nav) { }
-        public virtual void OnUnFreeze(Navigator nav) { }
+        // Whether the widget's colliders are off while its page is frozen.
+        protected virtual bool FreezesColliders { get { return false; } }
+
+        public virtual void OnShow(Navigator nav) { mWidgetObj.SetActive(true); }
+        public virtual void OnHide(Navigator nav) { mWidgetObj.SetActive(false); }
+        public virtual void OnFreeze(Navigator nav) { if (FreezesColliders) Util.SetCollider(mWidgetObj, false, false); }
+        public virtual void OnUnFreeze(Navigator nav) { if (FreezesColliders) Util.SetCollider(mWidgetObj, true, false); }
         public virtual void OnDestroy(Navigator nav) { }
         public virtual void OnDereferenceTeture(Navigator nav) { }
         public virtual void OnMessage(WidgetMessageData messageData) { }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using ValleTra.ThreeD.BottomNavBar;
+using ValleTra.ThreeD.Widgets;
 
 namespace ValleTra.ThreeD
 {
@@ -11,44 +13,28 @@ namespace ValleTra.ThreeD
     /// </summary>
     public class WidgetCtrlManager
     {
-        // WidgetType -> controller class name (looked up in this assembly, so a class not built yet
-        // is simply not created). Widget classes written later add their entry here.
-        private static readonly Dictionary<WidgetType, string> sCtrlTable = new Dictionary<WidgetType, string>
+        // WidgetType -> controller class. Widget classes written later add their entry here.
+        private static readonly Dictionary<WidgetType, Type> sCtrlTable = new Dictionary<WidgetType, Type>
         {
-            { WidgetType.BottomNavBar, "BottomNavBarWidgetCtrl" },
-            { WidgetType.LeftRecommend, "LeftRecommendCardWidget" },
-            { WidgetType.LandscapeList, "LandscapeListWidget" },
-            { WidgetType.ListTab, "ListTabWidget" },
-            { WidgetType.PrimaryHistory, "PrimaryHistoryCtrl" },
-            { WidgetType.DebugWidget, "DebugPanelWidget" },
-            { WidgetType.DetailPageBlank, "DetailBlankWidget" },
-            { WidgetType.VoiceBarrage, "VoiceBarrageWidget" },
-            { WidgetType.PrimaryRecommend, "PrimaryRecommendWidget" },
-            { WidgetType.HistoryList, "HistoryListWidget" },
-            { WidgetType.AbNormalTip, "AbnormalTip" },
-            { WidgetType.LocalVideoList, "LocalVideoWidget" },
-            { WidgetType.DownloadIndex, "DownloadPanelWidgetAnthology" },
-            { WidgetType.DownloadPlay, "DownloadPanelWidgetAnthology" },
-            { WidgetType.VideoPlay, "VideoPlayWidgetCtrl" },
-            { WidgetType.VideoPlayGuide, "GuideWidgetController" },
-            { WidgetType.PlayLeftLabel, "PlayLikeListWidget" },
-            { WidgetType.PlayRightLabel, "PlayRightLabelWidget" },
+            { WidgetType.BottomNavBar, typeof(BottomNavBarWidgetCtrl) },
+            { WidgetType.LeftRecommend, typeof(LeftRecommendCardWidget) },
+            { WidgetType.LandscapeList, typeof(LandscapeListWidget) },
+            { WidgetType.ListTab, typeof(ListTabWidget) },
+            { WidgetType.PrimaryHistory, typeof(PrimaryHistoryCtrl) },
+            { WidgetType.DebugWidget, typeof(DebugPanelWidget) },
+            { WidgetType.DetailPageBlank, typeof(DetailBlankWidget) },
+            { WidgetType.VoiceBarrage, typeof(VoiceBarrageWidget) },
+            { WidgetType.PrimaryRecommend, typeof(PrimaryRecommendWidget) },
+            { WidgetType.HistoryList, typeof(HistoryListWidget) },
+            { WidgetType.AbNormalTip, typeof(ValleTra.AbnormalTip) },
+            { WidgetType.LocalVideoList, typeof(LocalVideoWidget) },
+            { WidgetType.DownloadIndex, typeof(DownloadPanelWidgetAnthology) },
+            { WidgetType.DownloadPlay, typeof(DownloadPanelWidgetAnthology) },
+            { WidgetType.VideoPlay, typeof(VideoPlayWidgetCtrl) },
+            { WidgetType.VideoPlayGuide, typeof(GuideWidgetController) },
+            { WidgetType.PlayLeftLabel, typeof(PlayLikeListWidget) },
+            { WidgetType.PlayRightLabel, typeof(PlayRightLabelWidget) },
         };
-
-        private static Type[] sTypes;
-
-        /// <summary>
-        /// A new instance of the concrete class of that name deriving T, or null when there is none.
-        /// </summary>
-        public static T CreateByClassName<T>(string className) where T : class
-        {
-            if (sTypes == null)
-            {
-                sTypes = typeof(WidgetCtrlManager).Assembly.GetTypes();
-            }
-            Type type = className == null ? null : Array.Find(sTypes, t => t.Name == className && !t.IsAbstract && typeof(T).IsAssignableFrom(t));
-            return type != null ? (T)Activator.CreateInstance(type) : null;
-        }
 
         private class WidgetEntry
         {
@@ -99,13 +85,12 @@ namespace ValleTra.ThreeD
             WidgetStatus status = entry != null ? entry.ctrl.WidgetStatus : WidgetStatus.None;
             if (status == WidgetStatus.None || status == WidgetStatus.Destroy)
             {
-                string className;
-                sCtrlTable.TryGetValue(widgetType, out className);
-                IWidgetCtrl ctrl = CreateByClassName<IWidgetCtrl>(className);
-                if (ctrl == null)
+                Type type;
+                if (!sCtrlTable.TryGetValue(widgetType, out type))
                 {
                     return;
                 }
+                IWidgetCtrl ctrl = (IWidgetCtrl)Activator.CreateInstance(type);
                 entry = new WidgetEntry { ctrl = ctrl, nav = nav, showAfterCreate = show };
                 entry.ctrl.WidgetType = widgetType;
                 mWidgets[(entry.ctrl.IsSharedStatusWidgetBetweenPage ? PageType.None : pageType, widgetType)] = entry;

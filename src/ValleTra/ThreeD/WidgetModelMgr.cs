@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using ValleTra.ThreeD.Widgets;
 
 namespace ValleTra.ThreeD
 {
@@ -7,19 +9,18 @@ namespace ValleTra.ThreeD
     /// </summary>
     public static class WidgetModelMgr
     {
-        // WidgetType -> model class name (see WidgetCtrlManager.CreateByClassName). Models written
-        // later add their entry here.
-        private static readonly Dictionary<WidgetType, string> sModelTable = new Dictionary<WidgetType, string>
+        // WidgetType -> model class. Models written later add their entry here.
+        private static readonly Dictionary<WidgetType, Type> sModelTable = new Dictionary<WidgetType, Type>
         {
-            { WidgetType.PrimaryHistory, "PrimaryHistoryModel" },
-            { WidgetType.PrimaryRecommend, "PrimaryRecommendModel" },
-            { WidgetType.LeftRecommend, "LeftRecommendCardModel" },
-            { WidgetType.RightRecommend, "RightRecommendCardModel" },
-            { WidgetType.DownloadIndex, "DownloadPanelModel" },
-            { WidgetType.DownloadPlay, "DownloadPanelModel" },
-            { WidgetType.Anthologies, "DownloadPanelModel" },
-            { WidgetType.VideoPlay, "VideoPlayWidgetModel" },
-            { WidgetType.GiftGiving, "GiftGivingWidgetModel" },
+            { WidgetType.PrimaryHistory, typeof(PrimaryHistoryModel) },
+            { WidgetType.PrimaryRecommend, typeof(PrimaryRecommendModel) },
+            { WidgetType.LeftRecommend, typeof(LeftRecommendCardModel) },
+            { WidgetType.RightRecommend, typeof(RightRecommendCardModel) },
+            { WidgetType.DownloadIndex, typeof(DownloadPanelModel) },
+            { WidgetType.DownloadPlay, typeof(DownloadPanelModel) },
+            { WidgetType.Anthologies, typeof(DownloadPanelModel) },
+            { WidgetType.VideoPlay, typeof(VideoPlayWidgetModel) },
+            { WidgetType.GiftGiving, typeof(GiftGivingWidgetModel) },
         };
 
         private static readonly Dictionary<(WidgetType, PageType), IWidgetModel> sModels = new Dictionary<(WidgetType, PageType), IWidgetModel>();
@@ -29,14 +30,13 @@ namespace ValleTra.ThreeD
             IWidgetModel model;
             if (!sModels.TryGetValue((widgetType, pageType), out model))
             {
-                string className;
-                sModelTable.TryGetValue(widgetType, out className);
-                model = WidgetCtrlManager.CreateByClassName<IWidgetModel>(className);
-                if (model == null)
+                Type type;
+                if (!sModelTable.TryGetValue(widgetType, out type))
                 {
                     DordatorLog.LogWarning("WidgetModelMgr: no model for " + widgetType);
                     return null;
                 }
+                model = (IWidgetModel)Activator.CreateInstance(type);
                 sModels.Add((widgetType, pageType), model);
             }
             return model;

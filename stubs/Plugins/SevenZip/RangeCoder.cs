@@ -22,11 +22,6 @@ namespace SevenZip.Compression.RangeCoder
             }
         }
 
-        public void ReleaseStream()
-        {
-            Stream = null;
-        }
-
         public void Normalize()
         {
             while (Range < kTopValue)
@@ -34,20 +29,6 @@ namespace SevenZip.Compression.RangeCoder
                 Code = (Code << 8) | NextByte();
                 Range <<= 8;
             }
-        }
-
-        public uint DecodeDirectBits(int numTotalBits)
-        {
-            uint result = 0;
-            for (int i = 0; i < numTotalBits; i++)
-            {
-                Range >>= 1;
-                uint bit = Code >= Range ? 1u : 0u;
-                Code -= Range & (0u - bit);
-                result = (result << 1) | bit;
-                Normalize();
-            }
-            return result;
         }
 
         uint NextByte()

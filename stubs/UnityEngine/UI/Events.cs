@@ -14,8 +14,6 @@ namespace UnityEngine.Events
         protected void Add(Delegate d) { if (d != null) lock (mCalls) mCalls.Add(d); }
         protected void Remove(Delegate d) { lock (mCalls) mCalls.Remove(d); }
         protected Delegate[] Snapshot() { lock (mCalls) return mCalls.ToArray(); }
-        public void RemoveAllListeners() { lock (mCalls) mCalls.Clear(); }
-        public int GetListenerCount() { lock (mCalls) return mCalls.Count; }
     }
 
     [Serializable]
@@ -77,12 +75,8 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
         public Vector2 pressPosition { get; set; }
-        public Vector2 delta { get; set; }
         public bool dragging { get; set; }
-        public int clickCount { get; set; }
         public InputButton button { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerEnter { get; set; }
     }
 
     public interface IEventSystemHandler { }

@@ -7,7 +7,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
         public Material material { get; set; }
         public Color crossFadeColor { get; private set; } = Color.white;
         public RectTransform rectTransform => transform as RectTransform;
@@ -21,7 +20,6 @@ namespace UnityEngine.UI
 
     public class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 
     public class Image : MaskableGraphic
@@ -32,10 +30,6 @@ namespace UnityEngine.UI
         public Sprite sprite { get; set; }
         public Sprite overrideSprite { get; set; }
         public Type type { get; set; }
-        public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
-        public int fillOrigin { get; set; }
-        public bool fillClockwise { get; set; } = true;
-        public bool preserveAspect { get; set; }
         public float fillAmount { get => mFillAmount; set => mFillAmount = Mathf.Clamp01(value); }
         public override Texture mainTexture => (overrideSprite ?? sprite)?.texture;
         public override void SetNativeSize()
@@ -68,12 +62,9 @@ namespace UnityEngine.UI
         public FontStyle fontStyle { get; set; }
         public TextAnchor alignment { get; set; }
         public float lineSpacing { get; set; } = 1f;
-        public bool supportRichText { get; set; } = true;
-        public bool resizeTextForBestFit { get; set; }
         public override Texture mainTexture => null;
 
         public float preferredWidth => Measure(out _);
-        public float preferredHeight { get { Measure(out int lines); return lines * fontSize * lineSpacing; } }
 
         float Measure(out int lines)
         {

@@ -117,7 +117,6 @@ namespace UnityEngine.UI
             foreach (Toggle o in mToggles.ToArray()) if (o != t) o.isOn = false;
         }
         public bool AnyTogglesOn() => mToggles.Exists(t => t.isOn);
-        public IEnumerable<Toggle> ActiveToggles() => mToggles.FindAll(t => t.isOn);
         public void SetAllTogglesOff()
         {
             bool old = allowSwitchOff;
@@ -179,12 +178,9 @@ namespace UnityEngine.UI
         Vector2 mNormalized = new Vector2(0f, 1f);
         [NonSerialized] ScrollRectEvent mOnValueChanged = new ScrollRectEvent();
         public RectTransform content { get; set; }
-        public RectTransform viewport { get; set; }
         public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
         public bool inertia { get; set; } = true;
-        public float decelerationRate { get; set; } = 0.135f;
-        public Vector2 velocity { get; set; }
         public ScrollRectEvent onValueChanged { get => mOnValueChanged; set => mOnValueChanged = value; }
 
         public Vector2 normalizedPosition
@@ -198,8 +194,5 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-        public float horizontalNormalizedPosition { get => mNormalized.x; set => normalizedPosition = new Vector2(value, mNormalized.y); }
-        public float verticalNormalizedPosition { get => mNormalized.y; set => normalizedPosition = new Vector2(mNormalized.x, value); }
-        public void StopMovement() => velocity = Vector2.zero;
     }
 }

@@ -59,11 +59,6 @@ namespace ValleTra.ThreeD.Widgets
             Request(DownloadRequestType.RetrieveDetailAlbumInfo, mData, null);
         }
 
-        public override void OnHide(Navigator nav)
-        {
-            mWidgetObj.SetActive(false);
-        }
-
         public override void OnDestroy(Navigator nav)
         {
             Object.Destroy(mWidgetObj);

@@ -34,11 +34,6 @@ namespace ValleTra.ThreeD.Widgets
             ShowStep(false);
         }
 
-        public override void OnHide(Navigator nav)
-        {
-            mWidgetObj.SetActive(false);
-        }
-
         private void ShowStep(bool isPlaying)
         {
             mView.GuidePlay.SetActive(!isPlaying);

@@ -25,6 +25,7 @@ namespace ValleTra.ThreeD.Widgets
         public override string AbName { get { return "2.0_primary_recommend"; } }
         public override string AssetName { get { return "primaryRecommend"; } }
         public override string StatisticsWidgetName { get { return mHasCard ? CurrentCard.block : string.Empty; } }
+        protected override bool FreezesColliders { get { return true; } }
 
         public override void OnCreate(Navigator nav)
         {
@@ -40,21 +41,6 @@ namespace ValleTra.ThreeD.Widgets
         {
             mNav = nav;
             mWidgetObj.SetActive(true);
-        }
-
-        public override void OnHide(Navigator nav)
-        {
-            mWidgetObj.SetActive(false);
-        }
-
-        public override void OnFreeze(Navigator nav)
-        {
-            Util.SetCollider(mWidgetObj, false, false);
-        }
-
-        public override void OnUnFreeze(Navigator nav)
-        {
-            Util.SetCollider(mWidgetObj, true, false);
         }
 
         public override void OnMessage(WidgetMessageData messageData)

@@ -24,8 +24,6 @@ namespace ValleTra.ThreeD.Widgets
             mResourceManager = resourceManager;
         }
 
-        public GameObject[] VideoPageObj { get { return mVideoPageObj; } }
-
         public abstract void LoadResource();
 
         protected void LoadResource(string abName, string prefabName, int slot, Vector3 position)
