@@ -285,8 +285,8 @@ namespace ValleTra.Tests
                 Assert.NotNull(image.texture);
                 Assert.Equal(2, image.texture.width);
                 App.RunUntil(() => completed >= 0f);
-                // Frame delays 1/10 s and 2/10 s.
-                Assert.InRange(completed - started, 0.28f, 1.5f);
+                // Frame delays 1/10 s and 2/10 s; the first may have begun before the clock was read.
+                Assert.InRange(completed - started, 0.18f, 1.5f);
             }
             finally
             {
