@@ -67,6 +67,7 @@ namespace ValleTra
             }
             mRoomId = 0;
             ReportStatus(LiveChatConnectStatusType.Disconnected);
+            mRoomConnectCallback = null;
         }
 
         public override void SendChatMsg(LiveChatMessageParam msgParam, Action<LiveChatSendMsgResult> sendMsgCallback)

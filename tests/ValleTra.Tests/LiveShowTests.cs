@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using ValleTra.Lanlario;
 using ValleTra.ThreeD;
-using ValleTra.UFO;
+using ValleTra.ThreeD.Widgets;
 using VRStandardAssets.Utils;
 using Wellalia;
 using Xunit;
@@ -22,40 +22,47 @@ namespace ValleTra.Tests
         }
 
         [Fact]
-        public void EnteringALiveRoomJoinsItGetsItsMessagesEchoesSendsAndReconnectsWhenLost()
+        public void EnteringALiveShowJoinsItsRoomGetsItsMessagesEchoesSendsAndReconnectsWhenLost()
         {
             App.Start();
             LiveChatService chat = VRServiceManager.GetLiveChatService();
             var statuses = new List<LiveChatConnectStatusType>();
             chat.SetCallback(null, statuses.Add, LiveChatCallbackFromType.ScreenModel);
-            var received = new List<LiveChatReceievedMessage>();
-            var room = new UFOVideoDataController(9001);
+            var album = new UiAlbumAbstract();
+            VRServiceManager.GetTVApiService().GetCardContentLanlario("card-show", 0, ref album);
+            var src = new UiVideoSrcStatistic.VideoSrcStatistic(StatisticDict.VideoSourceL1.ThreeD, StatisticDict.VideoSourceL2.home_channel_list, "home_channel_list", "test", "test");
             try
             {
-                room.ConnectRoom(received.Add);
-                App.RunUntil(() => chat.mConnectStatus == LiveChatConnectStatusType.Connected);
+                ViewManager.GetInstance().SwithchToView(ViewType.PlayFilm, PageType.VideoPage, WidgetType.None, new VideoPlayData.VideoInfoData(album, VideoPlayData.VideoSourceType.Default, src));
+                App.RunUntil(() => VideoPlayWidgetCtrl.CurrentPage is SubLanlarioPage && chat.mConnectStatus == LiveChatConnectStatusType.Connected);
+                var page = (SubLanlarioPage)VideoPlayWidgetCtrl.CurrentPage;
+                BarrageMsg barrage = null;
 
                 App.PostNativeMessage(AndroidLiveChatService.MessageKeyReceived,
-                    "300001|{\"id\":1,\"r\":9001,\"ts\":5,\"u\":7,\"ct\":{\"op_userInfo\":{\"nick_name\":\"Ann\"},\"op_info\":{\"msg\":\"hi\"}}}");
-                App.RunUntil(() => received.Count == 1);
-                Assert.Equal("Ann", received[0].op_userInfo.nickName);
-                Assert.Equal("hi", received[0].op_info.content);
-                // A plain chat message that is one object, not an array, arrives once.
-                App.PostNativeMessage(AndroidLiveChatService.MessageKeyReceived, "51|{\"id\":2,\"r\":9001,\"st\":0,\"ts\":6,\"u\":8,\"ct\":\"plain\"}");
-                App.RunUntil(() => received.Count > 1);
-                Assert.Equal("plain", received.Single(m => m.msgType == LiveChatMessageType.ChatMsg).op_info.content);
-                received.Clear();
+                    "300001|{\"id\":1,\"r\":7101,\"ts\":5,\"u\":7,\"ct\":{\"op_userInfo\":{\"nick_name\":\"Ann\"},\"op_info\":{\"msg\":\"hi\"}}}");
+                App.RunUntil(() => (barrage = page.GetNextMsg()) != null);
+                Assert.Equal("Ann", barrage.NickName);
+                Assert.Equal("hi", barrage.Content);
+                // A plain chat message that is one object, not an array, arrives once; a newcomer
+                // goes to the queue of arrivals.
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyReceived, "51|{\"id\":2,\"r\":7101,\"st\":0,\"ts\":6,\"u\":8,\"ct\":\"plain\"}");
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyReceived,
+                    "200001|{\"id\":3,\"r\":7101,\"ts\":7,\"u\":9,\"ct\":{\"op_userInfo\":{\"nick_name\":\"Bob\"},\"op_info\":{}}}");
+                App.RunUntil(() => (barrage = page.GetNextComeMsg()) != null);
+                Assert.Equal("Bob", barrage.NickName);
+                Assert.Equal("plain", page.GetNextMsg().Content);
+                Assert.Null(page.GetNextMsg());
 
                 LiveChatSendMsgResult sent = null;
-                chat.SendChatMsg(new LiveChatMessageParam { roomId = 9001, content = "hello" }, r => sent = r);
+                chat.SendChatMsg(new LiveChatMessageParam { roomId = 7101, content = "hello" }, r => sent = r);
                 App.RunUntil(() => sent != null);
                 Assert.True(sent.sendResult);
-                Assert.Equal("hello", received[0].op_info.content);
+                Assert.Equal("hello", page.GetNextMsg().Content);
 
                 // Signed out, the room's own send finds no session and sends nothing.
-                room.SendMessage("dropped");
+                page.DataController.SendMessage("dropped");
                 Host.RunFrames(20);
-                Assert.Single(received);
+                Assert.Null(page.GetNextMsg());
 
                 // A lost connection reconnects at once, and again on every failure while offline.
                 statuses.Clear();
@@ -70,9 +77,11 @@ namespace ValleTra.Tests
             {
                 Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
                 chat.SetCallback(null, null, LiveChatCallbackFromType.ScreenModel);
-                room.DisConnectRoom();
+                ViewManager.GetInstance().BackToHome();
                 Host.RunFrames(2);
             }
+            // Leaving the show leaves its room.
+            Assert.Equal(LiveChatConnectStatusType.Disconnected, chat.mConnectStatus);
         }
 
         [Fact]
