@@ -76,7 +76,7 @@ namespace ValleTra
                                 mCardInfo = info;
                                 // Assigned before ShowWidget because showing runs OnShow, which
                                 // calls UpdateContent and reads mCardInfo.
-                                CurrentPageBaesCtrl.ShowWidget(WidgetType.LeftRecommend);
+                                CurrentPageBaesCtrl.ShowWidget(WidgetType);
                                 break;
                             }
                         }
@@ -101,18 +101,19 @@ namespace ValleTra
             }
 
 
-            // The stored time is written only when the key is missing and is never updated here,
-            // so after the first run it stays the first query time.
+            // Each card stores its own query time (LeftRecommendQueryTime, RightRecommendQueryTime),
+            // renewed when missing or past the 6 second window, as this show then asks the server.
+            string timeKey = WidgetType + "QueryTime";
             DateTime startQueryTime = DateTime.Now;
-            if (PlayerPrefs.HasKey("LeftRecommendQueryTime"))
+            if (PlayerPrefs.HasKey(timeKey))
             {
                 // Parsed with the current culture, the same culture ToString used when writing it;
                 // a change of device locale between runs can make this parse throw.
-                startQueryTime = DateTime.Parse(PlayerPrefs.GetString("LeftRecommendQueryTime"));
+                startQueryTime = DateTime.Parse(PlayerPrefs.GetString(timeKey));
             }
-            else
+            if (!PlayerPrefs.HasKey(timeKey) || (DateTime.Now - startQueryTime).TotalSeconds >= 6)
             {
-                PlayerPrefs.SetString("LeftRecommendQueryTime", DateTime.Now.ToString());
+                PlayerPrefs.SetString(timeKey, DateTime.Now.ToString());
             }
             // Captured on the calling thread so the worker compares two fixed times instead of
             // reading the clock later.
@@ -200,7 +201,7 @@ namespace ValleTra
                            
                             if(ret == 0)
                            {
-                               item.UpdateContent(an, CurrentPageCtrl.StatisticsPageName, itemindex, mCardInfo, WidgetType.LeftRecommend);
+                               item.UpdateContent(an, CurrentPageCtrl.StatisticsPageName, itemindex, mCardInfo, WidgetType);
                                item.SetVisible(true);
                            }
                            else
@@ -219,7 +220,7 @@ namespace ValleTra
             
         }
 
-        public int ModuelID()
+        public virtual int ModuelID()
         {
             // The module id BroadcastShowPage matches cards against.
             return CardUtils.Module202;

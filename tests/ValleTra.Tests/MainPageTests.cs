@@ -110,6 +110,47 @@ namespace ValleTra.Tests
             }
         }
 
+        [Fact]
+        public void RightRecommendCardFillsFromItsCardAndBothCardsUseTheCacheOnlyWithinItsWindow()
+        {
+            App.Start();
+            App.RunUntil(() => Widget("rightRecommendPoster") != null && Widget("rightRecommendPoster").activeSelf, 20);
+            List<RecommendItemCtrl> slots = Enumerable.Range(0, 3).Select(i => AddPosterSlot(Widget("rightRecommendPoster"), "poster" + i)).ToList();
+            string[] keys = { "LeftRecommendQueryTime", "RightRecommendQueryTime" };
+            string[] saved = keys.Select(k => PlayerPrefs.HasKey(k) ? PlayerPrefs.GetString(k) : null).ToArray();
+            // Each card's stored query time set to the given one, then the page shown again until
+            // the right card, hidden first, shows and fills its slots from its card.
+            void ShowWithQueryTime(string time)
+            {
+                Array.ForEach(keys, k => PlayerPrefs.SetString(k, time));
+                WidgetCtrlManager.GetInstance().HideWidget(WidgetType.RightRecommend);
+                ShowHomePage();
+                App.RunUntil(() => Widget("rightRecommendPoster").activeSelf && slots.All(s => s.mItemView.Title.text != string.Empty));
+                Assert.Equal(new[] { "Harbor Lights", "River Town", "Glacier 360" }, slots.Select(s => s.mItemView.Title.text));
+            }
+            try
+            {
+                // A minute after the last query each card asks the server, which renews its time.
+                ShowWithQueryTime(DateTime.Now.AddMinutes(-1).ToString());
+                Assert.All(keys, k => Assert.InRange(DateTime.Now - DateTime.Parse(PlayerPrefs.GetString(k)), TimeSpan.Zero, TimeSpan.FromSeconds(6)));
+                Assert.True(VRServiceManager.GetTVApiService().CheckCardContentHaveCache(0, "card-main", 0));
+
+                // Two seconds after it, within the window, each reads its cache: the time stays.
+                string recent = DateTime.Now.AddSeconds(-2).ToString();
+                ShowWithQueryTime(recent);
+                Assert.All(keys, k => Assert.Equal(recent, PlayerPrefs.GetString(k)));
+            }
+            finally
+            {
+                slots.ForEach(s => UnityEngine.Object.Destroy(s.gameObject));
+                for (int i = 0; i < keys.Length; i++)
+                {
+                    if (saved[i] == null) PlayerPrefs.DeleteKey(keys[i]); else PlayerPrefs.SetString(keys[i], saved[i]);
+                }
+                Host.RunFrame();
+            }
+        }
+
         private static GameObject AddButton(Transform parent, string name, string label)
         {
             GameObject button = new GameObject(name);

@@ -34,6 +34,7 @@ namespace ValleTra.ThreeD
             { WidgetType.VideoPlayGuide, typeof(GuideWidgetController) },
             { WidgetType.PlayLeftLabel, typeof(PlayLikeListWidget) },
             { WidgetType.PlayRightLabel, typeof(PlayRightLabelWidget) },
+            { WidgetType.RightRecommend, typeof(RightRecommendCardWidget) },
         };
 
         private class WidgetEntry
