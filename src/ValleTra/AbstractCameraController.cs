@@ -60,7 +60,8 @@ namespace ValleTra
         /// <summary>
         /// The rig is complete: the head is tracked, and cancel input is read from now on and
         /// handled by the back-key handler added here, with the controller laser and the Bluetooth
-        /// controller input where the platform supports one.
+        /// controller input where the platform supports one, and the view-reset control where it
+        /// is enabled.
         /// </summary>
         protected virtual void PostCreate()
         {
@@ -73,6 +74,16 @@ namespace ValleTra
                 // JoystickControllerInput finds the helper on the scene manager's object.
                 mScriptMgr.SceneMgr.gameObject.AddComponent<BluetoothHelper>();
                 CameraView.MainCamera.AddComponent<JoystickControllerInput>();
+            }
+            if (ResetView.IsResetViewEnabled() && !mPlatformProperty.ContainFeatureChange(BaseVPlatformProperty.MinorFeatureChange.ForbitResetButton))
+            {
+                // ResetView puts itself under the scene's "UI" object once its prefab is loaded.
+                if (GameObject.Find("UI") == null)
+                {
+                    new GameObject("UI");
+                }
+                new GameObject("ResetView").AddComponent<ResetView>();
+                VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnLoadResetView, null);
             }
             DordatorLog.LogKeyInfo("Camera rig created for " + PlatformName);
         }

@@ -23,7 +23,7 @@ namespace UnityEngine
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
-        // Text assets and shaders come from files under Host.ResourcesFolder; anything else loads as a placeholder object.
+        // Text assets and shaders come from files under Host.ResourcesFolder; anything else loads as a placeholder object (a blank texture for textures).
         public static Object Load(string path, Type type)
         {
             if (type.IsAssignableFrom(typeof(TextAsset)) || type.IsAssignableFrom(typeof(Shader)))
@@ -41,6 +41,7 @@ namespace UnityEngine
         {
             if (type.IsAssignableFrom(typeof(GameObject))) return GameObject.Placeholder(name);
             if (typeof(Component).IsAssignableFrom(type)) return GameObject.Placeholder(name).GetComponent(type);
+            if (type.IsAssignableFrom(typeof(Texture2D))) return new Texture2D(4, 4) { name = name };
             return null;
         }
 

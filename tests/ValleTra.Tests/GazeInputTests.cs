@@ -127,7 +127,7 @@ namespace ValleTra.Tests
             var swipes = new List<object>();
             MessageService.MessageReceiver onSwipe = swipes.Add;
             VRServiceManager.GetMessageService().RegisterMessageReceiver(MessageServiceKeys.OnGlobalSwipe, onSwipe);
-            Look(120f);
+            Look(30f);
             MenuButton button = MakeButton<MenuButton>("controllerButton", 90f);
             int selected = 0;
             button.SetOnSelected(null, p => selected++);
@@ -365,6 +365,34 @@ namespace ValleTra.Tests
             {
                 UnityEngine.Object.Destroy(image.gameObject);
                 UnityEngine.Object.Destroy(texture.gameObject);
+                Look(0f);
+            }
+        }
+
+        [Fact]
+        public void GazeClickOnTheResetControlRecentresTheView()
+        {
+            StartRig();
+            GameObject resetButton = null;
+            App.RunUntil(() => (resetButton = GameObject.Find("resetButton")) != null && resetButton.GetComponents<MenuButton>().Length > 0);
+            // A returning user: the first-use guide stays off.
+            PlayerPrefs.SetInt("reset_view_happened ", 1);
+            // The stand-in's ray cast sees boxes only; this one takes the place of the button's mesh.
+            BoxCollider shape = resetButton.AddComponent<BoxCollider>();
+            try
+            {
+                // The control floats 3.8 up and 6.492 out in the direction looked at.
+                Look(90f, -Mathf.Atan2(3.8f, 6.492f) * Mathf.Rad2Deg);
+                Assert.Equal(6.492f, resetButton.transform.position.x, 2);
+                Click();
+                Assert.Equal(Quaternion.identity, BaseVRDevice.GetDevice().HeadRotation);
+                Host.RunFrame();
+                Assert.Equal(0f, ScriptManager.GetInstance().CameraController.GetCameraRotation().eulerAngles.y, 2);
+            }
+            finally
+            {
+                UnityEngine.Object.Destroy(shape);
+                PlayerPrefs.DeleteKey("reset_view_happened ");
                 Look(0f);
             }
         }

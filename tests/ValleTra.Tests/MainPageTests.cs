@@ -365,5 +365,43 @@ namespace ValleTra.Tests
                 if (logLevel < 0) PlayerPrefs.DeleteKey(PlayerPrefsKey.BackDoorLogLevelPrefStr); else PlayerPrefs.SetInt(PlayerPrefsKey.BackDoorLogLevelPrefStr, logLevel);
             }
         }
+
+        /// <summary>
+        /// No Lua widget of the program's is in the build yet; this one names the entry file the
+        /// Lua recommend widget's config gives.
+        /// </summary>
+        private class EntryLuaWidget : LuaWidget
+        {
+            public override string AbName { get { return AlienRecommendConfig.AlienAssetBundleName; } }
+            public override string LuaEntry { get { return AlienRecommendConfig.AlienLuaEntry; } }
+        }
+
+        [Fact]
+        public void ALuaWidgetLoadsAndRunsItsEntryScript()
+        {
+            App.Start();
+            string folder = System.IO.Path.Combine(Host.ResourcesFolder, AlienRecommendConfig.AlienAssetBundleName);
+            string script = System.IO.Path.Combine(folder, AlienRecommendConfig.AlienLuaEntry);
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(script, "local answer = 6 * 7\nprint('entry ran ' .. answer)\n");
+            var logs = new List<string>();
+            Application.LogCallback onLog = (text, stack, type) => logs.Add(text);
+            Application.logMessageReceived += onLog;
+            try
+            {
+                new EntryLuaWidget().LoadLuaEntryFile();
+                App.RunUntil(() => logs.Contains("[lua] entry ran 42"));
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+                ScriptManager.GetInstance().ResMgr.UnloadAssetBundle(AlienRecommendConfig.AlienAssetBundleName);
+                System.IO.File.Delete(script);
+                if (System.IO.Directory.GetFileSystemEntries(folder).Length == 0)
+                {
+                    System.IO.Directory.Delete(folder);
+                }
+            }
+        }
     }
 }
