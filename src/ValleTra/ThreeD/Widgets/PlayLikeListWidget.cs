@@ -88,11 +88,6 @@ namespace ValleTra.ThreeD.Widgets
             }, "PlayLikeListWidget.GetGuessLikeAlbums");
         }
 
-        public override void OnHide(Navigator nav)
-        {
-            mWidgetObj.SetActive(false);
-        }
-
         public override void OnDestroy(Navigator nav)
         {
             mNav = null;

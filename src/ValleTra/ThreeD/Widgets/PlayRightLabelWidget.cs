@@ -80,11 +80,6 @@ namespace ValleTra.ThreeD.Widgets
             }, "PlayRightLabelWidget.GetDetailedAlbumInfo");
         }
 
-        public override void OnHide(Navigator nav)
-        {
-            mWidgetObj.SetActive(false);
-        }
-
         public override void OnDestroy(Navigator nav)
         {
             mNav = null;
