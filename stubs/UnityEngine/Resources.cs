@@ -1,4 +1,4 @@
-// Stand-in for Unity's asset loading (Resources, TextAsset, AssetBundle and their requests): prefabs load as blank placeholders.
+// Stand-in for Unity's asset loading (Resources, TextAsset, AssetBundle and their requests): prefabs load from their descriptions, or as blank placeholders.
 using System;
 using System.IO;
 using System.Text;
@@ -23,7 +23,7 @@ namespace UnityEngine
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
-        // Text assets and shaders come from files under Host.ResourcesFolder; anything else loads as a placeholder object (a blank texture for textures).
+        // Text assets and shaders come from files under Host.ResourcesFolder, prefabs from their descriptions (Prefab); anything else loads as a placeholder object (a blank texture for textures).
         public static Object Load(string path, Type type)
         {
             if (type.IsAssignableFrom(typeof(TextAsset)) || type.IsAssignableFrom(typeof(Shader)))
@@ -33,6 +33,13 @@ namespace UnityEngine
                 foreach (string ext in sTextExtensions)
                     if (File.Exists(file + ext) && type.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(File.ReadAllBytes(file + ext)) { name = name };
                 if (File.Exists(file + ".shader") && type.IsAssignableFrom(typeof(Shader))) return new Shader { name = name };
+            }
+            string prefab = Prefab.File(path);
+            bool component = typeof(Component).IsAssignableFrom(type);
+            if ((component || type.IsAssignableFrom(typeof(GameObject))) && File.Exists(prefab))
+            {
+                GameObject go = Prefab.Build(prefab, Path.GetFileName(path));
+                return component ? go.GetComponent(type) : go;
             }
             return Placeholder(Path.GetFileName(path), type);
         }
@@ -66,8 +73,8 @@ namespace UnityEngine
 
         public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
         public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
-        // A bundle's text assets come from files under <Host.ResourcesFolder>/<bundle name>/, as Resources' do.
-        public Object LoadAsset(string name, Type type) => Resources.Load(Path.Combine(Path.GetFileNameWithoutExtension(this.name), Path.GetFileNameWithoutExtension(name)), type);
+        // A bundle's assets come from under <Host.ResourcesFolder>/<bundle name>/, as Resources' do.
+        public Object LoadAsset(string name, Type type) => Resources.Load(Path.Combine(this.name, Path.GetFileNameWithoutExtension(name)), type);
         public AssetBundleRequest LoadAssetAsync(string name) => LoadAssetAsync(name, typeof(Object));
         public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object => LoadAssetAsync(name, typeof(T));
         public AssetBundleRequest LoadAssetAsync(string name, Type type) => new AssetBundleRequest { asset = LoadAsset(name, type) };

@@ -403,5 +403,34 @@ namespace ValleTra.Tests
                 }
             }
         }
+
+        [Fact]
+        public void AGazeClickOnAMainPagePosterHitsIt()
+        {
+            App.Start();
+            App.RunUntil(() => ScriptManager.GetInstance().CameraController != null && ScriptManager.GetInstance().CameraController.CheckInputCancel()
+                && Widget("primaryRecommend/list/poster2") != null && Widget("primaryRecommend/list/poster2").activeInHierarchy, 20);
+            VRInteractiveItem poster = Widget("primaryRecommend/list/poster2").GetComponent<VRInteractiveItem>();
+            int clicks = 0;
+            Action onClick = () => clicks++;
+            poster.OnClick += onClick;
+            try
+            {
+                Transform camera = ScriptManager.GetInstance().CameraController.CameraView.MainCamera.transform;
+                Gvr.Internal.BaseVRDevice.GetDevice().HeadRotation = Quaternion.LookRotation(poster.transform.position - camera.position);
+                Host.RunFrames(2);
+                Input.SetButton("Fire1", true);
+                Host.RunFrame();
+                Input.SetButton("Fire1", false);
+                Host.RunFrame();
+                Assert.Equal(1, clicks);
+            }
+            finally
+            {
+                poster.OnClick -= onClick;
+                Gvr.Internal.BaseVRDevice.GetDevice().HeadRotation = Quaternion.identity;
+                Host.RunFrames(2);
+            }
+        }
     }
 }
