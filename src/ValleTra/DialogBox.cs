@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using VRStandardAssets.Menu;
-using VRStandardAssets.Utils;
 
 namespace ValleTra
 {
@@ -41,16 +40,7 @@ namespace ValleTra
                 return;
             }
             btnObj.transform.Find("Text").GetComponent<Text>().text = text;
-            if (btnObj.GetComponent<BoxCollider>() == null)
-            {
-                btnObj.AddComponent<BoxCollider>();
-            }
-            if (btnObj.GetComponent<VRInteractiveItem>() == null)
-            {
-                btnObj.AddComponent<VRInteractiveItem>();
-            }
-            MenuButton button = btnObj.GetComponent<MenuButton>() ?? btnObj.AddComponent<MenuButton>();
-            button.SetOnSelected(null, (param) => onClick());
+            btnObj.GetComponent<MenuButton>().SetOnSelected(null, (param) => onClick());
         }
     }
 }

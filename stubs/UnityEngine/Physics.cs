@@ -1,4 +1,4 @@
-// Stand-in for Unity's ray casts (Physics, Ray, RaycastHit, LayerMask, Collider, BoxCollider, MeshCollider): rays hit box colliders in world space.
+// Stand-in for Unity's ray casts (Physics, Ray, RaycastHit, LayerMask, Collider, BoxCollider, MeshCollider): rays hit box colliders in world space, and mesh colliders as the unit box of their transform (art is blank: there is no mesh).
 using System;
 using System.Collections.Generic;
 
@@ -36,17 +36,13 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        internal virtual bool Hit(Ray ray, out float distance, out Vector3 normal) { distance = 0f; normal = Vector3.zero; return false; }
-    }
-
-    public class BoxCollider : Collider
-    {
-        public Vector3 center { get; set; } = Vector3.zero;
-        public Vector3 size { get; set; } = Vector3.one;
+        internal virtual Vector3 Center => Vector3.zero;
+        internal virtual Vector3 Size => Vector3.one;
 
         // Slab test in the transform's local space, where the box is axis-aligned; the ray parameter carries over to world space.
-        internal override bool Hit(Ray ray, out float distance, out Vector3 normal)
+        internal bool Hit(Ray ray, out float distance, out Vector3 normal)
         {
+            Vector3 center = Center, size = Size;
             distance = 0f;
             normal = Vector3.zero;
             Transform t = transform;
@@ -74,6 +70,14 @@ namespace UnityEngine
             distance = tMin;
             return true;
         }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; } = Vector3.zero;
+        public Vector3 size { get; set; } = Vector3.one;
+        internal override Vector3 Center => center;
+        internal override Vector3 Size => size;
     }
 
     public class MeshCollider : Collider

@@ -377,8 +377,6 @@ namespace ValleTra.Tests
             App.RunUntil(() => (resetButton = GameObject.Find("resetButton")) != null && resetButton.GetComponents<MenuButton>().Length > 0);
             // A returning user: the first-use guide stays off.
             PlayerPrefs.SetInt("reset_view_happened ", 1);
-            // The stand-in's ray cast sees boxes only; this one takes the place of the button's mesh.
-            BoxCollider shape = resetButton.AddComponent<BoxCollider>();
             try
             {
                 // The control floats 3.8 up and 6.492 out in the direction looked at.
@@ -391,7 +389,6 @@ namespace ValleTra.Tests
             }
             finally
             {
-                UnityEngine.Object.Destroy(shape);
                 PlayerPrefs.DeleteKey("reset_view_happened ");
                 Look(0f);
             }

@@ -12,9 +12,8 @@ using Xunit;
 namespace ValleTra.Tests
 {
     /// <summary>
-    /// The main page and the 3D widgets around it. The prefabs are blank placeholders here, so
-    /// where a widget fills items the prefab would hold, the test puts those items under the
-    /// widget's object first.
+    /// The main page and the 3D widgets around it, built from the prefab descriptions under
+    /// src/Resources/Prefabs.
     /// </summary>
     public class MainPageTests
     {
@@ -44,11 +43,9 @@ namespace ValleTra.Tests
             return button.GetComponent<VRInteractiveItem>().Click();
         }
 
-        private static RecommendItemCtrl AddPosterSlot(GameObject widget, string name)
+        private static List<RecommendItemCtrl> Slots(GameObject widget)
         {
-            GameObject slot = new GameObject(name);
-            slot.transform.SetParent(widget.transform, false);
-            return slot.AddComponent<RecommendItemCtrl>();
+            return widget.GetComponentsInChildren<RecommendItemCtrl>(true).ToList();
         }
 
         [Fact]
@@ -92,22 +89,11 @@ namespace ValleTra.Tests
         {
             App.Start();
             App.RunUntil(() => Widget("letftRecommendPoster") != null && Widget("letftRecommendPoster").activeSelf, 20);
-            GameObject card = Widget("letftRecommendPoster");
-            List<RecommendItemCtrl> slots = Enumerable.Range(0, 4).Select(i => AddPosterSlot(card, "poster" + i)).ToList();
-            try
-            {
-                // Shown again, the card asks for its content again and fills the slots in order;
-                // the card has three albums, so the fourth slot is hidden.
-                ShowHomePage();
-                App.RunUntil(() => slots[0].mItemView.Title.text == "River Town");
-                Assert.Equal(new[] { "River Town", "Glacier 360", "Harbor Lights" }, slots.Take(3).Select(s => s.mItemView.Title.text));
-                Assert.False(slots[3].gameObject.activeSelf);
-            }
-            finally
-            {
-                slots.ForEach(s => UnityEngine.Object.Destroy(s.gameObject));
-                Host.RunFrame();
-            }
+            List<RecommendItemCtrl> slots = Slots(Widget("letftRecommendPoster"));
+            // The card fills its slots in order; it has three albums, so the fourth slot is hidden.
+            App.RunUntil(() => slots[0].mItemView.Title.text == "River Town");
+            Assert.Equal(new[] { "River Town", "Glacier 360", "Harbor Lights" }, slots.Take(3).Select(s => s.mItemView.Title.text));
+            Assert.False(slots[3].gameObject.activeSelf);
         }
 
         [Fact]
@@ -115,7 +101,7 @@ namespace ValleTra.Tests
         {
             App.Start();
             App.RunUntil(() => Widget("rightRecommendPoster") != null && Widget("rightRecommendPoster").activeSelf, 20);
-            List<RecommendItemCtrl> slots = Enumerable.Range(0, 3).Select(i => AddPosterSlot(Widget("rightRecommendPoster"), "poster" + i)).ToList();
+            List<RecommendItemCtrl> slots = Slots(Widget("rightRecommendPoster"));
             string[] keys = { "LeftRecommendQueryTime", "RightRecommendQueryTime" };
             string[] saved = keys.Select(k => PlayerPrefs.HasKey(k) ? PlayerPrefs.GetString(k) : null).ToArray();
             // Each card's stored query time set to the given one, then the page shown again until
@@ -142,7 +128,6 @@ namespace ValleTra.Tests
             }
             finally
             {
-                slots.ForEach(s => UnityEngine.Object.Destroy(s.gameObject));
                 for (int i = 0; i < keys.Length; i++)
                 {
                     if (saved[i] == null) PlayerPrefs.DeleteKey(keys[i]); else PlayerPrefs.SetString(keys[i], saved[i]);
@@ -151,57 +136,17 @@ namespace ValleTra.Tests
             }
         }
 
-        private static GameObject AddButton(Transform parent, string name, string label)
-        {
-            GameObject button = new GameObject(name);
-            button.transform.SetParent(parent, false);
-            button.AddComponent<VRInteractiveItem>();
-            button.AddComponent<BoxCollider>();
-            button.AddComponent<Image>();
-            button.AddComponent<ImageButton>();
-            GameObject text = new GameObject("Text");
-            text.transform.SetParent(button.transform, false);
-            text.AddComponent<Text>().text = label;
-            return button;
-        }
-
         [Fact]
         public void CategoryTabsNameTheListCardsPageUpAndDownAndTellTheLandscapeListTheCard()
         {
             App.Start();
             PageCtrlManager.GetInstance().SwitchToPage(PageType.Second, WidgetType.None, null, null);
-            ListTabWidget tabs = new ListTabWidget();
-            GameObject root = new GameObject("listTab");
             try
             {
-                App.RunUntil(() => Widget("ListPageLandScape") != null);
+                App.RunUntil(() => Widget("ListPageLandScape") != null && Widget("listTab") != null && Widget("listTab").activeSelf);
                 GameObject landscape = Widget("ListPageLandScape");
-                List<RecommendItemCtrl> slots = Enumerable.Range(0, 3).Select(i => AddPosterSlot(landscape, "poster" + i)).ToList();
-
-                // The tab widget as its prefab holds it: two pages of three tabs, and up/down.
-                root.AddComponent<ListTabWidgetView>();
-                root.AddComponent<SlideView>();
-                AddButton(root.transform, "up", string.Empty);
-                AddButton(root.transform, "down", string.Empty);
-                for (int p = 0; p < 2; p++)
-                {
-                    GameObject page = new GameObject("Page" + p);
-                    page.transform.SetParent(root.transform, false);
-                    page.AddComponent<RectTransform>();
-                    page.AddComponent<CanvasGroup>();
-                    for (int b = 0; b < 3; b++)
-                    {
-                        AddButton(page.transform, "tab" + b, string.Empty);
-                    }
-                    page.AddComponent<ListTabPage>();
-                }
-                tabs.WidgetObj = root;
-                tabs.OnCreate(null);
-                Host.RunFrame();
-                List<qv_card_info> cards = new List<qv_card_info>();
-                Assert.Equal(0, VRServiceManager.GetTVApiService().GetPageCards(2, cards));
-                tabs.OnMessage(new WidgetMessageData(WidgetType.None, WidgetMessageKey.BroadcastShowPage, cards));
-                tabs.OnShow(null);
+                List<RecommendItemCtrl> slots = Slots(landscape);
+                GameObject root = Widget("listTab");
                 ListTabPage[] pages = root.GetComponentsInChildren<ListTabPage>(true);
                 Assert.Equal(new[] { "Movie", "Serie", "Live " }, pages[0].Labels.Select(l => l.text));
                 Assert.False(root.transform.Find("up").GetComponent<BoxCollider>().enabled);
@@ -227,13 +172,9 @@ namespace ValleTra.Tests
                 VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnGlobalSwipe, VRInput.SwipeDirection.DOWN);
                 App.RunUntil(() => ListTabWidget.mCurBtn == pages[0].Buttons[2]);
                 Assert.Equal("Movie", pages[0].Labels[0].text);
-                slots.ForEach(s => UnityEngine.Object.Destroy(s.gameObject));
             }
             finally
             {
-                VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageServiceKeys.OnClickPosterListTab, (MessageService.MessageReceiver)Delegate.CreateDelegate(typeof(MessageService.MessageReceiver), tabs, "OnClickTabs"));
-                VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageServiceKeys.OnGlobalSwipe, (MessageService.MessageReceiver)Delegate.CreateDelegate(typeof(MessageService.MessageReceiver), tabs, "OnGlobalSwipe"));
-                UnityEngine.Object.Destroy(root);
                 ViewManager.GetInstance().BackToHome();
                 Host.RunFrame();
             }
@@ -265,16 +206,7 @@ namespace ValleTra.Tests
             try
             {
                 App.RunUntil(() => Widget("listPageVertical") != null);
-                GameObject list = Widget("listPageVertical");
-                List<SubHistoryPageItem> tiles = new List<SubHistoryPageItem>();
-                for (int i = 0; i < 4; i++)
-                {
-                    GameObject tile = new GameObject("listPageVerticalItem" + i);
-                    tile.transform.SetParent(list.transform.Find("subListPage0"), false);
-                    tile.AddComponent<DataItem>();
-                    tiles.Add(tile.AddComponent<SubHistoryPageItem>());
-                }
-                PageCtrlManager.GetInstance().SwitchToPage(PageType.History, WidgetType.PrimaryHistory, null, null);
+                SubHistoryPageItem[] tiles = Widget("listPageVertical").GetComponentsInChildren<SubHistoryPageItem>(true);
                 App.RunUntil(() => tiles[0].GetComponent<TextMesh>().text == "River Town");
                 Assert.Equal(new[] { "River Town", "Harbor Lights", "Glacier 360" }, tiles.Take(3).Select(t => t.GetComponent<TextMesh>().text));
                 Assert.False(tiles[3].gameObject.activeSelf);
