@@ -1,8 +1,11 @@
 // The host example: does Unity's part for the scripts. It creates the first scene's root object
-// "Entry", runs the player loop at about 60 frames a second, and maps typed lines to input.
+// "Entry", runs the player loop at about 60 frames a second, and maps typed lines to input, head
+// turns and the phone side's messages.
 using System;
 using System.Collections.Concurrent;
+using System.Runtime.InteropServices;
 using System.Threading;
+using Gvr.Internal;
 using UnityEngine;
 using ValleTra;
 
@@ -26,9 +29,19 @@ static class Program
         {
             Host.RunFrame();
             string line;
-            if (lines.TryTake(out line, 16) && !Run(line))
+            if (lines.TryTake(out line, 16))
             {
-                Host.Quit();
+                try
+                {
+                    if (!Run(line))
+                    {
+                        Host.Quit();
+                    }
+                }
+                catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+                {
+                    Console.WriteLine("bad line \"" + line + "\": " + (e is IndexOutOfRangeException ? "missing words" : e.Message));
+                }
             }
         }
     }
@@ -42,7 +55,7 @@ static class Program
             case "quit":
                 return false;
             case "wait":
-                var until = DateTime.Now.AddSeconds(double.Parse(words[1]));
+                var until = DateTime.Now.AddSeconds(double.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
                 while (DateTime.Now < until && !Host.HasQuit)
                 {
                     Host.RunFrame();
@@ -56,11 +69,30 @@ static class Program
                 Press(() => Input.SetKey(KeyCode.Escape, true), () => Input.SetKey(KeyCode.Escape, false));
                 break;
             case "key":
-                var key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
+                var key = Enum.Parse<KeyCode>(words[1], true);
                 Press(() => Input.SetKey(key, true), () => Input.SetKey(key, false));
                 break;
+            case "button":
+                Press(() => Input.SetButton(words[1], true), () => Input.SetButton(words[1], false));
+                break;
             case "axis":
-                Input.SetAxis(words[1], float.Parse(words[2]));
+                Input.SetAxis(words[1], Number(words[2]));
+                break;
+            case "look":
+                if (words.Length > 2)
+                {
+                    BaseVRDevice.GetDevice().HeadRotation = Quaternion.Euler(Number(words[2]), Number(words[1]), 0f);
+                }
+                else
+                {
+                    LookAt(GameObject.Find(words[1]) ?? throw new ArgumentException("no object at " + words[1]));
+                }
+                break;
+            case "send":
+                (GameObject.Find(words[1]) ?? throw new ArgumentException("no object " + words[1])).SendMessage(words[2], Rest(line, 3));
+                break;
+            case "native":
+                PostNativeMessage(words[1], Rest(line, 2));
                 break;
             case "":
                 break;
@@ -69,6 +101,44 @@ static class Program
                 break;
         }
         return true;
+    }
+
+    static float Number(string word) => float.Parse(word, System.Globalization.CultureInfo.InvariantCulture);
+
+    // The line after its first n words ("" when there is nothing more).
+    static string Rest(string line, int n)
+    {
+        string[] parts = line.Split(' ', n + 1, StringSplitOptions.RemoveEmptyEntries);
+        return parts.Length > n ? parts[n] : "";
+    }
+
+    // Turns the head so that the main camera faces the object (its box collider's centre, if it has one).
+    static void LookAt(GameObject target)
+    {
+        Transform eye = ScriptManager.GetInstance().CameraController.CameraView.MainCamera.transform, head = eye;
+        while (head.GetComponent<GvrHead>() == null && head.parent != null)
+        {
+            head = head.parent;
+        }
+        BoxCollider box = target.GetComponent<BoxCollider>();
+        Vector3 d = (box != null ? target.transform.TransformPoint(box.center) : target.transform.position) - eye.position;
+        if (head.parent != null)
+        {
+            d = Quaternion.Inverse(head.parent.rotation) * d;
+        }
+        float yaw = Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg, pitch = -Mathf.Atan2(d.y, Mathf.Sqrt(d.x * d.x + d.z * d.z)) * Mathf.Rad2Deg;
+        BaseVRDevice.GetDevice().HeadRotation = Quaternion.Euler(pitch, yaw, 0f);
+        Console.WriteLine("look " + yaw.ToString("0.#") + " " + pitch.ToString("0.#"));
+    }
+
+    private delegate void PostNativeMessageFn(string key, string value);
+
+    // Posts into the native queue of the player library that MessageService imports.
+    static void PostNativeMessage(string key, string value)
+    {
+        var import = (DllImportAttribute)typeof(MessageService).GetMethod("ReleaseStr").GetCustomAttributes(typeof(DllImportAttribute), false)[0];
+        IntPtr library = NativeLibrary.Load(import.Value, typeof(MessageService).Assembly, null);
+        Marshal.GetDelegateForFunctionPointer<PostNativeMessageFn>(NativeLibrary.GetExport(library, "PostNativeMessage"))(key, value);
     }
 
     static void Press(Action down, Action up)
