@@ -3,6 +3,7 @@
 // turns and the phone side's messages.
 using System;
 using System.Collections.Concurrent;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
 using Gvr.Internal;
@@ -24,6 +25,9 @@ static class Program
             lines.Add("quit");
         }) { IsBackground = true }.Start();
 
+        // A phone keeps its data folder between starts.
+        Host.DataFolder = Environment.GetEnvironmentVariable("VALLETRA_DATA_DIR")
+            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".valletra");
         new GameObject("Entry").AddComponent<Entry>();
         while (!Host.HasQuit)
         {
