@@ -125,14 +125,10 @@ static class Program
             head = head.parent;
         }
         BoxCollider box = target.GetComponent<BoxCollider>();
-        Vector3 d = (box != null ? target.transform.TransformPoint(box.center) : target.transform.position) - eye.position;
-        if (head.parent != null)
-        {
-            d = Quaternion.Inverse(head.parent.rotation) * d;
-        }
-        float yaw = Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg, pitch = -Mathf.Atan2(d.y, Mathf.Sqrt(d.x * d.x + d.z * d.z)) * Mathf.Rad2Deg;
-        BaseVRDevice.GetDevice().HeadRotation = Quaternion.Euler(pitch, yaw, 0f);
-        Console.WriteLine("look " + yaw.ToString("0.#") + " " + pitch.ToString("0.#"));
+        Vector3 at = box != null ? target.transform.TransformPoint(box.center) : target.transform.position;
+        Quaternion rig = head.parent != null ? head.parent.rotation : Quaternion.identity;
+        BaseVRDevice.GetDevice().HeadRotation = Quaternion.Inverse(rig) * Quaternion.LookRotation(at - eye.position);
+        Console.WriteLine("look " + BaseVRDevice.GetDevice().HeadRotation.eulerAngles);
     }
 
     private delegate void PostNativeMessageFn(string key, string value);
