@@ -1,4 +1,6 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using UnityEngine;
 using ValleTra;
@@ -29,6 +31,33 @@ namespace ValleTra.Tests
         public static void RunUntil(Func<bool> done, float timeoutSeconds = 10f)
         {
             Assert.True(Host.RunUntil(done, timeoutSeconds), "timed out");
+        }
+
+        /// <summary>
+        /// An HttpListener started on a free port of 127.0.0.1 under path; url is its address.
+        /// A port another run takes between the probe and the start is passed over.
+        /// </summary>
+        public static HttpListener Listen(string path, out string url)
+        {
+            while (true)
+            {
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                url = "http://127.0.0.1:" + port + path;
+                var listener = new HttpListener();
+                listener.Prefixes.Add(url + "/");
+                try
+                {
+                    listener.Start();
+                    return listener;
+                }
+                catch (HttpListenerException)
+                {
+                    listener.Close();
+                }
+            }
         }
 
         private delegate void PostNativeMessageFn(string key, string value);

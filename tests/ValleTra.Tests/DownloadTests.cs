@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
@@ -30,18 +29,12 @@ namespace ValleTra.Tests
             public const int FileSize = 1 << 20;
             public readonly string Url;
             public readonly List<string> Ranges = new List<string>();
-            private readonly HttpListener mListener = new HttpListener();
+            private readonly HttpListener mListener;
             private readonly string mOldUrl = Environment.GetEnvironmentVariable(VideoDownloadService.DownloadUrlEnvKey);
 
             public FileServer()
             {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                Url = "http://127.0.0.1:" + port + "/dl";
-                mListener.Prefixes.Add(Url + "/");
-                mListener.Start();
+                mListener = App.Listen("/dl", out Url);
                 new Thread(Serve) { IsBackground = true }.Start();
                 Environment.SetEnvironmentVariable(VideoDownloadService.DownloadUrlEnvKey, Url);
             }

@@ -55,9 +55,14 @@ namespace ValleTra.Tests
         public void MainPageFillsItsPostersFromTheRecommendCardAndShowsTheNoNetworkTipOnFirstUse()
         {
             App.Start();
-            App.RunUntil(() => Widget("primaryRecommend/list/poster3") != null && Text(Widget("primaryRecommend/list/poster3"), "nameText") == "River Town", 20);
-            GameObject[] posters = Enumerable.Range(0, 4).Select(i => Widget("primaryRecommend/list/poster" + i)).ToArray();
-            Assert.Equal(new[] { "Aurora Sky", "Night Concert", "Match Tonight", "River Town" }, posters.Select(p => Text(p, "nameText")));
+            // The posters fill in parallel: wait for all four.
+            string[] names = { "Aurora Sky", "Night Concert", "Match Tonight", "River Town" };
+            GameObject[] posters = null;
+            App.RunUntil(() =>
+            {
+                posters = Enumerable.Range(0, 4).Select(i => Widget("primaryRecommend/list/poster" + i)).ToArray();
+                return posters.All(p => p != null) && posters.Select(p => Text(p, "nameText")).SequenceEqual(names);
+            }, 20);
             Assert.Equal("VIP", Text(posters[0], "cornerPayType"));
             Assert.Equal("全景", Text(posters[0], "corner3DType"));
             Assert.False(posters[0].transform.Find("cornerLiveTime").gameObject.activeSelf);

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using ValleTra;
@@ -23,7 +22,7 @@ namespace ValleTra.Tests
         /// </summary>
         private sealed class StatisticListener : IDisposable
         {
-            private readonly HttpListener mListener = new HttpListener();
+            private readonly HttpListener mListener;
             private readonly string mOldUrl = Environment.GetEnvironmentVariable(StatisticWorker.StatisticUrlEnvKey);
             public readonly ConcurrentQueue<(string type, List<KeyValuePair<string, string>> fields)> Sent = new ConcurrentQueue<(string, List<KeyValuePair<string, string>>)>();
             public readonly ConcurrentQueue<string> Refused = new ConcurrentQueue<string>();
@@ -31,13 +30,8 @@ namespace ValleTra.Tests
 
             public StatisticListener()
             {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                mListener.Prefixes.Add("http://127.0.0.1:" + port + "/statistic/");
-                mListener.Start();
-                Environment.SetEnvironmentVariable(StatisticWorker.StatisticUrlEnvKey, "http://127.0.0.1:" + port + "/statistic");
+                mListener = App.Listen("/statistic", out string url);
+                Environment.SetEnvironmentVariable(StatisticWorker.StatisticUrlEnvKey, url);
                 new Thread(Serve) { IsBackground = true }.Start();
             }
 
