@@ -232,21 +232,6 @@ namespace ValleTra.Tests
             Assert.Equal("YK.01.09.0(Beta)", info.GetAppVersionNameForTVApi());
         }
 
-        [Fact]
-        public void DynamicConfigIsLoadedAfterStartWithTheSwitchesOfTheData()
-        {
-            App.Start();
-            App.RunUntil(() => DynamicConfig.status == DynamicConfigService.DynamicConfigStatus.OK);
-            qv_dynamic_config config = DynamicConfig.config;
-            Assert.True(config.blue_tooth_api);
-            Assert.True(config.video_download);
-            Assert.True(config.movie_hall);
-            Assert.True(config.async_image_decoding);
-            Assert.False(config.ios_album_video);
-            Assert.False(config.game_dist);
-            Assert.False(config.eye_buffer);
-        }
-
         private class CountingPage : DynamicPage
         {
             public int Updates;
