@@ -97,7 +97,9 @@ namespace UnityEngine
             if (from is Behaviour b) ((Behaviour)to).mEnabled = b.mEnabled;
         }
 
-        // References into the copied hierarchy point at the copies; arrays and lists are copied, as Unity's serializer does.
+        static readonly MethodInfo sMemberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        // References into the copied hierarchy point at the copies; arrays, lists and serializable classes are copied, as Unity's serializer does.
         static object CopyValue(object v, Dictionary<Object, Object> map)
         {
             if (v is Object o) return map.TryGetValue(o, out Object mapped) ? mapped : o;
@@ -111,6 +113,14 @@ namespace UnityEngine
             {
                 var c = (IList)Activator.CreateInstance(v.GetType());
                 foreach (object x in l) c.Add(CopyValue(x, map));
+                return c;
+            }
+            Type t = v?.GetType();
+            if (t != null && t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly)
+            {
+                object c = sMemberwiseClone.Invoke(v, null);
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (!f.IsInitOnly) f.SetValue(c, CopyValue(f.GetValue(v), map));
                 return c;
             }
             return v;

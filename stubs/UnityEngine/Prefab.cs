@@ -97,17 +97,31 @@ namespace UnityEngine
 
         static Vector3 Vec(JsonElement e) => new Vector3(e[0].GetSingle(), e[1].GetSingle(), e[2].GetSingle());
 
-        // A field of the node's first component that has it: a path (or array of paths) from the node for object references, else a plain value.
+        // A serialized field of the node's first component that has it: a path (or array of paths) from the node for object references,
+        // an object for the fields of a nested serializable value, else a plain value.
         static void SetField(GameObject go, string name, JsonElement value)
         {
             foreach (Component c in go.mComponents)
-            {
-                var f = c.GetType().GetField(name);
-                if (f == null) continue;
-                f.SetValue(c, Value(go, f.FieldType, value));
-                return;
-            }
+                if (FieldOf(c.GetType(), name) != null) { Set(go, c, name, value); return; }
             throw new ArgumentException("Prefab field " + name + " not found on " + go.name);
+        }
+
+        static void Set(GameObject go, object target, string name, JsonElement value)
+        {
+            var f = FieldOf(target.GetType(), name) ?? throw new ArgumentException("Prefab field " + name + " not found on " + go.name);
+            if (value.ValueKind == JsonValueKind.Object)
+                foreach (JsonProperty p in value.EnumerateObject()) Set(go, f.GetValue(target), p.Name, p.Value);
+            else f.SetValue(target, Value(go, f.FieldType, value));
+        }
+
+        static System.Reflection.FieldInfo FieldOf(Type t, string name)
+        {
+            for (; t != null; t = t.BaseType)
+            {
+                var f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+                if (f != null) return f;
+            }
+            return null;
         }
 
         static object Value(GameObject root, Type type, JsonElement v)

@@ -16,6 +16,8 @@ namespace ValleTra.Tests
 {
     public class LiveShowTests
     {
+        private static readonly string GiftBag = LanlaRioConfig.AssetBundlebName + "/" + LanlaRioConfig.GiftPrefabName;
+
         private static void Click(Transform button)
         {
             button.GetComponent<VRInteractiveItem>().Click();
@@ -36,6 +38,7 @@ namespace ValleTra.Tests
                 ViewManager.GetInstance().SwithchToView(ViewType.PlayFilm, PageType.VideoPage, WidgetType.None, new VideoPlayData.VideoInfoData(album, VideoPlayData.VideoSourceType.Default, src));
                 App.RunUntil(() => VideoPlayWidgetCtrl.CurrentPage is SubLanlarioPage && chat.mConnectStatus == LiveChatConnectStatusType.Connected);
                 var page = (SubLanlarioPage)VideoPlayWidgetCtrl.CurrentPage;
+                Assert.NotNull(page.GetComponentInChildren<UFOVideoView>());
                 BarrageMsg barrage = null;
 
                 App.PostNativeMessage(AndroidLiveChatService.MessageKeyReceived,
@@ -89,7 +92,7 @@ namespace ValleTra.Tests
         {
             App.Start();
             var model = (GiftGivingWidgetModel)WidgetModelMgr.GetWidgetModel(WidgetType.GiftGiving, PageType.None);
-            var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GiftGivingAsset")).AddComponent<GiftGivingWidgetView>();
+            var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(GiftBag)).GetComponent<GiftGivingWidgetView>();
             try
             {
                 model.RequestWidgetData(null, WidgetType.GiftGiving, new GiftGivingWidgetModel.ReqParam { giftType = GiftGivingWidgetModel.GiftType.Knapsack });
@@ -123,7 +126,7 @@ namespace ValleTra.Tests
         {
             App.Start();
             var model = (GiftGivingWidgetModel)WidgetModelMgr.GetWidgetModel(WidgetType.GiftGiving, PageType.None);
-            var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GiftGivingAsset")).AddComponent<GiftGivingWidgetView>();
+            var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(GiftBag)).GetComponent<GiftGivingWidgetView>();
             try
             {
                 // 9 gifts in rows of 4: two rows show, so one step down is needed for the ninth.
@@ -148,8 +151,8 @@ namespace ValleTra.Tests
         public void TaskAndExchangeRowsShowTheirStatesAndReportClicks()
         {
             App.Start();
-            var page = Resources.Load<GameObject>("giftBag");
-            var sprites = page.AddComponent<GiftBagSpriteTable>();
+            var page = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(GiftBag));
+            var sprites = page.GetComponent<GiftBagSpriteTable>();
             sprites.TaskNormal = new Sprite();
             sprites.TaskCanntGet = new Sprite();
             sprites.TaskGoted = new Sprite();
@@ -164,11 +167,7 @@ namespace ValleTra.Tests
                 new qv_lanlario_task_info { taskId = "t2", desc = "Send a barrage", credits = 5, isCompleted = 1, rewardStatus = 2 },
                 new qv_lanlario_task_info { taskId = "t3", desc = "Give a gift", credits = 20 },
             };
-            var taskPage = page.transform.Find("tasks/Page0").gameObject.AddComponent<TaskSlidePage>();
-            for (int i = 0; i < tasks.Length; i++)
-            {
-                taskPage.transform.Find("task" + i).gameObject.AddComponent<TaskItem>();
-            }
+            var taskPage = page.GetComponentInChildren<TaskSlidePage>();
             var taskImages = new List<Image>();
             for (int i = 0; i < tasks.Length; i++)
             {
@@ -188,14 +187,11 @@ namespace ValleTra.Tests
                 new qv_exchange_product_info { productId = "p2", name = "Rocket", credits = 500, icon = "http://127.0.0.1/img/gift803.png" },
                 new qv_exchange_product_info(),
             };
-            var exchangePage = page.transform.Find("exchange/Page0").gameObject.AddComponent<ChangeSlidePage>();
-            for (int i = 0; i < products.Length; i++)
-            {
-                exchangePage.transform.Find("product" + i).gameObject.AddComponent<ChangeItem>().Init(sprites, p => clicked = p.productId);
-            }
+            var exchangePage = page.GetComponentInChildren<ChangeSlidePage>();
             var productImages = new List<Image>();
             for (int i = 0; i < products.Length; i++)
             {
+                exchangePage.Items[i].Init(sprites, p => clicked = p.productId);
                 exchangePage.Items[i].UpdateUIData(products[i], 15);
                 productImages.Add(exchangePage.Items[i].transform.Find("beautyliveexChangeBtn").GetComponent<Image>());
             }
@@ -203,6 +199,7 @@ namespace ValleTra.Tests
             Assert.Equal(new[] { true, false, false }, productImages.Select(image => image.GetComponent<BoxCollider>().enabled));
             Click(productImages[0].transform);
             Assert.Equal("p1", clicked);
+            UnityEngine.Object.Destroy(page);
         }
 
         [Fact]
@@ -210,7 +207,7 @@ namespace ValleTra.Tests
         {
             App.Start();
             LiveChatService chat = VRServiceManager.GetLiveChatService();
-            var widget = Resources.Load<GameObject>("VoiceBarrageAsset").transform;
+            var widget = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("VoiceBarrage/VoiceBarrageAsset")).transform;
             var model = new VoiceBarrageModel();
             model.SetData(9, 9002);
             var input = new VoiceInputPanel();
@@ -241,6 +238,7 @@ namespace ValleTra.Tests
             {
                 input.Destroy();
                 send.Destroy();
+                UnityEngine.Object.Destroy(widget.gameObject);
                 App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.Disconnected).ToString());
                 App.RunUntil(() => chat.mConnectStatus == LiveChatConnectStatusType.Disconnected);
             }

@@ -176,7 +176,7 @@ namespace frame8.ScrollRectItemsAdapter.Util.GridView
                 RectTransform cellRoot = _Params.cellPrefab != null
                     ? Instantiate(_Params.cellPrefab)
                     : NewRect("Cell", null);
-                cellRoot.parent = group.root;
+                cellRoot.SetParent(group.root, false);
                 cellRoot.localPosition = new Vector3(j * cellRoot.rect.width, 0f, 0f);
                 cellRoot.gameObject.SetActive(false);
                 var cell = new TCellVH();
@@ -191,7 +191,7 @@ namespace frame8.ScrollRectItemsAdapter.Util.GridView
             RectTransform rect = new GameObject(name).AddComponent<RectTransform>();
             if (parent != null)
             {
-                rect.parent = parent;
+                rect.SetParent(parent, false);
             }
             return rect;
         }
