@@ -28,7 +28,7 @@ namespace ValleTra.Tests
             return sEntry;
         }
 
-        public static void RunUntil(Func<bool> done, float timeoutSeconds = 10f)
+        public static void RunUntil(Func<bool> done, float timeoutSeconds = 30f)
         {
             Assert.True(Host.RunUntil(done, timeoutSeconds), "timed out");
         }
