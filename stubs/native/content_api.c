@@ -314,8 +314,11 @@ typedef struct {
 typedef struct { const char *entity_pic2, *entity_name; int32_t total_num, effect_num, price, product_id; char* strings[2]; } qv_lanlario_gift_package;
 typedef struct { int64_t toUid; const char* productId; int32_t num, moneyType; int64_t roomId; } qv_buy_give_param;
 
-/* retCode of a purchase nobody paid for; a package gift the backpack holds is given. */
-enum { QV_NOT_PAID = 2, MONEY_TYPE_PACKAGE = 1 };
+/* retCode of a purchase nobody paid for, or of a gift from nobody signed in; a signed-in user's package gift the backpack holds is given. */
+enum { QV_NOT_PAID = 2, QV_NOT_LOGGED_IN = 3, MONEY_TYPE_PACKAGE = 1 };
+
+/* Nobody signs in here: no call hands out an auth cookie, so a caller holding none is not logged in. */
+static int signedIn(const char* authcookie) { return authcookie && *authcookie; }
 
 static uint64_t num64(Rec* r, int i) { return strtoull(fld(r, i), NULL, 10); }
 
@@ -765,7 +768,7 @@ int qvBuyGiveGift(qv_p2_share_params* common, const char* authcookie, qv_buy_giv
 {
     lock();
     Rec* r = p->moneyType == MONEY_TYPE_PACKAGE && p->productId ? find("package", p->productId, 0) : NULL;
-    retCode->v = r && num(r, 3) >= (uint32_t)p->num ? QV_OK : QV_NOT_PAID;
+    retCode->v = !signedIn(authcookie) ? QV_NOT_LOGGED_IN : r && num(r, 3) >= (uint32_t)p->num ? QV_OK : QV_NOT_PAID;
     return unlockWith(QV_OK);
 }
 
@@ -800,6 +803,10 @@ int qvQueryUserRoleInfo(qv_p2_share_params* common, const char* authcookie, int6
 
 int qvPublishComment(qv_p2_share_params* common, const char* authcookie, int64_t roomId, const char* comment, qv_pchar_wrapper* msg)
 {
+    if (!signedIn(authcookie)) {
+        msg->p = "not logged in";
+        return QV_FAILED;
+    }
     fprintf(stderr, "content-API stand-in: comment to room %lld: %s\n", (long long)roomId, comment ? comment : "");
     msg->p = "";
     return QV_OK;

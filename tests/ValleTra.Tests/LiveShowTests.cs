@@ -7,6 +7,7 @@ using UnityEngine.UI;
 using ValleTra.Lanlario;
 using ValleTra.ThreeD;
 using ValleTra.ThreeD.Widgets;
+using VRStandardAssets.Menu;
 using VRStandardAssets.Utils;
 using Wellalia;
 using Xunit;
@@ -85,7 +86,7 @@ namespace ValleTra.Tests
         }
 
         [Fact]
-        public void GiftListAndBackpackFillFromTheContentApiAndABoughtGiftIsRefusedUnpaid()
+        public void GiftListAndBackpackFillFromTheContentApi()
         {
             App.Start();
             var model = (GiftGivingWidgetModel)WidgetModelMgr.GetWidgetModel(WidgetType.GiftGiving, PageType.None);
@@ -102,13 +103,6 @@ namespace ValleTra.Tests
                 App.RunUntil(() => view.CellGridAdapter.CurrentSelectedCellModel != null);
                 Assert.Equal(3, view.CellGridAdapter.Data.Count);
                 Assert.Equal("Rose", view.CellGridAdapter.CurrentSelectedCellModel.GetName());
-
-                object bought = null, given = null;
-                model.BuyAndGiveGift(7, "803", 1, 9001, false, ret => bought = ret);
-                model.GivePackageGift(7, "801", 1, 9001, false, ret => given = ret);
-                App.RunUntil(() => bought != null && given != null);
-                Assert.NotEqual(0, ((GiftGivingWidgetModel.RetParam)bought).retCode);
-                Assert.Equal(0, ((GiftGivingWidgetModel.RetParam)given).retCode);
             }
             finally
             {
@@ -206,10 +200,9 @@ namespace ValleTra.Tests
         }
 
         [Fact]
-        public void VoicePanelRecordsShowsTheTextAndSendingPostsItAsABarrage()
+        public void VoicePanelRecordsAndShowsTheTextToSend()
         {
             App.Start();
-            LiveChatService chat = VRServiceManager.GetLiveChatService();
             var widget = Resources.Load<GameObject>("VoiceBarrageAsset").transform;
             var model = new VoiceBarrageModel();
             model.SetData(9, 9002);
@@ -230,19 +223,11 @@ namespace ValleTra.Tests
                 send.Create(widget, "BarrageSendPanel", null, model);
                 send.ShowPanel(new WellaliaTuple<string, float>(heard, 30f));
                 Assert.Equal(heard, widget.Find("BarrageSendPanel/layout/Text").GetComponent<Text>().text);
-                Click(widget.Find("BarrageSendPanel/layout/sendBtn"));
-                // The barrage waits for the chat's signed-in connection, then is published.
-                Host.RunFrames(5);
-                Assert.True(widget.Find("BarrageSendPanel").gameObject.activeSelf);
-                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.UserLoginConnected).ToString());
-                App.RunUntil(() => !widget.Find("BarrageSendPanel").gameObject.activeSelf);
             }
             finally
             {
                 input.Destroy();
                 send.Destroy();
-                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.Disconnected).ToString());
-                App.RunUntil(() => chat.mConnectStatus == LiveChatConnectStatusType.Disconnected);
             }
         }
 
@@ -301,6 +286,45 @@ namespace ValleTra.Tests
             {
                 UnityEngine.Object.Destroy(go);
                 File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void NotSignedInAGiftAndABarrageAreRefused()
+        {
+            App.Start();
+            Assert.False(VRServiceManager.GetLoginService().IsLogin());
+            var gifts = (GiftGivingWidgetModel)WidgetModelMgr.GetWidgetModel(WidgetType.GiftGiving, PageType.None);
+            object bought = null, given = null;
+            gifts.BuyAndGiveGift(7, "803", 1, 9001, false, ret => bought = ret);
+            gifts.GivePackageGift(7, "801", 1, 9001, false, ret => given = ret);
+            App.RunUntil(() => bought != null && given != null);
+            Assert.NotEqual(0, ((GiftGivingWidgetModel.RetParam)bought).retCode);
+            Assert.NotEqual(0, ((GiftGivingWidgetModel.RetParam)given).retCode);
+
+            LiveChatService chat = VRServiceManager.GetLiveChatService();
+            var widget = Resources.Load<GameObject>("VoiceBarrageAsset").transform;
+            var model = new VoiceBarrageModel();
+            model.SetData(9, 9002);
+            var send = new BarrageSendPanel();
+            try
+            {
+                send.Create(widget, "BarrageSendPanel", null, model);
+                send.ShowPanel(new WellaliaTuple<string, float>("hello", 30f));
+                Click(widget.Find("BarrageSendPanel/layout/sendBtn"));
+                // The barrage waits for the chat's signed-in connection; then the content API refuses it.
+                Host.RunFrames(5);
+                Assert.Equal("", widget.Find("BarrageSendPanel/layout/tips").GetComponent<Text>().text);
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.UserLoginConnected).ToString());
+                App.RunUntil(() => widget.Find("BarrageSendPanel/layout/tips").GetComponent<Text>().text == "发送失败");
+                Assert.True(widget.Find("BarrageSendPanel").gameObject.activeSelf);
+                Assert.True(widget.Find("BarrageSendPanel/layout/sendBtn").GetComponent<MenuButton>().Enabled);
+            }
+            finally
+            {
+                send.Destroy();
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.Disconnected).ToString());
+                App.RunUntil(() => chat.mConnectStatus == LiveChatConnectStatusType.Disconnected);
             }
         }
 
