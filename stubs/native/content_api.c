@@ -627,6 +627,24 @@ int qvGetMonthOfAlbum(uint64_t qpId, uint32_t yearIndex, uint32_t monthIndex, ui
     return unlockWith(monthAt(qpId, yearIndex, monthIndex, month));
 }
 
+/* An album whose payMark is VIP_MARK is VIP in every episode: its VIP items list them all (numbers from 1), and
+   its member-only downloads mark them all (64-bit masks, bit i for episode index i). The text stays valid until
+   the thread's next call. */
+static void fillVip(qv_album_info* o)
+{
+    static __thread char items[1024], masks[512];
+    uint32_t n = !strcmp(o->payMark, "VIP_MARK") ? o->tvCount : 0;
+    size_t at = 0, maskAt = 0;
+    items[0] = masks[0] = 0;
+    for (uint32_t i = 0; i < n && at < sizeof items - 12; i++)
+        at += snprintf(items + at, sizeof items - at, "%s%u", i ? "," : "", i + 1);
+    for (uint32_t i = 0; i < n && maskAt < sizeof masks - 22; i += 64)
+        maskAt += snprintf(masks + maskAt, sizeof masks - maskAt, "%s%llu", i ? "," : "", n - i >= 64 ? ~0ULL : (1ULL << (n - i)) - 1);
+    o->isVip = o->isMemberOnlyDown = n > 0;
+    o->vipItems = items;
+    o->isMemberOnlyDownItems = masks;
+}
+
 int qvGetAlbumInfo(uint32_t chnId, uint64_t qpId, qv_album_info* o, int32_t* originChnId)
 {
     qv_album_abstract a;
@@ -659,6 +677,7 @@ int qvGetAlbumInfo(uint32_t chnId, uint64_t qpId, qv_album_info* o, int32_t* ori
     o->liveStopPlayTime = a.liveStopPlayTime;
     o->roomId = a.roomId;
     o->fatherCollectionCount = count("father", idKey(qpId));
+    fillVip(o);
     return unlockWith(QV_OK);
 }
 

@@ -398,5 +398,28 @@ namespace ValleTra.Tests
             Assert.All(threads, t => Assert.Equal(mainThread, t));
             File.Delete(path);
         }
+
+        [Fact]
+        public void NotSignedInAVipAlbumIsRefusedForDownload()
+        {
+            App.Start();
+            App.RunUntil(() => PageCtrlManager.GetInstance().CurrentPageBaseCtrl != null && ScriptManager.GetInstance().OpeningController != null);
+            try
+            {
+                // Album 10003's pay mark makes it VIP; the user is not signed in.
+                GameObject panel = ShowDownloadPanel(10003, 5);
+                App.RunUntil(() => DefinitionLabel(panel) != "" && panel.GetComponentInChildren<TVSerialEpisodeItemViewer>()?.GetComponent<MenuButton>().Enabled == true);
+                panel.GetComponentInChildren<TVSerialEpisodeItemViewer>().GetComponent<VRInteractiveItem>().Click();
+                App.RunUntil(() => ToastManager.GetInstance().CurrentToast?.Text == "该剧集仅限VIP会员下载");
+                VideoDownloadService.VideoDownloadTask[] tasks = null;
+                VRServiceManager.GetVideoDownloadService().GetTasks((all, p) => tasks = all, null);
+                App.RunUntil(() => tasks != null);
+                Assert.DoesNotContain(tasks, t => t.GetTaskInfo().albumId == "10003");
+            }
+            finally
+            {
+                WidgetCtrlManager.GetInstance().HideWidget(WidgetType.DownloadIndex);
+            }
+        }
     }
 }
