@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 namespace ValleTra
@@ -17,65 +16,29 @@ namespace ValleTra
             get { return Util.GetUUID(GetDecrypKey()) ?? string.Empty; }
         }
 
-        /// <summary>
-        /// The key comes only from the content-API library; without it the answer is empty.
-        /// </summary>
         public string GetDecrypKey()
         {
-            try
-            {
-                return StringUtil.GetString(DordatorVideo.qvGetDecrypKey()) ?? string.Empty;
-            }
-            catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException)
-            {
-                DordatorLog.LogWarning("VrApi.GetDecrypKey: " + e.GetType().Name);
-                return string.Empty;
-            }
+            return StringUtil.GetString(DordatorVideo.qvGetDecrypKey()) ?? string.Empty;
         }
-
-        // Sign-in is an outside service: a content-API library without it answers "not logged in".
-        private const int NotLoggedIn = -1;
 
         public int GetAuthCookie(out qv_authcookie authCookie)
         {
-            authCookie = new qv_authcookie();
-            try
+            int status = DordatorVideo.qvGetAuthCookie(out authCookie);
+            if (status == 0)
             {
-                int status = DordatorVideo.qvGetAuthCookie(out authCookie);
-                if (status == 0)
-                {
-                    authCookie.MarshalData();
-                }
-                return status;
+                authCookie.MarshalData();
             }
-            catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException)
-            {
-                DordatorLog.LogWarning("VrApi.GetAuthCookie: " + e.GetType().Name);
-                authCookie = new qv_authcookie();
-                return NotLoggedIn;
-            }
+            return status;
         }
 
         public int GetUserInfo(string authCookie, out qv_user_info userInfo, out qv_status_description reason)
         {
-            userInfo = new qv_user_info();
-            reason = new qv_status_description();
-            try
+            int status = DordatorVideo.qvUserInfo(authCookie, out userInfo, out reason);
+            if (status == 0)
             {
-                int status = DordatorVideo.qvUserInfo(authCookie, out userInfo, out reason);
-                if (status == 0)
-                {
-                    userInfo.MarshalData();
-                }
-                return status;
+                userInfo.MarshalData();
             }
-            catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException)
-            {
-                DordatorLog.LogWarning("VrApi.GetUserInfo: " + e.GetType().Name);
-                userInfo = new qv_user_info();
-                reason = new qv_status_description();
-                return NotLoggedIn;
-            }
+            return status;
         }
 
         public int QueryTotalPlayMenuItemCount(ulong qpId, ref uint count)

@@ -869,3 +869,26 @@ int qvGetPageCardInfo(uint32_t pageId, int index, const char* cardID, qv_card_in
 
 /* VrApi.GetDecrypKey (SystemInfoService start-up): the stand-in holds no key. */
 const char* qvGetDecrypKey(void) { return ""; }
+
+/* ---- Sign-in: nobody is logged in ----
+   Callers: VrApi.GetAuthCookie (UFOVideoDataController), VrApi.GetUserInfo (LiteLoginService.UpdateUserInfoByVRApi). */
+typedef struct { const char* authcookiePtr; char* authcookie; } qv_authcookie;
+typedef struct {
+    const char* namePtr; int32_t level, vipType; const char *statusPtr, *typePtr; int32_t surplus;
+    const char *deadline_tPtr, *deadline_datePtr, *phonePtr, *self_introPtr, *iconPtr, *uidPtr, *user_namePtr, *nick_namePtr;
+    int32_t account_type; char* strings[11];
+} qv_user_info;
+typedef struct { const char* msg; } qv_status_description;
+
+int qvGetAuthCookie(qv_authcookie* o)
+{
+    memset(o, 0, sizeof *o);
+    return QV_FAILED;
+}
+
+int qvUserInfo(const char* authcookie, qv_user_info* o, qv_status_description* reason)
+{
+    memset(o, 0, sizeof *o);
+    reason->msg = "not logged in";
+    return QV_FAILED;
+}
