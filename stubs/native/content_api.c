@@ -359,6 +359,20 @@ static int albumAt(Rec* r, int i, qv_album_abstract* o) { return unlockWith(fill
    A card's items are its records in file order. */
 int qvSetVRLanlarioExtraParams(void* params) { return QV_OK; }
 
+/* The cards whose contents have been answered: a later query of one has them cached. */
+static char** sServed;
+static int sServedCount;
+
+static int servedBefore(const char* key)
+{
+    for (int i = 0; i < sServedCount; i++)
+        if (!strcmp(sServed[i], key))
+            return 1;
+    sServed = realloc(sServed, (sServedCount + 1) * sizeof *sServed);
+    sServed[sServedCount++] = strdup(key);
+    return 0;
+}
+
 int qvQueryContents(int layout, int queryMode, const char* key, int isPageQuery, int startIndex, int requestCount,
                     int forceFresh, qv_query_count* qc, int* haveCache)
 {
@@ -369,8 +383,9 @@ int qvQueryContents(int layout, int queryMode, const char* key, int isPageQuery,
     qc->allQueriedCount = end > start ? end : start;
     qc->curQueriedCount = end > start ? end - start : 0;
     qc->serverCount = (uint32_t)total;
-    *haveCache = !forceFresh;
-    return unlockWith(sLoaded && total > 0 ? QV_OK : QV_FAILED);
+    int ok = sLoaded && total > 0;
+    *haveCache = ok && key && servedBefore(key);
+    return unlockWith(ok ? QV_OK : QV_FAILED);
 }
 
 int qvGetContentAlbum(const char* key, int index, qv_album_abstract* o)
