@@ -1,13 +1,11 @@
-using System;
 using System.IO;
 using UnityEngine;
 using ValleTra;
 
 /// <summary>
-/// Android implementation of the system info service over the Java system info service. Where the
-/// Java side is missing, values come from the engine, and the ids are random ones kept in
-/// PlayerPrefs under "systeminfo.&lt;name&gt;" (the UUID is what ProcessService shares as
-/// ("systeminfo", "UUID")).
+/// Android implementation of the system info service over the Java system info service: the
+/// device values are the Java side's answers, empty where it gives none; the version name falls
+/// back to the engine's and the disk space to the data folder's drive.
 /// </summary>
 public class AndroidSystemInfoService : SystemInfoService
 {
@@ -37,22 +35,9 @@ public class AndroidSystemInfoService : SystemInfoService
         return mJavaService != null ? mJavaService.Call<T>(method, args) : fallback;
     }
 
-    private string QueryJavaString(string method, string fallback)
+    private string QueryJavaString(string method)
     {
-        string value = QueryJava<string>(method, null);
-        return string.IsNullOrEmpty(value) ? fallback : value;
-    }
-
-    private static string GetPersistedId(string name)
-    {
-        string key = "systeminfo." + name;
-        string id = PlayerPrefs.GetString(key, string.Empty);
-        if (string.IsNullOrEmpty(id))
-        {
-            id = Guid.NewGuid().ToString("N");
-            PlayerPrefs.SetString(key, id);
-        }
-        return id;
+        return QueryJava<string>(method, null) ?? string.Empty;
     }
 
     private static DriveInfo GetDataDrive()
@@ -62,64 +47,62 @@ public class AndroidSystemInfoService : SystemInfoService
 
     public string GetUUID()
     {
-        return QueryJavaString("getUUID", GetPersistedId("UUID"));
+        return QueryJavaString("getUUID");
     }
 
     public string GetChannelName()
     {
-        return QueryJavaString("getChannelName", mReleaseChannel);
+        return QueryJavaString("getChannelName");
     }
 
     protected override void RefreshNetworkInfo()
     {
-        NetworkReachability reachability = Application.internetReachability;
-        mNetworkInfo = QueryJavaString("getNetworkType", reachability == NetworkReachability.ReachableViaLocalAreaNetwork ? "WIFI"
-            : reachability == NetworkReachability.ReachableViaCarrierDataNetwork ? "Unknown" : string.Empty);
+        mNetworkInfo = QueryJavaString("getNetworkType");
     }
 
     protected override void RefreshZenlelio()
     {
-        mZenlelio = QueryJavaString("getZenlelio", mDeviceId);
+        mZenlelio = QueryJavaString("getZenlelio");
     }
 
     protected override void RefreshQyidv2()
     {
-        mQyidv2 = QueryJavaString("getQyidv2", mZenlelio);
+        mQyidv2 = QueryJavaString("getQyidv2");
     }
 
     protected override void RefreshFingerPrint()
     {
-        mFingerPrint = QueryJavaString("getFingerPrint", string.Empty);
+        mFingerPrint = QueryJavaString("getFingerPrint");
     }
 
     protected override void RefreshMacAddress()
     {
-        mMacAddress = QueryJavaString("getMacAddress", "02:00:00:00:00:00");
+        mMacAddress = QueryJavaString("getMacAddress");
     }
 
     protected override void RefreshDeviceId()
     {
-        mDeviceId = QueryJavaString("getDeviceId", GetPersistedId("DeviceId"));
+        mDeviceId = QueryJavaString("getDeviceId");
     }
 
     protected override void RefreshMobileDeviceId()
     {
-        mMobileDeviceId = QueryJavaString("getMobileDeviceId", mDeviceId);
+        mMobileDeviceId = QueryJavaString("getMobileDeviceId");
     }
 
     protected override void RefreshBrand()
     {
-        mBrand = QueryJavaString("getBrand", (mDeviceModel ?? string.Empty).Split(' ')[0]);
+        mBrand = QueryJavaString("getBrand");
     }
 
     protected override void RefreshOSVersion()
     {
-        mOSVersion = QueryJavaString("getOSVersion", mOSInfo);
+        mOSVersion = QueryJavaString("getOSVersion");
     }
 
     protected override void RefreshAppVersionName()
     {
-        mAppVersionName = QueryJavaString("getAppVersionName", Application.version);
+        mAppVersionName = QueryJava<string>("getAppVersionName", null) ?? Application.version;
     }
 
     public override void SetVolume(float volume)
@@ -157,7 +140,7 @@ public class AndroidSystemInfoService : SystemInfoService
 
     public override string GetPlatformId()
     {
-        return QueryJavaString("getPlatformId", string.Empty);
+        return QueryJavaString("getPlatformId");
     }
 
     public override void RefreshPlayerSDKPlatformID(PlatformManager.DeviceType deviceType)
@@ -172,7 +155,7 @@ public class AndroidSystemInfoService : SystemInfoService
 
     public override string GetBossId()
     {
-        return QueryJavaString("getBossId", string.Empty);
+        return QueryJavaString("getBossId");
     }
 
     public override bool IsSmallMemory()
