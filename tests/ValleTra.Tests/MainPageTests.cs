@@ -55,9 +55,14 @@ namespace ValleTra.Tests
         public void MainPageFillsItsPostersFromTheRecommendCardAndShowsTheNoNetworkTipOnFirstUse()
         {
             App.Start();
-            App.RunUntil(() => Widget("primaryRecommend/list/poster3") != null && Text(Widget("primaryRecommend/list/poster3"), "nameText") == "River Town", 20);
-            GameObject[] posters = Enumerable.Range(0, 4).Select(i => Widget("primaryRecommend/list/poster" + i)).ToArray();
-            Assert.Equal(new[] { "Aurora Sky", "Night Concert", "Match Tonight", "River Town" }, posters.Select(p => Text(p, "nameText")));
+            // The posters fill in parallel: wait for all four.
+            string[] names = { "Aurora Sky", "Night Concert", "Match Tonight", "River Town" };
+            GameObject[] posters = null;
+            App.RunUntil(() =>
+            {
+                posters = Enumerable.Range(0, 4).Select(i => Widget("primaryRecommend/list/poster" + i)).ToArray();
+                return posters.All(p => p != null) && posters.Select(p => Text(p, "nameText")).SequenceEqual(names);
+            }, 20);
             Assert.Equal("VIP", Text(posters[0], "cornerPayType"));
             Assert.Equal("全景", Text(posters[0], "corner3DType"));
             Assert.False(posters[0].transform.Find("cornerLiveTime").gameObject.activeSelf);
@@ -401,6 +406,35 @@ namespace ValleTra.Tests
                 {
                     System.IO.Directory.Delete(folder);
                 }
+            }
+        }
+
+        [Fact]
+        public void AGazeClickOnAMainPagePosterHitsIt()
+        {
+            App.Start();
+            App.RunUntil(() => ScriptManager.GetInstance().CameraController != null && ScriptManager.GetInstance().CameraController.CheckInputCancel()
+                && Widget("primaryRecommend/list/poster2") != null && Widget("primaryRecommend/list/poster2").activeInHierarchy, 20);
+            VRInteractiveItem poster = Widget("primaryRecommend/list/poster2").GetComponent<VRInteractiveItem>();
+            int clicks = 0;
+            Action onClick = () => clicks++;
+            poster.OnClick += onClick;
+            try
+            {
+                Transform camera = ScriptManager.GetInstance().CameraController.CameraView.MainCamera.transform;
+                Gvr.Internal.BaseVRDevice.GetDevice().HeadRotation = Quaternion.LookRotation(poster.transform.position - camera.position);
+                Host.RunFrames(2);
+                Input.SetButton("Fire1", true);
+                Host.RunFrame();
+                Input.SetButton("Fire1", false);
+                Host.RunFrame();
+                Assert.Equal(1, clicks);
+            }
+            finally
+            {
+                poster.OnClick -= onClick;
+                Gvr.Internal.BaseVRDevice.GetDevice().HeadRotation = Quaternion.identity;
+                Host.RunFrames(2);
             }
         }
     }
