@@ -39,8 +39,8 @@ namespace ValleTra {
 		public Text VoiceText {
             get {
                 if (mVoiceText == null) {
-                    // Text and the arrow are found under TextView, so first use of either also
-                    // resolves TextView.
+                    // Text, the arrow and the delete button are found under TextView, so first use
+                    // of any of them also resolves TextView.
                     mVoiceText = TextView.transform.FindChild("Text").GetComponent<Text>();
 				}
 				return mVoiceText;
@@ -63,7 +63,7 @@ namespace ValleTra {
         public GameObject DeleteBtn {
             get {
                 if (mDeleteBtn == null) {
-                    mDeleteBtn = transform.FindChild("layout/beautyliveVoiceDelete").gameObject;
+                    mDeleteBtn = TextView.transform.FindChild("beautyliveVoiceDelete").gameObject;
                 }
                 return mDeleteBtn;
             }

@@ -135,10 +135,13 @@ namespace ValleTra.Tests
             try
             {
                 Assert.False(laser.enabled);
-                // The native side reports the controller through the entry object.
-                entry.SendMessage("MessageBluetoothStatus", "syleVo VR|Connected");
+                // On resume the app asks the native side for the connected input devices; the
+                // answer, through the entry object, lists the controller and its key map is taken.
+                Host.Pause(true);
+                Host.Pause(false);
+                entry.SendMessage("MessageBluetoothConnectedDeviceAndroid", "syleVo VR");
+                App.RunUntil(() => input.GetControllerConnected());
                 Host.RunFrames(2);
-                Assert.True(input.GetControllerConnected());
                 Assert.False(input.EnableReticleInteract);
                 Assert.Equal("手柄已连接", ToastManager.GetInstance().CurrentToast.Text);
                 Assert.True(laser.enabled);

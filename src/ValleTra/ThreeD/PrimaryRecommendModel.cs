@@ -307,9 +307,9 @@ namespace ValleTra.ThreeD
                                                                                             } 
                                                                                             else {
                                                                                                 // The download status arrives through another
-                                                                                                // callback. It is applied through a ButtonCommonBack
-                                                                                                // event action before mDownloadStatus changes and
-                                                                                                // RetrieveOneAlbumData is reported.
+                                                                                                // callback. It is applied in a one-time update event
+                                                                                                // action, on the main thread: mDownloadStatus changes and
+                                                                                                // then RetrieveOneAlbumData is reported.
                                                                                                 DownloadEntryUtil.GetDownloadStatus(mDataItems[go], (downloadStatus) => {
                                                                                                     VRServiceManager.GetGameObjectService().RegisterEventAction(GameObjectService.EventType.EVENT_ON_UPDATE, (obj)=>{
                                                                                                         LOG(string.Format("Retrieved Download Status:{0} - {1}", mDataItems[go].AlbumAbstract.name, downloadStatus));
