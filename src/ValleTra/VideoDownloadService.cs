@@ -338,11 +338,7 @@ namespace ValleTra
         {
             lock (mDownloaders)
             {
-                Downloader downloader;
-                if (mDownloaders.TryGetValue(taskId, out downloader) && downloader.cancel != null)
-                {
-                    downloader.cancel.Cancel();
-                }
+                CancelDownload(taskId);
                 mDownloaders.Remove(taskId);
             }
         }
@@ -352,13 +348,10 @@ namespace ValleTra
             Downloader downloader;
             lock (mDownloaders)
             {
-                if (!mDownloaders.TryGetValue(taskId, out downloader))
+                downloader = CancelDownload(taskId);
+                if (downloader == null)
                 {
                     return false;
-                }
-                if (downloader.cancel != null)
-                {
-                    downloader.cancel.Cancel();
                 }
                 downloader.cancel = new CancellationTokenSource();
             }
@@ -369,29 +362,28 @@ namespace ValleTra
 
         protected override bool SDKPauseTask(int taskId)
         {
-            return CancelDownload(taskId);
+            return CancelDownload(taskId) != null;
         }
 
         protected override bool SDKStopTask(int taskId)
         {
-            return CancelDownload(taskId);
+            return CancelDownload(taskId) != null;
         }
 
-        private bool CancelDownload(int taskId)
+        /// <summary>
+        /// Cancels the task's running download; returns its downloader, or null for no such task.
+        /// </summary>
+        private Downloader CancelDownload(int taskId)
         {
             lock (mDownloaders)
             {
                 Downloader downloader;
-                if (!mDownloaders.TryGetValue(taskId, out downloader))
-                {
-                    return false;
-                }
-                if (downloader.cancel != null)
+                if (mDownloaders.TryGetValue(taskId, out downloader) && downloader.cancel != null)
                 {
                     downloader.cancel.Cancel();
                     downloader.cancel = null;
                 }
-                return true;
+                return downloader;
             }
         }
 

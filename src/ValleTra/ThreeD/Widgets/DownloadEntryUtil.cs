@@ -14,30 +14,13 @@ namespace ValleTra.ThreeD.Widgets
         {
             VRServiceManager.GetVideoDownloadService().GetTaskByAlbumId(album.qpId.ToString(), 0, (task, param) =>
             {
-                callback(task == null ? DownloadIconStatus.DownloadClickable : GetIconStatus(task.GetTaskInfo().status));
+                callback(task == null ? DownloadIconStatus.DownloadClickable : DownloadPageUtil.GetDownloadIconByTaskInfo(task.GetTaskInfo().status));
             }, null);
         }
 
         public static void GetDownloadStatus(DataItem item, Action<DownloadIconStatus> callback)
         {
             GetDownloadStatus(item.AlbumAbstract, callback);
-        }
-
-        private static DownloadIconStatus GetIconStatus(VideoDownloadService.VideoDownloadTaskStatus status)
-        {
-            switch (status)
-            {
-                case VideoDownloadService.VideoDownloadTaskStatus.Complete:
-                    return DownloadIconStatus.DownloadFinish;
-                case VideoDownloadService.VideoDownloadTaskStatus.Idle:
-                case VideoDownloadService.VideoDownloadTaskStatus.Started:
-                case VideoDownloadService.VideoDownloadTaskStatus.Paused:
-                case VideoDownloadService.VideoDownloadTaskStatus.Waiting:
-                case VideoDownloadService.VideoDownloadTaskStatus.Checking:
-                    return DownloadIconStatus.Downloading;
-                default:
-                    return DownloadIconStatus.DownloadClickable;
-            }
         }
 
         /// <summary>

@@ -45,10 +45,10 @@ namespace ValleTra.ThreeD.Widgets
             mNav = nav;
             mAlbums.Clear();
             ShowPage(0);
-            VideoParam param = VideoPlayWidgetCtrl.GetVideoParam(nav);
+            VideoParam param = VideoPlayWidgetCtrl.GetVodParam(nav);
             // Guess-like albums exist for online VOD only.
-            mWidgetObj.SetActive(param != null && param.playCategory == PlayCategory.Dordator && param.dordatorPlayType == DordatorPlayType.Vod);
-            if (!mWidgetObj.activeSelf)
+            mWidgetObj.SetActive(param != null);
+            if (param == null)
             {
                 return;
             }

@@ -57,10 +57,10 @@ namespace ValleTra.ThreeD.Widgets
         {
             mNav = nav;
             SetEpisodeCount(0);
-            VideoParam param = VideoPlayWidgetCtrl.GetVideoParam(nav);
+            VideoParam param = VideoPlayWidgetCtrl.GetVodParam(nav);
             // Episodes are listed for online VOD only.
-            mWidgetObj.SetActive(param != null && param.playCategory == PlayCategory.Dordator && param.dordatorPlayType == DordatorPlayType.Vod);
-            if (!mWidgetObj.activeSelf)
+            mWidgetObj.SetActive(param != null);
+            if (param == null)
             {
                 return;
             }

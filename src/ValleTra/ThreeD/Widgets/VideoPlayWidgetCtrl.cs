@@ -41,6 +41,15 @@ namespace ValleTra.ThreeD.Widgets
             return playData != null ? playData.VideoParam : null;
         }
 
+        /// <summary>
+        /// The playing video's parameters when it is online VOD, else null.
+        /// </summary>
+        public static VideoParam GetVodParam(Navigator nav)
+        {
+            VideoParam param = GetVideoParam(nav);
+            return param != null && param.playCategory == PlayCategory.Dordator && param.dordatorPlayType == DordatorPlayType.Vod ? param : null;
+        }
+
         public static UiAlbumAbstract GetVideoAlbumAbstract(Navigator nav)
         {
             var playData = GetFullVideoInfoData(nav);
