@@ -99,6 +99,20 @@ namespace ValleTra.Tests
             }
         }
 
+        /// <summary>
+        /// Pauses and resumes the app, which sends the statistics, until done: a send still running
+        /// from before makes a worker skip a pause's send.
+        /// </summary>
+        private static void PauseUntil(Func<bool> done)
+        {
+            App.RunUntil(() =>
+            {
+                Host.Pause(true);
+                Host.Pause(false);
+                return done();
+            });
+        }
+
         private static void PressKey(KeyCode key)
         {
             Input.SetKey(key, true);
@@ -128,23 +142,11 @@ namespace ValleTra.Tests
                 App.RunUntil(() => answered);
 
                 listener.Fail = true;
-                Host.Pause(true);
-                App.RunUntil(() => listener.Refused.Contains("act") && listener.Refused.Contains("err")
+                PauseUntil(() => listener.Refused.Contains("act") && listener.Refused.Contains("err")
                     && SavedContains("act", "rseat=vr_back") && SavedContains("act", "rpage=vr_test_show") && SavedContains("err", "statistic%20test%20failure"));
-                Host.Pause(false);
 
                 listener.Fail = false;
-                App.RunUntil(() =>
-                {
-                    if (listener.Find("act", "rseat", "vr_back") != null && listener.Find("act", "rpage", "vr_test_show") != null && listener.Find("err", "ec", "1") != null)
-                    {
-                        return true;
-                    }
-                    // A send still running from the last pause makes the worker skip this one.
-                    Host.Pause(true);
-                    Host.Pause(false);
-                    return false;
-                });
+                PauseUntil(() => listener.Find("act", "rseat", "vr_back") != null && listener.Find("act", "rpage", "vr_test_show") != null && listener.Find("err", "ec", "1") != null);
 
                 var click = listener.Find("act", "rseat", "vr_back");
                 Assert.Equal(new[] { "v", "de", "stime", "nu", "net_work", "rn", "t", "rpage", "block", "rseat" }, click.Select(f => f.Key).Take(10));
@@ -278,9 +280,7 @@ namespace ValleTra.Tests
                 const string Title = "saved & loaded = same\nsecond line %41";
                 UnityEngine.Util.SendPingbackWithLog(Title, "at a\r\nat b");
                 listener.Fail = true;
-                Host.Pause(true);
-                App.RunUntil(() => listener.Refused.Contains("err") && SavedContains("err", Uri.EscapeDataString(Title)));
-                Host.Pause(false);
+                PauseUntil(() => listener.Refused.Contains("err") && SavedContains("err", Uri.EscapeDataString(Title)));
 
                 // The next start's worker reads the saved cache and sends it.
                 listener.Fail = false;
