@@ -403,5 +403,45 @@ namespace ValleTra.Tests
                 }
             }
         }
+
+        [Fact]
+        public void RecommendPostersPageThroughTheCardByArrowAndSwipeAndAPosterClickPlaysItsAlbum()
+        {
+            App.Start();
+            string[] Titles() => Enumerable.Range(0, 4).Select(i => Text(Widget("primaryRecommend/list/poster" + i), "nameText")).ToArray();
+            App.RunUntil(() => Widget("primaryRecommend/list/poster3") != null && Titles()[3] == "River Town", 20);
+            // A second for the answers of earlier showings of the page to come in.
+            DateTime settled = DateTime.Now.AddSeconds(1);
+            App.RunUntil(() => DateTime.Now > settled);
+            var started = new List<VideoPlayData.VideoInfoData>();
+            MessageService.MessageReceiver onStarted = msg => started.Add((VideoPlayData.VideoInfoData)msg);
+            VRServiceManager.GetMessageService().RegisterMessageReceiver(MessageServiceKeys.OnVideoStarted, onStarted);
+            try
+            {
+                // The card holds nine albums: two pages of four (the model keeps whole pages).
+                Assert.True(Click(Widget("primaryRecommend/list/down")));
+                App.RunUntil(() => Titles().SequenceEqual(new[] { "Harbor Lights", "Glacier 360", "Weekend Show", "Long River" }));
+                VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnGlobalSwipe, VRInput.SwipeDirection.UP);
+                Host.RunFrames(5);
+                Assert.Equal("Long River", Titles()[3]);
+                VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnGlobalSwipe, VRInput.SwipeDirection.DOWN);
+                App.RunUntil(() => Titles()[0] == "Aurora Sky");
+                Assert.True(Click(Widget("primaryRecommend/list/down")));
+                App.RunUntil(() => Titles()[1] == "Glacier 360");
+                Assert.True(Click(Widget("primaryRecommend/list/up")));
+                App.RunUntil(() => Titles()[1] == "Night Concert");
+
+                Assert.True(Click(Widget("primaryRecommend/list/poster3")));
+                Assert.Equal(ViewType.PlayFilm, ViewManager.GetInstance().CurrentView);
+                App.RunUntil(() => started.Count > 0);
+                Assert.Equal("River Town", started[0].AlbumAbstract.name);
+            }
+            finally
+            {
+                VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageServiceKeys.OnVideoStarted, onStarted);
+                ViewManager.GetInstance().BackToHome();
+                Host.RunFrame();
+            }
+        }
     }
 }

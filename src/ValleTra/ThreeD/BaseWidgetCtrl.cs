@@ -1,4 +1,6 @@
 using UnityEngine;
+using VRStandardAssets.Menu;
+using VRStandardAssets.Utils;
 
 namespace ValleTra.ThreeD
 {
@@ -45,6 +47,17 @@ namespace ValleTra.ThreeD
         protected void NotifyCurrentPageWidgetFrameLoaded()
         {
             CurrentPageBaesCtrl.OnWidgetFrameLoaded(WidgetType);
+        }
+
+        protected static MenuButton AddButton(GameObject go, object param, MenuButton.HandleCallBack onSelected)
+        {
+            if (go.GetComponent<VRInteractiveItem>() == null)
+            {
+                go.AddComponent<VRInteractiveItem>();
+            }
+            MenuButton button = go.GetComponent<MenuButton>() ?? go.AddComponent<MenuButton>();
+            button.SetOnSelected(param, onSelected);
+            return button;
         }
 
         protected void LOG(string msg)

@@ -299,16 +299,5 @@ namespace ValleTra.ThreeD.Widgets
             }
             mEpisodeItems.Clear();
         }
-
-        private static MenuButton AddButton(GameObject go, object param, MenuButton.HandleCallBack onSelected)
-        {
-            if (go.GetComponent<VRInteractiveItem>() == null)
-            {
-                go.AddComponent<VRInteractiveItem>();
-            }
-            MenuButton button = go.GetComponent<MenuButton>() ?? go.AddComponent<MenuButton>();
-            button.SetOnSelected(param, onSelected);
-            return button;
-        }
     }
 }

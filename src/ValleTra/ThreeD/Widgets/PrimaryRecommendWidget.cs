@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
+using VRStandardAssets.Utils;
 using Wellalia;
 
 namespace ValleTra.ThreeD.Widgets
@@ -10,7 +11,8 @@ namespace ValleTra.ThreeD.Widgets
     /// The home page's recommend list. The BroadcastShowPage message of a shown page names its
     /// recommend card (CurrentCard); the widget then asks its model, step by step, for the server
     /// time, the card's content, its count, each poster's album and each thumbnail, and fills the
-    /// posters (the slots "list/poster0".."list/poster3") as the answers come.
+    /// posters (the slots "list/poster0".."list/poster3") as the answers come. The arrows and a
+    /// swipe page through the card four items at a time; a poster's click plays its album.
     /// </summary>
     public class PrimaryRecommendWidget : BaseWidgetCtrl
     {
@@ -21,6 +23,7 @@ namespace ValleTra.ThreeD.Widgets
         private PrimaryRecommendModel mModel;
         private Navigator mNav;
         private bool mHasCard;
+        private int mPage;
 
         public override string AbName { get { return "2.0_primary_recommend"; } }
         public override string AssetName { get { return "primaryRecommend"; } }
@@ -33,8 +36,80 @@ namespace ValleTra.ThreeD.Widgets
             mModel = WidgetModelMgr.GetWidgetModel(WidgetType.PrimaryRecommend, nav.destPage) as PrimaryRecommendModel;
             for (int i = 0; i < PosterCount; i++)
             {
-                mWidgetObj.transform.FindChild("list/poster" + i);
+                GameObject poster = mWidgetObj.transform.FindChild("list/poster" + i).gameObject;
+                AddButton(poster, poster, OnClickPoster);
             }
+            AddButton(mViewer.UpArrow, -1, param => TurnPage((int)param));
+            AddButton(mViewer.DownArrow, 1, param => TurnPage((int)param));
+            VRServiceManager.GetMessageService().RegisterMessageReceiver(MessageServiceKeys.OnGlobalSwipe, OnGlobalSwipe);
+        }
+
+        public override void OnDestroy(Navigator nav)
+        {
+            VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageServiceKeys.OnGlobalSwipe, OnGlobalSwipe);
+        }
+
+        private void OnGlobalSwipe(object dir)
+        {
+            if (WidgetStatus != WidgetStatus.Show)
+            {
+                return;
+            }
+            switch ((VRInput.SwipeDirection)dir)
+            {
+                case VRInput.SwipeDirection.UP:
+                    TurnPage(1);
+                    break;
+                case VRInput.SwipeDirection.DOWN:
+                    TurnPage(-1);
+                    break;
+            }
+        }
+
+        private void TurnPage(int step)
+        {
+            int page = mPage + step;
+            if (page < 0 || page * PosterCount >= mModel.mTotalCount)
+            {
+                return;
+            }
+            mPage = page;
+            ShowPosters();
+        }
+
+        private void ShowPosters()
+        {
+            GameObject[] posters = mViewer.ListItems;
+            for (int i = 0; i < posters.Length; i++)
+            {
+                int index = mPage * PosterCount + i;
+                posters[i].SetActive(index < mModel.mTotalCount);
+                if (index < mModel.mTotalCount)
+                {
+                    if (posters[i].GetComponent<DataItem>() == null)
+                    {
+                        posters[i].AddComponent<DataItem>();
+                    }
+                    Request(PRDataRequestType.RetrieveOneAlbumData, posters[i], index);
+                }
+            }
+        }
+
+        /// <summary>
+        /// param is the poster; it plays its album as a recommend card's slot does.
+        /// </summary>
+        private void OnClickPoster(object param)
+        {
+            GameObject poster = (GameObject)param;
+            DataItem item;
+            if (!mModel.mDataItems.TryGetValue(poster, out item))
+            {
+                return;
+            }
+            string page = CurrentPageCtrl.StatisticsPageName;
+            var videoSrc = new UiVideoSrcStatistic.VideoSrcStatistic(StatisticDict.VideoSourceL1.ThreeD, StatisticDict.VideoSourceL2.home_recommend, StatisticDict.VideoSourceL2.home_recommend.ToString(), page, CurrentCard.block);
+            ViewMgr.SwithchToView(ViewType.PlayFilm, PageType.VideoPage, WidgetType.PrimaryRecommend, new VideoPlayData.VideoInfoData(item.AlbumAbstract, VideoPlayData.VideoSourceType.Default, videoSrc));
+            VRServiceManager.GetStatisticService().OnRseatPositionClick(page, CurrentCard.block, "vr_play", System.Array.IndexOf(mViewer.ListItems, poster).ToString(), string.Empty, string.Empty);
         }
 
         public override void OnShow(Navigator nav)
@@ -91,19 +166,11 @@ namespace ValleTra.ThreeD.Widgets
                 case PRDataRequestType.RetrieveTotalCount:
                     mModel.mTotalCount = (uint)(int)result.Item2;
                     mViewer.ListSwither.SetActive(true);
-                    GameObject[] posters = mViewer.ListItems;
-                    for (int i = 0; i < posters.Length; i++)
+                    if (mPage * PosterCount >= mModel.mTotalCount)
                     {
-                        posters[i].SetActive(i < mModel.mTotalCount);
-                        if (i < mModel.mTotalCount)
-                        {
-                            if (posters[i].GetComponent<DataItem>() == null)
-                            {
-                                posters[i].AddComponent<DataItem>();
-                            }
-                            Request(PRDataRequestType.RetrieveOneAlbumData, posters[i], i);
-                        }
+                        mPage = 0;
                     }
+                    ShowPosters();
                     break;
                 case PRDataRequestType.RetrieveOneAlbumData:
                     FillPoster((GameObject)result.Item2);
