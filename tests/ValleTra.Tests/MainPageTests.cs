@@ -443,5 +443,32 @@ namespace ValleTra.Tests
                 Host.RunFrame();
             }
         }
+
+        [Fact]
+        public void AShownCardPagePastItsRefreshIntervalLoadsItsCardsAgain()
+        {
+            App.Start();
+            ShowHomePage();
+            App.RunUntil(() => Widget("primaryRecommend/list/poster3") != null && Text(Widget("primaryRecommend/list/poster3"), "nameText") == "River Town", 20);
+            DateTime settled = DateTime.Now.AddSeconds(1);
+            App.RunUntil(() => DateTime.Now > settled);
+            var page = (DynamicPage)PageCtrlManager.GetInstance().GetPage(PageType.Recommend);
+            PageRefreshService refresh = PageRefreshService.GetInstance();
+            Assert.True(refresh.HasCurPage(page));
+            // Registered again with a one-second interval: the service's next check finds it due.
+            refresh.ExitPage(page);
+            refresh.RegisterPageRefresh(page, 1000);
+            Text title = Widget("primaryRecommend/list/poster3/nameText").GetComponent<Text>();
+            title.text = string.Empty;
+            try
+            {
+                App.RunUntil(() => title.text == "River Town", 15);
+            }
+            finally
+            {
+                refresh.ExitPage(page);
+                refresh.RegisterPageRefresh(page);
+            }
+        }
     }
 }

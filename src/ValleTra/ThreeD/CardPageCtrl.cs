@@ -5,9 +5,10 @@ namespace ValleTra.ThreeD
     /// <summary>
     /// A page whose content is a list of cards from the content API: each time it shows, it
     /// loads its cards and tells its widgets (BroadcastShowPage); each widget picks the cards of
-    /// its module. When the cards cannot be loaded the widgets get WidgetNetError.
+    /// its module. When the cards cannot be loaded the widgets get WidgetNetError. While shown it
+    /// is a dynamic page: past its refresh interval it loads its cards again.
     /// </summary>
-    public class CardPageCtrl : BasePageCtrl
+    public class CardPageCtrl : BasePageCtrl, DynamicPage
     {
         private readonly uint mPageId;
 
@@ -20,6 +21,32 @@ namespace ValleTra.ThreeD
         public override void OnShow(Navigator nav, bool isDirectly)
         {
             base.OnShow(nav, isDirectly);
+            PageRefreshService refresh = PageRefreshService.GetInstance();
+            if (refresh.HasCurPage(this))
+            {
+                refresh.HidePage(this, false);
+            }
+            else
+            {
+                refresh.RegisterPageRefresh(this);
+            }
+            StartUpdate();
+        }
+
+        public override void OnHide(Navigator nav, bool isDirectly)
+        {
+            base.OnHide(nav, isDirectly);
+            PageRefreshService.GetInstance().HidePage(this, true);
+        }
+
+        public override void OnClose(Navigator nav, bool isDirectly)
+        {
+            base.OnClose(nav, isDirectly);
+            PageRefreshService.GetInstance().ExitPage(this);
+        }
+
+        public void StartUpdate()
+        {
             List<qv_card_info> cards = new List<qv_card_info>();
             VRServiceManager.GetThreadPoolManagerService().QueueUserTask(ThreadPoolType.TVAPI,
                 param => VRServiceManager.GetTVApiService().GetPageCards(mPageId, cards),
