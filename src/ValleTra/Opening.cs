@@ -63,6 +63,7 @@ namespace ValleTra
             // Registered in Awake so other scripts can reach this controller from their Start.
             ScriptManager.GetInstance().OpeningController = this;
             InitLoadingAnimation();
+            StartLoadingAnimation();
         }
 
         // Use this for initialization

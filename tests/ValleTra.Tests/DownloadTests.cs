@@ -398,5 +398,28 @@ namespace ValleTra.Tests
             Assert.All(threads, t => Assert.Equal(mainThread, t));
             File.Delete(path);
         }
+
+        [Fact]
+        public void TheLoadingAnimationShowsWhileTheDownloadPanelLoadsTheEpisodesOfAShow()
+        {
+            App.Start();
+            App.RunUntil(() => ScriptManager.GetInstance().OpeningController != null && ScriptManager.GetInstance().CameraController.CheckInputCancel());
+            GameObject loading = ScriptManager.GetInstance().CameraController.CameraView.MainCamera.transform.Find("VRCameraUI/loading").gameObject;
+            Assert.False(loading.activeSelf);
+            try
+            {
+                GameObject panel = ShowDownloadPanel(10004, 6);
+                App.RunUntil(() => loading.activeSelf);
+                Assert.False(ScriptManager.GetInstance().MainCameraVrEyeRaycaster.EnableInput);
+                App.RunUntil(() => !loading.activeSelf);
+                Assert.Equal(2, panel.GetComponentsInChildren<ZongyiEpisodeItemViewer>().Length);
+                Assert.True(ScriptManager.GetInstance().MainCameraVrEyeRaycaster.EnableInput);
+            }
+            finally
+            {
+                WidgetCtrlManager.GetInstance().HideWidget(WidgetType.DownloadIndex);
+                ScriptManager.GetInstance().OpeningController.StopLoadingAnimation();
+            }
+        }
     }
 }

@@ -81,6 +81,7 @@ namespace ValleTra.ThreeD.Widgets
                     TVApiUtil.ChannelType channel = TVApiUtil.GetChannelType(mData.AlbumInfo.chnId);
                     if (mData.AlbumInfo.yearCount > 0)
                     {
+                        ScriptManager.GetInstance().OpeningController.StartLoadingAnimation();
                         Request(DownloadRequestType.RetrieveZongyiYearAndMonth, mData, null);
                     }
                     else if (mData.AlbumInfo.tvCount > 1)
