@@ -81,6 +81,7 @@ namespace ValleTra.ThreeD.Widgets
                     TVApiUtil.ChannelType channel = TVApiUtil.GetChannelType(mData.AlbumInfo.chnId);
                     if (mData.AlbumInfo.yearCount > 0)
                     {
+                        ScriptManager.GetInstance().OpeningController.StartLoadingAnimation();
                         Request(DownloadRequestType.RetrieveZongyiYearAndMonth, mData, null);
                     }
                     else if (mData.AlbumInfo.tvCount > 1)
@@ -298,17 +299,6 @@ namespace ValleTra.ThreeD.Widgets
                 Object.Destroy(item);
             }
             mEpisodeItems.Clear();
-        }
-
-        private static MenuButton AddButton(GameObject go, object param, MenuButton.HandleCallBack onSelected)
-        {
-            if (go.GetComponent<VRInteractiveItem>() == null)
-            {
-                go.AddComponent<VRInteractiveItem>();
-            }
-            MenuButton button = go.GetComponent<MenuButton>() ?? go.AddComponent<MenuButton>();
-            button.SetOnSelected(param, onSelected);
-            return button;
         }
     }
 }
