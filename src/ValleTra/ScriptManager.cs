@@ -99,7 +99,7 @@ namespace ValleTra
         public TimerManager TimerMgr { get { return mTimerMgr ?? (mTimerMgr = new TimerManager()); } }
         private LuaInterface.LuaScriptMgr mLuaScriptMgr;
         public LuaInterface.LuaScriptMgr LuaScriptMgr { get { return mLuaScriptMgr ?? (mLuaScriptMgr = new LuaInterface.LuaScriptMgr()); } }
-        public SubVideoPage SubVideoPage { get { return ThreeD.Widgets.VideoPlayWidgetCtrl.CurrentPage; } }
+        public SubVideoPage SubVideoPage { get { return ThreeD.Widgets.VideoPlayWidgetCtrl.CurrentPage is SubPanoramaPage ? null : ThreeD.Widgets.VideoPlayWidgetCtrl.CurrentPage; } }
         public SubPanoramaPage SubPanoramaPage { get { return ThreeD.Widgets.VideoPlayWidgetCtrl.CurrentPage as SubPanoramaPage; } }
         private MovieHallManager mMovieHallMgr;
         public MovieHallManager MovieHallMgr { get { if (mMovieHallMgr == null) { mMovieHallMgr = new MovieHallManager(); mMovieHallMgr.Init(); } return mMovieHallMgr; } }

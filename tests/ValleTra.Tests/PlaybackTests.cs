@@ -308,5 +308,33 @@ namespace ValleTra.Tests
             App.RunUntil(() => { try { return File.ReadAllText(statisticFile).Contains("rpage=vr_videoplay&block=vr_list&rseat=vr_related_play&position=1"); } catch (IOException) { return false; } });
             Host.Pause(false);
         }
+    
+
+        [Fact]
+        public void MenuKeyOfTheControllerTogglesThePanoramaPagePanelOnce()
+        {
+            string file = Path.GetTempFileName();
+            GameObject entry = App.Start().gameObject;
+            try
+            {
+                SubVideoPage page = Play(new VideoPlayData.VideoInfoData(file, "clip", 0, 0, 0, 0, 0, 0, 0, (int)VideoType.Panorama360, null));
+                Assert.IsType<SubPanoramaPage>(page);
+                App.RunUntil(() => ScriptManager.GetInstance().CameraController != null && ScriptManager.GetInstance().CameraController.CheckInputCancel());
+                Host.RunFrames(2);
+                entry.SendMessage("MessageBluetoothStatus", "syleVo VR|Connected");
+                Host.RunFrames(2);
+                Input.SetButton("JoystickButton3", true);
+                Host.RunFrame();
+                Input.SetButton("JoystickButton3", false);
+                Host.RunFrame();
+                Assert.False(page.transform.Find("uiLayer").gameObject.activeSelf);
+            }
+            finally
+            {
+                entry.SendMessage("MessageBluetoothStatus", "syleVo VR|Disconnected");
+                Leave();
+                File.Delete(file);
+            }
+        }
     }
 }
