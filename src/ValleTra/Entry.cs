@@ -64,6 +64,7 @@ public class Entry : MonoBehaviour {
         DontDestroyOnLoad(gameObject);
         AddManagers();
         VRServiceManager.GlobalInitialize(gameObject);
+        ScriptManager.GetInstance().MovieHallMgr.Init();
         InitTVApi();
      }
 
@@ -193,6 +194,7 @@ public class Entry : MonoBehaviour {
         manager.UiPageMgr = gameObject.AddComponent<UIPageManager>();
         manager.SceneMgr = gameObject.AddComponent<SceneManager>();
         manager.NativeMessageMgr = gameObject.AddComponent<NativeMessageManager>();
+        manager.MovieHallMgr = new MovieHallManager();
     }
 
     private string getJsonValue(JsonData json, string key)

@@ -101,8 +101,7 @@ namespace ValleTra
         public LuaInterface.LuaScriptMgr LuaScriptMgr { get { return mLuaScriptMgr ?? (mLuaScriptMgr = new LuaInterface.LuaScriptMgr()); } }
         public SubVideoPage SubVideoPage { get { return ThreeD.Widgets.VideoPlayWidgetCtrl.CurrentPage is SubPanoramaPage ? null : ThreeD.Widgets.VideoPlayWidgetCtrl.CurrentPage; } }
         public SubPanoramaPage SubPanoramaPage { get { return ThreeD.Widgets.VideoPlayWidgetCtrl.CurrentPage as SubPanoramaPage; } }
-        private MovieHallManager mMovieHallMgr;
-        public MovieHallManager MovieHallMgr { get { if (mMovieHallMgr == null) { mMovieHallMgr = new MovieHallManager(); mMovieHallMgr.Init(); } return mMovieHallMgr; } }
+        public MovieHallManager MovieHallMgr { get; set; }
         private GameObject mUIWidgetLayer;
         public GameObject UIWidgetLayer
         {

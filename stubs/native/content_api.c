@@ -436,8 +436,21 @@ int qvLiveFrequency(uint64_t roomId, uint64_t* freq)
     return unlockWith(QV_OK);
 }
 
-/* movie_hall|<id>|<url>|<openMainColor>|<closeMainColor> */
+/* movie_hall|<id>|<url>|<openMainColor>|<closeMainColor>: the url's path is served by VALLETRA_MOVIE_HALL_URL when it is set;
+   the text stays valid until the thread's next call. */
 int qvQueryMovieHallAbstractList(void) { return loaded(); }
+
+static const char* hallUrl(const char* url)
+{
+    static __thread char out[1024];
+    const char* server = getenv("VALLETRA_MOVIE_HALL_URL");
+    const char* path = strstr(url, "://");
+    path = path ? strchr(path + 3, '/') : NULL;
+    if (!server || !*server || !path)
+        return url;
+    snprintf(out, sizeof out, "%s%s", server, path);
+    return out;
+}
 
 int qvGetMovieHallAbstractCount(qv_count* c) { return counted(&c->count, "movie_hall", NULL); }
 
@@ -446,7 +459,7 @@ int qvGetMovieHallAbstract(uint32_t index, qv_movie_hall_abstract* o)
     Rec* r = LOOKUP(o, "movie_hall", NULL, index);
     if (r) {
         o->id = fld(r, 1);
-        o->url = fld(r, 2);
+        o->url = hallUrl(fld(r, 2));
         o->openMainColor = fld(r, 3);
         o->closeMainColor = fld(r, 4);
     }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using UnityEngine;
 using ValleTra.ThreeD;
@@ -189,14 +190,33 @@ namespace ValleTra.Tests
             Assert.Null(DialogObj());
         }
 
+        [DllImport("libc")]
+        private static extern int setenv(string name, string value, int overwrite);
+
+        [DllImport("libc")]
+        private static extern int unsetenv(string name);
+
         [Fact]
         public void MovieHallListLoadsAndItsResourcesDownloadFromTheLocalServer()
         {
             App.Start();
             var requests = new List<string>();
             var listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:8780/halls/");
-            listener.Start();
+            for (var random = new Random(); !listener.IsListening;)
+            {
+                string server = "http://127.0.0.1:" + random.Next(20000, 60000);
+                try
+                {
+                    listener = new HttpListener();
+                    listener.Prefixes.Add(server + "/halls/");
+                    listener.Start();
+                    // The content-API stand-in reads the setting natively.
+                    setenv("VALLETRA_MOVIE_HALL_URL", server, 1);
+                }
+                catch (HttpListenerException)
+                {
+                }
+            }
             Task.Run(() =>
             {
                 while (listener.IsListening)
@@ -222,7 +242,7 @@ namespace ValleTra.Tests
             try
             {
                 MovieHallManager halls = ScriptManager.GetInstance().MovieHallMgr;
-                VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnStartDownLoadResources, null);
+                App.PostNativeMessage(MessageServiceKeys.OnStartDownLoadResources, string.Empty);
                 App.RunUntil(() => { lock (downloaded) { return downloaded.Count == 2; } });
                 Assert.Equal(new[] { "hall-1", "hall-2" }, downloaded.ToArray());
                 Assert.Contains(requests, r => r.StartsWith("/halls/hall-1.bundle?ppid="));
@@ -233,6 +253,7 @@ namespace ValleTra.Tests
             finally
             {
                 VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageServiceKeys.OnMovieHallTexDownloaded, onDownloaded);
+                unsetenv("VALLETRA_MOVIE_HALL_URL");
                 listener.Stop();
             }
         }
