@@ -357,5 +357,36 @@ namespace ValleTra.Tests
                 File.Delete(file);
             }
         }
+    
+
+        [Fact]
+        public void AfterAHistoryStartTheEpisodeAfterTheRecordsPlaysNext()
+        {
+            App.Start();
+            var started = new List<VideoPlayData.VideoInfoData>();
+            MessageService.MessageReceiver onStarted = (msg) => started.Add((VideoPlayData.VideoInfoData)msg);
+            VRServiceManager.GetMessageService().RegisterMessageReceiver(MessageServiceKeys.OnVideoStarted, onStarted);
+            Func<string, Transform> widget = (path) => GameObject.Find("ThreeDWidgets") != null ? GameObject.Find("ThreeDWidgets").transform.Find(path) : null;
+            try
+            {
+                App.RunUntil(() => widget("history/poster1/play") != null, 20);
+                App.RunUntil(() =>
+                {
+                    widget("history/poster1").GetComponent<VRInteractiveItem>().Over();
+                    return widget("history/poster1/play").GetComponent<VRInteractiveItem>().Click() && PageCtrlManager.GetInstance().CurrentPage == PageType.VideoPage;
+                });
+                App.RunUntil(() => started.Count == 1);
+                Assert.Equal("River Town", started[0].AlbumAbstract.name);
+                SubVideoPage page = VideoPlayWidgetCtrl.CurrentPage;
+                page.VideoCtrl.SeekTo(page.VideoCtrl.Duration);
+                App.RunUntil(() => started.Count == 2);
+                Assert.Equal(2, started[1].Episode);
+            }
+            finally
+            {
+                VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageServiceKeys.OnVideoStarted, onStarted);
+                Leave();
+            }
+        }
     }
 }

@@ -179,6 +179,7 @@ namespace ValleTra.ThreeD.Widgets
 				if (result == (int)DordatorErrorCodeStatus.OK)
 				{
 					curEpisodeId = record.episodeId;
+					videoParam.episodeId = (int)curEpisodeId;
 				}
 			}
 
