@@ -29,6 +29,7 @@ namespace ValleTra
             { "MessageKeyOnBufferStart", EventKeyOnBufferStart },
             { "MessageKeyOnBufferEnd", EventKeyOnBufferEnd },
             { "MessageKeyOnSeekComplete", EventKeyOnSeekComplete },
+            { "MessageKeyOnVideoSizeChanged", EventKeyOnVideoSizeChanged },
         };
 
         private MessageService.MessageReceiver[] mReceivers;

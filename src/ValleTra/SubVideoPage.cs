@@ -18,13 +18,13 @@ namespace ValleTra
         public VideoController VideoCtrl { get { return mVideoController; } }
 
         /// <summary>
-        /// pageObjs are the loader's slots; the last one holds the page's UI layer.
+        /// pageObjs are the loader's slots; the first one holds the page's plane, the last one its UI layer.
         /// </summary>
         public virtual void Play(VideoPlayData playData, GameObject[] pageObjs, Action onCompleted, Action onExit)
         {
             mOnCompleted = onCompleted;
             mOnExit = onExit;
-            mVideoController = new VideoController(playData, OnVideoStatusChanged);
+            mVideoController = new VideoController(playData, pageObjs != null && pageObjs.Length > 0 ? pageObjs[0] : null, OnVideoStatusChanged);
             mUILayerController = new UILayerController(pageObjs != null && pageObjs.Length > 0 ? pageObjs[pageObjs.Length - 1] : null);
             mDialogController = new DialogController(true, this);
             AddController(mVideoController);

@@ -17,6 +17,7 @@ namespace ValleTra
         private int mSkipFrameCount;
         private bool mIsStarted;
         private bool mFrameAvailable;
+        private bool mIsBound;
 
         public SurfaceTextureRenderer(Action onFrameAvailable, Action onTextureUpdated)
         {
@@ -32,8 +33,6 @@ namespace ValleTra
             {
                 Log("OnMediaSurfaceInited : " + mMediaSurfaceId + ", " + videoTextureId);
                 mVideoTextureId = videoTextureId;
-                mTexture = new Texture2D(2, 2);
-                mTexture.name = "SurfaceTextureRenderer.VideoTexture" + videoTextureId;
                 if (onInitializeCallback != null)
                 {
                     onInitializeCallback(true);
@@ -75,7 +74,7 @@ namespace ValleTra
         /// </summary>
         public override void CheckUpdate()
         {
-            if (!mIsStarted || mVideoTextureId == 0)
+            if (!mIsStarted || mVideoTextureId == 0 || !mIsBound)
             {
                 return;
             }
@@ -114,8 +113,15 @@ namespace ValleTra
             return new IntPtr(mVideoTextureId);
         }
 
+        /// <summary>
+        /// The player's video size: a texture of that size is bound to the surface, and frames
+        /// are reported from then on.
+        /// </summary>
         public override void UpdateRenderSize(int width, int height)
         {
+            mTexture = new Texture2D(width, height);
+            mTexture.name = "SurfaceTextureRenderer.VideoTexture" + mVideoTextureId;
+            mIsBound = true;
             AndroidMediaSurfacePlugin.QRD_Media_Surface_BindRenderTexture(mMediaSurfaceId, mTexture.GetNativeTexturePtr(), width, height, width, height);
         }
 

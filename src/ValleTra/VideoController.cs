@@ -27,13 +27,19 @@ namespace ValleTra
 
         private readonly VideoPlayData mPlayData;
         private readonly Action<VideoStatus> mOnStatusChanged;
+        private readonly GameObject mScreen;
+        private Material mScreenMaterial;
         private VideoPlayer mPlayer;
         private VideoStatus mStatus = VideoStatus.Idle;
         private int mDuration;
 
-        public VideoController(VideoPlayData playData, Action<VideoStatus> onStatusChanged) : base(true)
+        /// <summary>
+        /// screen is the page's plane (videoPlane, panoramaPlane, ...): its material shows the player's texture.
+        /// </summary>
+        public VideoController(VideoPlayData playData, GameObject screen, Action<VideoStatus> onStatusChanged) : base(true)
         {
             mPlayData = playData;
+            mScreen = screen;
             mOnStatusChanged = onStatusChanged;
         }
 
@@ -77,6 +83,11 @@ namespace ValleTra
             {
                 SetStatus(VideoStatus.Error);
                 return;
+            }
+            if (mScreen != null)
+            {
+                mScreenMaterial = mScreen.GetComponent<Renderer>().material;
+                mScreenMaterial.shader = Shader;
             }
             mPlayer.SetPlayerCallback(this);
             mPlayer.Initialize((isSucceed) => Log("Initialize : " + isSucceed));
@@ -213,6 +224,16 @@ namespace ValleTra
                     break;
                 case VideoPlayer.EventKeyOnError:
                     SetStatus(VideoStatus.Error);
+                    break;
+                case VideoPlayer.EventKeyOnVideoSizeChanged:
+                    string[] size = ((string)eventParam).Split(',');
+                    mPlayer.UpdateRenderSize(int.Parse(size[0]), int.Parse(size[1]));
+                    break;
+                case VideoPlayer.EventKeyOnTextureUpdated:
+                    if (mScreenMaterial != null)
+                    {
+                        mScreenMaterial.mainTexture = mPlayer.GetRenderTexture();
+                    }
                     break;
             }
         }

@@ -183,6 +183,7 @@ static int prepare(Player* p, int id, long long startPosition)
     p->state = PREPARED;
     p->textureReady = 0;
     postEvent(id, "MessageKeyOnPrepared", "%lld", p->duration);
+    postEvent(id, "MessageKeyOnVideoSizeChanged", "%d,%d", FRAME_WIDTH, FRAME_HEIGHT);
     postEvent(id, "MessageKeyOnFrameChanged", "%d,%d,709", FRAME_WIDTH, FRAME_HEIGHT);
     return unlockWith(1);
 }

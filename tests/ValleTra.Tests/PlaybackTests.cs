@@ -69,18 +69,18 @@ namespace ValleTra.Tests
         }
 
         [Fact]
-        public void PanoramaAlbumOpensThePanoramaPageAndFramesReachTheRenderer()
+        public void AlbumFramesReachTheVideoPlane()
         {
-            var album = new UiAlbumAbstract { qpId = 10003, chnId = 5, name = "Glacier 360", videoType = (uint)VideoType.Panorama360 };
+            var album = new UiAlbumAbstract { qpId = 10002, chnId = 2, name = "River Town" };
             SubVideoPage page = Play(new VideoPlayData.VideoInfoData(album, VideoPlayData.VideoSourceType.Default, Src()));
             try
             {
-                Assert.IsType<SubPanoramaPage>(page);
-                Assert.True(ScriptManager.GetInstance().SubPanoramaPage.IsOn());
                 VideoPlayer player = page.VideoCtrl.Player;
                 Assert.Equal(RenderType.FrameCallback_CPU, player.GetRenderType());
-                App.RunUntil(() => player.GetRenderTexture() != null && player.GetRenderTexture().width == 1920);
-                Assert.Equal(1080, player.GetRenderTexture().height);
+                Material screen = page.transform.Find("videoPlane").GetComponent<Renderer>().material;
+                App.RunUntil(() => screen.mainTexture != null && screen.mainTexture.width == 1920);
+                Assert.Same(player.GetRenderTexture(), screen.mainTexture);
+                Assert.Equal(1080, screen.mainTexture.height);
             }
             finally
             {
@@ -89,16 +89,20 @@ namespace ValleTra.Tests
         }
 
         [Fact]
-        public void LocalFilePlaysThroughTheMediaSurface()
+        public void LocalPanoramaFileFramesReachThePanoramaPlaneThroughTheMediaSurface()
         {
             string file = Path.GetTempFileName();
             try
             {
-                SubVideoPage page = Play(new VideoPlayData.VideoInfoData(file, "clip", 0, 0, 0, 0, 0, 0, 0, 0, null));
+                SubVideoPage page = Play(new VideoPlayData.VideoInfoData(file, "clip", 0, 0, 0, 0, 0, 0, 0, (int)VideoType.Panorama360, null));
+                Assert.True(ScriptManager.GetInstance().SubPanoramaPage.IsOn());
                 VideoPlayer player = page.VideoCtrl.Player;
                 Assert.IsAssignableFrom<ILitchiPlayer>(player);
                 Assert.Equal(RenderType.SurfaceTexture, player.GetRenderType());
-                App.RunUntil(() => player.GetRenderTexture().name.StartsWith("SurfaceTextureRenderer.VideoTexture"));
+                Material screen = page.transform.Find("panoramaPlane").GetComponent<Renderer>().material;
+                App.RunUntil(() => screen.mainTexture != null && screen.mainTexture.name.StartsWith("SurfaceTextureRenderer.VideoTexture"));
+                Assert.Same(player.GetRenderTexture(), screen.mainTexture);
+                Assert.Equal(1920, screen.mainTexture.width);
             }
             finally
             {
