@@ -1,3 +1,5 @@
+using System.Runtime.InteropServices;
+
 namespace ValleTra
 {
     /// <summary>
@@ -5,6 +7,9 @@ namespace ValleTra
     /// </summary>
     class DordatorCppVideoPlayer : CppVideoPlayer, SyleVoPlayer
     {
+        [DllImport("qiyiplayer", EntryPoint = "PlayerPrepareShow")]
+        private static extern int PlayerPrepareShow(int playerServiceId, int playerId, uint roomId, ulong userId, string url);
+
         private float mVolume = 1f;
         private int mAudioTrack;
 
@@ -46,8 +51,8 @@ namespace ValleTra
             , string statisticS2, string statisticFromType, string statisticFromSubType, string statisticFromCategoryId
             , string statisticAdPlt, string statisticAdCrid, string statisticFromUpType = "")
         {
-            Log("Prepare show : " + roomId + ", " + userId);
-            return LitchiCppVideoPlayer.PlayerPrepareVod((int)mPlayerServiceType, mPlayerId, roomId, userId, 0) != 0;
+            Log("Prepare show : " + roomId + ", " + userId + ", " + url);
+            return PlayerPrepareShow((int)mPlayerServiceType, mPlayerId, roomId, userId, url) != 0;
         }
 
         public void SwitchStream(uint stream, uint codecType, uint audioType)

@@ -122,7 +122,8 @@ namespace ValleTra
 
         /// <summary>
         /// A local video goes to the local player; a downloaded file, a VOD episode (the one the
-        /// model looked up, else the album) or a live channel to the online player.
+        /// model looked up, else the album), a live show's room stream or a live channel to the
+        /// online player.
         /// </summary>
         public void Prepare()
         {
@@ -148,6 +149,11 @@ namespace ValleTra
                 {
                     isPrepared = player.Prepare(input.FilePath, videoType, c1, s2, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
                 }
+                else if (param.dordatorPlayType == DordatorPlayType.LiveChat)
+                {
+                    UiAlbumAbstract show = param.albumAbstract;
+                    isPrepared = player.Prepare(show.qxRoomId, show.qxUserId, show.qxFlv, IsVipUser(), videoType, c1, s2, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
+                }
                 else if (param.dordatorPlayType == DordatorPlayType.Live)
                 {
                     isPrepared = player.Prepare(param.albumAbstract.liveChnId, param.albumAbstract.liveVodId, false, 0, 0, videoType, c1, s2, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
@@ -156,8 +162,7 @@ namespace ValleTra
                 {
                     ulong tvId = param.episodeInfo != null ? param.episodeInfo.Item2.qpId : param.albumInfo.qpId;
                     string vid = param.episodeInfo != null ? param.episodeInfo.Item2.vid : string.Empty;
-                    bool isVip = PlayerService.IsVipUser(VRServiceManager.GetLoginService().GetUserInfo());
-                    isPrepared = player.Prepare(param.albumInfo.qpId, tvId, vid, isVip, 0, 0, 0, videoType, c1, s2, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
+                    isPrepared = player.Prepare(param.albumInfo.qpId, tvId, vid, IsVipUser(), 0, 0, 0, videoType, c1, s2, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
                 }
             }
             Log("Prepare : " + isPrepared + ", " + input);
@@ -165,6 +170,11 @@ namespace ValleTra
             {
                 SetStatus(VideoStatus.Error);
             }
+        }
+
+        private static bool IsVipUser()
+        {
+            return PlayerService.IsVipUser(VRServiceManager.GetLoginService().GetUserInfo());
         }
 
         public void Pause()

@@ -205,6 +205,15 @@ int PlayerPrepareVod(int service, int id, unsigned long long albumId, unsigned l
     return prepare(p, id, startPosition);
 }
 
+/* Live show: the room's stream url names the source. */
+int PlayerPrepareShow(int service, int id, unsigned int roomId, unsigned long long userId, const char* url)
+{
+    Player* p = lockPlayer(service, id);
+    if (!p || roomId == 0 || !url || !*url)
+        return unlockWith(0);
+    return prepare(p, id, 0);
+}
+
 int PlayerSetMute(int service, int id, int isMute)
 {
     Player* p = lockPlayer(service, id);

@@ -392,5 +392,23 @@ namespace ValleTra.Tests
                 Leave();
             }
         }
+    
+
+        [Fact]
+        public void LiveShowPlaysItsRoomsStream()
+        {
+            App.Start();
+            var album = new UiAlbumAbstract();
+            VRServiceManager.GetTVApiService().GetCardContentLanlario("card-show", 0, ref album);
+            SubVideoPage page = Play(new VideoPlayData.VideoInfoData(album, VideoPlayData.VideoSourceType.Default, Src()));
+            try
+            {
+                Assert.IsType<SubLanlarioPage>(page);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
     }
 }
