@@ -175,6 +175,11 @@ public class CommonStatisticService : StatisticService {
         PrintLog("OnLocalPlayDuration : name={0}, size={1}, ext={2}, height={3}, width={4}, vra={5}, pv={6}, ptp={7}, vtm={8}, ptm={9}, vs={10}, video={11}, audio={12}", name, size, ext, height, width, vra, pv, ptp, vtm, ptm, vs, video, audio);
         mStatistics[StatisticType.LocalPlay].AddToCache(new LocalPlayStatisticEntiry(name, size, ext, height, width, vra, pv, ptp, vtm, ptm, vs, video, audio));
     }
+    public override void OnVideoPlayDuration(string eventId, TVApiUtil.ChannelType videoType, ulong originChnId, ulong qpId, ulong tvId, long duration, int endType) {
+        PrintLog("OnVideoPlayDuration : {0}, qpId={1}, tvId={2}, duration={3}, endType={4}", eventId, qpId, tvId, duration, endType);
+        mStatistics[StatisticType.Ply].AddToCache(new VideoStatisticEntity(StatisticEntity.GetPingbackType(eventId), videoType, originChnId, qpId, tvId, duration, endType));
+    }
+
     /// <summary>
     /// These static Previous_ fields are shared state: the last rseat or position click overwrites
     /// whatever an earlier one stored.

@@ -39,4 +39,9 @@ public abstract class StatisticService : VRService
     public abstract void OnActionFocuse(string ctrlId, string pageId, long duration, string vr_cj, string block);
     public abstract void OnLocalPlayDuration(string name, string size, string ext, string height, string width, string vra, string pv, string ptp, string vtm, string ptm, string vs, string video, string audio);
     public abstract void OnAppLaunch();
+
+    /// <summary>
+    /// The play record of an online video; platforms whose statistics carry none keep this.
+    /// </summary>
+    public virtual void OnVideoPlayDuration(string eventId, ValleTra.TVApiUtil.ChannelType videoType, ulong originChnId, ulong qpId, ulong tvId, long duration, int endType) { }
 }

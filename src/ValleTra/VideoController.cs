@@ -30,6 +30,7 @@ namespace ValleTra
         private VideoPlayer mPlayer;
         private VideoStatus mStatus = VideoStatus.Idle;
         private int mDuration;
+        private readonly StatisticService.StatisticTimer mPlayTimer = new StatisticService.StatisticTimer();
 
         public VideoController(VideoPlayData playData, Action<VideoStatus> onStatusChanged) : base(true)
         {
@@ -69,6 +70,8 @@ namespace ValleTra
         public override void OnEnter()
         {
             base.OnEnter();
+            mPlayTimer.Reset();
+            mPlayTimer.Pause();
             VideoParam param = mPlayData.VideoParam;
             var serviceType = param.playCategory == PlayCategory.Litchi ? PlayerService.PlayerServiceType.Litchi : PlayerService.PlayerServiceType.Dordator;
             var service = (CppPlayerService)VRServiceManager.GetPlayerService(serviceType);
@@ -88,6 +91,7 @@ namespace ValleTra
             base.OnExit();
             if (mPlayer != null)
             {
+                RecordPlayDuration();
                 mPlayer.SetPlayerCallback(null);
                 mPlayer.Stop();
                 mPlayer.Uninitialize();
@@ -217,8 +221,36 @@ namespace ValleTra
             }
         }
 
+        /// <summary>
+        /// The time the video played, to the local-play record for a file, else to the play record.
+        /// </summary>
+        private void RecordPlayDuration()
+        {
+            VideoPlayData.VideoInfoData input = mPlayData.InputVideoInfoData;
+            VideoParam param = mPlayData.VideoParam;
+            long played = mPlayTimer.GetDuration();
+            if (input.IsLocalFile)
+            {
+                System.IO.FileInfo file = new System.IO.FileInfo(input.FilePath);
+                VRServiceManager.GetStatisticService().OnLocalPlayDuration(input.AlbumAbstract.name, file.Exists ? file.Length.ToString() : string.Empty, file.Extension.TrimStart('.'),
+                    string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, mDuration.ToString(), played.ToString(), string.Empty, string.Empty, string.Empty);
+                return;
+            }
+            ulong tvId = param.episodeInfo != null ? param.episodeInfo.Item2.qpId : input.AlbumAbstract.qpId;
+            VRServiceManager.GetStatisticService().OnVideoPlayDuration(StatisticDict.VideoPlayDuration, TVApiUtil.GetChannelType(param.channelId), param.channelId, input.AlbumAbstract.qpId, tvId,
+                played, mStatus == VideoStatus.Completed ? 1 : 0);
+        }
+
         private void SetStatus(VideoStatus status)
         {
+            if (status == VideoStatus.Playing)
+            {
+                mPlayTimer.Resume();
+            }
+            else
+            {
+                mPlayTimer.Pause();
+            }
             mStatus = status;
             if (mOnStatusChanged != null)
             {

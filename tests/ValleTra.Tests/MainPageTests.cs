@@ -453,7 +453,7 @@ namespace ValleTra.Tests
             DateTime settled = DateTime.Now.AddSeconds(1);
             App.RunUntil(() => DateTime.Now > settled);
             var page = (DynamicPage)PageCtrlManager.GetInstance().GetPage(PageType.Recommend);
-            PageRefreshService refresh = PageRefreshService.GetInstance();
+            PageRefreshService refresh = VRServiceManager.GetPageRefreshService();
             Assert.True(refresh.HasCurPage(page));
             // Registered again with a one-second interval: the service's next check finds it due.
             refresh.ExitPage(page);

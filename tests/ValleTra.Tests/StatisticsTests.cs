@@ -10,6 +10,7 @@ using UnityEngine;
 using ValleTra;
 using ValleTra.GlobalData;
 using ValleTra.ThreeD;
+using ValleTra.ThreeD.Widgets;
 using VRThreadPool;
 using Xunit;
 
@@ -126,7 +127,7 @@ namespace ValleTra.Tests
                 PressKey(KeyCode.Escape);
                 ViewManager.GetInstance().AutoBack();
                 Assert.Equal(PageType.Recommend, PageCtrlManager.GetInstance().CurrentPage);
-                // Show: nothing in the program records one yet, so the service is asked directly.
+                // Show: asked of the service directly, with values of its own.
                 VRServiceManager.GetStatisticService().OnActionShow("vr_test_show", "vr_hmpg", "vr_test_block", "vr_test_seat", "home");
                 // Error: a pool task that throws.
                 bool answered = false;
@@ -312,6 +313,66 @@ namespace ValleTra.Tests
                 var error = listener.Find("err", "excptnnm", Title);
                 Assert.Equal("at a\r\nat b", Value(error, "errers"));
                 Assert.Equal(new[] { "v", "de", "stime", "nu", "net_work", "rn", "ec", "excptnnm", "errers" }, error.Select(f => f.Key));
+            }
+        }
+
+        [Fact]
+        public void APageShownAndTheVideosPlayedOnItReachTheListenerAsShowPlayAndLocalPlayRecords()
+        {
+            App.Start();
+            Transform list = null;
+            // The card's first page (a swipe may have turned it), by its up arrow.
+            App.RunUntil(() => GameObject.Find("ThreeDWidgets") != null && (list = GameObject.Find("ThreeDWidgets").transform.Find("primaryRecommend/list")) != null
+                && (list.Find("poster0/nameText").GetComponent<UnityEngine.UI.Text>().text == "Aurora Sky" || !list.Find("up").GetComponent<VRStandardAssets.Utils.VRInteractiveItem>().Click()), 20);
+            Transform poster = list.Find("poster0");
+            // A second for the answers of earlier showings of the home page to come in.
+            DateTime settled = DateTime.Now.AddSeconds(1);
+            App.RunUntil(() => DateTime.Now > settled);
+            string file = Path.GetTempFileName();
+            File.WriteAllBytes(file, new byte[1234]);
+            // The video page's show names the click that opened it: the poster's seat on the home page.
+            Func<(string type, List<KeyValuePair<string, string>> fields), bool> IsShow = r => r.type == "act"
+                && r.fields.Skip(6).Take(5).Select(f => f.Value).SequenceEqual(new[] { "22", "vr_videoplay", "vr_hmpg", "vr_rec", "vr_play" });
+            using (var listener = new StatisticListener())
+            {
+                try
+                {
+                    // A poster's album, then a local file, each played a moment and left: the video
+                    // page records what it played.
+                    Action[] plays =
+                    {
+                        () => Assert.True(poster.GetComponent<VRStandardAssets.Utils.VRInteractiveItem>().Click()),
+                        () => ViewManager.GetInstance().SwithchToView(ViewType.PlayFilm, PageType.VideoPage, WidgetType.None, new VideoPlayData.VideoInfoData(file, "statistic clip", 0, 0, 0, 0, 0, 0, 0, 0, null)),
+                    };
+                    foreach (Action play in plays)
+                    {
+                        play();
+                        App.RunUntil(() => VideoPlayWidgetCtrl.CurrentPage != null && VideoPlayWidgetCtrl.CurrentPage.VideoCtrl.Status == VideoController.VideoStatus.Playing);
+                        DateTime until = DateTime.Now.AddMilliseconds(300);
+                        App.RunUntil(() => DateTime.Now > until);
+                        ViewManager.GetInstance().BackToHome();
+                        Host.RunFrames(2);
+                    }
+                    App.RunUntil(() =>
+                    {
+                        Host.Pause(true);
+                        Host.Pause(false);
+                        return listener.Find("ply", "aid", "30101") != null && listener.Find("localplay", "name", "statistic clip") != null && listener.Sent.Any(IsShow);
+                    });
+                    var record = listener.Find("ply", "aid", "30101");
+                    Assert.Equal("4", Value(record, "t"));
+                    Assert.Equal("1", Value(record, "c1"));
+                    Assert.InRange(long.Parse(Value(record, "tm")), 300, 10000);
+                    var local = listener.Find("localplay", "name", "statistic clip");
+                    Assert.Equal("1234", Value(local, "size"));
+                    Assert.Equal("tmp", Value(local, "ext"));
+                    Assert.InRange(long.Parse(Value(local, "ptm")), 300, 10000);
+                }
+                finally
+                {
+                    ViewManager.GetInstance().BackToHome();
+                    File.Delete(file);
+                }
             }
         }
     }

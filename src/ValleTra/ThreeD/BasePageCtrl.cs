@@ -51,6 +51,10 @@ namespace ValleTra.ThreeD
             mNavigator = nav;
             mFrameLoaded = false;
             mShowWatch.Restart();
+            if (StatisticsPageName != string.Empty)
+            {
+                VRServiceManager.GetStatisticService().OnActionShow(StatisticsPageName, RPAGE.Previous_RPAGE, BLOCK.Previous_BLOCK, RSEAT.Previous_RSEAT, VR_CJ.Current_CJ);
+            }
             foreach (WidgetInfo info in mWidgetList)
             {
                 WidgetCtrlManager.GetInstance().ShowWidget(mPageType, info.widgetType, nav, info.showWithPage);

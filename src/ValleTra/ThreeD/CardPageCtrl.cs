@@ -21,7 +21,7 @@ namespace ValleTra.ThreeD
         public override void OnShow(Navigator nav, bool isDirectly)
         {
             base.OnShow(nav, isDirectly);
-            PageRefreshService refresh = PageRefreshService.GetInstance();
+            PageRefreshService refresh = VRServiceManager.GetPageRefreshService();
             if (refresh.HasCurPage(this))
             {
                 refresh.HidePage(this, false);
@@ -36,13 +36,13 @@ namespace ValleTra.ThreeD
         public override void OnHide(Navigator nav, bool isDirectly)
         {
             base.OnHide(nav, isDirectly);
-            PageRefreshService.GetInstance().HidePage(this, true);
+            VRServiceManager.GetPageRefreshService().HidePage(this, true);
         }
 
         public override void OnClose(Navigator nav, bool isDirectly)
         {
             base.OnClose(nav, isDirectly);
-            PageRefreshService.GetInstance().ExitPage(this);
+            VRServiceManager.GetPageRefreshService().ExitPage(this);
         }
 
         public void StartUpdate()

@@ -108,13 +108,14 @@ namespace ValleTra.ThreeD.Widgets
             }
             string page = CurrentPageCtrl.StatisticsPageName;
             var videoSrc = new UiVideoSrcStatistic.VideoSrcStatistic(StatisticDict.VideoSourceL1.ThreeD, StatisticDict.VideoSourceL2.home_recommend, StatisticDict.VideoSourceL2.home_recommend.ToString(), page, CurrentCard.block);
-            ViewMgr.SwithchToView(ViewType.PlayFilm, PageType.VideoPage, WidgetType.PrimaryRecommend, new VideoPlayData.VideoInfoData(item.AlbumAbstract, VideoPlayData.VideoSourceType.Default, videoSrc));
             VRServiceManager.GetStatisticService().OnRseatPositionClick(page, CurrentCard.block, "vr_play", System.Array.IndexOf(mViewer.ListItems, poster).ToString(), string.Empty, string.Empty);
+            ViewMgr.SwithchToView(ViewType.PlayFilm, PageType.VideoPage, WidgetType.PrimaryRecommend, new VideoPlayData.VideoInfoData(item.AlbumAbstract, VideoPlayData.VideoSourceType.Default, videoSrc));
         }
 
         public override void OnShow(Navigator nav)
         {
             mNav = nav;
+            mPage = 0;
             mWidgetObj.SetActive(true);
         }
 
