@@ -183,6 +183,7 @@ static int prepare(Player* p, int id, long long startPosition)
     p->state = PREPARED;
     p->textureReady = 0;
     postEvent(id, "MessageKeyOnPrepared", "%lld", p->duration);
+    postEvent(id, "MessageKeyOnVideoSizeChanged", "%d,%d", FRAME_WIDTH, FRAME_HEIGHT);
     postEvent(id, "MessageKeyOnFrameChanged", "%d,%d,709", FRAME_WIDTH, FRAME_HEIGHT);
     return unlockWith(1);
 }
@@ -202,6 +203,15 @@ int PlayerPrepareVod(int service, int id, unsigned long long albumId, unsigned l
     if (!p || albumId == 0)
         return unlockWith(0);
     return prepare(p, id, startPosition);
+}
+
+/* Live show: the room's stream url names the source. */
+int PlayerPrepareShow(int service, int id, unsigned int roomId, unsigned long long userId, const char* url)
+{
+    Player* p = lockPlayer(service, id);
+    if (!p || roomId == 0 || !url || !*url)
+        return unlockWith(0);
+    return prepare(p, id, 0);
 }
 
 int PlayerSetMute(int service, int id, int isMute)

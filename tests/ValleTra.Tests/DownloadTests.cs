@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
@@ -30,18 +29,12 @@ namespace ValleTra.Tests
             public const int FileSize = 1 << 20;
             public readonly string Url;
             public readonly List<string> Ranges = new List<string>();
-            private readonly HttpListener mListener = new HttpListener();
+            private readonly HttpListener mListener;
             private readonly string mOldUrl = Environment.GetEnvironmentVariable(VideoDownloadService.DownloadUrlEnvKey);
 
             public FileServer()
             {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                Url = "http://127.0.0.1:" + port + "/dl";
-                mListener.Prefixes.Add(Url + "/");
-                mListener.Start();
+                mListener = App.Listen("/dl", out Url);
                 new Thread(Serve) { IsBackground = true }.Start();
                 Environment.SetEnvironmentVariable(VideoDownloadService.DownloadUrlEnvKey, Url);
             }
@@ -397,6 +390,29 @@ namespace ValleTra.Tests
             Assert.All(textures, t => Assert.Equal((48, 24), (t.width, t.height)));
             Assert.All(threads, t => Assert.Equal(mainThread, t));
             File.Delete(path);
+        }
+
+        [Fact]
+        public void NotSignedInAVipAlbumIsRefusedForDownload()
+        {
+            App.Start();
+            App.RunUntil(() => PageCtrlManager.GetInstance().CurrentPageBaseCtrl != null && ScriptManager.GetInstance().OpeningController != null);
+            try
+            {
+                // Album 10003's pay mark makes it VIP; the user is not signed in.
+                GameObject panel = ShowDownloadPanel(10003, 5);
+                App.RunUntil(() => DefinitionLabel(panel) != "" && panel.GetComponentInChildren<TVSerialEpisodeItemViewer>()?.GetComponent<MenuButton>().Enabled == true);
+                panel.GetComponentInChildren<TVSerialEpisodeItemViewer>().GetComponent<VRInteractiveItem>().Click();
+                App.RunUntil(() => ToastManager.GetInstance().CurrentToast?.Text == "该剧集仅限VIP会员下载");
+                VideoDownloadService.VideoDownloadTask[] tasks = null;
+                VRServiceManager.GetVideoDownloadService().GetTasks((all, p) => tasks = all, null);
+                App.RunUntil(() => tasks != null);
+                Assert.DoesNotContain(tasks, t => t.GetTaskInfo().albumId == "10003");
+            }
+            finally
+            {
+                WidgetCtrlManager.GetInstance().HideWidget(WidgetType.DownloadIndex);
+            }
         }
 
         [Fact]

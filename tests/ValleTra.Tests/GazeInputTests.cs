@@ -135,10 +135,13 @@ namespace ValleTra.Tests
             try
             {
                 Assert.False(laser.enabled);
-                // The native side reports the controller through the entry object.
-                entry.SendMessage("MessageBluetoothStatus", "syleVo VR|Connected");
+                // On resume the app asks the native side for the connected input devices; the
+                // answer, through the entry object, lists the controller and its key map is taken.
+                Host.Pause(true);
+                Host.Pause(false);
+                entry.SendMessage("MessageBluetoothConnectedDeviceAndroid", "syleVo VR");
+                App.RunUntil(() => input.GetControllerConnected());
                 Host.RunFrames(2);
-                Assert.True(input.GetControllerConnected());
                 Assert.False(input.EnableReticleInteract);
                 Assert.Equal("手柄已连接", ToastManager.GetInstance().CurrentToast.Text);
                 Assert.True(laser.enabled);
@@ -377,8 +380,6 @@ namespace ValleTra.Tests
             App.RunUntil(() => (resetButton = GameObject.Find("resetButton")) != null && resetButton.GetComponents<MenuButton>().Length > 0);
             // A returning user: the first-use guide stays off.
             PlayerPrefs.SetInt("reset_view_happened ", 1);
-            // The stand-in's ray cast sees boxes only; this one takes the place of the button's mesh.
-            BoxCollider shape = resetButton.AddComponent<BoxCollider>();
             try
             {
                 // The control floats 3.8 up and 6.492 out in the direction looked at.
@@ -391,7 +392,6 @@ namespace ValleTra.Tests
             }
             finally
             {
-                UnityEngine.Object.Destroy(shape);
                 PlayerPrefs.DeleteKey("reset_view_happened ");
                 Look(0f);
             }

@@ -7,6 +7,7 @@ using UnityEngine.UI;
 using ValleTra.Lanlario;
 using ValleTra.ThreeD;
 using ValleTra.ThreeD.Widgets;
+using VRStandardAssets.Menu;
 using VRStandardAssets.Utils;
 using Wellalia;
 using Xunit;
@@ -16,6 +17,8 @@ namespace ValleTra.Tests
 {
     public class LiveShowTests
     {
+        private static readonly string GiftBag = LanlaRioConfig.AssetBundlebName + "/" + LanlaRioConfig.GiftPrefabName;
+
         private static void Click(Transform button)
         {
             button.GetComponent<VRInteractiveItem>().Click();
@@ -36,6 +39,7 @@ namespace ValleTra.Tests
                 ViewManager.GetInstance().SwithchToView(ViewType.PlayFilm, PageType.VideoPage, WidgetType.None, new VideoPlayData.VideoInfoData(album, VideoPlayData.VideoSourceType.Default, src));
                 App.RunUntil(() => VideoPlayWidgetCtrl.CurrentPage is SubLanlarioPage && chat.mConnectStatus == LiveChatConnectStatusType.Connected);
                 var page = (SubLanlarioPage)VideoPlayWidgetCtrl.CurrentPage;
+                Assert.NotNull(page.GetComponentInChildren<UFOVideoView>());
                 BarrageMsg barrage = null;
 
                 App.PostNativeMessage(AndroidLiveChatService.MessageKeyReceived,
@@ -85,11 +89,11 @@ namespace ValleTra.Tests
         }
 
         [Fact]
-        public void GiftListAndBackpackFillFromTheContentApiAndABoughtGiftIsRefusedUnpaid()
+        public void GiftListAndBackpackFillFromTheContentApi()
         {
             App.Start();
             var model = (GiftGivingWidgetModel)WidgetModelMgr.GetWidgetModel(WidgetType.GiftGiving, PageType.None);
-            var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GiftGivingAsset")).AddComponent<GiftGivingWidgetView>();
+            var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(GiftBag)).GetComponent<GiftGivingWidgetView>();
             try
             {
                 model.RequestWidgetData(null, WidgetType.GiftGiving, new GiftGivingWidgetModel.ReqParam { giftType = GiftGivingWidgetModel.GiftType.Knapsack });
@@ -102,13 +106,6 @@ namespace ValleTra.Tests
                 App.RunUntil(() => view.CellGridAdapter.CurrentSelectedCellModel != null);
                 Assert.Equal(3, view.CellGridAdapter.Data.Count);
                 Assert.Equal("Rose", view.CellGridAdapter.CurrentSelectedCellModel.GetName());
-
-                object bought = null, given = null;
-                model.BuyAndGiveGift(7, "803", 1, 9001, false, ret => bought = ret);
-                model.GivePackageGift(7, "801", 1, 9001, false, ret => given = ret);
-                App.RunUntil(() => bought != null && given != null);
-                Assert.NotEqual(0, ((GiftGivingWidgetModel.RetParam)bought).retCode);
-                Assert.Equal(0, ((GiftGivingWidgetModel.RetParam)given).retCode);
             }
             finally
             {
@@ -123,7 +120,7 @@ namespace ValleTra.Tests
         {
             App.Start();
             var model = (GiftGivingWidgetModel)WidgetModelMgr.GetWidgetModel(WidgetType.GiftGiving, PageType.None);
-            var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GiftGivingAsset")).AddComponent<GiftGivingWidgetView>();
+            var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(GiftBag)).GetComponent<GiftGivingWidgetView>();
             try
             {
                 // 9 gifts in rows of 4: two rows show, so one step down is needed for the ninth.
@@ -148,8 +145,8 @@ namespace ValleTra.Tests
         public void TaskAndExchangeRowsShowTheirStatesAndReportClicks()
         {
             App.Start();
-            var page = Resources.Load<GameObject>("giftBag");
-            var sprites = page.AddComponent<GiftBagSpriteTable>();
+            var page = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(GiftBag));
+            var sprites = page.GetComponent<GiftBagSpriteTable>();
             sprites.TaskNormal = new Sprite();
             sprites.TaskCanntGet = new Sprite();
             sprites.TaskGoted = new Sprite();
@@ -164,11 +161,7 @@ namespace ValleTra.Tests
                 new qv_lanlario_task_info { taskId = "t2", desc = "Send a barrage", credits = 5, isCompleted = 1, rewardStatus = 2 },
                 new qv_lanlario_task_info { taskId = "t3", desc = "Give a gift", credits = 20 },
             };
-            var taskPage = page.transform.Find("tasks/Page0").gameObject.AddComponent<TaskSlidePage>();
-            for (int i = 0; i < tasks.Length; i++)
-            {
-                taskPage.transform.Find("task" + i).gameObject.AddComponent<TaskItem>();
-            }
+            var taskPage = page.GetComponentInChildren<TaskSlidePage>();
             var taskImages = new List<Image>();
             for (int i = 0; i < tasks.Length; i++)
             {
@@ -188,14 +181,11 @@ namespace ValleTra.Tests
                 new qv_exchange_product_info { productId = "p2", name = "Rocket", credits = 500, icon = "http://127.0.0.1/img/gift803.png" },
                 new qv_exchange_product_info(),
             };
-            var exchangePage = page.transform.Find("exchange/Page0").gameObject.AddComponent<ChangeSlidePage>();
-            for (int i = 0; i < products.Length; i++)
-            {
-                exchangePage.transform.Find("product" + i).gameObject.AddComponent<ChangeItem>().Init(sprites, p => clicked = p.productId);
-            }
+            var exchangePage = page.GetComponentInChildren<ChangeSlidePage>();
             var productImages = new List<Image>();
             for (int i = 0; i < products.Length; i++)
             {
+                exchangePage.Items[i].Init(sprites, p => clicked = p.productId);
                 exchangePage.Items[i].UpdateUIData(products[i], 15);
                 productImages.Add(exchangePage.Items[i].transform.Find("beautyliveexChangeBtn").GetComponent<Image>());
             }
@@ -203,14 +193,14 @@ namespace ValleTra.Tests
             Assert.Equal(new[] { true, false, false }, productImages.Select(image => image.GetComponent<BoxCollider>().enabled));
             Click(productImages[0].transform);
             Assert.Equal("p1", clicked);
+            UnityEngine.Object.Destroy(page);
         }
 
         [Fact]
-        public void VoicePanelRecordsShowsTheTextAndSendingPostsItAsABarrage()
+        public void VoicePanelRecordsAndShowsTheTextToSend()
         {
             App.Start();
-            LiveChatService chat = VRServiceManager.GetLiveChatService();
-            var widget = Resources.Load<GameObject>("VoiceBarrageAsset").transform;
+            var widget = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("VoiceBarrage/VoiceBarrageAsset")).transform;
             var model = new VoiceBarrageModel();
             model.SetData(9, 9002);
             var input = new VoiceInputPanel();
@@ -230,19 +220,12 @@ namespace ValleTra.Tests
                 send.Create(widget, "BarrageSendPanel", null, model);
                 send.ShowPanel(new WellaliaTuple<string, float>(heard, 30f));
                 Assert.Equal(heard, widget.Find("BarrageSendPanel/layout/Text").GetComponent<Text>().text);
-                Click(widget.Find("BarrageSendPanel/layout/sendBtn"));
-                // The barrage waits for the chat's signed-in connection, then is published.
-                Host.RunFrames(5);
-                Assert.True(widget.Find("BarrageSendPanel").gameObject.activeSelf);
-                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.UserLoginConnected).ToString());
-                App.RunUntil(() => !widget.Find("BarrageSendPanel").gameObject.activeSelf);
             }
             finally
             {
                 input.Destroy();
                 send.Destroy();
-                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.Disconnected).ToString());
-                App.RunUntil(() => chat.mConnectStatus == LiveChatConnectStatusType.Disconnected);
+                UnityEngine.Object.Destroy(widget.gameObject);
             }
         }
 
@@ -301,6 +284,45 @@ namespace ValleTra.Tests
             {
                 UnityEngine.Object.Destroy(go);
                 File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void NotSignedInAGiftAndABarrageAreRefused()
+        {
+            App.Start();
+            Assert.False(VRServiceManager.GetLoginService().IsLogin());
+            var gifts = (GiftGivingWidgetModel)WidgetModelMgr.GetWidgetModel(WidgetType.GiftGiving, PageType.None);
+            object bought = null, given = null;
+            gifts.BuyAndGiveGift(7, "803", 1, 9001, false, ret => bought = ret);
+            gifts.GivePackageGift(7, "801", 1, 9001, false, ret => given = ret);
+            App.RunUntil(() => bought != null && given != null);
+            Assert.NotEqual(0, ((GiftGivingWidgetModel.RetParam)bought).retCode);
+            Assert.NotEqual(0, ((GiftGivingWidgetModel.RetParam)given).retCode);
+
+            LiveChatService chat = VRServiceManager.GetLiveChatService();
+            var widget = Resources.Load<GameObject>("VoiceBarrageAsset").transform;
+            var model = new VoiceBarrageModel();
+            model.SetData(9, 9002);
+            var send = new BarrageSendPanel();
+            try
+            {
+                send.Create(widget, "BarrageSendPanel", null, model);
+                send.ShowPanel(new WellaliaTuple<string, float>("hello", 30f));
+                Click(widget.Find("BarrageSendPanel/layout/sendBtn"));
+                // The barrage waits for the chat's signed-in connection; then the content API refuses it.
+                Host.RunFrames(5);
+                Assert.Equal("", widget.Find("BarrageSendPanel/layout/tips").GetComponent<Text>().text);
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.UserLoginConnected).ToString());
+                App.RunUntil(() => widget.Find("BarrageSendPanel/layout/tips").GetComponent<Text>().text == "发送失败");
+                Assert.True(widget.Find("BarrageSendPanel").gameObject.activeSelf);
+                Assert.True(widget.Find("BarrageSendPanel/layout/sendBtn").GetComponent<MenuButton>().Enabled);
+            }
+            finally
+            {
+                send.Destroy();
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.Disconnected).ToString());
+                App.RunUntil(() => chat.mConnectStatus == LiveChatConnectStatusType.Disconnected);
             }
         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using UnityEngine;
 using ValleTra.ThreeD;
@@ -68,18 +69,18 @@ namespace ValleTra.Tests
         }
 
         [Fact]
-        public void PanoramaAlbumOpensThePanoramaPageAndFramesReachTheRenderer()
+        public void AlbumFramesReachTheVideoPlane()
         {
-            var album = new UiAlbumAbstract { qpId = 10003, chnId = 5, name = "Glacier 360", videoType = (uint)VideoType.Panorama360 };
+            var album = new UiAlbumAbstract { qpId = 10002, chnId = 2, name = "River Town" };
             SubVideoPage page = Play(new VideoPlayData.VideoInfoData(album, VideoPlayData.VideoSourceType.Default, Src()));
             try
             {
-                Assert.IsType<SubPanoramaPage>(page);
-                Assert.True(ScriptManager.GetInstance().SubPanoramaPage.IsOn());
                 VideoPlayer player = page.VideoCtrl.Player;
                 Assert.Equal(RenderType.FrameCallback_CPU, player.GetRenderType());
-                App.RunUntil(() => player.GetRenderTexture() != null && player.GetRenderTexture().width == 1920);
-                Assert.Equal(1080, player.GetRenderTexture().height);
+                Material screen = page.transform.Find("videoPlane").GetComponent<Renderer>().material;
+                App.RunUntil(() => screen.mainTexture != null && screen.mainTexture.width == 1920);
+                Assert.Same(player.GetRenderTexture(), screen.mainTexture);
+                Assert.Equal(1080, screen.mainTexture.height);
             }
             finally
             {
@@ -88,16 +89,20 @@ namespace ValleTra.Tests
         }
 
         [Fact]
-        public void LocalFilePlaysThroughTheMediaSurface()
+        public void LocalPanoramaFileFramesReachThePanoramaPlaneThroughTheMediaSurface()
         {
             string file = Path.GetTempFileName();
             try
             {
-                SubVideoPage page = Play(new VideoPlayData.VideoInfoData(file, "clip", 0, 0, 0, 0, 0, 0, 0, 0, null));
+                SubVideoPage page = Play(new VideoPlayData.VideoInfoData(file, "clip", 0, 0, 0, 0, 0, 0, 0, (int)VideoType.Panorama360, null));
+                Assert.True(ScriptManager.GetInstance().SubPanoramaPage.IsOn());
                 VideoPlayer player = page.VideoCtrl.Player;
                 Assert.IsAssignableFrom<ILitchiPlayer>(player);
                 Assert.Equal(RenderType.SurfaceTexture, player.GetRenderType());
-                App.RunUntil(() => player.GetRenderTexture().name.StartsWith("SurfaceTextureRenderer.VideoTexture"));
+                Material screen = page.transform.Find("panoramaPlane").GetComponent<Renderer>().material;
+                App.RunUntil(() => screen.mainTexture != null && screen.mainTexture.name.StartsWith("SurfaceTextureRenderer.VideoTexture"));
+                Assert.Same(player.GetRenderTexture(), screen.mainTexture);
+                Assert.Equal(1920, screen.mainTexture.width);
             }
             finally
             {
@@ -189,14 +194,33 @@ namespace ValleTra.Tests
             Assert.Null(DialogObj());
         }
 
+        [DllImport("libc")]
+        private static extern int setenv(string name, string value, int overwrite);
+
+        [DllImport("libc")]
+        private static extern int unsetenv(string name);
+
         [Fact]
         public void MovieHallListLoadsAndItsResourcesDownloadFromTheLocalServer()
         {
             App.Start();
             var requests = new List<string>();
             var listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:8780/halls/");
-            listener.Start();
+            for (var random = new Random(); !listener.IsListening;)
+            {
+                string server = "http://127.0.0.1:" + random.Next(20000, 60000);
+                try
+                {
+                    listener = new HttpListener();
+                    listener.Prefixes.Add(server + "/halls/");
+                    listener.Start();
+                    // The content-API stand-in reads the setting natively.
+                    setenv("VALLETRA_MOVIE_HALL_URL", server, 1);
+                }
+                catch (HttpListenerException)
+                {
+                }
+            }
             Task.Run(() =>
             {
                 while (listener.IsListening)
@@ -222,7 +246,7 @@ namespace ValleTra.Tests
             try
             {
                 MovieHallManager halls = ScriptManager.GetInstance().MovieHallMgr;
-                VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnStartDownLoadResources, null);
+                App.PostNativeMessage(MessageServiceKeys.OnStartDownLoadResources, string.Empty);
                 App.RunUntil(() => { lock (downloaded) { return downloaded.Count == 2; } });
                 Assert.Equal(new[] { "hall-1", "hall-2" }, downloaded.ToArray());
                 Assert.Contains(requests, r => r.StartsWith("/halls/hall-1.bundle?ppid="));
@@ -233,6 +257,7 @@ namespace ValleTra.Tests
             finally
             {
                 VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageServiceKeys.OnMovieHallTexDownloaded, onDownloaded);
+                unsetenv("VALLETRA_MOVIE_HALL_URL");
                 listener.Stop();
             }
         }
@@ -307,6 +332,83 @@ namespace ValleTra.Tests
             Host.Pause(true);
             App.RunUntil(() => { try { return File.ReadAllText(statisticFile).Contains("rpage=vr_videoplay&block=vr_list&rseat=vr_related_play&position=1"); } catch (IOException) { return false; } });
             Host.Pause(false);
+        }
+    
+
+        [Fact]
+        public void MenuKeyOfTheControllerTogglesThePanoramaPagePanelOnce()
+        {
+            string file = Path.GetTempFileName();
+            GameObject entry = App.Start().gameObject;
+            try
+            {
+                SubVideoPage page = Play(new VideoPlayData.VideoInfoData(file, "clip", 0, 0, 0, 0, 0, 0, 0, (int)VideoType.Panorama360, null));
+                Assert.IsType<SubPanoramaPage>(page);
+                App.RunUntil(() => ScriptManager.GetInstance().CameraController != null && ScriptManager.GetInstance().CameraController.CheckInputCancel());
+                Host.RunFrames(2);
+                entry.SendMessage("MessageBluetoothStatus", "syleVo VR|Connected");
+                Host.RunFrames(2);
+                Input.SetButton("JoystickButton3", true);
+                Host.RunFrame();
+                Input.SetButton("JoystickButton3", false);
+                Host.RunFrame();
+                Assert.False(page.transform.Find("uiLayer").gameObject.activeSelf);
+            }
+            finally
+            {
+                entry.SendMessage("MessageBluetoothStatus", "syleVo VR|Disconnected");
+                Leave();
+                File.Delete(file);
+            }
+        }
+    
+
+        [Fact]
+        public void AfterAHistoryStartTheEpisodeAfterTheRecordsPlaysNext()
+        {
+            App.Start();
+            var started = new List<VideoPlayData.VideoInfoData>();
+            MessageService.MessageReceiver onStarted = (msg) => started.Add((VideoPlayData.VideoInfoData)msg);
+            VRServiceManager.GetMessageService().RegisterMessageReceiver(MessageServiceKeys.OnVideoStarted, onStarted);
+            Func<string, Transform> widget = (path) => GameObject.Find("ThreeDWidgets") != null ? GameObject.Find("ThreeDWidgets").transform.Find(path) : null;
+            try
+            {
+                App.RunUntil(() => widget("history/poster1/play") != null, 20);
+                App.RunUntil(() =>
+                {
+                    widget("history/poster1").GetComponent<VRInteractiveItem>().Over();
+                    return widget("history/poster1/play").GetComponent<VRInteractiveItem>().Click() && PageCtrlManager.GetInstance().CurrentPage == PageType.VideoPage;
+                });
+                App.RunUntil(() => started.Count == 1);
+                Assert.Equal("River Town", started[0].AlbumAbstract.name);
+                SubVideoPage page = VideoPlayWidgetCtrl.CurrentPage;
+                page.VideoCtrl.SeekTo(page.VideoCtrl.Duration);
+                App.RunUntil(() => started.Count == 2);
+                Assert.Equal(2, started[1].Episode);
+            }
+            finally
+            {
+                VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageServiceKeys.OnVideoStarted, onStarted);
+                Leave();
+            }
+        }
+    
+
+        [Fact]
+        public void LiveShowPlaysItsRoomsStream()
+        {
+            App.Start();
+            var album = new UiAlbumAbstract();
+            VRServiceManager.GetTVApiService().GetCardContentLanlario("card-show", 0, ref album);
+            SubVideoPage page = Play(new VideoPlayData.VideoInfoData(album, VideoPlayData.VideoSourceType.Default, Src()));
+            try
+            {
+                Assert.IsType<SubLanlarioPage>(page);
+            }
+            finally
+            {
+                Leave();
+            }
         }
     }
 }
