@@ -28,7 +28,7 @@ namespace ValleTra
             , string statisticFromUpType = "")
         {
             Log("Prepare : " + albumId + ", " + tvId + ", " + startPosition);
-            return LitchiCppVideoPlayer.PlayerPrepareVod((int)mPlayerServiceType, mPlayerId, albumId, tvId, startPosition) != 0;
+            return LitchiCppVideoPlayer.PlayerPrepareVod((int)mPlayerServiceType, mPlayerId, albumId, tvId, isVip ? 1 : 0, startPosition) != 0;
         }
 
         public bool Prepare(ulong channelId, ulong programId, bool isVip, int bitStream, uint codecType, int videoType
@@ -36,7 +36,7 @@ namespace ValleTra
             , string statisticFromCategoryId, string statisticAdPlt, string statisticAdCrid, string statisticFromUpType = "")
         {
             Log("Prepare live : " + channelId + ", " + programId);
-            return LitchiCppVideoPlayer.PlayerPrepareVod((int)mPlayerServiceType, mPlayerId, channelId, programId, 0) != 0;
+            return LitchiCppVideoPlayer.PlayerPrepareVod((int)mPlayerServiceType, mPlayerId, channelId, programId, isVip ? 1 : 0, 0) != 0;
         }
 
         public bool Prepare(string filePath, int videoType, string statisticC1, string statisticS2, string statisticFromType

@@ -51,7 +51,7 @@ namespace ValleTra
         internal static extern int PlayerPrepareFile(int playerServiceId, int playerId, string filePath, int enableHWDecode, long startPosition);
 
         [DllImport("qiyiplayer", EntryPoint = "PlayerPrepareVod")]
-        internal static extern int PlayerPrepareVod(int playerServiceId, int playerId, ulong albumId, ulong tvId, long startPosition);
+        internal static extern int PlayerPrepareVod(int playerServiceId, int playerId, ulong albumId, ulong tvId, int isVip, long startPosition);
 
         private string NativeMessageKeyOnInfo = "MessageKeyOnInfo";
 

@@ -156,7 +156,7 @@ namespace ValleTra
                 }
                 else if (param.dordatorPlayType == DordatorPlayType.Live)
                 {
-                    isPrepared = player.Prepare(param.albumAbstract.liveChnId, param.albumAbstract.liveVodId, false, 0, 0, videoType, c1, s2, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
+                    isPrepared = player.Prepare(param.albumAbstract.liveChnId, param.albumAbstract.liveVodId, IsVipUser(), 0, 0, videoType, c1, s2, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
                 }
                 else
                 {

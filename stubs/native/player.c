@@ -2,6 +2,7 @@
    play position runs on the clock and whose events are posted to the queue. No decoding.
    Event keys are "<serviceType>_<playerId>_<name>" (CppVideoPlayer.CreateMessageKeyPrefix gives "<serviceType>_<playerId>_"). */
 #define _GNU_SOURCE
+#include <dlfcn.h>
 #include <pthread.h>
 #include <stdarg.h>
 #include <stdio.h>
@@ -196,12 +197,43 @@ int LitchPlayerPrepare(int service, int id, const char* filePath, int enableHWDe
     return prepare(p, id, startPosition);
 }
 
-/* Online video: no file is read; the album and episode ids only name the source. */
-int PlayerPrepareVod(int service, int id, unsigned long long albumId, unsigned long long tvId, long long startPosition)
+/* Whether the content-API stand-in's data file (QV_DATA_FILE, else qv_data.txt beside this library) gives the
+   album a VIP pay mark: "album|<qpId>|" then the pay mark in field 15. */
+static int isVipAlbum(unsigned long long albumId)
+{
+    char path[4096], line[4096], head[48];
+    const char* file = getenv("QV_DATA_FILE");
+    Dl_info self;
+    if ((!file || !*file) && dladdr((void*)isVipAlbum, &self) && self.dli_fname) {
+        const char* slash = strrchr(self.dli_fname, '/');
+        snprintf(path, sizeof path, "%.*sqv_data.txt", slash ? (int)(slash - self.dli_fname) + 1 : 0, self.dli_fname);
+        file = path;
+    }
+    FILE* data = file ? fopen(file, "r") : NULL;
+    int vip = 0;
+    snprintf(head, sizeof head, "album|%llu|", albumId);
+    while (data && !vip && fgets(line, sizeof line, data)) {
+        char* field = strncmp(line, head, strlen(head)) ? NULL : line;
+        for (int i = 0; field && i < 15; i++)
+            field = strchr(field, '|') ? strchr(field, '|') + 1 : NULL;
+        vip = field && !strncmp(field, "VIP", 3);
+    }
+    if (data)
+        fclose(data);
+    return vip;
+}
+
+/* Online video: no file is read; the album and episode ids only name the source. A VIP album answers "not paid"
+   (an error event) unless the program says the user is a VIP. */
+int PlayerPrepareVod(int service, int id, unsigned long long albumId, unsigned long long tvId, int isVipUser, long long startPosition)
 {
     Player* p = lockPlayer(service, id);
     if (!p || albumId == 0)
         return unlockWith(0);
+    if (!isVipUser && isVipAlbum(albumId)) {
+        postEvent(id, "MessageKeyOnError", "not paid");
+        return unlockWith(1);
+    }
     return prepare(p, id, startPosition);
 }
 

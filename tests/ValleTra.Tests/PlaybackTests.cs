@@ -410,5 +410,29 @@ namespace ValleTra.Tests
                 Leave();
             }
         }
+    
+
+        [Fact]
+        public void VipGuessLikeAlbumIsRefusedToAUserNotSignedInWithTheRetryDialog()
+        {
+            var album = new UiAlbumAbstract { qpId = 10001, chnId = 1, name = "Harbor Lights" };
+            Play(new VideoPlayData.VideoInfoData(album, VideoPlayData.VideoSourceType.Default, Src()));
+            try
+            {
+                Transform likes = GameObject.Find("ThreeDWidgets").transform.Find(PlayLikeListConfig.AssetPrefabName);
+                App.RunUntil(() => likes.Find("content1").gameObject.activeSelf);
+                Assert.Equal("Glacier 360", likes.Find("content1/selectLabel/Text").GetComponent<UnityEngine.UI.Text>().text);
+                likes.Find("content1/Poster/play").GetComponent<VRInteractiveItem>().Click();
+                App.RunUntil(() => VideoPlayWidgetCtrl.CurrentPage != null && VideoPlayWidgetCtrl.CurrentPage.VideoCtrl.Status == VideoController.VideoStatus.Error);
+                Assert.IsType<SubPanoramaPage>(VideoPlayWidgetCtrl.CurrentPage);
+                App.RunUntil(() => DialogObj() != null);
+                Host.RunFrames(10);
+                Assert.Equal(VideoController.VideoStatus.Error, VideoPlayWidgetCtrl.CurrentPage.VideoCtrl.Status);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
     }
 }
