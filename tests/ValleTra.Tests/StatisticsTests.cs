@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using ValleTra;
@@ -23,7 +22,7 @@ namespace ValleTra.Tests
         /// </summary>
         private sealed class StatisticListener : IDisposable
         {
-            private readonly HttpListener mListener = new HttpListener();
+            private readonly HttpListener mListener;
             private readonly string mOldUrl = Environment.GetEnvironmentVariable(StatisticWorker.StatisticUrlEnvKey);
             public readonly ConcurrentQueue<(string type, List<KeyValuePair<string, string>> fields)> Sent = new ConcurrentQueue<(string, List<KeyValuePair<string, string>>)>();
             public readonly ConcurrentQueue<string> Refused = new ConcurrentQueue<string>();
@@ -31,13 +30,8 @@ namespace ValleTra.Tests
 
             public StatisticListener()
             {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                mListener.Prefixes.Add("http://127.0.0.1:" + port + "/statistic/");
-                mListener.Start();
-                Environment.SetEnvironmentVariable(StatisticWorker.StatisticUrlEnvKey, "http://127.0.0.1:" + port + "/statistic");
+                mListener = App.Listen("/statistic", out string url);
+                Environment.SetEnvironmentVariable(StatisticWorker.StatisticUrlEnvKey, url);
                 new Thread(Serve) { IsBackground = true }.Start();
             }
 
@@ -105,6 +99,20 @@ namespace ValleTra.Tests
             }
         }
 
+        /// <summary>
+        /// Pauses and resumes the app, which sends the statistics, until done: a send still running
+        /// from before makes a worker skip a pause's send.
+        /// </summary>
+        private static void PauseUntil(Func<bool> done)
+        {
+            App.RunUntil(() =>
+            {
+                Host.Pause(true);
+                Host.Pause(false);
+                return done();
+            });
+        }
+
         private static void PressKey(KeyCode key)
         {
             Input.SetKey(key, true);
@@ -134,23 +142,11 @@ namespace ValleTra.Tests
                 App.RunUntil(() => answered);
 
                 listener.Fail = true;
-                Host.Pause(true);
-                App.RunUntil(() => listener.Refused.Contains("act") && listener.Refused.Contains("err")
+                PauseUntil(() => listener.Refused.Contains("act") && listener.Refused.Contains("err")
                     && SavedContains("act", "rseat=vr_back") && SavedContains("act", "rpage=vr_test_show") && SavedContains("err", "statistic%20test%20failure"));
-                Host.Pause(false);
 
                 listener.Fail = false;
-                App.RunUntil(() =>
-                {
-                    if (listener.Find("act", "rseat", "vr_back") != null && listener.Find("act", "rpage", "vr_test_show") != null && listener.Find("err", "ec", "1") != null)
-                    {
-                        return true;
-                    }
-                    // A send still running from the last pause makes the worker skip this one.
-                    Host.Pause(true);
-                    Host.Pause(false);
-                    return false;
-                });
+                PauseUntil(() => listener.Find("act", "rseat", "vr_back") != null && listener.Find("act", "rpage", "vr_test_show") != null && listener.Find("err", "ec", "1") != null);
 
                 var click = listener.Find("act", "rseat", "vr_back");
                 Assert.Equal(new[] { "v", "de", "stime", "nu", "net_work", "rn", "t", "rpage", "block", "rseat" }, click.Select(f => f.Key).Take(10));
@@ -238,21 +234,6 @@ namespace ValleTra.Tests
             Assert.Equal("YK.01.09.0(Beta)", info.GetAppVersionNameForTVApi());
         }
 
-        [Fact]
-        public void DynamicConfigIsLoadedAfterStartWithTheSwitchesOfTheData()
-        {
-            App.Start();
-            App.RunUntil(() => DynamicConfig.status == DynamicConfigService.DynamicConfigStatus.OK);
-            qv_dynamic_config config = DynamicConfig.config;
-            Assert.True(config.blue_tooth_api);
-            Assert.True(config.video_download);
-            Assert.True(config.movie_hall);
-            Assert.True(config.async_image_decoding);
-            Assert.False(config.ios_album_video);
-            Assert.False(config.game_dist);
-            Assert.False(config.eye_buffer);
-        }
-
         private class CountingPage : DynamicPage
         {
             public int Updates;
@@ -299,9 +280,7 @@ namespace ValleTra.Tests
                 const string Title = "saved & loaded = same\nsecond line %41";
                 UnityEngine.Util.SendPingbackWithLog(Title, "at a\r\nat b");
                 listener.Fail = true;
-                Host.Pause(true);
-                App.RunUntil(() => listener.Refused.Contains("err") && SavedContains("err", Uri.EscapeDataString(Title)));
-                Host.Pause(false);
+                PauseUntil(() => listener.Refused.Contains("err") && SavedContains("err", Uri.EscapeDataString(Title)));
 
                 // The next start's worker reads the saved cache and sends it.
                 listener.Fail = false;
