@@ -1,23 +1,26 @@
 using System;
+using UnityEngine;
 
 namespace ValleTra
 {
     /// <summary>
-    /// Live chat through the phone's chat SDK. The chat server is not rebuilt: a room is joined at
-    /// once (while the network is reachable), a sent message is echoed back to the room, and the
-    /// phone side reports room messages ("msgType|json") and connection changes (the status
-    /// number) as native messages. Callbacks run on the main thread.
+    /// Live chat through the phone's chat SDK: joining, leaving and sending are asked of the phone
+    /// side through the Java bridge, and the phone side reports room messages ("msgType|json") and
+    /// connection changes (the status number) as native messages. Callbacks run on the main thread.
     /// </summary>
     public class AndroidLiveChatService : LiveChatService
     {
         public const string MessageKeyReceived = "LiveChatService_MessageKeyReceived";
         public const string MessageKeyConnectStatus = "LiveChatService_MessageKeyConnectStatus";
 
+        private AndroidJavaObject mJavaService;
         private long mRoomId;
         private long mMsgSeqId;
 
         public override int Initialize(object param)
         {
+            AndroidJavaClass serviceManager = new AndroidJavaClass("com.dordator.vr.service.VRServiceManager");
+            mJavaService = serviceManager.CallStatic<AndroidJavaObject>("getLiveChatService");
             VRServiceManager.GetMessageService().RegisterMessageReceiver(MessageKeyReceived, OnNativeReceived);
             VRServiceManager.GetMessageService().RegisterMessageReceiver(MessageKeyConnectStatus, OnNativeConnectStatus);
             return base.Initialize(param);
@@ -35,9 +38,7 @@ namespace ValleTra
             mRoomId = roomId;
             mMsgCallback = msgCallback;
             mRoomConnectCallback = roomConnectCallback;
-            bool reachable = UnityEngine.Application.internetReachability != UnityEngine.NetworkReachability.NotReachable;
-            ReportStatus(!reachable ? LiveChatConnectStatusType.ConnectFailure
-                : GetLoginStatus() ? LiveChatConnectStatusType.UserLoginConnected : LiveChatConnectStatusType.Connected);
+            mJavaService.Call("connectRoom", roomId, GetAuthenticationType(), GetAuthCookieOrDeviceId(), (int)LiveChatAgentType.AndroidVR);
         }
 
         public override void SetCallback(Action<LiveChatReceievedMessage> msgCallback, Action<LiveChatConnectStatusType> roomConnectCallback, LiveChatCallbackFromType callbackType)
@@ -65,6 +66,7 @@ namespace ValleTra
             {
                 mMsgCallback = null;
             }
+            mJavaService.Call("disconnectRoom", mRoomId);
             mRoomId = 0;
             ReportStatus(LiveChatConnectStatusType.Disconnected);
             mRoomConnectCallback = null;
@@ -77,19 +79,12 @@ namespace ValleTra
             result.errorCode = result.sendResult ? string.Empty : "not connected";
             result.msgSeqId = ++mMsgSeqId;
             mSendMsgCallback = sendMsgCallback;
+            if (result.sendResult)
+            {
+                mJavaService.Call("sendChatMsg", msgParam.roomId, result.msgSeqId, GetAuthenticationType(), GetAuthCookieOrDeviceId(), msgParam.nickName, msgParam.icon, msgParam.content);
+            }
             RunOnMainThread(_ =>
             {
-                if (result.sendResult)
-                {
-                    LiveChatReceievedMessage msg = new LiveChatReceievedMessage();
-                    msg.msgType = LiveChatMessageType.MSG_CHAT;
-                    msg.msgId = result.msgSeqId;
-                    msg.roomId = msgParam.roomId;
-                    msg.op_userInfo.nickName = msgParam.nickName;
-                    msg.op_userInfo.icon = msgParam.icon;
-                    msg.op_info.content = msgParam.content;
-                    Deliver(msg);
-                }
                 if (mSendMsgCallback != null)
                 {
                     mSendMsgCallback(result);

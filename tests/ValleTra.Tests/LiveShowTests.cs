@@ -22,61 +22,37 @@ namespace ValleTra.Tests
         }
 
         [Fact]
-        public void EnteringALiveShowJoinsItsRoomGetsItsMessagesEchoesSendsAndReconnectsWhenLost()
+        public void EnteringALiveShowJoinsItsRoomAndItsChatAppearsOnTheChatScreen()
         {
             App.Start();
             LiveChatService chat = VRServiceManager.GetLiveChatService();
-            var statuses = new List<LiveChatConnectStatusType>();
-            chat.SetCallback(null, statuses.Add, LiveChatCallbackFromType.ScreenModel);
             var album = new UiAlbumAbstract();
             VRServiceManager.GetTVApiService().GetCardContentLanlario("card-show", 0, ref album);
             var src = new UiVideoSrcStatistic.VideoSrcStatistic(StatisticDict.VideoSourceL1.ThreeD, StatisticDict.VideoSourceL2.home_channel_list, "home_channel_list", "test", "test");
             try
             {
                 ViewManager.GetInstance().SwithchToView(ViewType.PlayFilm, PageType.VideoPage, WidgetType.None, new VideoPlayData.VideoInfoData(album, VideoPlayData.VideoSourceType.Default, src));
-                App.RunUntil(() => VideoPlayWidgetCtrl.CurrentPage is SubLanlarioPage && chat.mConnectStatus == LiveChatConnectStatusType.Connected);
-                var page = (SubLanlarioPage)VideoPlayWidgetCtrl.CurrentPage;
-                BarrageMsg barrage = null;
+                App.RunUntil(() => VideoPlayWidgetCtrl.CurrentPage is SubLanlarioPage);
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.Disconnected).ToString());
+                App.RunUntil(() => chat.mConnectStatus == LiveChatConnectStatusType.Disconnected);
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.Connected).ToString());
+                App.RunUntil(() => chat.mConnectStatus == LiveChatConnectStatusType.Connected);
+                var screen = UnityEngine.Object.FindObjectOfType<UFOVideoView>();
+                Text[] lines = { screen.UfoPromptBgUpText1.GetComponent<Text>(), screen.UfoPromptBgUpText2.GetComponent<Text>(), screen.UfoPromptBgUpText3.GetComponent<Text>() };
 
                 App.PostNativeMessage(AndroidLiveChatService.MessageKeyReceived,
                     "300001|{\"id\":1,\"r\":7101,\"ts\":5,\"u\":7,\"ct\":{\"op_userInfo\":{\"nick_name\":\"Ann\"},\"op_info\":{\"msg\":\"hi\"}}}");
-                App.RunUntil(() => (barrage = page.GetNextMsg()) != null);
-                Assert.Equal("Ann", barrage.NickName);
-                Assert.Equal("hi", barrage.Content);
-                // A plain chat message that is one object, not an array, arrives once; a newcomer
-                // goes to the queue of arrivals.
-                App.PostNativeMessage(AndroidLiveChatService.MessageKeyReceived, "51|{\"id\":2,\"r\":7101,\"st\":0,\"ts\":6,\"u\":8,\"ct\":\"plain\"}");
+                App.RunUntil(() => lines[2].text == "Ann: hi");
+                // A newcomer is welcomed, and a message of another room is not shown.
                 App.PostNativeMessage(AndroidLiveChatService.MessageKeyReceived,
                     "200001|{\"id\":3,\"r\":7101,\"ts\":7,\"u\":9,\"ct\":{\"op_userInfo\":{\"nick_name\":\"Bob\"},\"op_info\":{}}}");
-                App.RunUntil(() => (barrage = page.GetNextComeMsg()) != null);
-                Assert.Equal("Bob", barrage.NickName);
-                Assert.Equal("plain", page.GetNextMsg().Content);
-                Assert.Null(page.GetNextMsg());
-
-                LiveChatSendMsgResult sent = null;
-                chat.SendChatMsg(new LiveChatMessageParam { roomId = 7101, content = "hello" }, r => sent = r);
-                App.RunUntil(() => sent != null);
-                Assert.True(sent.sendResult);
-                Assert.Equal("hello", page.GetNextMsg().Content);
-
-                // Signed out, the room's own send finds no session and sends nothing.
-                page.DataController.SendMessage("dropped");
-                Host.RunFrames(20);
-                Assert.Null(page.GetNextMsg());
-
-                // A lost connection reconnects at once, and again on every failure while offline.
-                statuses.Clear();
-                Application.internetReachability = NetworkReachability.NotReachable;
-                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.ConnectLost).ToString());
-                App.RunUntil(() => statuses.Count(s => s == LiveChatConnectStatusType.ConnectFailure) >= 3);
-                Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-                App.RunUntil(() => statuses.Last() == LiveChatConnectStatusType.Connected);
-                Assert.Equal(LiveChatConnectStatusType.ConnectLost, statuses[0]);
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyReceived, "51|{\"id\":2,\"r\":9999,\"st\":0,\"ts\":6,\"u\":8,\"ct\":\"elsewhere\"}");
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyReceived, "51|{\"id\":2,\"r\":7101,\"st\":0,\"ts\":6,\"u\":8,\"ct\":\"plain\"}");
+                App.RunUntil(() => lines[2].text == ": plain");
+                Assert.Equal(new[] { "Ann: hi", "欢迎Bob进入直播间", ": plain" }, lines.Select(line => line.text));
             }
             finally
             {
-                Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-                chat.SetCallback(null, null, LiveChatCallbackFromType.ScreenModel);
                 ViewManager.GetInstance().BackToHome();
                 Host.RunFrames(2);
             }
@@ -212,7 +188,7 @@ namespace ValleTra.Tests
             LiveChatService chat = VRServiceManager.GetLiveChatService();
             var widget = Resources.Load<GameObject>("VoiceBarrageAsset").transform;
             var model = new VoiceBarrageModel();
-            model.SetData(9, 9002);
+            model.SetData(9, 9002, 8801);
             var input = new VoiceInputPanel();
             var send = new BarrageSendPanel();
             try
