@@ -8,7 +8,7 @@ namespace ValleTra.ThreeD
 {
     /// <summary>
     /// Shows the recognised text, turned to the widget's yaw; sending posts it as a barrage to the
-    /// video's live room, and on success the voice barrage closes.
+    /// show's live room, and on success the voice barrage closes.
     /// </summary>
     public class BarrageSendPanel : VoiceBarragePanelBase
     {
@@ -39,7 +39,7 @@ namespace ValleTra.ThreeD
         private void Send()
         {
             mSendBtn.Enabled = false;
-            mVoiceDataController.SendMessageToServer(_Model.QpId, mBarrageText, OnSent);
+            mVoiceDataController.SendMessageToServer(_Model.RoomId, mBarrageText, OnSent);
         }
 
         private void OnSent(ClientHandle handle, TaskStatus status, object result)

@@ -120,7 +120,7 @@ namespace ValleTra.ThreeD
             UiAlbumAbstract data = param.Item1;
             
             // Channel and id are narrowed to int. Values outside the int range would wrap.
-            _WidgetModel.SetData((int)data.chnId, (int)data.qpId);
+            _WidgetModel.SetData((int)data.chnId, (int)data.qpId, (long)data.roomId);
             // Before this call _RotationY is 0. A send panel opened earlier would take that
             // default yaw.
             UpdateRotatinAndPos(param.Item2);

@@ -35,6 +35,7 @@ namespace ValleTra.ThreeD
             { WidgetType.PlayLeftLabel, typeof(PlayLikeListWidget) },
             { WidgetType.PlayRightLabel, typeof(PlayRightLabelWidget) },
             { WidgetType.RightRecommend, typeof(RightRecommendCardWidget) },
+            { WidgetType.GiftGiving, typeof(GiftGivingWidget) },
         };
 
         private class WidgetEntry
