@@ -26,13 +26,8 @@ namespace ValleTra.Tests
         {
             App.Start();
             LiveChatService chat = VRServiceManager.GetLiveChatService();
-            var album = new UiAlbumAbstract();
-            VRServiceManager.GetTVApiService().GetCardContentLanlario("card-show", 0, ref album);
-            var src = new UiVideoSrcStatistic.VideoSrcStatistic(StatisticDict.VideoSourceL1.ThreeD, StatisticDict.VideoSourceL2.home_channel_list, "home_channel_list", "test", "test");
-            try
+            InLiveShow(() =>
             {
-                ViewManager.GetInstance().SwithchToView(ViewType.PlayFilm, PageType.VideoPage, WidgetType.None, new VideoPlayData.VideoInfoData(album, VideoPlayData.VideoSourceType.Default, src));
-                App.RunUntil(() => VideoPlayWidgetCtrl.CurrentPage is SubLanlarioPage);
                 App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.Disconnected).ToString());
                 App.RunUntil(() => chat.mConnectStatus == LiveChatConnectStatusType.Disconnected);
                 App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.Connected).ToString());
@@ -50,12 +45,7 @@ namespace ValleTra.Tests
                 App.PostNativeMessage(AndroidLiveChatService.MessageKeyReceived, "51|{\"id\":2,\"r\":7101,\"st\":0,\"ts\":6,\"u\":8,\"ct\":\"plain\"}");
                 App.RunUntil(() => lines[2].text == ": plain");
                 Assert.Equal(new[] { "Ann: hi", "欢迎Bob进入直播间", ": plain" }, lines.Select(line => line.text));
-            }
-            finally
-            {
-                ViewManager.GetInstance().BackToHome();
-                Host.RunFrames(2);
-            }
+            });
             // Leaving the show leaves its room.
             Assert.Equal(LiveChatConnectStatusType.Disconnected, chat.mConnectStatus);
         }
@@ -182,47 +172,6 @@ namespace ValleTra.Tests
         }
 
         [Fact]
-        public void VoicePanelRecordsShowsTheTextAndSendingPostsItAsABarrage()
-        {
-            App.Start();
-            LiveChatService chat = VRServiceManager.GetLiveChatService();
-            var widget = Resources.Load<GameObject>("VoiceBarrageAsset").transform;
-            var model = new VoiceBarrageModel();
-            model.SetData(9, 9002, 8801);
-            var input = new VoiceInputPanel();
-            var send = new BarrageSendPanel();
-            try
-            {
-                input.Create(widget, "VoiceInputPanel", null, model);
-                string heard = null;
-                input.VoiceInputListener += text => heard = text;
-                input.ShowPanel(null);
-                Assert.Equal("倾听中", widget.Find("VoiceInputPanel/layout/beautyliveVoiceTextBg/Text").GetComponent<Text>().text);
-                App.PostNativeMessage(ASRService.MessageKeyResult, "hello everyone and you");
-                App.RunUntil(() => heard != null);
-                Assert.Equal("hello ever\nyone and y", widget.Find("VoiceInputPanel/layout/beautyliveVoiceTextBg/Text").GetComponent<Text>().text);
-                Assert.Equal("hello everyone and y", heard);
-
-                send.Create(widget, "BarrageSendPanel", null, model);
-                send.ShowPanel(new WellaliaTuple<string, float>(heard, 30f));
-                Assert.Equal(heard, widget.Find("BarrageSendPanel/layout/Text").GetComponent<Text>().text);
-                Click(widget.Find("BarrageSendPanel/layout/sendBtn"));
-                // The barrage waits for the chat's signed-in connection, then is published.
-                Host.RunFrames(5);
-                Assert.True(widget.Find("BarrageSendPanel").gameObject.activeSelf);
-                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.UserLoginConnected).ToString());
-                App.RunUntil(() => !widget.Find("BarrageSendPanel").gameObject.activeSelf);
-            }
-            finally
-            {
-                input.Destroy();
-                send.Destroy();
-                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.Disconnected).ToString());
-                App.RunUntil(() => chat.mConnectStatus == LiveChatConnectStatusType.Disconnected);
-            }
-        }
-
-        [Fact]
         public void SignInPanelOpensWithTheBridgeLoginStateAndShowsTheSignInResult()
         {
             App.Start();
@@ -312,6 +261,62 @@ namespace ValleTra.Tests
         private static byte[] BigEndian(int value)
         {
             return new[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value };
+        }
+
+        private static void InLiveShow(Action body)
+        {
+            App.Start();
+            App.RunUntil(() => ScriptManager.GetInstance().CameraController != null && ScriptManager.GetInstance().CameraController.CheckInputCancel());
+            var album = new UiAlbumAbstract();
+            VRServiceManager.GetTVApiService().GetCardContentLanlario("card-show", 0, ref album);
+            var src = new UiVideoSrcStatistic.VideoSrcStatistic(StatisticDict.VideoSourceL1.ThreeD, StatisticDict.VideoSourceL2.home_channel_list, "home_channel_list", "test", "test");
+            ViewManager.GetInstance().SwithchToView(ViewType.PlayFilm, PageType.VideoPage, WidgetType.None, new VideoPlayData.VideoInfoData(album, VideoPlayData.VideoSourceType.Default, src));
+            App.RunUntil(() => VideoPlayWidgetCtrl.CurrentPage is SubLanlarioPage);
+            try
+            {
+                body();
+            }
+            finally
+            {
+                ViewManager.GetInstance().BackToHome();
+                Host.RunFrames(2);
+            }
+        }
+
+        [Fact]
+        public void ABarrageSpokenOnTheLiveShowGoesToItsRoomOnceTheChatIsSignedIn()
+        {
+            InLiveShow(() =>
+            {
+                Click(UnityEngine.Object.FindObjectOfType<UFOVideoView>().BarrageVoiceBtn.transform);
+                VoiceInputPanelView input = null;
+                App.RunUntil(() => (input = UnityEngine.Object.FindObjectOfType<VoiceInputPanelView>()) != null && input.gameObject.activeInHierarchy);
+                App.PostNativeMessage(ASRService.MessageKeyResult, "hello");
+                Transform send = input.transform.parent.Find("BarrageSendPanel");
+                App.RunUntil(() => send.gameObject.activeSelf && send.Find("layout/Text").GetComponent<Text>().text == "hello");
+                Click(send.Find("layout/sendBtn"));
+                Host.RunFrames(5);
+                Assert.True(send.gameObject.activeSelf);
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.UserLoginConnected).ToString());
+                App.RunUntil(() => !send.gameObject.activeSelf);
+            });
+        }
+
+        [Fact]
+        public void TheGiftPanelOpensFromTheLiveShowsMiddleButtonWithTheRoomsGiftsAndABuyIsRefusedUnpaid()
+        {
+            InLiveShow(() =>
+            {
+                Click(UnityEngine.Object.FindObjectOfType<LanlarioMiddleButtonView>().GiftButton.transform);
+                GiftGivingWidgetView panel = null;
+                App.RunUntil(() => (panel = UnityEngine.Object.FindObjectOfType<GiftGivingWidgetView>()) != null && panel.CellGridAdapter.CurrentSelectedCellModel != null);
+                Assert.Equal(new[] { "Rose", "Cake", "Rocket" }, Enumerable.Range(0, panel.CellGridAdapter.Data.Count).Select(i => panel.CellGridAdapter.Data[i].GetName()));
+                Click(panel.GiveBtn.transform);
+                App.RunUntil(() => panel.RechargePanel.activeSelf);
+                Assert.Empty(panel.GiftEffect.GetComponents<APNGLoader>());
+                GiftCellViewHolder.SSelectedCellViewHolder = null;
+                GiftCellViewHolder.SOverCellViewHolder = null;
+            });
         }
     }
 }

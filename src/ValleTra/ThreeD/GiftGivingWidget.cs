@@ -7,7 +7,7 @@ namespace ValleTra.ThreeD
     /// The gift panel of a live show. The navigator's parameter is the show; each tab lists that
     /// kind of the room's gifts (or the backpack), the give button gives the selected gift to the
     /// show's anchor (bought, or from the backpack), and a given gift's effect plays on the
-    /// panel's effect image.
+    /// panel's effect image; a refused one opens the recharge panel.
     /// </summary>
     public class GiftGivingWidget : BaseWidgetCtrl
     {
@@ -33,6 +33,7 @@ namespace ValleTra.ThreeD
             mView.DownTurnBtn.SetOnSelected(null, obj => mView.CellGridAdapter.ScrollToNextLine());
             mView.CloseBtn.SetOnSelected(null, obj => WidgetCtrlManager.GetInstance().HideWidget(WidgetType.GiftGiving));
             mView.GiveBtn.SetOnSelected(null, obj => Give());
+            mView.RechargeCloseBtn.SetOnSelected(null, obj => mView.RechargePanel.SetActive(false));
         }
 
         public override void OnShow(Navigator nav)
@@ -80,6 +81,10 @@ namespace ValleTra.ThreeD
                 if (result.retCode == 0)
                 {
                     Model.GetEffectUrl(gift.GetProductId(), num, PlayEffect);
+                }
+                else
+                {
+                    mView.RechargePanel.SetActive(true);
                 }
             };
             if (gift.IsPackageGift())
