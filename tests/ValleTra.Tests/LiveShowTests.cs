@@ -318,5 +318,21 @@ namespace ValleTra.Tests
                 GiftCellViewHolder.SOverCellViewHolder = null;
             });
         }
+
+        [Fact]
+        public void SignedOutTheLiveShowsBarrageSwitchAsksForSignInOverTheScreensMask()
+        {
+            LoginController login = LoginController.GetInstance();
+            InLiveShow(() =>
+            {
+                var screen = UnityEngine.Object.FindObjectOfType<UFOVideoView>();
+                bool panelShown = screen.BarragePanel.activeSelf;
+                Click(screen.BarrageSwitch.transform);
+                App.RunUntil(() => login.PageVisStatus == PageVisibleStatus.Visible && screen.LoginMask.enabled);
+                Assert.Equal(panelShown, screen.BarragePanel.activeSelf);
+                login.Destroy();
+                App.RunUntil(() => !screen.LoginMask.enabled);
+            });
+        }
     }
 }
