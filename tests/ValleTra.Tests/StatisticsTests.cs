@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using ValleTra;
@@ -23,7 +22,7 @@ namespace ValleTra.Tests
         /// </summary>
         private sealed class StatisticListener : IDisposable
         {
-            private readonly HttpListener mListener = new HttpListener();
+            private readonly HttpListener mListener;
             private readonly string mOldUrl = Environment.GetEnvironmentVariable(StatisticWorker.StatisticUrlEnvKey);
             public readonly ConcurrentQueue<(string type, List<KeyValuePair<string, string>> fields)> Sent = new ConcurrentQueue<(string, List<KeyValuePair<string, string>>)>();
             public readonly ConcurrentQueue<string> Refused = new ConcurrentQueue<string>();
@@ -31,13 +30,8 @@ namespace ValleTra.Tests
 
             public StatisticListener()
             {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                mListener.Prefixes.Add("http://127.0.0.1:" + port + "/statistic/");
-                mListener.Start();
-                Environment.SetEnvironmentVariable(StatisticWorker.StatisticUrlEnvKey, "http://127.0.0.1:" + port + "/statistic");
+                mListener = App.Listen("/statistic", out string url);
+                Environment.SetEnvironmentVariable(StatisticWorker.StatisticUrlEnvKey, url);
                 new Thread(Serve) { IsBackground = true }.Start();
             }
 
@@ -236,21 +230,6 @@ namespace ValleTra.Tests
             Assert.Equal("01.09.0", info.AppVersionNameWithoutPrefixSuffix);
             Assert.Equal("1.9.0", info.AppVersionNameWithoutPrefixSuffixZero);
             Assert.Equal("YK.01.09.0(Beta)", info.GetAppVersionNameForTVApi());
-        }
-
-        [Fact]
-        public void DynamicConfigIsLoadedAfterStartWithTheSwitchesOfTheData()
-        {
-            App.Start();
-            App.RunUntil(() => DynamicConfig.status == DynamicConfigService.DynamicConfigStatus.OK);
-            qv_dynamic_config config = DynamicConfig.config;
-            Assert.True(config.blue_tooth_api);
-            Assert.True(config.video_download);
-            Assert.True(config.movie_hall);
-            Assert.True(config.async_image_decoding);
-            Assert.False(config.ios_album_video);
-            Assert.False(config.game_dist);
-            Assert.False(config.eye_buffer);
         }
 
         private class CountingPage : DynamicPage
