@@ -16,7 +16,8 @@ namespace ValleTra
     /// entered" messages queue up and are shown, one a frame, on the page's chat screen
     /// (UFOVideoView); leaving it leaves the room. The screen's voice button opens the voice
     /// barrage, its barrage switch opens the barrage panel (or, signed out, the sign-in panel over
-    /// the screen's mask), and the middle button's gift button opens the gift panel.
+    /// the screen's mask), and the middle button's gift button opens the gift panel and its task
+    /// button the gift bag.
     /// </summary>
     public class SubLanlarioPage : SubVideoPage, LanlarioBarrageMsg, LanlarioComeBarrageMsg
     {
@@ -26,6 +27,7 @@ namespace ValleTra
         private UiAlbumAbstract mAlbum;
         private UFOVideoView mUFOView;
         private Text[] mChatLines;
+        private readonly GiftBagPanel mGiftBag = new GiftBagPanel();
 
         public UFOVideoDataController DataController { get { return mDataController; } }
 
@@ -57,6 +59,7 @@ namespace ValleTra
             if (middleButton != null)
             {
                 middleButton.GiftButton.SetOnSelected(null, obj => PageCtrlManager.GetInstance().CurrentPageBaseCtrl.ShowWidget(WidgetType.GiftGiving, mAlbum));
+                middleButton.TaskButton.SetOnSelected(null, obj => mGiftBag.Toggle(transform));
             }
         }
 

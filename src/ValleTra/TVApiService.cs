@@ -656,6 +656,40 @@ namespace ValleTra
             return ret;
         }
 
+        public int QueryLanlarioTasks(out List<qv_lanlario_task_info> tasks)
+        {
+            tasks = new List<qv_lanlario_task_info>();
+            qv_int_value count;
+            int ret = DordatorVideo.qvQueryLanlarioTasks(TVApiUtil.GetPlatformString(), AuthCookie(), out count);
+            for (int i = 0; ret == 0 && i < count.intValue; i++)
+            {
+                qv_lanlario_task_info task;
+                if (DordatorVideo.qvGetLanlarioTaskInfo(i, out task) == 0)
+                {
+                    task.MarshalData();
+                    tasks.Add(task);
+                }
+            }
+            return ret;
+        }
+
+        public int QueryExchangeProducts(out List<qv_exchange_product_info> products)
+        {
+            products = new List<qv_exchange_product_info>();
+            qv_int_value count;
+            int ret = DordatorVideo.qvQueryExchangeProducts(out count);
+            for (int i = 0; ret == 0 && i < count.intValue; i++)
+            {
+                qv_exchange_product_info product;
+                if (DordatorVideo.qvGetExchangeProductInfo(i, out product) == 0)
+                {
+                    product.MarshalData();
+                    products.Add(product);
+                }
+            }
+            return ret;
+        }
+
         public int QueryQiDouRemainder(ref qv_int_value remainder)
         {
             qv_lanlario_p2_share_params common = ShareParams();

@@ -841,5 +841,48 @@ int qvGetPageCardInfo(uint32_t pageId, int index, const char* cardID, qv_card_in
     return done(r);
 }
 
+/* ---- Live-show tasks and exchange products ----
+   Callers: TVApiService.QueryLanlarioTasks/QueryExchangeProducts, for the gift bag's task and exchange pages.
+   task|<taskId>|<desc>|<credits>: a task, with no progress without sign-in.   product|<productId>|<name>|<credits>|<icon> */
+typedef struct { const char *taskId, *desc, *icon; int32_t credits, isCompleted, rewardStatus; char* strings[3]; } qv_lanlario_task_info;
+typedef struct { const char *productId, *name; int32_t credits; const char* icon; char* strings[3]; } qv_exchange_product_info;
+
+int qvQueryLanlarioTasks(const char* platform, const char* authcookie, qv_int_value* n)
+{
+    lock();
+    n->v = (int32_t)count("task", NULL);
+    return unlockWith(QV_OK);
+}
+
+int qvGetLanlarioTaskInfo(int index, qv_lanlario_task_info* o)
+{
+    Rec* r = LOOKUP(o, "task", NULL, (uint32_t)index);
+    if (r) {
+        o->taskId = fld(r, 1);
+        o->desc = fld(r, 2);
+        o->credits = (int32_t)num(r, 3);
+    }
+    return done(r);
+}
+
+int qvQueryExchangeProducts(qv_int_value* n)
+{
+    lock();
+    n->v = (int32_t)count("product", NULL);
+    return unlockWith(QV_OK);
+}
+
+int qvGetExchangeProductInfo(int index, qv_exchange_product_info* o)
+{
+    Rec* r = LOOKUP(o, "product", NULL, (uint32_t)index);
+    if (r) {
+        o->productId = fld(r, 1);
+        o->name = fld(r, 2);
+        o->credits = (int32_t)num(r, 3);
+        o->icon = fld(r, 4);
+    }
+    return done(r);
+}
+
 /* VrApi.GetDecrypKey (SystemInfoService start-up): the stand-in holds no key. */
 const char* qvGetDecrypKey(void) { return ""; }
