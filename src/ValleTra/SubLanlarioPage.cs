@@ -14,10 +14,10 @@ namespace ValleTra
     /// <summary>
     /// The live-show play page. Entering it joins the show's chat room, whose chat and "user
     /// entered" messages queue up and are shown, one a frame, on the page's chat screen
-    /// (UFOVideoView); leaving it leaves the room. The screen's voice button opens the voice
-    /// barrage, its barrage switch opens the barrage panel (or, signed out, the sign-in panel over
-    /// the screen's mask), and the middle button's gift button opens the gift panel and its task
-    /// button the gift bag.
+    /// (UFOVideoView); leaving it leaves the room. The screen's voice buttons (its own and its
+    /// voice view's) open the voice barrage, its barrage switch opens the barrage panel (or,
+    /// signed out, the sign-in panel over the screen's mask), and the middle button's gift button
+    /// opens the gift panel and its task button the gift bag.
     /// </summary>
     public class SubLanlarioPage : SubVideoPage, LanlarioBarrageMsg, LanlarioComeBarrageMsg
     {
@@ -54,6 +54,7 @@ namespace ValleTra
             {
                 mChatLines = Array.ConvertAll(new[] { mUFOView.UfoPromptBgUpText1, mUFOView.UfoPromptBgUpText2, mUFOView.UfoPromptBgUpText3 }, line => line.GetComponent<Text>());
                 mUFOView.BarrageVoiceBtn.GetComponent<VRInteractiveItem>().OnClick += ShowVoiceBarrage;
+                mUFOView.VoiceRecognition.GetComponent<VoiceView>().VoiceBtn.SetOnSelected(null, obj => ShowVoiceBarrage());
                 mUFOView.BarrageSwitch.GetComponent<VRInteractiveItem>().OnClick += OnBarrageSwitchClick;
             }
             if (middleButton != null)
