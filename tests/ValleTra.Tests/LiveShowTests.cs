@@ -7,6 +7,7 @@ using UnityEngine.UI;
 using ValleTra.Lanlario;
 using ValleTra.ThreeD;
 using ValleTra.ThreeD.Widgets;
+using VRStandardAssets.Menu;
 using VRStandardAssets.Utils;
 using Wellalia;
 using Xunit;
@@ -332,6 +333,25 @@ namespace ValleTra.Tests
                 Assert.Equal(panelShown, screen.BarragePanel.activeSelf);
                 login.Destroy();
                 App.RunUntil(() => !screen.LoginMask.enabled);
+            });
+        }
+
+        [Fact]
+        public void TheGiftBagOpensFromTheMiddleButtonWithTheTasksAndProductsOfTheData()
+        {
+            InLiveShow(() =>
+            {
+                ImageButton taskButton = UnityEngine.Object.FindObjectOfType<LanlarioMiddleButtonView>().TaskButton;
+                Click(taskButton.transform);
+                TaskSlidePage tasks = null;
+                App.RunUntil(() => (tasks = VideoPlayWidgetCtrl.CurrentPage.GetComponentInChildren<TaskSlidePage>(true)) != null && !string.IsNullOrEmpty(tasks.Items[0].transform.Find("beautyliveText").GetComponent<Text>().text));
+                Assert.Equal(new[] { "Watch a show for 5 minutes", "Send a barrage" }, tasks.Items.Where(t => t.gameObject.activeSelf).Select(t => t.transform.Find("beautyliveText").GetComponent<Text>().text));
+                List<ChangeItem> products = VideoPlayWidgetCtrl.CurrentPage.GetComponentInChildren<ChangeSlidePage>(true).Items;
+                Assert.Equal(new[] { "Rose", "Rocket" }, products.Take(2).Select(p => p.transform.Find("beautyliveText6").GetComponent<Text>().text));
+                // Signed out, there are no credits to exchange with.
+                Assert.All(products, p => Assert.False(p.transform.Find("beautyliveexChangeBtn").GetComponent<BoxCollider>().enabled));
+                Click(taskButton.transform);
+                Assert.False(tasks.gameObject.activeInHierarchy);
             });
         }
     }
