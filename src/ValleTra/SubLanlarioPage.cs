@@ -14,10 +14,9 @@ namespace ValleTra
     /// <summary>
     /// The live-show play page. Entering it joins the show's chat room, whose chat and "user
     /// entered" messages queue up and are shown, one a frame, on the page's chat screen
-    /// (UFOVideoView); leaving it leaves the room. The screen's voice buttons (its own and its
-    /// voice view's) open the voice barrage, its barrage switch opens the barrage panel (or,
-    /// signed out, the sign-in panel over the screen's mask), and the middle button's gift button
-    /// opens the gift panel and its task button the gift bag.
+    /// (UFOVideoView); leaving it leaves the room. The screen's voice button opens the voice
+    /// barrage, its barrage switch opens the barrage panel (or, signed out, the sign-in panel over
+    /// the screen's mask), and the page's middle button opens the gift panel.
     /// </summary>
     public class SubLanlarioPage : SubVideoPage, LanlarioBarrageMsg, LanlarioComeBarrageMsg
     {
@@ -27,7 +26,6 @@ namespace ValleTra
         private UiAlbumAbstract mAlbum;
         private UFOVideoView mUFOView;
         private Text[] mChatLines;
-        private readonly GiftBagPanel mGiftBag = new GiftBagPanel();
 
         public UFOVideoDataController DataController { get { return mDataController; } }
 
@@ -41,27 +39,25 @@ namespace ValleTra
 
         protected override void AddPageControllers(GameObject[] pageObjs)
         {
-            LanlarioMiddleButtonView middleButton = null;
             foreach (GameObject obj in pageObjs)
             {
-                if (obj != null)
-                {
-                    mUFOView = mUFOView ?? obj.GetComponentInChildren<UFOVideoView>(true);
-                    middleButton = middleButton ?? obj.GetComponentInChildren<LanlarioMiddleButtonView>(true);
-                }
+                mUFOView = mUFOView ?? (obj != null ? obj.GetComponentInChildren<UFOVideoView>(true) : null);
             }
             if (mUFOView != null)
             {
                 mChatLines = Array.ConvertAll(new[] { mUFOView.UfoPromptBgUpText1, mUFOView.UfoPromptBgUpText2, mUFOView.UfoPromptBgUpText3 }, line => line.GetComponent<Text>());
                 mUFOView.BarrageVoiceBtn.GetComponent<VRInteractiveItem>().OnClick += ShowVoiceBarrage;
-                mUFOView.VoiceRecognition.GetComponent<VoiceView>().VoiceBtn.SetOnSelected(null, obj => ShowVoiceBarrage());
                 mUFOView.BarrageSwitch.GetComponent<VRInteractiveItem>().OnClick += OnBarrageSwitchClick;
             }
-            if (middleButton != null)
+            ScriptManager.GetInstance().ResMgr.LoadPrefab(LanlaRioConfig.AssetBundlebName, LanlaRioConfig.MiddleButtonPrefabName, objs =>
             {
+                if (this == null)
+                {
+                    return;
+                }
+                var middleButton = ((GameObject)Instantiate(objs[0], transform, false)).GetComponent<LanlarioMiddleButtonView>();
                 middleButton.GiftButton.SetOnSelected(null, obj => PageCtrlManager.GetInstance().CurrentPageBaseCtrl.ShowWidget(WidgetType.GiftGiving, mAlbum));
-                middleButton.TaskButton.SetOnSelected(null, obj => mGiftBag.Toggle(transform));
-            }
+            });
         }
 
         /// <summary>
@@ -108,9 +104,9 @@ namespace ValleTra
                 ShowChatLine(chat.NickName + ": " + chat.Content);
             }
             bool signingIn = LoginController.GetInstance().PageVisStatus == PageVisibleStatus.Visible;
-            if (mUFOView.LoginMask.enabled != signingIn)
+            if (mUFOView.LoginMask.gameObject.activeSelf != signingIn)
             {
-                mUFOView.LoginMask.enabled = signingIn;
+                mUFOView.LoginMask.gameObject.SetActive(signingIn);
             }
         }
 

@@ -314,8 +314,11 @@ typedef struct {
 typedef struct { const char *entity_pic2, *entity_name; int32_t total_num, effect_num, price, product_id; char* strings[2]; } qv_lanlario_gift_package;
 typedef struct { int64_t toUid; const char* productId; int32_t num, moneyType; int64_t roomId; } qv_buy_give_param;
 
-/* retCode of a purchase nobody paid for; a package gift the backpack holds is given. */
-enum { QV_NOT_PAID = 2, MONEY_TYPE_PACKAGE = 1 };
+/* retCode of a purchase nobody paid for, or of a gift from nobody signed in; a signed-in user's package gift the backpack holds is given. */
+enum { QV_NOT_PAID = 2, QV_NOT_LOGGED_IN = 3, MONEY_TYPE_PACKAGE = 1 };
+
+/* Nobody signs in here: no call hands out an auth cookie, so a caller holding none is not logged in. */
+static int signedIn(const char* authcookie) { return authcookie && *authcookie; }
 
 static uint64_t num64(Rec* r, int i) { return strtoull(fld(r, i), NULL, 10); }
 
@@ -356,6 +359,20 @@ static int albumAt(Rec* r, int i, qv_album_abstract* o) { return unlockWith(fill
    A card's items are its records in file order. */
 int qvSetVRLanlarioExtraParams(void* params) { return QV_OK; }
 
+/* The cards whose contents have been answered: a later query of one has them cached. */
+static char** sServed;
+static int sServedCount;
+
+static int servedBefore(const char* key)
+{
+    for (int i = 0; i < sServedCount; i++)
+        if (!strcmp(sServed[i], key))
+            return 1;
+    sServed = realloc(sServed, (sServedCount + 1) * sizeof *sServed);
+    sServed[sServedCount++] = strdup(key);
+    return 0;
+}
+
 int qvQueryContents(int layout, int queryMode, const char* key, int isPageQuery, int startIndex, int requestCount,
                     int forceFresh, qv_query_count* qc, int* haveCache)
 {
@@ -366,8 +383,9 @@ int qvQueryContents(int layout, int queryMode, const char* key, int isPageQuery,
     qc->allQueriedCount = end > start ? end : start;
     qc->curQueriedCount = end > start ? end - start : 0;
     qc->serverCount = (uint32_t)total;
-    *haveCache = !forceFresh;
-    return unlockWith(sLoaded && total > 0 ? QV_OK : QV_FAILED);
+    int ok = sLoaded && total > 0;
+    *haveCache = ok && key && servedBefore(key);
+    return unlockWith(ok ? QV_OK : QV_FAILED);
 }
 
 int qvGetContentAlbum(const char* key, int index, qv_album_abstract* o)
@@ -624,6 +642,24 @@ int qvGetMonthOfAlbum(uint64_t qpId, uint32_t yearIndex, uint32_t monthIndex, ui
     return unlockWith(monthAt(qpId, yearIndex, monthIndex, month));
 }
 
+/* An album whose payMark is VIP_MARK is VIP in every episode: its VIP items list them all (numbers from 1), and
+   its member-only downloads mark them all (64-bit masks, bit i for episode index i). The text stays valid until
+   the thread's next call. */
+static void fillVip(qv_album_info* o)
+{
+    static __thread char items[1024], masks[512];
+    uint32_t n = !strcmp(o->payMark, "VIP_MARK") ? o->tvCount : 0;
+    size_t at = 0, maskAt = 0;
+    items[0] = masks[0] = 0;
+    for (uint32_t i = 0; i < n && at < sizeof items - 12; i++)
+        at += snprintf(items + at, sizeof items - at, "%s%u", i ? "," : "", i + 1);
+    for (uint32_t i = 0; i < n && maskAt < sizeof masks - 22; i += 64)
+        maskAt += snprintf(masks + maskAt, sizeof masks - maskAt, "%s%llu", i ? "," : "", n - i >= 64 ? ~0ULL : (1ULL << (n - i)) - 1);
+    o->isVip = o->isMemberOnlyDown = n > 0;
+    o->vipItems = items;
+    o->isMemberOnlyDownItems = masks;
+}
+
 int qvGetAlbumInfo(uint32_t chnId, uint64_t qpId, qv_album_info* o, int32_t* originChnId)
 {
     qv_album_abstract a;
@@ -656,6 +692,7 @@ int qvGetAlbumInfo(uint32_t chnId, uint64_t qpId, qv_album_info* o, int32_t* ori
     o->liveStopPlayTime = a.liveStopPlayTime;
     o->roomId = a.roomId;
     o->fatherCollectionCount = count("father", idKey(qpId));
+    fillVip(o);
     return unlockWith(QV_OK);
 }
 
@@ -765,7 +802,7 @@ int qvBuyGiveGift(qv_p2_share_params* common, const char* authcookie, qv_buy_giv
 {
     lock();
     Rec* r = p->moneyType == MONEY_TYPE_PACKAGE && p->productId ? find("package", p->productId, 0) : NULL;
-    retCode->v = r && num(r, 3) >= (uint32_t)p->num ? QV_OK : QV_NOT_PAID;
+    retCode->v = !signedIn(authcookie) ? QV_NOT_LOGGED_IN : r && num(r, 3) >= (uint32_t)p->num ? QV_OK : QV_NOT_PAID;
     return unlockWith(QV_OK);
 }
 
@@ -800,6 +837,10 @@ int qvQueryUserRoleInfo(qv_p2_share_params* common, const char* authcookie, int6
 
 int qvPublishComment(qv_p2_share_params* common, const char* authcookie, int64_t roomId, const char* comment, qv_pchar_wrapper* msg)
 {
+    if (!signedIn(authcookie)) {
+        msg->p = "not logged in";
+        return QV_FAILED;
+    }
     fprintf(stderr, "content-API stand-in: comment to room %lld: %s\n", (long long)roomId, comment ? comment : "");
     msg->p = "";
     return QV_OK;
@@ -886,3 +927,26 @@ int qvGetExchangeProductInfo(int index, qv_exchange_product_info* o)
 
 /* VrApi.GetDecrypKey (SystemInfoService start-up): the stand-in holds no key. */
 const char* qvGetDecrypKey(void) { return ""; }
+
+/* ---- Sign-in: nobody is logged in ----
+   Callers: VrApi.GetAuthCookie (UFOVideoDataController), VrApi.GetUserInfo (LiteLoginService.UpdateUserInfoByVRApi). */
+typedef struct { const char* authcookiePtr; char* authcookie; } qv_authcookie;
+typedef struct {
+    const char* namePtr; int32_t level, vipType; const char *statusPtr, *typePtr; int32_t surplus;
+    const char *deadline_tPtr, *deadline_datePtr, *phonePtr, *self_introPtr, *iconPtr, *uidPtr, *user_namePtr, *nick_namePtr;
+    int32_t account_type; char* strings[11];
+} qv_user_info;
+typedef struct { const char* msg; } qv_status_description;
+
+int qvGetAuthCookie(qv_authcookie* o)
+{
+    memset(o, 0, sizeof *o);
+    return QV_FAILED;
+}
+
+int qvUserInfo(const char* authcookie, qv_user_info* o, qv_status_description* reason)
+{
+    memset(o, 0, sizeof *o);
+    reason->msg = "not logged in";
+    return QV_FAILED;
+}

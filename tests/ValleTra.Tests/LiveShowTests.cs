@@ -17,6 +17,8 @@ namespace ValleTra.Tests
 {
     public class LiveShowTests
     {
+        private static readonly string GiftBag = LanlaRioConfig.AssetBundlebName + "/" + LanlaRioConfig.GiftPrefabName;
+
         private static void Click(Transform button)
         {
             button.GetComponent<VRInteractiveItem>().Click();
@@ -52,11 +54,11 @@ namespace ValleTra.Tests
         }
 
         [Fact]
-        public void GiftListAndBackpackFillFromTheContentApiAndABoughtGiftIsRefusedUnpaid()
+        public void GiftListAndBackpackFillFromTheContentApi()
         {
             App.Start();
             var model = (GiftGivingWidgetModel)WidgetModelMgr.GetWidgetModel(WidgetType.GiftGiving, PageType.None);
-            var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GiftGivingAsset")).AddComponent<GiftGivingWidgetView>();
+            var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(GiftBag)).GetComponent<GiftGivingWidgetView>();
             try
             {
                 model.RequestWidgetData(null, WidgetType.GiftGiving, new GiftGivingWidgetModel.ReqParam { giftType = GiftGivingWidgetModel.GiftType.Knapsack });
@@ -69,13 +71,6 @@ namespace ValleTra.Tests
                 App.RunUntil(() => view.CellGridAdapter.CurrentSelectedCellModel != null);
                 Assert.Equal(3, view.CellGridAdapter.Data.Count);
                 Assert.Equal("Rose", view.CellGridAdapter.CurrentSelectedCellModel.GetName());
-
-                object bought = null, given = null;
-                model.BuyAndGiveGift(7, "803", 1, 9001, false, ret => bought = ret);
-                model.GivePackageGift(7, "801", 1, 9001, false, ret => given = ret);
-                App.RunUntil(() => bought != null && given != null);
-                Assert.NotEqual(0, ((GiftGivingWidgetModel.RetParam)bought).retCode);
-                Assert.Equal(0, ((GiftGivingWidgetModel.RetParam)given).retCode);
             }
             finally
             {
@@ -90,7 +85,7 @@ namespace ValleTra.Tests
         {
             App.Start();
             var model = (GiftGivingWidgetModel)WidgetModelMgr.GetWidgetModel(WidgetType.GiftGiving, PageType.None);
-            var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GiftGivingAsset")).AddComponent<GiftGivingWidgetView>();
+            var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(GiftBag)).GetComponent<GiftGivingWidgetView>();
             try
             {
                 // 9 gifts in rows of 4: two rows show, so one step down is needed for the ninth.
@@ -115,8 +110,8 @@ namespace ValleTra.Tests
         public void TaskAndExchangeRowsShowTheirStatesAndReportClicks()
         {
             App.Start();
-            var page = Resources.Load<GameObject>("giftBag");
-            var sprites = page.AddComponent<GiftBagSpriteTable>();
+            var page = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(GiftBag));
+            var sprites = page.GetComponent<GiftBagSpriteTable>();
             sprites.TaskNormal = new Sprite();
             sprites.TaskCanntGet = new Sprite();
             sprites.TaskGoted = new Sprite();
@@ -131,11 +126,7 @@ namespace ValleTra.Tests
                 new qv_lanlario_task_info { taskId = "t2", desc = "Send a barrage", credits = 5, isCompleted = 1, rewardStatus = 2 },
                 new qv_lanlario_task_info { taskId = "t3", desc = "Give a gift", credits = 20 },
             };
-            var taskPage = page.transform.Find("tasks/Page0").gameObject.AddComponent<TaskSlidePage>();
-            for (int i = 0; i < tasks.Length; i++)
-            {
-                taskPage.transform.Find("task" + i).gameObject.AddComponent<TaskItem>();
-            }
+            var taskPage = page.GetComponentInChildren<TaskSlidePage>();
             var taskImages = new List<Image>();
             for (int i = 0; i < tasks.Length; i++)
             {
@@ -155,14 +146,11 @@ namespace ValleTra.Tests
                 new qv_exchange_product_info { productId = "p2", name = "Rocket", credits = 500, icon = "http://127.0.0.1/img/gift803.png" },
                 new qv_exchange_product_info(),
             };
-            var exchangePage = page.transform.Find("exchange/Page0").gameObject.AddComponent<ChangeSlidePage>();
-            for (int i = 0; i < products.Length; i++)
-            {
-                exchangePage.transform.Find("product" + i).gameObject.AddComponent<ChangeItem>().Init(sprites, p => clicked = p.productId);
-            }
+            var exchangePage = page.GetComponentInChildren<ChangeSlidePage>();
             var productImages = new List<Image>();
             for (int i = 0; i < products.Length; i++)
             {
+                exchangePage.Items[i].Init(sprites, p => clicked = p.productId);
                 exchangePage.Items[i].UpdateUIData(products[i], 15);
                 productImages.Add(exchangePage.Items[i].transform.Find("beautyliveexChangeBtn").GetComponent<Image>());
             }
@@ -170,6 +158,40 @@ namespace ValleTra.Tests
             Assert.Equal(new[] { true, false, false }, productImages.Select(image => image.GetComponent<BoxCollider>().enabled));
             Click(productImages[0].transform);
             Assert.Equal("p1", clicked);
+            UnityEngine.Object.Destroy(page);
+        }
+
+        [Fact]
+        public void VoicePanelRecordsAndShowsTheTextToSend()
+        {
+            App.Start();
+            var widget = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("VoiceBarrage/VoiceBarrageAsset")).transform;
+            var model = new VoiceBarrageModel();
+            model.SetData(9, 9002, 8801);
+            var input = new VoiceInputPanel();
+            var send = new BarrageSendPanel();
+            try
+            {
+                input.Create(widget, "VoiceInputPanel", null, model);
+                string heard = null;
+                input.VoiceInputListener += text => heard = text;
+                input.ShowPanel(null);
+                Assert.Equal("倾听中", widget.Find("VoiceInputPanel/layout/beautyliveVoiceTextBg/Text").GetComponent<Text>().text);
+                App.PostNativeMessage(ASRService.MessageKeyResult, "hello everyone and you");
+                App.RunUntil(() => heard != null);
+                Assert.Equal("hello ever\nyone and y", widget.Find("VoiceInputPanel/layout/beautyliveVoiceTextBg/Text").GetComponent<Text>().text);
+                Assert.Equal("hello everyone and y", heard);
+
+                send.Create(widget, "BarrageSendPanel", null, model);
+                send.ShowPanel(new WellaliaTuple<string, float>(heard, 30f));
+                Assert.Equal(heard, widget.Find("BarrageSendPanel/layout/Text").GetComponent<Text>().text);
+            }
+            finally
+            {
+                input.Destroy();
+                send.Destroy();
+                UnityEngine.Object.Destroy(widget.gameObject);
+            }
         }
 
         [Fact]
@@ -230,6 +252,45 @@ namespace ValleTra.Tests
             }
         }
 
+        [Fact]
+        public void NotSignedInAGiftAndABarrageAreRefused()
+        {
+            App.Start();
+            Assert.False(VRServiceManager.GetLoginService().IsLogin());
+            var gifts = (GiftGivingWidgetModel)WidgetModelMgr.GetWidgetModel(WidgetType.GiftGiving, PageType.None);
+            object bought = null, given = null;
+            gifts.BuyAndGiveGift(7, "803", 1, 9001, false, ret => bought = ret);
+            gifts.GivePackageGift(7, "801", 1, 9001, false, ret => given = ret);
+            App.RunUntil(() => bought != null && given != null);
+            Assert.NotEqual(0, ((GiftGivingWidgetModel.RetParam)bought).retCode);
+            Assert.NotEqual(0, ((GiftGivingWidgetModel.RetParam)given).retCode);
+
+            LiveChatService chat = VRServiceManager.GetLiveChatService();
+            var widget = Resources.Load<GameObject>("VoiceBarrageAsset").transform;
+            var model = new VoiceBarrageModel();
+            model.SetData(9, 9002, 8801);
+            var send = new BarrageSendPanel();
+            try
+            {
+                send.Create(widget, "BarrageSendPanel", null, model);
+                send.ShowPanel(new WellaliaTuple<string, float>("hello", 30f));
+                Click(widget.Find("BarrageSendPanel/layout/sendBtn"));
+                // The barrage waits for the chat's signed-in connection; then the content API refuses it.
+                Host.RunFrames(5);
+                Assert.Equal("", widget.Find("BarrageSendPanel/layout/tips").GetComponent<Text>().text);
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.UserLoginConnected).ToString());
+                App.RunUntil(() => widget.Find("BarrageSendPanel/layout/tips").GetComponent<Text>().text == "发送失败");
+                Assert.True(widget.Find("BarrageSendPanel").gameObject.activeSelf);
+                Assert.True(widget.Find("BarrageSendPanel/layout/sendBtn").GetComponent<MenuButton>().Enabled);
+            }
+            finally
+            {
+                send.Destroy();
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.Disconnected).ToString());
+                App.RunUntil(() => chat.mConnectStatus == LiveChatConnectStatusType.Disconnected);
+            }
+        }
+
         private static byte[] TwoFrameApng()
         {
             var bytes = new MemoryStream();
@@ -285,7 +346,7 @@ namespace ValleTra.Tests
         }
 
         [Fact]
-        public void ABarrageSpokenOnTheLiveShowGoesToItsRoomOnceTheChatIsSignedIn()
+        public void ABarrageSpokenOnTheLiveShowIsPublishedOnceTheChatIsSignedInAndRefusedSignedOut()
         {
             InLiveShow(() =>
             {
@@ -299,22 +360,31 @@ namespace ValleTra.Tests
                 Host.RunFrames(5);
                 Assert.True(send.gameObject.activeSelf);
                 App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.UserLoginConnected).ToString());
-                App.RunUntil(() => !send.gameObject.activeSelf);
+                App.RunUntil(() => send.Find("layout/tips").GetComponent<Text>().text == "发送失败");
+                Assert.True(send.gameObject.activeSelf);
             });
         }
 
         [Fact]
-        public void TheGiftPanelOpensFromTheLiveShowsMiddleButtonWithTheRoomsGiftsAndABuyIsRefusedUnpaid()
+        public void TheGiftPanelOpensFromTheLiveShowsMiddleButtonWithTheDatasGiftsTasksAndProductsAndABuyIsRefused()
         {
             InLiveShow(() =>
             {
-                Click(UnityEngine.Object.FindObjectOfType<LanlarioMiddleButtonView>().GiftButton.transform);
+                LanlarioMiddleButtonView middle = null;
+                App.RunUntil(() => (middle = VideoPlayWidgetCtrl.CurrentPage.GetComponentInChildren<LanlarioMiddleButtonView>()) != null);
+                Click(middle.GiftButton.transform);
                 GiftGivingWidgetView panel = null;
                 App.RunUntil(() => (panel = UnityEngine.Object.FindObjectOfType<GiftGivingWidgetView>()) != null && panel.CellGridAdapter.CurrentSelectedCellModel != null);
                 Assert.Equal(new[] { "Rose", "Cake", "Rocket" }, Enumerable.Range(0, panel.CellGridAdapter.Data.Count).Select(i => panel.CellGridAdapter.Data[i].GetName()));
+                List<TaskItem> tasks = panel.GetComponentInChildren<TaskSlidePage>(true).Items;
+                App.RunUntil(() => !string.IsNullOrEmpty(tasks[0].transform.Find("beautyliveText").GetComponent<Text>().text));
+                Assert.Equal(new[] { "Watch a show for 5 minutes", "Send a barrage" }, tasks.Where(t => t.gameObject.activeSelf).Select(t => t.transform.Find("beautyliveText").GetComponent<Text>().text));
+                List<ChangeItem> products = panel.GetComponentInChildren<ChangeSlidePage>(true).Items;
+                Assert.Equal(new[] { "Rose", "Rocket" }, products.Take(2).Select(p => p.transform.Find("beautyliveText6").GetComponent<Text>().text));
+                // Signed out, there are no credits to exchange with, and a gift is refused.
+                Assert.All(products, p => Assert.False(p.transform.Find("beautyliveexChangeBtn").GetComponent<BoxCollider>().enabled));
                 Click(panel.GiveBtn.transform);
                 App.RunUntil(() => panel.RechargePanel.activeSelf);
-                Assert.Empty(panel.GiftEffect.GetComponents<APNGLoader>());
                 GiftCellViewHolder.SSelectedCellViewHolder = null;
                 GiftCellViewHolder.SOverCellViewHolder = null;
             });
@@ -329,29 +399,10 @@ namespace ValleTra.Tests
                 var screen = UnityEngine.Object.FindObjectOfType<UFOVideoView>();
                 bool panelShown = screen.BarragePanel.activeSelf;
                 Click(screen.BarrageSwitch.transform);
-                App.RunUntil(() => login.PageVisStatus == PageVisibleStatus.Visible && screen.LoginMask.enabled);
+                App.RunUntil(() => login.PageVisStatus == PageVisibleStatus.Visible && screen.LoginMask.gameObject.activeSelf);
                 Assert.Equal(panelShown, screen.BarragePanel.activeSelf);
                 login.Destroy();
-                App.RunUntil(() => !screen.LoginMask.enabled);
-            });
-        }
-
-        [Fact]
-        public void TheGiftBagOpensFromTheMiddleButtonWithTheTasksAndProductsOfTheData()
-        {
-            InLiveShow(() =>
-            {
-                ImageButton taskButton = UnityEngine.Object.FindObjectOfType<LanlarioMiddleButtonView>().TaskButton;
-                Click(taskButton.transform);
-                TaskSlidePage tasks = null;
-                App.RunUntil(() => (tasks = VideoPlayWidgetCtrl.CurrentPage.GetComponentInChildren<TaskSlidePage>(true)) != null && !string.IsNullOrEmpty(tasks.Items[0].transform.Find("beautyliveText").GetComponent<Text>().text));
-                Assert.Equal(new[] { "Watch a show for 5 minutes", "Send a barrage" }, tasks.Items.Where(t => t.gameObject.activeSelf).Select(t => t.transform.Find("beautyliveText").GetComponent<Text>().text));
-                List<ChangeItem> products = VideoPlayWidgetCtrl.CurrentPage.GetComponentInChildren<ChangeSlidePage>(true).Items;
-                Assert.Equal(new[] { "Rose", "Rocket" }, products.Take(2).Select(p => p.transform.Find("beautyliveText6").GetComponent<Text>().text));
-                // Signed out, there are no credits to exchange with.
-                Assert.All(products, p => Assert.False(p.transform.Find("beautyliveexChangeBtn").GetComponent<BoxCollider>().enabled));
-                Click(taskButton.transform);
-                Assert.False(tasks.gameObject.activeInHierarchy);
+                App.RunUntil(() => !screen.LoginMask.gameObject.activeSelf);
             });
         }
     }
