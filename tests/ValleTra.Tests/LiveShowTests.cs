@@ -35,7 +35,7 @@ namespace ValleTra.Tests
                 App.RunUntil(() => chat.mConnectStatus == LiveChatConnectStatusType.Disconnected);
                 App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.Connected).ToString());
                 App.RunUntil(() => chat.mConnectStatus == LiveChatConnectStatusType.Connected);
-                var screen = UnityEngine.Object.FindObjectOfType<UFOVideoView>();
+                var screen = VideoPlayWidgetCtrl.CurrentPage.GetComponentInChildren<UFOVideoView>();
                 Text[] lines = { screen.UfoPromptBgUpText1.GetComponent<Text>(), screen.UfoPromptBgUpText2.GetComponent<Text>(), screen.UfoPromptBgUpText3.GetComponent<Text>() };
 
                 App.PostNativeMessage(AndroidLiveChatService.MessageKeyReceived,
@@ -350,7 +350,7 @@ namespace ValleTra.Tests
         {
             InLiveShow(() =>
             {
-                Click(UnityEngine.Object.FindObjectOfType<UFOVideoView>().BarrageVoiceBtn.transform);
+                Click(VideoPlayWidgetCtrl.CurrentPage.GetComponentInChildren<UFOVideoView>().BarrageVoiceBtn.transform);
                 VoiceInputPanelView input = null;
                 App.RunUntil(() => (input = UnityEngine.Object.FindObjectOfType<VoiceInputPanelView>()) != null && input.gameObject.activeInHierarchy);
                 App.PostNativeMessage(ASRService.MessageKeyResult, "hello");
@@ -396,7 +396,7 @@ namespace ValleTra.Tests
             LoginController login = LoginController.GetInstance();
             InLiveShow(() =>
             {
-                var screen = UnityEngine.Object.FindObjectOfType<UFOVideoView>();
+                var screen = VideoPlayWidgetCtrl.CurrentPage.GetComponentInChildren<UFOVideoView>();
                 bool panelShown = screen.BarragePanel.activeSelf;
                 Click(screen.BarrageSwitch.transform);
                 App.RunUntil(() => login.PageVisStatus == PageVisibleStatus.Visible && screen.LoginMask.gameObject.activeSelf);
