@@ -27,13 +27,19 @@ namespace ValleTra
 
         private readonly VideoPlayData mPlayData;
         private readonly Action<VideoStatus> mOnStatusChanged;
+        private readonly GameObject mScreen;
+        private Material mScreenMaterial;
         private VideoPlayer mPlayer;
         private VideoStatus mStatus = VideoStatus.Idle;
         private int mDuration;
 
-        public VideoController(VideoPlayData playData, Action<VideoStatus> onStatusChanged) : base(true)
+        /// <summary>
+        /// screen is the page's plane (videoPlane, panoramaPlane, ...): its material shows the player's texture.
+        /// </summary>
+        public VideoController(VideoPlayData playData, GameObject screen, Action<VideoStatus> onStatusChanged) : base(true)
         {
             mPlayData = playData;
+            mScreen = screen;
             mOnStatusChanged = onStatusChanged;
         }
 
@@ -78,6 +84,11 @@ namespace ValleTra
                 SetStatus(VideoStatus.Error);
                 return;
             }
+            if (mScreen != null)
+            {
+                mScreenMaterial = mScreen.GetComponent<Renderer>().material;
+                mScreenMaterial.shader = Shader;
+            }
             mPlayer.SetPlayerCallback(this);
             mPlayer.Initialize((isSucceed) => Log("Initialize : " + isSucceed));
             Prepare();
@@ -111,7 +122,8 @@ namespace ValleTra
 
         /// <summary>
         /// A local video goes to the local player; a downloaded file, a VOD episode (the one the
-        /// model looked up, else the album) or a live channel to the online player.
+        /// model looked up, else the album), a live show's room stream or a live channel to the
+        /// online player.
         /// </summary>
         public void Prepare()
         {
@@ -137,6 +149,11 @@ namespace ValleTra
                 {
                     isPrepared = player.Prepare(input.FilePath, videoType, c1, s2, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
                 }
+                else if (param.dordatorPlayType == DordatorPlayType.LiveChat)
+                {
+                    UiAlbumAbstract show = param.albumAbstract;
+                    isPrepared = player.Prepare(show.qxRoomId, show.qxUserId, show.qxFlv, IsVipUser(), videoType, c1, s2, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
+                }
                 else if (param.dordatorPlayType == DordatorPlayType.Live)
                 {
                     isPrepared = player.Prepare(param.albumAbstract.liveChnId, param.albumAbstract.liveVodId, false, 0, 0, videoType, c1, s2, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
@@ -145,8 +162,7 @@ namespace ValleTra
                 {
                     ulong tvId = param.episodeInfo != null ? param.episodeInfo.Item2.qpId : param.albumInfo.qpId;
                     string vid = param.episodeInfo != null ? param.episodeInfo.Item2.vid : string.Empty;
-                    bool isVip = PlayerService.IsVipUser(VRServiceManager.GetLoginService().GetUserInfo());
-                    isPrepared = player.Prepare(param.albumInfo.qpId, tvId, vid, isVip, 0, 0, 0, videoType, c1, s2, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
+                    isPrepared = player.Prepare(param.albumInfo.qpId, tvId, vid, IsVipUser(), 0, 0, 0, videoType, c1, s2, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
                 }
             }
             Log("Prepare : " + isPrepared + ", " + input);
@@ -154,6 +170,11 @@ namespace ValleTra
             {
                 SetStatus(VideoStatus.Error);
             }
+        }
+
+        private static bool IsVipUser()
+        {
+            return PlayerService.IsVipUser(VRServiceManager.GetLoginService().GetUserInfo());
         }
 
         public void Pause()
@@ -213,6 +234,16 @@ namespace ValleTra
                     break;
                 case VideoPlayer.EventKeyOnError:
                     SetStatus(VideoStatus.Error);
+                    break;
+                case VideoPlayer.EventKeyOnVideoSizeChanged:
+                    string[] size = ((string)eventParam).Split(',');
+                    mPlayer.UpdateRenderSize(int.Parse(size[0]), int.Parse(size[1]));
+                    break;
+                case VideoPlayer.EventKeyOnTextureUpdated:
+                    if (mScreenMaterial != null)
+                    {
+                        mScreenMaterial.mainTexture = mPlayer.GetRenderTexture();
+                    }
                     break;
             }
         }

@@ -342,31 +342,77 @@ namespace ValleTra.Tests
         }
 
         [Fact]
-        public void AGazeClickOnAMainPagePosterHitsIt()
+        public void RecommendPostersPageThroughTheCardByArrowAndSwipeAndAPosterClickPlaysItsAlbum()
         {
             App.Start();
-            App.RunUntil(() => ScriptManager.GetInstance().CameraController != null && ScriptManager.GetInstance().CameraController.CheckInputCancel()
-                && Widget("primaryRecommend/list/poster2") != null && Widget("primaryRecommend/list/poster2").activeInHierarchy, 20);
-            VRInteractiveItem poster = Widget("primaryRecommend/list/poster2").GetComponent<VRInteractiveItem>();
-            int clicks = 0;
-            Action onClick = () => clicks++;
-            poster.OnClick += onClick;
+            string[] Titles() => Enumerable.Range(0, 4).Select(i => Text(Widget("primaryRecommend/list/poster" + i), "nameText")).ToArray();
+            App.RunUntil(() => Widget("primaryRecommend/list/poster3") != null && Titles()[3] == "River Town", 20);
+            // A second for the answers of earlier showings of the page to come in.
+            DateTime settled = DateTime.Now.AddSeconds(1);
+            App.RunUntil(() => DateTime.Now > settled);
+            var started = new List<VideoPlayData.VideoInfoData>();
+            MessageService.MessageReceiver onStarted = msg => started.Add((VideoPlayData.VideoInfoData)msg);
+            VRServiceManager.GetMessageService().RegisterMessageReceiver(MessageServiceKeys.OnVideoStarted, onStarted);
             try
             {
+                // The card holds nine albums: two pages of four (the model keeps whole pages).
+                Assert.True(Click(Widget("primaryRecommend/list/down")));
+                App.RunUntil(() => Titles().SequenceEqual(new[] { "Harbor Lights", "Glacier 360", "Weekend Show", "Long River" }));
+                VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnGlobalSwipe, VRInput.SwipeDirection.UP);
+                Host.RunFrames(5);
+                Assert.Equal("Long River", Titles()[3]);
+                VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnGlobalSwipe, VRInput.SwipeDirection.DOWN);
+                App.RunUntil(() => Titles()[0] == "Aurora Sky");
+                Assert.True(Click(Widget("primaryRecommend/list/down")));
+                App.RunUntil(() => Titles()[1] == "Glacier 360");
+                Assert.True(Click(Widget("primaryRecommend/list/up")));
+                App.RunUntil(() => Titles()[1] == "Night Concert");
+
+                // The poster click comes by gaze: the head turns to the poster and Fire1 is pressed.
                 Transform camera = ScriptManager.GetInstance().CameraController.CameraView.MainCamera.transform;
-                Gvr.Internal.BaseVRDevice.GetDevice().HeadRotation = Quaternion.LookRotation(poster.transform.position - camera.position);
+                Gvr.Internal.BaseVRDevice.GetDevice().HeadRotation = Quaternion.LookRotation(Widget("primaryRecommend/list/poster3").transform.position - camera.position);
                 Host.RunFrames(2);
                 Input.SetButton("Fire1", true);
                 Host.RunFrame();
                 Input.SetButton("Fire1", false);
                 Host.RunFrame();
-                Assert.Equal(1, clicks);
+                Assert.Equal(ViewType.PlayFilm, ViewManager.GetInstance().CurrentView);
+                App.RunUntil(() => started.Count > 0);
+                Assert.Equal("River Town", started[0].AlbumAbstract.name);
             }
             finally
             {
-                poster.OnClick -= onClick;
+                VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageServiceKeys.OnVideoStarted, onStarted);
                 Gvr.Internal.BaseVRDevice.GetDevice().HeadRotation = Quaternion.identity;
-                Host.RunFrames(2);
+                ViewManager.GetInstance().BackToHome();
+                Host.RunFrame();
+            }
+        }
+
+        [Fact]
+        public void AShownCardPagePastItsRefreshIntervalLoadsItsCardsAgain()
+        {
+            App.Start();
+            ShowHomePage();
+            App.RunUntil(() => Widget("primaryRecommend/list/poster3") != null && Text(Widget("primaryRecommend/list/poster3"), "nameText") == "River Town", 20);
+            DateTime settled = DateTime.Now.AddSeconds(1);
+            App.RunUntil(() => DateTime.Now > settled);
+            var page = (DynamicPage)PageCtrlManager.GetInstance().GetPage(PageType.Recommend);
+            PageRefreshService refresh = PageRefreshService.GetInstance();
+            Assert.True(refresh.HasCurPage(page));
+            // Registered again with a one-second interval: the service's next check finds it due.
+            refresh.ExitPage(page);
+            refresh.RegisterPageRefresh(page, 1000);
+            Text title = Widget("primaryRecommend/list/poster3/nameText").GetComponent<Text>();
+            title.text = string.Empty;
+            try
+            {
+                App.RunUntil(() => title.text == "River Town", 15);
+            }
+            finally
+            {
+                refresh.ExitPage(page);
+                refresh.RegisterPageRefresh(page);
             }
         }
     }
