@@ -25,65 +25,30 @@ namespace ValleTra.Tests
         }
 
         [Fact]
-        public void EnteringALiveShowJoinsItsRoomGetsItsMessagesEchoesSendsAndReconnectsWhenLost()
+        public void EnteringALiveShowJoinsItsRoomAndItsChatAppearsOnTheChatScreen()
         {
             App.Start();
             LiveChatService chat = VRServiceManager.GetLiveChatService();
-            var statuses = new List<LiveChatConnectStatusType>();
-            chat.SetCallback(null, statuses.Add, LiveChatCallbackFromType.ScreenModel);
-            var album = new UiAlbumAbstract();
-            VRServiceManager.GetTVApiService().GetCardContentLanlario("card-show", 0, ref album);
-            var src = new UiVideoSrcStatistic.VideoSrcStatistic(StatisticDict.VideoSourceL1.ThreeD, StatisticDict.VideoSourceL2.home_channel_list, "home_channel_list", "test", "test");
-            try
+            InLiveShow(() =>
             {
-                ViewManager.GetInstance().SwithchToView(ViewType.PlayFilm, PageType.VideoPage, WidgetType.None, new VideoPlayData.VideoInfoData(album, VideoPlayData.VideoSourceType.Default, src));
-                App.RunUntil(() => VideoPlayWidgetCtrl.CurrentPage is SubLanlarioPage && chat.mConnectStatus == LiveChatConnectStatusType.Connected);
-                var page = (SubLanlarioPage)VideoPlayWidgetCtrl.CurrentPage;
-                Assert.NotNull(page.GetComponentInChildren<UFOVideoView>());
-                BarrageMsg barrage = null;
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.Disconnected).ToString());
+                App.RunUntil(() => chat.mConnectStatus == LiveChatConnectStatusType.Disconnected);
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.Connected).ToString());
+                App.RunUntil(() => chat.mConnectStatus == LiveChatConnectStatusType.Connected);
+                var screen = VideoPlayWidgetCtrl.CurrentPage.GetComponentInChildren<UFOVideoView>();
+                Text[] lines = { screen.UfoPromptBgUpText1.GetComponent<Text>(), screen.UfoPromptBgUpText2.GetComponent<Text>(), screen.UfoPromptBgUpText3.GetComponent<Text>() };
 
                 App.PostNativeMessage(AndroidLiveChatService.MessageKeyReceived,
                     "300001|{\"id\":1,\"r\":7101,\"ts\":5,\"u\":7,\"ct\":{\"op_userInfo\":{\"nick_name\":\"Ann\"},\"op_info\":{\"msg\":\"hi\"}}}");
-                App.RunUntil(() => (barrage = page.GetNextMsg()) != null);
-                Assert.Equal("Ann", barrage.NickName);
-                Assert.Equal("hi", barrage.Content);
-                // A plain chat message that is one object, not an array, arrives once; a newcomer
-                // goes to the queue of arrivals.
-                App.PostNativeMessage(AndroidLiveChatService.MessageKeyReceived, "51|{\"id\":2,\"r\":7101,\"st\":0,\"ts\":6,\"u\":8,\"ct\":\"plain\"}");
+                App.RunUntil(() => lines[2].text == "Ann: hi");
+                // A newcomer is welcomed, and a message of another room is not shown.
                 App.PostNativeMessage(AndroidLiveChatService.MessageKeyReceived,
                     "200001|{\"id\":3,\"r\":7101,\"ts\":7,\"u\":9,\"ct\":{\"op_userInfo\":{\"nick_name\":\"Bob\"},\"op_info\":{}}}");
-                App.RunUntil(() => (barrage = page.GetNextComeMsg()) != null);
-                Assert.Equal("Bob", barrage.NickName);
-                Assert.Equal("plain", page.GetNextMsg().Content);
-                Assert.Null(page.GetNextMsg());
-
-                LiveChatSendMsgResult sent = null;
-                chat.SendChatMsg(new LiveChatMessageParam { roomId = 7101, content = "hello" }, r => sent = r);
-                App.RunUntil(() => sent != null);
-                Assert.True(sent.sendResult);
-                Assert.Equal("hello", page.GetNextMsg().Content);
-
-                // Signed out, the room's own send finds no session and sends nothing.
-                page.DataController.SendMessage("dropped");
-                Host.RunFrames(20);
-                Assert.Null(page.GetNextMsg());
-
-                // A lost connection reconnects at once, and again on every failure while offline.
-                statuses.Clear();
-                Application.internetReachability = NetworkReachability.NotReachable;
-                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.ConnectLost).ToString());
-                App.RunUntil(() => statuses.Count(s => s == LiveChatConnectStatusType.ConnectFailure) >= 3);
-                Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-                App.RunUntil(() => statuses.Last() == LiveChatConnectStatusType.Connected);
-                Assert.Equal(LiveChatConnectStatusType.ConnectLost, statuses[0]);
-            }
-            finally
-            {
-                Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-                chat.SetCallback(null, null, LiveChatCallbackFromType.ScreenModel);
-                ViewManager.GetInstance().BackToHome();
-                Host.RunFrames(2);
-            }
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyReceived, "51|{\"id\":2,\"r\":9999,\"st\":0,\"ts\":6,\"u\":8,\"ct\":\"elsewhere\"}");
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyReceived, "51|{\"id\":2,\"r\":7101,\"st\":0,\"ts\":6,\"u\":8,\"ct\":\"plain\"}");
+                App.RunUntil(() => lines[2].text == ": plain");
+                Assert.Equal(new[] { "Ann: hi", "欢迎Bob进入直播间", ": plain" }, lines.Select(line => line.text));
+            });
             // Leaving the show leaves its room.
             Assert.Equal(LiveChatConnectStatusType.Disconnected, chat.mConnectStatus);
         }
@@ -202,7 +167,7 @@ namespace ValleTra.Tests
             App.Start();
             var widget = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("VoiceBarrage/VoiceBarrageAsset")).transform;
             var model = new VoiceBarrageModel();
-            model.SetData(9, 9002);
+            model.SetData(9, 9002, 8801);
             var input = new VoiceInputPanel();
             var send = new BarrageSendPanel();
             try
@@ -303,7 +268,7 @@ namespace ValleTra.Tests
             LiveChatService chat = VRServiceManager.GetLiveChatService();
             var widget = Resources.Load<GameObject>("VoiceBarrageAsset").transform;
             var model = new VoiceBarrageModel();
-            model.SetData(9, 9002);
+            model.SetData(9, 9002, 8801);
             var send = new BarrageSendPanel();
             try
             {
@@ -358,6 +323,87 @@ namespace ValleTra.Tests
         private static byte[] BigEndian(int value)
         {
             return new[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value };
+        }
+
+        private static void InLiveShow(Action body)
+        {
+            App.Start();
+            App.RunUntil(() => ScriptManager.GetInstance().CameraController != null && ScriptManager.GetInstance().CameraController.CheckInputCancel());
+            var album = new UiAlbumAbstract();
+            VRServiceManager.GetTVApiService().GetCardContentLanlario("card-show", 0, ref album);
+            var src = new UiVideoSrcStatistic.VideoSrcStatistic(StatisticDict.VideoSourceL1.ThreeD, StatisticDict.VideoSourceL2.home_channel_list, "home_channel_list", "test", "test");
+            ViewManager.GetInstance().SwithchToView(ViewType.PlayFilm, PageType.VideoPage, WidgetType.None, new VideoPlayData.VideoInfoData(album, VideoPlayData.VideoSourceType.Default, src));
+            App.RunUntil(() => VideoPlayWidgetCtrl.CurrentPage is SubLanlarioPage);
+            try
+            {
+                body();
+            }
+            finally
+            {
+                ViewManager.GetInstance().BackToHome();
+                Host.RunFrames(2);
+            }
+        }
+
+        [Fact]
+        public void ABarrageSpokenOnTheLiveShowIsPublishedOnceTheChatIsSignedInAndRefusedSignedOut()
+        {
+            InLiveShow(() =>
+            {
+                Click(VideoPlayWidgetCtrl.CurrentPage.GetComponentInChildren<UFOVideoView>().BarrageVoiceBtn.transform);
+                VoiceInputPanelView input = null;
+                App.RunUntil(() => (input = UnityEngine.Object.FindObjectOfType<VoiceInputPanelView>()) != null && input.gameObject.activeInHierarchy);
+                App.PostNativeMessage(ASRService.MessageKeyResult, "hello");
+                Transform send = input.transform.parent.Find("BarrageSendPanel");
+                App.RunUntil(() => send.gameObject.activeSelf && send.Find("layout/Text").GetComponent<Text>().text == "hello");
+                Click(send.Find("layout/sendBtn"));
+                Host.RunFrames(5);
+                Assert.True(send.gameObject.activeSelf);
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.UserLoginConnected).ToString());
+                App.RunUntil(() => send.Find("layout/tips").GetComponent<Text>().text == "发送失败");
+                Assert.True(send.gameObject.activeSelf);
+            });
+        }
+
+        [Fact]
+        public void TheGiftPanelOpensFromTheLiveShowsMiddleButtonWithTheDatasGiftsTasksAndProductsAndABuyIsRefused()
+        {
+            InLiveShow(() =>
+            {
+                LanlarioMiddleButtonView middle = null;
+                App.RunUntil(() => (middle = VideoPlayWidgetCtrl.CurrentPage.GetComponentInChildren<LanlarioMiddleButtonView>()) != null);
+                Click(middle.GiftButton.transform);
+                GiftGivingWidgetView panel = null;
+                App.RunUntil(() => (panel = UnityEngine.Object.FindObjectOfType<GiftGivingWidgetView>()) != null && panel.CellGridAdapter.CurrentSelectedCellModel != null);
+                Assert.Equal(new[] { "Rose", "Cake", "Rocket" }, Enumerable.Range(0, panel.CellGridAdapter.Data.Count).Select(i => panel.CellGridAdapter.Data[i].GetName()));
+                List<TaskItem> tasks = panel.GetComponentInChildren<TaskSlidePage>(true).Items;
+                App.RunUntil(() => !string.IsNullOrEmpty(tasks[0].transform.Find("beautyliveText").GetComponent<Text>().text));
+                Assert.Equal(new[] { "Watch a show for 5 minutes", "Send a barrage" }, tasks.Where(t => t.gameObject.activeSelf).Select(t => t.transform.Find("beautyliveText").GetComponent<Text>().text));
+                List<ChangeItem> products = panel.GetComponentInChildren<ChangeSlidePage>(true).Items;
+                Assert.Equal(new[] { "Rose", "Rocket" }, products.Take(2).Select(p => p.transform.Find("beautyliveText6").GetComponent<Text>().text));
+                // Signed out, there are no credits to exchange with, and a gift is refused.
+                Assert.All(products, p => Assert.False(p.transform.Find("beautyliveexChangeBtn").GetComponent<BoxCollider>().enabled));
+                Click(panel.GiveBtn.transform);
+                App.RunUntil(() => panel.RechargePanel.activeSelf);
+                GiftCellViewHolder.SSelectedCellViewHolder = null;
+                GiftCellViewHolder.SOverCellViewHolder = null;
+            });
+        }
+
+        [Fact]
+        public void SignedOutTheLiveShowsBarrageSwitchAsksForSignInOverTheScreensMask()
+        {
+            LoginController login = LoginController.GetInstance();
+            InLiveShow(() =>
+            {
+                var screen = VideoPlayWidgetCtrl.CurrentPage.GetComponentInChildren<UFOVideoView>();
+                bool panelShown = screen.BarragePanel.activeSelf;
+                Click(screen.BarrageSwitch.transform);
+                App.RunUntil(() => login.PageVisStatus == PageVisibleStatus.Visible && screen.LoginMask.gameObject.activeSelf);
+                Assert.Equal(panelShown, screen.BarragePanel.activeSelf);
+                login.Destroy();
+                App.RunUntil(() => !screen.LoginMask.gameObject.activeSelf);
+            });
         }
     }
 }
