@@ -2,12 +2,14 @@ using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
 using ValleTra.ThreeD;
+using VRStandardAssets.Utils;
 
 namespace ValleTra
 {
     /// <summary>
-    /// The watch-history page: its tiles (SubHistoryPageItem) are filled, in order, from the
-    /// play records, and a tile's play button opens that album in the video page.
+    /// The watch-history page: its tiles (SubHistoryPageItem, in the viewer's rows) are filled, in
+    /// order, from the play records, a page of tiles at a time that a swipe turns, and a tile's
+    /// play button opens that album in the video page.
     /// </summary>
     public class HistoryListWidget : BaseWidgetCtrl
     {
@@ -15,6 +17,8 @@ namespace ValleTra
 
         public JsonData mAtlasJsonData;
         private SubHistoryPageViewer mViewer;
+        private List<UiAlbumAbstract> mAlbums;
+        private int mPage;
 
         public override string AbName { get { return HistoryConfig.mListPageAssetBundlebName; } }
         public override string AssetName { get { return HistoryConfig.mHistorySubPagePrefabName; } }
@@ -24,6 +28,36 @@ namespace ValleTra
         public override void OnCreate(Navigator nav)
         {
             mViewer = mWidgetObj.GetComponent<SubHistoryPageViewer>() ?? mWidgetObj.AddComponent<SubHistoryPageViewer>();
+            mViewer.mStartAction = UpdateItems;
+            VRServiceManager.GetMessageService().RegisterMessageReceiver(MessageServiceKeys.OnGlobalSwipe, OnGlobalSwipe);
+        }
+
+        public override void OnDestroy(Navigator nav)
+        {
+            VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageServiceKeys.OnGlobalSwipe, OnGlobalSwipe);
+        }
+
+        private void OnGlobalSwipe(object dir)
+        {
+            if (WidgetStatus != WidgetStatus.Show || mAlbums == null)
+            {
+                return;
+            }
+            int page = mPage;
+            switch ((VRInput.SwipeDirection)dir)
+            {
+                case VRInput.SwipeDirection.UP:
+                    page++;
+                    break;
+                case VRInput.SwipeDirection.DOWN:
+                    page--;
+                    break;
+            }
+            if (page != mPage && page >= 0 && page * mViewer.ItemCount < mAlbums.Count)
+            {
+                mPage = page;
+                UpdateItems();
+            }
         }
 
         public override void OnShow(Navigator nav)
@@ -55,17 +89,31 @@ namespace ValleTra
                 {
                     return;
                 }
-                UpdateItems(albums);
+                mAlbums = albums;
+                mPage = 0;
+                UpdateItems();
                 NotifyCurrentPageWidgetFrameLoaded();
             }, "HistoryListWidget:QueryRecords", null);
         }
 
-        private void UpdateItems(List<UiAlbumAbstract> albums)
+        /// <summary>
+        /// The tiles of the viewer's rows, in order, show the current page of records.
+        /// </summary>
+        private void UpdateItems()
         {
-            SubHistoryPageItem[] items = mWidgetObj.GetComponentsInChildren<SubHistoryPageItem>(true);
-            for (int i = 0; i < items.Length; i++)
+            if (mAlbums == null)
             {
-                bool filled = i < albums.Count && items[i].UpdateItem(this, albums[i], i);
+                return;
+            }
+            List<SubHistoryPageItem> items = new List<SubHistoryPageItem>();
+            foreach (List<GameObject> line in mViewer.mPageItems.Values)
+            {
+                items.AddRange(line.ConvertAll(tile => tile.GetComponent<SubHistoryPageItem>()));
+            }
+            for (int i = 0; i < items.Count; i++)
+            {
+                int index = mPage * mViewer.ItemCount + i;
+                bool filled = index < mAlbums.Count && items[i].UpdateItem(this, mAlbums[index], index);
                 DataItem data = items[i].GetComponent<DataItem>();
                 if (data != null)
                 {

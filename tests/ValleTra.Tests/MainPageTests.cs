@@ -38,6 +38,20 @@ namespace ValleTra.Tests
             PageCtrlManager.GetInstance().ShowPage(new Navigator(ViewType.SelectFilm, PageType.Recommend, ViewType.SelectFilm, PageType.Recommend, WidgetType.None, null, false), true);
         }
 
+        /// <summary>
+        /// A click by gaze: the head turns to the target and Fire1 is pressed.
+        /// </summary>
+        private static void GazeClick(GameObject target)
+        {
+            Transform camera = ScriptManager.GetInstance().CameraController.CameraView.MainCamera.transform;
+            Gvr.Internal.BaseVRDevice.GetDevice().HeadRotation = Quaternion.LookRotation(target.transform.position - camera.position);
+            Host.RunFrames(2);
+            Input.SetButton("Fire1", true);
+            Host.RunFrame();
+            Input.SetButton("Fire1", false);
+            Host.RunFrame();
+        }
+
         private static bool Click(GameObject button)
         {
             return button.GetComponent<VRInteractiveItem>().Click();
@@ -213,15 +227,26 @@ namespace ValleTra.Tests
                 App.RunUntil(() => Widget("listPageVertical") != null);
                 SubHistoryPageItem[] tiles = Widget("listPageVertical").GetComponentsInChildren<SubHistoryPageItem>(true);
                 App.RunUntil(() => tiles[0].GetComponent<TextMesh>().text == "River Town");
-                Assert.Equal(new[] { "River Town", "Harbor Lights", "Glacier 360" }, tiles.Take(3).Select(t => t.GetComponent<TextMesh>().text));
-                Assert.False(tiles[3].gameObject.activeSelf);
+                Assert.Equal(new[] { "River Town", "Harbor Lights", "Glacier 360", "Weekend Show" }, tiles.Select(t => t.GetComponent<TextMesh>().text));
 
-                Assert.True(Click(tiles[1].transform.Find("listPagePostPlay").gameObject));
+                // Six records on four tiles: a swipe up turns to the last two, down back to the first.
+                VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnGlobalSwipe, VRInput.SwipeDirection.UP);
+                Assert.Equal(new[] { "Long River", "City Walks" }, tiles.Take(2).Select(t => t.GetComponent<TextMesh>().text));
+                Assert.False(tiles[2].gameObject.activeSelf);
+                Assert.False(tiles[3].gameObject.activeSelf);
+                VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnGlobalSwipe, VRInput.SwipeDirection.UP);
+                Assert.Equal("Long River", tiles[0].GetComponent<TextMesh>().text);
+                VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnGlobalSwipe, VRInput.SwipeDirection.DOWN);
+                Assert.Equal("River Town", tiles[0].GetComponent<TextMesh>().text);
+                Assert.True(tiles[3].gameObject.activeSelf);
+
+                GazeClick(tiles[1].transform.Find("listPagePostPlay").gameObject);
                 Assert.Equal(ViewType.PlayFilm, ViewManager.GetInstance().CurrentView);
                 Assert.Equal(PageType.VideoPage, PageCtrlManager.GetInstance().CurrentPage);
             }
             finally
             {
+                Gvr.Internal.BaseVRDevice.GetDevice().HeadRotation = Quaternion.identity;
                 ViewManager.GetInstance().BackToHome();
                 Host.RunFrame();
             }
@@ -368,14 +393,7 @@ namespace ValleTra.Tests
                 Assert.True(Click(Widget("primaryRecommend/list/up")));
                 App.RunUntil(() => Titles()[1] == "Night Concert");
 
-                // The poster click comes by gaze: the head turns to the poster and Fire1 is pressed.
-                Transform camera = ScriptManager.GetInstance().CameraController.CameraView.MainCamera.transform;
-                Gvr.Internal.BaseVRDevice.GetDevice().HeadRotation = Quaternion.LookRotation(Widget("primaryRecommend/list/poster3").transform.position - camera.position);
-                Host.RunFrames(2);
-                Input.SetButton("Fire1", true);
-                Host.RunFrame();
-                Input.SetButton("Fire1", false);
-                Host.RunFrame();
+                GazeClick(Widget("primaryRecommend/list/poster3"));
                 Assert.Equal(ViewType.PlayFilm, ViewManager.GetInstance().CurrentView);
                 App.RunUntil(() => started.Count > 0);
                 Assert.Equal("River Town", started[0].AlbumAbstract.name);

@@ -312,6 +312,9 @@ namespace ValleTra.Tests
             // The video page's show names the click that opened it: the poster's seat on the home page.
             Func<(string type, List<KeyValuePair<string, string>> fields), bool> IsShow = r => r.type == "act"
                 && r.fields.Skip(6).Take(5).Select(f => f.Value).SequenceEqual(new[] { "22", "vr_videoplay", "vr_hmpg", "vr_rec", "vr_play" });
+            // Earlier plays of the album send their own records: this one played at least 300 ms.
+            Func<(string type, List<KeyValuePair<string, string>> fields), bool> IsPlay = r => r.type == "ply"
+                && Value(r.fields, "aid") == "10002" && long.Parse(Value(r.fields, "tm")) >= 300 && long.Parse(Value(r.fields, "tm")) < 10000;
             using (var listener = new StatisticListener())
             {
                 try
@@ -336,12 +339,11 @@ namespace ValleTra.Tests
                     {
                         Host.Pause(true);
                         Host.Pause(false);
-                        return listener.Find("ply", "aid", "10002") != null && listener.Find("localplay", "name", "statistic clip") != null && listener.Sent.Any(IsShow);
+                        return listener.Sent.Any(IsPlay) && listener.Find("localplay", "name", "statistic clip") != null && listener.Sent.Any(IsShow);
                     });
-                    var record = listener.Find("ply", "aid", "10002");
+                    var record = listener.Sent.First(IsPlay).fields;
                     Assert.Equal("4", Value(record, "t"));
                     Assert.Equal("2", Value(record, "c1"));
-                    Assert.InRange(long.Parse(Value(record, "tm")), 300, 10000);
                     var local = listener.Find("localplay", "name", "statistic clip");
                     Assert.Equal("1234", Value(local, "size"));
                     Assert.Equal("tmp", Value(local, "ext"));
