@@ -308,6 +308,7 @@ namespace ValleTra
         private void NotifyEnter3DView()
         {
             DordatorLog.LogKeyInfo("NotifyEnter3DView");
+            ScriptManager.GetInstance().SceneMgr.SwithchToScene(SceneType.ThreeDScene, SceneEntryPoint.ThreeD, null);
         }
     }
 }

@@ -433,5 +433,69 @@ namespace ValleTra.Tests
                 refresh.RegisterPageRefresh(page);
             }
         }
+
+        [Fact]
+        public void QuitHandsThePhoneItsSideAndEnter3DViewBringsThe3DSceneBackWithGazeAlive()
+        {
+            GameObject entry = App.Start().gameObject;
+            App.RunUntil(() => ScriptManager.GetInstance().CameraController.CheckInputCancel() && Widget("BottomNavBar") != null && Widget("BottomNavBar").activeInHierarchy, 20);
+            SceneManager scenes = ScriptManager.GetInstance().SceneMgr;
+            GameObject bar = Widget("BottomNavBar");
+            var bridge = new List<string>();
+            Application.LogCallback onLog = (text, stack, type) => { if (text.StartsWith("[AndroidJava]")) bridge.Add(text); };
+            Application.logMessageReceived += onLog;
+            string closed = null;
+            MessageService.MessageReceiver onClosed = p => closed = "closed";
+            VRServiceManager.GetMessageService().RegisterMessageReceiver(MessageServiceKeys.OnCloseSettingPanel, onClosed);
+            void Enter3D(string bizId, string bizParam)
+            {
+                App.PostNativeMessage("NativeMessageManager_Enter3DView", JsonUtility.ToJson(new NativeMessageManager.FromNativeParam { BizId = bizId, BizParam = bizParam }));
+                App.RunUntil(() => scenes.CurrentSceneType == SceneType.ThreeDScene);
+                Assert.True(bar.transform.parent.gameObject.activeSelf);
+            }
+            try
+            {
+                // The bar's quit, by gaze: the 3D widgets hide and the phone's own 2D side takes over.
+                GazeClick(Widget("BottomNavBar/bar/quit"));
+                Assert.Equal(SceneType.TwoDScene, scenes.CurrentSceneType);
+                Assert.False(bar.activeInHierarchy);
+                Assert.Contains(bridge, l => l.Contains("finishUnity(False"));
+                Enter3D("NativeClosedMessage", "{}");
+
+                // The setting panel goes to the phone by name; closing it names the key to send.
+                entry.SendMessage("OpenSettingPanel");
+                Assert.Equal(SceneType.TwoDScene, scenes.CurrentSceneType);
+                Assert.Contains(bridge, l => l.Contains("openNativePanel(\"com.sylevo.vr.ui.features.devices.activity.DevicesSelectionActivity\""));
+                Enter3D("NativeClosedMessage", JsonUtility.ToJson(new ValleTra.NativePanel.NativePanelCtrl.NativePanelParam { msgKeyToUnityWhenNativePanelClosed = MessageServiceKeys.OnCloseSettingPanel }));
+                Assert.Equal("closed", closed);
+
+                // Gaze input works again: the quit leaves once more, and the back key, with no
+                // scene before, leaves as the quit does.
+                GazeClick(Widget("BottomNavBar/bar/quit"));
+                Assert.Equal(SceneType.TwoDScene, scenes.CurrentSceneType);
+                Enter3D("NativeClosedMessage", "{}");
+                Input.SetKey(KeyCode.Escape, true);
+                Host.RunFrame();
+                Input.SetKey(KeyCode.Escape, false);
+                Host.RunFrame();
+                Assert.Equal(SceneType.TwoDScene, scenes.CurrentSceneType);
+
+                // A play request from the phone returns to the 3D scene and opens the video.
+                Enter3D("SelectFilm", "{\"VrPage\":1,\"ChnId\":1,\"AlbumQpId\":10001,\"Order\":1,\"Title\":\"Harbor Lights\"}");
+                App.RunUntil(() => ViewManager.GetInstance().CurrentView == ViewType.PlayFilm);
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+                VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageServiceKeys.OnCloseSettingPanel, onClosed);
+                Gvr.Internal.BaseVRDevice.GetDevice().HeadRotation = Quaternion.identity;
+                if (scenes.CurrentSceneType != SceneType.ThreeDScene)
+                {
+                    scenes.SwithchToScene(SceneType.ThreeDScene, SceneEntryPoint.ThreeD, null);
+                }
+                ViewManager.GetInstance().BackToHome();
+                Host.RunFrames(2);
+            }
+        }
     }
 }

@@ -133,6 +133,10 @@ namespace ValleTra.Tests
                 PageCtrlManager.GetInstance().SwitchToPage(PageType.HealTip, WidgetType.None,
                     new Navigator(ViewType.SelectFilm, PageType.HealTip, ViewType.SelectFilm, PageType.Recommend, WidgetType.None, null, true), null);
                 PressKey(KeyCode.Escape);
+                // On the phone the back key also leaves for the 2D side; the phone side's
+                // Enter3DView (its panel closed) brings the 3D scene back.
+                App.PostNativeMessage("NativeMessageManager_Enter3DView", "{\"BizId\":\"NativeClosedMessage\",\"BizParam\":\"{}\"}");
+                App.RunUntil(() => ScriptManager.GetInstance().SceneMgr.CurrentSceneType == SceneType.ThreeDScene);
                 ViewManager.GetInstance().AutoBack();
                 Assert.Equal(PageType.Recommend, PageCtrlManager.GetInstance().CurrentPage);
                 // Show: asked of the service directly, with values of its own.
