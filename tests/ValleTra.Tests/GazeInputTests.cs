@@ -176,6 +176,8 @@ namespace ValleTra.Tests
                     entry.SendMessage("MessageBluetoothStatus", "syleVo VR|Disconnected");
                 }
                 VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageServiceKeys.OnGlobalSwipe, onSwipe);
+                // The up swipe paged the home page's recommend card: back to its first page.
+                VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnGlobalSwipe, VRInput.SwipeDirection.DOWN);
                 UnityEngine.Object.Destroy(button.gameObject);
                 Look(0f);
             }
