@@ -183,8 +183,8 @@ namespace ValleTra
 
         /// <summary>
         /// A disconnect of any device stops input, not only the mapped controller, and listeners
-        /// hear about it before input stops. On connect, StartJoystickInput only schedules the
-        /// enable, so listeners run before polling begins.
+        /// hear about it before input stops. On connect the controller's key map is taken and the
+        /// enable only scheduled, so listeners run before polling begins.
         /// </summary>
         private void NativeMessageMgr_OnBluetoothStatusChanged(string arg1, NativeMessageManager.BTStatus arg2)
         {
@@ -202,7 +202,7 @@ namespace ValleTra
                 if (arg1.Equals("syleVo VR"))
                 {
                     DordatorLog.LogError("arg1.Equals(ControllerName.IQIYIVRController)");
-                    StartJoystickInput();
+                    SetCtrollerEnableByName(arg1);
                 }
                 if (OnKeyDetectBTConnected != null)
                 {
