@@ -92,6 +92,10 @@ static class Program
                     LookAt(GameObject.Find(words[1]) ?? throw new ArgumentException("no object at " + words[1]));
                 }
                 break;
+            case "pause":
+            case "resume":
+                Host.Pause(words[0] == "pause");
+                break;
             case "send":
                 (GameObject.Find(words[1]) ?? throw new ArgumentException("no object " + words[1])).SendMessage(words[2], Rest(line, 3));
                 break;
