@@ -253,7 +253,7 @@ namespace ValleTra.Tests
         }
 
         [Fact]
-        public void NotSignedInAGiftAndABarrageAreRefused()
+        public void NotSignedInABoughtAndABackpackGiftAreRefused()
         {
             App.Start();
             Assert.False(VRServiceManager.GetLoginService().IsLogin());
@@ -264,31 +264,6 @@ namespace ValleTra.Tests
             App.RunUntil(() => bought != null && given != null);
             Assert.NotEqual(0, ((GiftGivingWidgetModel.RetParam)bought).retCode);
             Assert.NotEqual(0, ((GiftGivingWidgetModel.RetParam)given).retCode);
-
-            LiveChatService chat = VRServiceManager.GetLiveChatService();
-            var widget = Resources.Load<GameObject>("VoiceBarrageAsset").transform;
-            var model = new VoiceBarrageModel();
-            model.SetData(9, 9002, 8801);
-            var send = new BarrageSendPanel();
-            try
-            {
-                send.Create(widget, "BarrageSendPanel", null, model);
-                send.ShowPanel(new WellaliaTuple<string, float>("hello", 30f));
-                Click(widget.Find("BarrageSendPanel/layout/sendBtn"));
-                // The barrage waits for the chat's signed-in connection; then the content API refuses it.
-                Host.RunFrames(5);
-                Assert.Equal("", widget.Find("BarrageSendPanel/layout/tips").GetComponent<Text>().text);
-                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.UserLoginConnected).ToString());
-                App.RunUntil(() => widget.Find("BarrageSendPanel/layout/tips").GetComponent<Text>().text == "发送失败");
-                Assert.True(widget.Find("BarrageSendPanel").gameObject.activeSelf);
-                Assert.True(widget.Find("BarrageSendPanel/layout/sendBtn").GetComponent<MenuButton>().Enabled);
-            }
-            finally
-            {
-                send.Destroy();
-                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.Disconnected).ToString());
-                App.RunUntil(() => chat.mConnectStatus == LiveChatConnectStatusType.Disconnected);
-            }
         }
 
         private static byte[] TwoFrameApng()
@@ -362,6 +337,7 @@ namespace ValleTra.Tests
                 App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.UserLoginConnected).ToString());
                 App.RunUntil(() => send.Find("layout/tips").GetComponent<Text>().text == "发送失败");
                 Assert.True(send.gameObject.activeSelf);
+                Assert.True(send.Find("layout/sendBtn").GetComponent<MenuButton>().Enabled);
             });
         }
 
