@@ -34,7 +34,8 @@ namespace ValleTra
         private int mDuration;
 
         /// <summary>
-        /// screen is the page's plane (videoPlane, panoramaPlane, ...): its material shows the player's texture.
+        /// screen is the page's plane (videoPlane, panoramaPlane, ...): the material of its first
+        /// renderer shows the player's texture.
         /// </summary>
         public VideoController(VideoPlayData playData, GameObject screen, Action<VideoStatus> onStatusChanged) : base(true)
         {
@@ -84,9 +85,10 @@ namespace ValleTra
                 SetStatus(VideoStatus.Error);
                 return;
             }
-            if (mScreen != null)
+            Renderer screen = mScreen != null ? mScreen.GetComponentInChildren<Renderer>() : null;
+            if (screen != null)
             {
-                mScreenMaterial = mScreen.GetComponent<Renderer>().material;
+                mScreenMaterial = screen.material;
                 mScreenMaterial.shader = Shader;
             }
             mPlayer.SetPlayerCallback(this);
