@@ -205,22 +205,9 @@ namespace ValleTra.Tests
         {
             App.Start();
             var requests = new List<string>();
-            var listener = new HttpListener();
-            for (var random = new Random(); !listener.IsListening;)
-            {
-                string server = "http://127.0.0.1:" + random.Next(20000, 60000);
-                try
-                {
-                    listener = new HttpListener();
-                    listener.Prefixes.Add(server + "/halls/");
-                    listener.Start();
-                    // The content-API stand-in reads the setting natively.
-                    setenv("VALLETRA_MOVIE_HALL_URL", server, 1);
-                }
-                catch (HttpListenerException)
-                {
-                }
-            }
+            HttpListener listener = App.Listen("/halls", out string url);
+            // The content-API stand-in reads the setting natively.
+            setenv("VALLETRA_MOVIE_HALL_URL", url.Substring(0, url.Length - "/halls".Length), 1);
             Task.Run(() =>
             {
                 while (listener.IsListening)
