@@ -303,7 +303,8 @@ namespace ValleTra.Tests
             // The card's first page (a swipe may have turned it), by its up arrow.
             App.RunUntil(() => GameObject.Find("ThreeDWidgets") != null && (list = GameObject.Find("ThreeDWidgets").transform.Find("primaryRecommend/list")) != null
                 && (list.Find("poster0/nameText").GetComponent<UnityEngine.UI.Text>().text == "Aurora Sky" || !list.Find("up").GetComponent<VRStandardAssets.Utils.VRInteractiveItem>().Click()), 20);
-            Transform poster = list.Find("poster0");
+            // River Town: the first page's free album (a VIP album does not play for a user not signed in).
+            Transform poster = list.Find("poster3");
             // A second for the answers of earlier showings of the home page to come in.
             DateTime settled = DateTime.Now.AddSeconds(1);
             App.RunUntil(() => DateTime.Now > settled);
@@ -336,11 +337,11 @@ namespace ValleTra.Tests
                     {
                         Host.Pause(true);
                         Host.Pause(false);
-                        return listener.Find("ply", "aid", "30101") != null && listener.Find("localplay", "name", "statistic clip") != null && listener.Sent.Any(IsShow);
+                        return listener.Find("ply", "aid", "10002") != null && listener.Find("localplay", "name", "statistic clip") != null && listener.Sent.Any(IsShow);
                     });
-                    var record = listener.Find("ply", "aid", "30101");
+                    var record = listener.Find("ply", "aid", "10002");
                     Assert.Equal("4", Value(record, "t"));
-                    Assert.Equal("1", Value(record, "c1"));
+                    Assert.Equal("2", Value(record, "c1"));
                     Assert.InRange(long.Parse(Value(record, "tm")), 300, 10000);
                     var local = listener.Find("localplay", "name", "statistic clip");
                     Assert.Equal("1234", Value(local, "size"));
