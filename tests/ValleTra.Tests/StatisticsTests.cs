@@ -301,9 +301,9 @@ namespace ValleTra.Tests
             App.Start();
             Transform list = null;
             // The card's first page (a swipe may have turned it), by its up arrow.
-            App.RunUntil(() => GameObject.Find("ThreeDWidgets") != null && (list = GameObject.Find("ThreeDWidgets").transform.Find("primaryRecommend/list")) != null
-                && (list.Find("poster0/nameText").GetComponent<UnityEngine.UI.Text>().text == "Aurora Sky" || !list.Find("up").GetComponent<VRStandardAssets.Utils.VRInteractiveItem>().Click()), 20);
             // River Town: the first page's free album (a VIP album does not play for a user not signed in).
+            App.RunUntil(() => GameObject.Find("ThreeDWidgets") != null && (list = GameObject.Find("ThreeDWidgets").transform.Find("primaryRecommend/list")) != null && list.gameObject.activeInHierarchy
+                && (list.Find("poster3/nameText").GetComponent<UnityEngine.UI.Text>().text == "River Town" || !list.Find("up").GetComponent<VRStandardAssets.Utils.VRInteractiveItem>().Click()), 20);
             Transform poster = list.Find("poster3");
             // A second for the answers of earlier showings of the home page to come in.
             DateTime settled = DateTime.Now.AddSeconds(1);
@@ -313,6 +313,9 @@ namespace ValleTra.Tests
             // The video page's show names the click that opened it: the poster's seat on the home page.
             Func<(string type, List<KeyValuePair<string, string>> fields), bool> IsShow = r => r.type == "act"
                 && r.fields.Skip(6).Take(5).Select(f => f.Value).SequenceEqual(new[] { "22", "vr_videoplay", "vr_hmpg", "vr_rec", "vr_play" });
+            // Earlier plays of the album send their own records: this one played at least 300 ms.
+            Func<(string type, List<KeyValuePair<string, string>> fields), bool> IsPlay = r => r.type == "ply"
+                && Value(r.fields, "aid") == "10002" && long.Parse(Value(r.fields, "tm")) >= 300 && long.Parse(Value(r.fields, "tm")) < 10000;
             using (var listener = new StatisticListener())
             {
                 try
@@ -337,12 +340,11 @@ namespace ValleTra.Tests
                     {
                         Host.Pause(true);
                         Host.Pause(false);
-                        return listener.Find("ply", "aid", "10002") != null && listener.Find("localplay", "name", "statistic clip") != null && listener.Sent.Any(IsShow);
+                        return listener.Sent.Any(IsPlay) && listener.Find("localplay", "name", "statistic clip") != null && listener.Sent.Any(IsShow);
                     });
-                    var record = listener.Find("ply", "aid", "10002");
+                    var record = listener.Sent.First(IsPlay).fields;
                     Assert.Equal("4", Value(record, "t"));
                     Assert.Equal("2", Value(record, "c1"));
-                    Assert.InRange(long.Parse(Value(record, "tm")), 300, 10000);
                     var local = listener.Find("localplay", "name", "statistic clip");
                     Assert.Equal("1234", Value(local, "size"));
                     Assert.Equal("tmp", Value(local, "ext"));
