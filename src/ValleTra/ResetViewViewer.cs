@@ -3,8 +3,8 @@ using UnityEngine;
 namespace ValleTra
 {
     /// <summary>
-    /// Looks up the reset objects lazily and caches them; the collider is searched by name across
-    /// the whole scene, the others only under this object.
+    /// Looks up the reset objects lazily and caches them; the first three are searched by name
+    /// across the whole scene, the text only under this object.
     /// </summary>
     public class ResetViewViewer : MonoBehaviour
     {
@@ -29,7 +29,7 @@ namespace ValleTra
             {
                 if (mGuideFocusLight == null)
                 {
-                    mGuideFocusLight = transform.Find("guideFocusLight").gameObject;
+                    mGuideFocusLight = GameObject.Find("guideFocusLight");
                 }
                 return mGuideFocusLight;
             }
@@ -42,7 +42,7 @@ namespace ValleTra
             {
                 if (mResetBtn == null)
                 {
-                    mResetBtn = transform.Find("resetButton").gameObject;
+                    mResetBtn = GameObject.Find("resetButton");
                 }
 
                 return mResetBtn;
