@@ -305,6 +305,7 @@ namespace ValleTra.Tests
             App.Start();
             Transform list = null;
             // The card's first page (a swipe may have turned it), by its up arrow.
+            // River Town: the first page's free album (a VIP album does not play for a user not signed in).
             App.RunUntil(() => GameObject.Find("ThreeDWidgets") != null && (list = GameObject.Find("ThreeDWidgets").transform.Find("primaryRecommend/list")) != null && list.gameObject.activeInHierarchy
                 && (list.Find("poster3/nameText").GetComponent<UnityEngine.UI.Text>().text == "River Town" || !list.Find("up").GetComponent<VRStandardAssets.Utils.VRInteractiveItem>().Click()), 20);
             Transform poster = list.Find("poster3");
