@@ -430,6 +430,14 @@ namespace ValleTra.Tests
                 App.RunUntil(() => !loading.activeSelf);
                 Assert.Equal(2, panel.GetComponentsInChildren<ZongyiEpisodeItemViewer>().Length);
                 Assert.True(ScriptManager.GetInstance().MainCameraVrEyeRaycaster.EnableInput);
+                WidgetCtrlManager.GetInstance().HideWidget(WidgetType.DownloadIndex);
+
+                // A show whose months cannot be read: the load ends with the error toast and the
+                // spinner stops there.
+                ShowDownloadPanel(10008, 6);
+                App.RunUntil(() => ToastManager.GetInstance().CurrentToast != null && ToastManager.GetInstance().CurrentToast.Text == "Oops, 网络异常请重试");
+                Assert.False(loading.activeSelf);
+                Assert.True(ScriptManager.GetInstance().MainCameraVrEyeRaycaster.EnableInput);
             }
             finally
             {

@@ -129,6 +129,7 @@ namespace ValleTra.ThreeD.Widgets
                     break;
                 case DownloadRequestType.RetrieveNetworkUnreachable:
                 case DownloadRequestType.RetrieveNetworkError:
+                    ScriptManager.GetInstance().OpeningController.StopLoadingAnimation();
                     CurrentPageBaesCtrl.Toast.Show((string)response.Item2);
                     break;
             }
