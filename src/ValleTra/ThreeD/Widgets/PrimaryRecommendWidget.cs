@@ -150,7 +150,9 @@ namespace ValleTra.ThreeD.Widgets
         public override void OnRefreshData(object data, RequestInfo requestInfo)
         {
             var result = data as WellaliaTuple<PRDataRequestType, object, object>;
-            if (result == null || mViewer == null)
+            // A hidden list reads no posters (the viewer collects them once, from active ones);
+            // the page asks again when it shows.
+            if (result == null || mViewer == null || WidgetStatus != WidgetStatus.Show)
             {
                 return;
             }
