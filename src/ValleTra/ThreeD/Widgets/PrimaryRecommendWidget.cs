@@ -150,7 +150,7 @@ namespace ValleTra.ThreeD.Widgets
         public override void OnRefreshData(object data, RequestInfo requestInfo)
         {
             var result = data as WellaliaTuple<PRDataRequestType, object, object>;
-            if (result == null || mViewer == null)
+            if (result == null || mViewer == null || WidgetStatus == WidgetStatus.Hide)
             {
                 return;
             }
