@@ -156,7 +156,7 @@ namespace ValleTra
                 else if (param.dordatorPlayType == DordatorPlayType.LiveChat)
                 {
                     UiAlbumAbstract show = param.albumAbstract;
-                    isPrepared = player.Prepare(show.qxRoomId, show.qxUserId, show.qxFlv, IsVipUser(), videoType, c1, s2, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
+                    isPrepared = player.Prepare((uint)show.roomId, show.qxUserId, show.qxFlv, IsVipUser(), videoType, c1, s2, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
                 }
                 else if (param.dordatorPlayType == DordatorPlayType.Live)
                 {

@@ -323,7 +323,8 @@ static int signedIn(const char* authcookie) { return authcookie && *authcookie; 
 static uint64_t num64(Rec* r, int i) { return strtoull(fld(r, i), NULL, 10); }
 
 /* album|<qpId>|<chnId>|<name>|<pic>|<videoType>|<panoType>|<tvCount>|<isSeries>|<bsRate mask>|<yearCount>
-        |<is3D>|<typeof3D>|<len s>|<score>|<payMark>|<isLive>|<liveStart ms>|<liveStop ms>|<roomId>|<isDown>|<desc> */
+        |<is3D>|<typeof3D>|<len s>|<score>|<payMark>|<isLive>|<liveStart ms>|<liveStop ms>|<roomId>|<isDown>|<desc>
+        [|<liveChnId>|<liveVodId>] */
 static Rec* album(uint64_t qpId) { return find("album", idKey(qpId), 0); }
 
 static int fillAlbum(Rec* a, qv_album_abstract* o)
@@ -349,6 +350,8 @@ static int fillAlbum(Rec* a, qv_album_abstract* o)
     o->roomId = num64(a, 19);
     o->shouldDisplay = o->isEnable = o->roomId != 0;
     o->isDown = (int32_t)num(a, 20);
+    o->liveChnId = num64(a, 22);
+    o->liveVodId = num64(a, 23);
     return QV_OK;
 }
 

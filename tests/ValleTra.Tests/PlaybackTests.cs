@@ -434,5 +434,26 @@ namespace ValleTra.Tests
                 Leave();
             }
         }
+
+        [Fact]
+        public void TheHomeCardsLiveAlbumPlaysItsChannelAndAShowThePhoneOpensPlaysItsRoom()
+        {
+            App.Start();
+            var album = new UiAlbumAbstract();
+            VRServiceManager.GetTVApiService().GetCardContentAlbumNormal("card-home", 1, ref album);
+            Assert.Equal("Night Concert", album.name);
+            Play(new VideoPlayData.VideoInfoData(album, VideoPlayData.VideoSourceType.Default, Src()));
+            Leave();
+            // The phone side's show names its room as the live page reads it.
+            App.PostNativeMessage("NativeMessageManager_Enter3DView", "{\"BizId\":\"SelectFilm\",\"BizParam\":\"{\\\"VrPage\\\":1,\\\"AlbumAbstractInfo\\\":{\\\"isLanlarioAb\\\":1,\\\"roomId\\\":7101,\\\"qxFlv\\\":\\\"http://127.0.0.1/live/7101.flv\\\"}}\"}");
+            try
+            {
+                App.RunUntil(() => VideoPlayWidgetCtrl.CurrentPage is SubLanlarioPage && VideoPlayWidgetCtrl.CurrentPage.VideoCtrl.Status == VideoController.VideoStatus.Playing);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
     }
 }
