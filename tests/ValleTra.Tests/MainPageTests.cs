@@ -38,6 +38,20 @@ namespace ValleTra.Tests
             PageCtrlManager.GetInstance().ShowPage(new Navigator(ViewType.SelectFilm, PageType.Recommend, ViewType.SelectFilm, PageType.Recommend, WidgetType.None, null, false), true);
         }
 
+        /// <summary>
+        /// A click by gaze: the head turns to the target and Fire1 is pressed.
+        /// </summary>
+        private static void GazeClick(GameObject target)
+        {
+            Transform camera = ScriptManager.GetInstance().CameraController.CameraView.MainCamera.transform;
+            Gvr.Internal.BaseVRDevice.GetDevice().HeadRotation = Quaternion.LookRotation(target.transform.position - camera.position);
+            Host.RunFrames(2);
+            Input.SetButton("Fire1", true);
+            Host.RunFrame();
+            Input.SetButton("Fire1", false);
+            Host.RunFrame();
+        }
+
         private static bool Click(GameObject button)
         {
             return button.GetComponent<VRInteractiveItem>().Click();
@@ -213,15 +227,26 @@ namespace ValleTra.Tests
                 App.RunUntil(() => Widget("listPageVertical") != null);
                 SubHistoryPageItem[] tiles = Widget("listPageVertical").GetComponentsInChildren<SubHistoryPageItem>(true);
                 App.RunUntil(() => tiles[0].GetComponent<TextMesh>().text == "River Town");
-                Assert.Equal(new[] { "River Town", "Harbor Lights", "Glacier 360" }, tiles.Take(3).Select(t => t.GetComponent<TextMesh>().text));
-                Assert.False(tiles[3].gameObject.activeSelf);
+                Assert.Equal(new[] { "River Town", "Harbor Lights", "Glacier 360", "Weekend Show" }, tiles.Select(t => t.GetComponent<TextMesh>().text));
 
-                Assert.True(Click(tiles[1].transform.Find("listPagePostPlay").gameObject));
+                // Six records on four tiles: a swipe up turns to the last two, down back to the first.
+                VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnGlobalSwipe, VRInput.SwipeDirection.UP);
+                Assert.Equal(new[] { "Long River", "City Walks" }, tiles.Take(2).Select(t => t.GetComponent<TextMesh>().text));
+                Assert.False(tiles[2].gameObject.activeSelf);
+                Assert.False(tiles[3].gameObject.activeSelf);
+                VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnGlobalSwipe, VRInput.SwipeDirection.UP);
+                Assert.Equal("Long River", tiles[0].GetComponent<TextMesh>().text);
+                VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnGlobalSwipe, VRInput.SwipeDirection.DOWN);
+                Assert.Equal("River Town", tiles[0].GetComponent<TextMesh>().text);
+                Assert.True(tiles[3].gameObject.activeSelf);
+
+                GazeClick(tiles[1].transform.Find("listPagePostPlay").gameObject);
                 Assert.Equal(ViewType.PlayFilm, ViewManager.GetInstance().CurrentView);
                 Assert.Equal(PageType.VideoPage, PageCtrlManager.GetInstance().CurrentPage);
             }
             finally
             {
+                Gvr.Internal.BaseVRDevice.GetDevice().HeadRotation = Quaternion.identity;
                 ViewManager.GetInstance().BackToHome();
                 Host.RunFrame();
             }
@@ -368,14 +393,7 @@ namespace ValleTra.Tests
                 Assert.True(Click(Widget("primaryRecommend/list/up")));
                 App.RunUntil(() => Titles()[1] == "Night Concert");
 
-                // The poster click comes by gaze: the head turns to the poster and Fire1 is pressed.
-                Transform camera = ScriptManager.GetInstance().CameraController.CameraView.MainCamera.transform;
-                Gvr.Internal.BaseVRDevice.GetDevice().HeadRotation = Quaternion.LookRotation(Widget("primaryRecommend/list/poster3").transform.position - camera.position);
-                Host.RunFrames(2);
-                Input.SetButton("Fire1", true);
-                Host.RunFrame();
-                Input.SetButton("Fire1", false);
-                Host.RunFrame();
+                GazeClick(Widget("primaryRecommend/list/poster3"));
                 Assert.Equal(ViewType.PlayFilm, ViewManager.GetInstance().CurrentView);
                 App.RunUntil(() => started.Count > 0);
                 Assert.Equal("River Town", started[0].AlbumAbstract.name);
@@ -413,6 +431,70 @@ namespace ValleTra.Tests
             {
                 refresh.ExitPage(page);
                 refresh.RegisterPageRefresh(page);
+            }
+        }
+
+        [Fact]
+        public void QuitHandsThePhoneItsSideAndEnter3DViewBringsThe3DSceneBackWithGazeAlive()
+        {
+            GameObject entry = App.Start().gameObject;
+            App.RunUntil(() => ScriptManager.GetInstance().CameraController.CheckInputCancel() && Widget("BottomNavBar") != null && Widget("BottomNavBar").activeInHierarchy, 20);
+            SceneManager scenes = ScriptManager.GetInstance().SceneMgr;
+            GameObject bar = Widget("BottomNavBar");
+            var bridge = new List<string>();
+            Application.LogCallback onLog = (text, stack, type) => { if (text.StartsWith("[AndroidJava]")) bridge.Add(text); };
+            Application.logMessageReceived += onLog;
+            string closed = null;
+            MessageService.MessageReceiver onClosed = p => closed = "closed";
+            VRServiceManager.GetMessageService().RegisterMessageReceiver(MessageServiceKeys.OnCloseSettingPanel, onClosed);
+            void Enter3D(string bizId, string bizParam)
+            {
+                App.PostNativeMessage("NativeMessageManager_Enter3DView", JsonUtility.ToJson(new NativeMessageManager.FromNativeParam { BizId = bizId, BizParam = bizParam }));
+                App.RunUntil(() => scenes.CurrentSceneType == SceneType.ThreeDScene);
+                Assert.True(bar.transform.parent.gameObject.activeSelf);
+            }
+            try
+            {
+                // The bar's quit, by gaze: the 3D widgets hide and the phone's own 2D side takes over.
+                GazeClick(Widget("BottomNavBar/bar/quit"));
+                Assert.Equal(SceneType.TwoDScene, scenes.CurrentSceneType);
+                Assert.False(bar.activeInHierarchy);
+                Assert.Contains(bridge, l => l.Contains("finishUnity(False"));
+                Enter3D("NativeClosedMessage", "{}");
+
+                // The setting panel goes to the phone by name; closing it names the key to send.
+                entry.SendMessage("OpenSettingPanel");
+                Assert.Equal(SceneType.TwoDScene, scenes.CurrentSceneType);
+                Assert.Contains(bridge, l => l.Contains("openNativePanel(\"com.sylevo.vr.ui.features.devices.activity.DevicesSelectionActivity\""));
+                Enter3D("NativeClosedMessage", JsonUtility.ToJson(new ValleTra.NativePanel.NativePanelCtrl.NativePanelParam { msgKeyToUnityWhenNativePanelClosed = MessageServiceKeys.OnCloseSettingPanel }));
+                Assert.Equal("closed", closed);
+
+                // Gaze input works again: the quit leaves once more, and the back key, with no
+                // scene before, leaves as the quit does.
+                GazeClick(Widget("BottomNavBar/bar/quit"));
+                Assert.Equal(SceneType.TwoDScene, scenes.CurrentSceneType);
+                Enter3D("NativeClosedMessage", "{}");
+                Input.SetKey(KeyCode.Escape, true);
+                Host.RunFrame();
+                Input.SetKey(KeyCode.Escape, false);
+                Host.RunFrame();
+                Assert.Equal(SceneType.TwoDScene, scenes.CurrentSceneType);
+
+                // A play request from the phone returns to the 3D scene and opens the video.
+                Enter3D("SelectFilm", "{\"VrPage\":1,\"ChnId\":1,\"AlbumQpId\":10001,\"Order\":1,\"Title\":\"Harbor Lights\"}");
+                App.RunUntil(() => ViewManager.GetInstance().CurrentView == ViewType.PlayFilm);
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+                VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageServiceKeys.OnCloseSettingPanel, onClosed);
+                Gvr.Internal.BaseVRDevice.GetDevice().HeadRotation = Quaternion.identity;
+                if (scenes.CurrentSceneType != SceneType.ThreeDScene)
+                {
+                    scenes.SwithchToScene(SceneType.ThreeDScene, SceneEntryPoint.ThreeD, null);
+                }
+                ViewManager.GetInstance().BackToHome();
+                Host.RunFrames(2);
             }
         }
     }
