@@ -150,9 +150,7 @@ namespace ValleTra.ThreeD.Widgets
         public override void OnRefreshData(object data, RequestInfo requestInfo)
         {
             var result = data as WellaliaTuple<PRDataRequestType, object, object>;
-            // A hidden list reads no posters (the viewer collects them once, from active ones);
-            // the page asks again when it shows.
-            if (result == null || mViewer == null || WidgetStatus != WidgetStatus.Show)
+            if (result == null || mViewer == null || WidgetStatus == WidgetStatus.Hide)
             {
                 return;
             }
