@@ -197,41 +197,52 @@ int LitchPlayerPrepare(int service, int id, const char* filePath, int enableHWDe
     return prepare(p, id, startPosition);
 }
 
-/* Whether the content-API stand-in's data file (QV_DATA_FILE, else qv_data.txt beside this library) gives the
-   album a VIP pay mark: "album|<qpId>|" then the pay mark in field 15. */
-static int isVipAlbum(unsigned long long albumId)
+/* What the content-API stand-in's data file (QV_DATA_FILE, else qv_data.txt beside this library) holds for a prepare:
+   on demand, "album|<albumId>|" and, unless tvId is the album's own id, "episode|<albumId>|<order>|<tvId>|"; live (a
+   channel and program), the album whose live channel and program (fields 22, 23) they are. -1 when it holds none,
+   else whether the album's pay mark (field 15) is VIP_MARK, the content-API stand-in's rule. */
+static int payMark(unsigned long long albumId, unsigned long long tvId)
 {
-    char path[4096], line[4096], head[48];
+    char path[4096], line[4096];
     const char* file = getenv("QV_DATA_FILE");
     Dl_info self;
-    if ((!file || !*file) && dladdr((void*)isVipAlbum, &self) && self.dli_fname) {
+    if ((!file || !*file) && dladdr((void*)payMark, &self) && self.dli_fname) {
         const char* slash = strrchr(self.dli_fname, '/');
         snprintf(path, sizeof path, "%.*sqv_data.txt", slash ? (int)(slash - self.dli_fname) + 1 : 0, self.dli_fname);
         file = path;
     }
     FILE* data = file ? fopen(file, "r") : NULL;
-    int vip = 0;
-    snprintf(head, sizeof head, "album|%llu|", albumId);
-    while (data && !vip && fgets(line, sizeof line, data)) {
-        char* field = strncmp(line, head, strlen(head)) ? NULL : line;
-        for (int i = 0; field && i < 15; i++)
-            field = strchr(field, '|') ? strchr(field, '|') + 1 : NULL;
-        vip = field && !strncmp(field, "VIP", 3);
+    int vod = -1, live = -1, episode = tvId == albumId;
+    while (data && fgets(line, sizeof line, data)) {
+        char *f[24] = { NULL }, *rest = line;
+        line[strcspn(line, "\r\n")] = 0;
+        for (int i = 0; i < 24 && rest; i++)
+            f[i] = strsep(&rest, "|");
+        unsigned long long key = f[1] ? strtoull(f[1], NULL, 10) : 0;
+        if (!strcmp(f[0], "episode") && key == albumId && f[3] && strtoull(f[3], NULL, 10) == tvId)
+            episode = 1;
+        if (strcmp(f[0], "album") || !f[15])
+            continue;
+        if (key == albumId)
+            vod = !strcmp(f[15], "VIP_MARK");
+        if (f[23] && strtoull(f[22], NULL, 10) == albumId && strtoull(f[23], NULL, 10) == tvId)
+            live = !strcmp(f[15], "VIP_MARK");
     }
     if (data)
         fclose(data);
-    return vip;
+    return vod >= 0 && episode ? vod : live;
 }
 
-/* Online video: no file is read; the album and episode ids only name the source. A VIP album answers "not paid"
-   (an error event) unless the program says the user is a VIP. */
+/* Online video, an album's episode or a live channel's program: no file is read; the ids only name the source. What the
+   data does not hold answers an error event, and so does a VIP album ("not paid") unless the program says the user is a VIP. */
 int PlayerPrepareVod(int service, int id, unsigned long long albumId, unsigned long long tvId, int isVipUser, long long startPosition)
 {
     Player* p = lockPlayer(service, id);
     if (!p || albumId == 0)
         return unlockWith(0);
-    if (!isVipUser && isVipAlbum(albumId)) {
-        postEvent(id, "MessageKeyOnError", "not paid");
+    int vip = payMark(albumId, tvId);
+    if (vip < 0 || (vip && !isVipUser)) {
+        postEvent(id, "MessageKeyOnError", vip < 0 ? "not found" : "not paid");
         return unlockWith(1);
     }
     return prepare(p, id, startPosition);

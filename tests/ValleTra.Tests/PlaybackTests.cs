@@ -142,11 +142,14 @@ namespace ValleTra.Tests
         }
 
         [Fact]
-        public void PlayRequestFromTheNativeSideOpensTheVideoPage()
+        public void PlayRequestFromTheNativeSideOpensTheVideoPageAndAnAlbumTheDataLacksIsRefused()
         {
             App.Start();
             try
             {
+                TwoDVideoPlayMessageHandler.GetInstance().HandleTwoDPlayMessage("{\"VrPage\":1,\"ChnId\":1,\"AlbumQpId\":99999,\"Order\":1,\"Title\":\"X\"}");
+                AssertRefused();
+                Leave();
                 TwoDVideoPlayMessageHandler.GetInstance().HandleTwoDPlayMessage("{\"VrPage\":1,\"ChnId\":1,\"AlbumQpId\":10001,\"Order\":1,\"Title\":\"Harbor Lights\"}");
                 App.RunUntil(() => VideoPlayWidgetCtrl.CurrentPage != null && VideoPlayWidgetCtrl.CurrentPage.VideoCtrl.Status == VideoController.VideoStatus.Playing);
                 Assert.Equal(PageType.VideoPage, PageCtrlManager.GetInstance().CurrentPage);
@@ -399,6 +402,17 @@ namespace ValleTra.Tests
         }
     
 
+        /// <summary>
+        /// The play page shows the retry dialog and does not play.
+        /// </summary>
+        private static void AssertRefused()
+        {
+            App.RunUntil(() => VideoPlayWidgetCtrl.CurrentPage != null && VideoPlayWidgetCtrl.CurrentPage.VideoCtrl.Status == VideoController.VideoStatus.Error);
+            App.RunUntil(() => DialogObj() != null);
+            Host.RunFrames(10);
+            Assert.Equal(VideoController.VideoStatus.Error, VideoPlayWidgetCtrl.CurrentPage.VideoCtrl.Status);
+        }
+
         [Fact]
         public void VipGuessLikeAlbumIsRefusedToAUserNotSignedInWithTheRetryDialog()
         {
@@ -410,11 +424,8 @@ namespace ValleTra.Tests
                 App.RunUntil(() => likes.Find("content1").gameObject.activeSelf);
                 Assert.Equal("Glacier 360", likes.Find("content1/selectLabel/Text").GetComponent<UnityEngine.UI.Text>().text);
                 likes.Find("content1/Poster/play").GetComponent<VRInteractiveItem>().Click();
-                App.RunUntil(() => VideoPlayWidgetCtrl.CurrentPage != null && VideoPlayWidgetCtrl.CurrentPage.VideoCtrl.Status == VideoController.VideoStatus.Error);
+                AssertRefused();
                 Assert.IsType<SubPanoramaPage>(VideoPlayWidgetCtrl.CurrentPage);
-                App.RunUntil(() => DialogObj() != null);
-                Host.RunFrames(10);
-                Assert.Equal(VideoController.VideoStatus.Error, VideoPlayWidgetCtrl.CurrentPage.VideoCtrl.Status);
             }
             finally
             {
@@ -423,7 +434,7 @@ namespace ValleTra.Tests
         }
 
         [Fact]
-        public void TheHomeCardsLiveAlbumPlaysItsChannelAndAShowThePhoneOpensPlaysItsRoom()
+        public void TheHomeCardsLiveAlbumPlaysItsChannelUnlessVipAndAShowThePhoneOpensPlaysItsRoom()
         {
             App.Start();
             var album = new UiAlbumAbstract();
@@ -431,6 +442,21 @@ namespace ValleTra.Tests
             Assert.Equal("Night Concert", album.name);
             Play(new VideoPlayData.VideoInfoData(album, VideoPlayData.VideoSourceType.Default, Src()));
             Leave();
+            // Marked VIP in the player stand-in's data, it is refused to a user not signed in.
+            string data = Path.GetTempFileName();
+            File.WriteAllText(data, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "qv_data.txt")).Replace("8.5|NONE_MARK", "8.5|VIP_MARK"));
+            setenv("QV_DATA_FILE", data, 1);
+            try
+            {
+                ViewManager.GetInstance().SwithchToView(ViewType.PlayFilm, PageType.VideoPage, WidgetType.None, new VideoPlayData.VideoInfoData(album, VideoPlayData.VideoSourceType.Default, Src()));
+                AssertRefused();
+            }
+            finally
+            {
+                unsetenv("QV_DATA_FILE");
+                File.Delete(data);
+                Leave();
+            }
             // The phone side's show names its room as the live page reads it.
             App.PostNativeMessage("NativeMessageManager_Enter3DView", "{\"BizId\":\"SelectFilm\",\"BizParam\":\"{\\\"VrPage\\\":1,\\\"AlbumAbstractInfo\\\":{\\\"isLanlarioAb\\\":1,\\\"roomId\\\":7101,\\\"qxFlv\\\":\\\"http://127.0.0.1/live/7101.flv\\\"}}\"}");
             try
