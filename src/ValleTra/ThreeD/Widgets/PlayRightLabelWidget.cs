@@ -24,22 +24,8 @@ namespace ValleTra.ThreeD.Widgets
 
         public override void OnCreate(Navigator nav)
         {
-            // The two pages the slide view alternates, each with its episode buttons and their labels.
-            for (int p = 0; p < 2; p++)
-            {
-                GameObject page = new GameObject("Page" + p);
-                page.transform.SetParent(mWidgetObj.transform, false);
-                for (int i = 0; i < EpisodesPerPage; i++)
-                {
-                    GameObject button = new GameObject("episode" + i);
-                    button.transform.SetParent(page.transform, false);
-                    new GameObject("Text").AddComponent<Text>().transform.SetParent(button.transform, false);
-                }
-                page.AddComponent<ListEpisodePage>();
-            }
-            mViewer = mWidgetObj.AddComponent<ListEpisodeViewer>();
-            mSlideView = mWidgetObj.AddComponent<SlideView>();
-            mSlideView.SupportDir = SlideDirection.Vertical;
+            mViewer = mWidgetObj.GetComponent<ListEpisodeViewer>();
+            mSlideView = mWidgetObj.GetComponent<SlideView>();
             mSlideView.GetCount = () => (mEpisodeCount + EpisodesPerPage - 1) / EpisodesPerPage;
             mSlideView.OnPreScrollCB = (panel, pageIndex) => FillPage((ListEpisodePage)panel, pageIndex);
             mViewer.ButtonUp.SetOnSelected(VRInput.SwipeDirection.DOWN, param => mSlideView.OnButtonClick((VRInput.SwipeDirection)param));
