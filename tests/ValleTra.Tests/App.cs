@@ -60,6 +60,22 @@ namespace ValleTra.Tests
             }
         }
 
+        /// <summary>
+        /// A click by gaze, once the camera rig takes input: the head turns to the target and Fire1
+        /// is pressed.
+        /// </summary>
+        public static void GazeClick(GameObject target)
+        {
+            RunUntil(() => ScriptManager.GetInstance().CameraController != null && ScriptManager.GetInstance().CameraController.CheckInputCancel());
+            Transform camera = ScriptManager.GetInstance().CameraController.CameraView.MainCamera.transform;
+            Gvr.Internal.BaseVRDevice.GetDevice().HeadRotation = Quaternion.LookRotation(target.transform.position - camera.position);
+            Host.RunFrames(2);
+            Input.SetButton("Fire1", true);
+            Host.RunFrame();
+            Input.SetButton("Fire1", false);
+            Host.RunFrame();
+        }
+
         private delegate void PostNativeMessageFn(string key, string value);
 
         /// <summary>

@@ -185,7 +185,7 @@ namespace ValleTra.Tests
             App.RunUntil(() => DialogObj() != null);
             Assert.Null(clicked);
 
-            DialogObj().transform.Find(DialogBox.NegativeButtonName).GetComponent<VRInteractiveItem>().Click();
+            App.GazeClick(DialogObj().transform.Find(DialogBox.NegativeButtonName).gameObject);
             Assert.Equal("cancel", clicked);
             Assert.False(dialogs.IsShowingDialog());
             Assert.Equal(1, host.allClosed);
@@ -292,11 +292,12 @@ namespace ValleTra.Tests
                 Transform widgets = GameObject.Find("ThreeDWidgets").transform;
                 var episodes = widgets.Find(PlayRightLabelConfig.AssetName).GetComponent<ListEpisodeViewer>();
                 App.RunUntil(() => episodes.Pages[0].Buttons[9].gameObject.activeSelf);
-                episodes.ButtonDown.GetComponent<VRInteractiveItem>().Click();
+                App.GazeClick(episodes.ButtonDown.gameObject);
                 ListEpisodePage second = episodes.Pages[1];
+                App.RunUntil(() => second.Buttons[1].GetComponent<BoxCollider>().enabled);
                 Assert.Equal(new[] { true, true, false }, new[] { 0, 1, 2 }.Select(i => second.Buttons[i].gameObject.activeSelf));
                 Assert.Equal("12", second.Buttons[1].transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
-                second.Buttons[1].GetComponent<VRInteractiveItem>().Click();
+                App.GazeClick(second.Buttons[1].gameObject);
                 App.RunUntil(() => started.Count == 1);
                 Assert.Equal(10007ul, started[0].AlbumAbstract.qpId);
                 Assert.Equal(11, started[0].Episode);
@@ -305,7 +306,7 @@ namespace ValleTra.Tests
                 App.RunUntil(() => likes.Find("content1").gameObject.activeSelf);
                 Assert.Equal("Harbor Lights", likes.Find("content1/selectLabel/Text").GetComponent<UnityEngine.UI.Text>().text);
                 Assert.False(likes.Find("content2").gameObject.activeSelf);
-                likes.Find("content1/Poster/play").GetComponent<VRInteractiveItem>().Click();
+                App.GazeClick(likes.Find("content1/Poster/play").gameObject);
                 App.RunUntil(() => started.Count == 2);
                 Assert.Equal(10001ul, started[1].AlbumAbstract.qpId);
                 Assert.Equal(VideoPlayData.VideoSourceType.RelatedVideo, started[1].VideoSourceType);
@@ -363,8 +364,8 @@ namespace ValleTra.Tests
                 App.RunUntil(() => widget("history/poster1/play") != null, 20);
                 App.RunUntil(() =>
                 {
-                    widget("history/poster1").GetComponent<VRInteractiveItem>().Over();
-                    return widget("history/poster1/play").GetComponent<VRInteractiveItem>().Click() && PageCtrlManager.GetInstance().CurrentPage == PageType.VideoPage;
+                    App.GazeClick(widget("history/poster1/play").gameObject);
+                    return PageCtrlManager.GetInstance().CurrentPage == PageType.VideoPage;
                 });
                 App.RunUntil(() => started.Count == 1);
                 Assert.Equal("River Town", started[0].AlbumAbstract.name);
@@ -409,7 +410,7 @@ namespace ValleTra.Tests
                 Transform likes = GameObject.Find("ThreeDWidgets").transform.Find(PlayLikeListConfig.AssetPrefabName);
                 App.RunUntil(() => likes.Find("content1").gameObject.activeSelf);
                 Assert.Equal("Glacier 360", likes.Find("content1/selectLabel/Text").GetComponent<UnityEngine.UI.Text>().text);
-                likes.Find("content1/Poster/play").GetComponent<VRInteractiveItem>().Click();
+                App.GazeClick(likes.Find("content1/Poster/play").gameObject);
                 App.RunUntil(() => VideoPlayWidgetCtrl.CurrentPage != null && VideoPlayWidgetCtrl.CurrentPage.VideoCtrl.Status == VideoController.VideoStatus.Error);
                 Assert.IsType<SubPanoramaPage>(VideoPlayWidgetCtrl.CurrentPage);
                 App.RunUntil(() => DialogObj() != null);
