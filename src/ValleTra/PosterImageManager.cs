@@ -8,7 +8,8 @@ namespace ValleTra
 {
     /// <summary>
     /// Loads poster images over http into textures (ScriptManager.ImageMgr). Loaded textures are
-    /// kept by key, and a request for a key still loading waits for that load.
+    /// kept by key, and a request for a key still loading waits for that load. A failed load
+    /// answers GetImage with a placeholder texture flagged LoadingTexutre.
     /// </summary>
     public class PosterImageManager : MonoBehaviour
     {
@@ -28,6 +29,10 @@ namespace ValleTra
                 if (tex != null)
                 {
                     callback(tex, userData, PosterImageFlag.ImageFromUrl);
+                }
+                else
+                {
+                    callback(ScriptManager.GetInstance().TextureCacheMgr.GetTexture2D(ImageUtils.DefaultSize, ImageUtils.DefaultSize, PosterColorUtils.mPlaceHolderColor, maskType), userData, PosterImageFlag.LoadingTexutre);
                 }
             });
         }
