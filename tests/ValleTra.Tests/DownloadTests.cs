@@ -222,25 +222,27 @@ namespace ValleTra.Tests
                 GameObject panel = ShowDownloadPanel(10001, 1);
                 App.RunUntil(() => DefinitionLabel(panel) != "");
                 Assert.Equal("流畅", DefinitionLabel(panel));
-                var button = panel.GetComponent<DownloadPanelWidgetViewer>().CurrentDefinition.GetComponent<VRInteractiveItem>();
+                var button = panel.GetComponent<DownloadPanelWidgetViewer>().CurrentDefinition;
                 var labels = new List<string> { DefinitionLabel(panel) };
-                for (int i = 0; i < 3; i++) { button.Click(); labels.Add(DefinitionLabel(panel)); }
+                for (int i = 0; i < 3; i++) { MainPageTests.GazeClick(button); labels.Add(DefinitionLabel(panel)); }
                 Assert.Equal(new[] { "流畅", "高清", "720P", "流畅" }, labels);
                 WidgetCtrlManager.GetInstance().HideWidget(WidgetType.DownloadIndex);
 
                 // Album 10005's mask holds LC and GQ only.
                 panel = ShowDownloadPanel(10005, 9);
                 App.RunUntil(() => DefinitionLabel(panel) != "");
-                button = panel.GetComponent<DownloadPanelWidgetViewer>().CurrentDefinition.GetComponent<VRInteractiveItem>();
-                button.Click();
+                button = panel.GetComponent<DownloadPanelWidgetViewer>().CurrentDefinition;
+                MainPageTests.GazeClick(button);
                 Assert.Equal("高清", DefinitionLabel(panel));
-                button.Click();
+                MainPageTests.GazeClick(button);
                 Assert.Equal("流畅", DefinitionLabel(panel));
                 WidgetCtrlManager.GetInstance().HideWidget(WidgetType.DownloadIndex);
 
-                // The weekly show 10004 lists its latest month, March 2018, with two episodes.
+                // The weekly show 10004 lists its latest month, March 2018, with two episodes,
+                // selectable although their poster images fail to load (no image server).
                 panel = ShowDownloadPanel(10004, 6);
-                App.RunUntil(() => panel.GetComponentsInChildren<ZongyiEpisodeItemViewer>().Length == 2);
+                App.RunUntil(() => panel.GetComponentsInChildren<ZongyiEpisodeItemViewer>().Length == 2
+                    && Array.TrueForAll(panel.GetComponentsInChildren<MenuButton>(), b => b.Enabled));
                 foreach (var item in panel.GetComponentsInChildren<ZongyiEpisodeItemViewer>())
                 {
                     Assert.Equal(2018u, item.Year);
@@ -253,7 +255,7 @@ namespace ValleTra.Tests
                 App.RunUntil(() => panel.GetComponentsInChildren<TVSerialEpisodeItemViewer>().Length == 3
                     && Array.TrueForAll(panel.GetComponentsInChildren<MenuButton>(), b => b.Enabled));
                 var episodes = panel.GetComponentsInChildren<TVSerialEpisodeItemViewer>();
-                episodes[1].GetComponent<VRInteractiveItem>().Click();
+                MainPageTests.GazeClick(episodes[1].gameObject);
                 App.RunUntil(() =>
                 {
                     VRServiceManager.GetVideoDownloadService().GetTaskByAlbumId("10002", 1, (t, p) => added = t, null);
@@ -402,7 +404,7 @@ namespace ValleTra.Tests
                 // Album 10003's pay mark makes it VIP; the user is not signed in.
                 GameObject panel = ShowDownloadPanel(10003, 5);
                 App.RunUntil(() => DefinitionLabel(panel) != "" && panel.GetComponentInChildren<TVSerialEpisodeItemViewer>()?.GetComponent<MenuButton>().Enabled == true);
-                panel.GetComponentInChildren<TVSerialEpisodeItemViewer>().GetComponent<VRInteractiveItem>().Click();
+                MainPageTests.GazeClick(panel.GetComponentInChildren<TVSerialEpisodeItemViewer>().gameObject);
                 App.RunUntil(() => ToastManager.GetInstance().CurrentToast?.Text == "该剧集仅限VIP会员下载");
                 VideoDownloadService.VideoDownloadTask[] tasks = null;
                 VRServiceManager.GetVideoDownloadService().GetTasks((all, p) => tasks = all, null);

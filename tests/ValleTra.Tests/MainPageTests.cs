@@ -41,7 +41,7 @@ namespace ValleTra.Tests
         /// <summary>
         /// A click by gaze: the head turns to the target and Fire1 is pressed.
         /// </summary>
-        private static void GazeClick(GameObject target)
+        internal static void GazeClick(GameObject target)
         {
             Transform camera = ScriptManager.GetInstance().CameraController.CameraView.MainCamera.transform;
             Gvr.Internal.BaseVRDevice.GetDevice().HeadRotation = Quaternion.LookRotation(target.transform.position - camera.position);

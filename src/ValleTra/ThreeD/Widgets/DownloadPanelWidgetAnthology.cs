@@ -10,7 +10,8 @@ namespace ValleTra.ThreeD.Widgets
     /// <summary>
     /// The download panel of an album: the quality choice and its episodes (by date when the album
     /// lists years, as variety shows do; otherwise by number, or a movie as one item), each with a
-    /// download button whose state follows the download queue.
+    /// download button whose state follows the download queue. The episodes fill the prefab's
+    /// items episode0, episode1, ... of their list, as many as it holds.
     /// </summary>
     public class DownloadPanelWidgetAnthology : BaseWidgetCtrl
     {
@@ -164,13 +165,11 @@ namespace ValleTra.ThreeD.Widgets
         {
             ClearEpisodes();
             mEpisodeViewerType = viewerType;
-            for (uint i = 0; i < count; i++)
+            for (uint i = 0; i < count && parent.FindChild("episode" + i) != null; i++)
             {
-                GameObject item = new GameObject("episode" + i);
-                item.transform.SetParent(parent, false);
-                item.AddComponent<BoxCollider>();
-                new GameObject("Text").AddComponent<Text>().transform.SetParent(item.transform, false);
-                Component viewer = item.AddComponent(viewerType);
+                GameObject item = parent.FindChild("episode" + i).gameObject;
+                item.SetActive(true);
+                Component viewer = item.GetComponent(viewerType);
                 if (viewer is ZongyiEpisodeItemViewer)
                 {
                     ZongyiEpisodeItemViewer zongyi = (ZongyiEpisodeItemViewer)viewer;
@@ -297,7 +296,7 @@ namespace ValleTra.ThreeD.Widgets
         {
             foreach (GameObject item in mEpisodeItems)
             {
-                Object.Destroy(item);
+                item.SetActive(false);
             }
             mEpisodeItems.Clear();
         }
