@@ -60,6 +60,28 @@ namespace ValleTra.Tests
             }
         }
 
+        /// <summary>
+        /// The head turns to the target, as the host's look does, and the gaze ray is cast from there.
+        /// </summary>
+        public static void Look(GameObject target)
+        {
+            Transform camera = ScriptManager.GetInstance().CameraController.CameraView.MainCamera.transform;
+            Gvr.Internal.BaseVRDevice.GetDevice().HeadRotation = Quaternion.LookRotation(target.transform.position - camera.position);
+            Host.RunFrames(2);
+        }
+
+        /// <summary>
+        /// A click by gaze: the head turns to the target and Fire1 is pressed.
+        /// </summary>
+        public static void GazeClick(GameObject target)
+        {
+            Look(target);
+            Input.SetButton("Fire1", true);
+            Host.RunFrame();
+            Input.SetButton("Fire1", false);
+            Host.RunFrame();
+        }
+
         private delegate void PostNativeMessageFn(string key, string value);
 
         /// <summary>

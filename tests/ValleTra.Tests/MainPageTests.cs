@@ -38,20 +38,6 @@ namespace ValleTra.Tests
             PageCtrlManager.GetInstance().ShowPage(new Navigator(ViewType.SelectFilm, PageType.Recommend, ViewType.SelectFilm, PageType.Recommend, WidgetType.None, null, false), true);
         }
 
-        /// <summary>
-        /// A click by gaze: the head turns to the target and Fire1 is pressed.
-        /// </summary>
-        private static void GazeClick(GameObject target)
-        {
-            Transform camera = ScriptManager.GetInstance().CameraController.CameraView.MainCamera.transform;
-            Gvr.Internal.BaseVRDevice.GetDevice().HeadRotation = Quaternion.LookRotation(target.transform.position - camera.position);
-            Host.RunFrames(2);
-            Input.SetButton("Fire1", true);
-            Host.RunFrame();
-            Input.SetButton("Fire1", false);
-            Host.RunFrame();
-        }
-
         private static bool Click(GameObject button)
         {
             return button.GetComponent<VRInteractiveItem>().Click();
@@ -240,7 +226,7 @@ namespace ValleTra.Tests
                 Assert.Equal("River Town", tiles[0].GetComponent<TextMesh>().text);
                 Assert.True(tiles[3].gameObject.activeSelf);
 
-                GazeClick(tiles[1].transform.Find("listPagePostPlay").gameObject);
+                App.GazeClick(tiles[1].transform.Find("listPagePostPlay").gameObject);
                 Assert.Equal(ViewType.PlayFilm, ViewManager.GetInstance().CurrentView);
                 Assert.Equal(PageType.VideoPage, PageCtrlManager.GetInstance().CurrentPage);
             }
@@ -393,7 +379,7 @@ namespace ValleTra.Tests
                 Assert.True(Click(Widget("primaryRecommend/list/up")));
                 App.RunUntil(() => Titles()[1] == "Night Concert");
 
-                GazeClick(Widget("primaryRecommend/list/poster3"));
+                App.GazeClick(Widget("primaryRecommend/list/poster3"));
                 Assert.Equal(ViewType.PlayFilm, ViewManager.GetInstance().CurrentView);
                 App.RunUntil(() => started.Count > 0);
                 Assert.Equal("River Town", started[0].AlbumAbstract.name);
@@ -456,7 +442,7 @@ namespace ValleTra.Tests
             try
             {
                 // The bar's quit, by gaze: the 3D widgets hide and the phone's own 2D side takes over.
-                GazeClick(Widget("BottomNavBar/bar/quit"));
+                App.GazeClick(Widget("BottomNavBar/bar/quit"));
                 Assert.Equal(SceneType.TwoDScene, scenes.CurrentSceneType);
                 Assert.False(bar.activeInHierarchy);
                 Assert.Contains(bridge, l => l.Contains("finishUnity(False"));
@@ -471,7 +457,7 @@ namespace ValleTra.Tests
 
                 // Gaze input works again: the quit leaves once more, and the back key, with no
                 // scene before, leaves as the quit does.
-                GazeClick(Widget("BottomNavBar/bar/quit"));
+                App.GazeClick(Widget("BottomNavBar/bar/quit"));
                 Assert.Equal(SceneType.TwoDScene, scenes.CurrentSceneType);
                 Enter3D("NativeClosedMessage", "{}");
                 Input.SetKey(KeyCode.Escape, true);
