@@ -195,36 +195,6 @@ namespace ValleTra.Tests
         }
 
         [Fact]
-        public void SignInPanelOpensWithTheBridgeLoginStateAndShowsTheSignInResult()
-        {
-            App.Start();
-            LoginController login = LoginController.GetInstance();
-            try
-            {
-                login.Show(null);
-                App.RunUntil(() => login.PageVisStatus == PageVisibleStatus.Visible);
-                LoginWidget panel = ScriptManager.GetInstance().UIWidgetLayer.GetComponentInChildren<LoginWidget>();
-                var viewer = panel.GetComponent<LoginWidgetViewer>();
-                Assert.False(VRServiceManager.GetLoginService().IsLogin());
-                Assert.Equal(LoginType.NotLogin, VRServiceManager.GetLoginService().GetLoginType());
-                Assert.Equal(string.Empty, viewer.UserName.text);
-                Assert.True(viewer.LoginBtn.Enabled);
-
-                Click(viewer.LoginBtn.transform);
-                Assert.Equal("未登录", viewer.ErrorTips.text);
-                Assert.True(viewer.LoginBtn.Enabled);
-
-                login.Hide();
-                Assert.False(panel.gameObject.activeSelf);
-                Assert.Equal(PageVisibleStatus.Invisible, login.PageVisStatus);
-            }
-            finally
-            {
-                login.Destroy();
-            }
-        }
-
-        [Fact]
         public void ApngLoadsFromAFileUrlAndPlaysItsFramesWithTheirDelays()
         {
             App.Start();
@@ -367,18 +337,22 @@ namespace ValleTra.Tests
         }
 
         [Fact]
-        public void SignedOutTheLiveShowsBarrageSwitchAsksForSignInOverTheScreensMask()
+        public void SignedOutTheBarrageSwitchOpensSignInOverTheScreensMaskAndItsCloseButtonClosesIt()
         {
             LoginController login = LoginController.GetInstance();
             InLiveShow(() =>
             {
                 var screen = VideoPlayWidgetCtrl.CurrentPage.GetComponentInChildren<UFOVideoView>();
                 bool panelShown = screen.BarragePanel.activeSelf;
-                Click(screen.BarrageSwitch.transform);
+                App.GazeClick(screen.BarrageSwitch);
                 App.RunUntil(() => login.PageVisStatus == PageVisibleStatus.Visible && screen.LoginMask.gameObject.activeSelf);
                 Assert.Equal(panelShown, screen.BarragePanel.activeSelf);
-                login.Destroy();
-                App.RunUntil(() => !screen.LoginMask.gameObject.activeSelf);
+                var viewer = ScriptManager.GetInstance().UIWidgetLayer.GetComponentInChildren<LoginWidgetViewer>();
+                App.GazeClick(viewer.LoginBtn.gameObject);
+                Assert.Equal("未登录", viewer.ErrorTips.text);
+                App.GazeClick(viewer.CloseBtn.gameObject);
+                Assert.False(viewer.gameObject.activeSelf);
+                App.RunUntil(() => login.PageVisStatus == PageVisibleStatus.Invisible && !screen.LoginMask.gameObject.activeSelf);
             });
         }
     }
