@@ -98,7 +98,7 @@ namespace UnityEngine
         static Vector3 Vec(JsonElement e) => new Vector3(e[0].GetSingle(), e[1].GetSingle(), e[2].GetSingle());
 
         // A serialized field of the node's first component that has it: a path (or array of paths) from the node for object references,
-        // an object for the fields of a nested serializable value, else a plain value.
+        // a name for an art asset (a blank one of that name), an object for the fields of a nested serializable value, else a plain value.
         static void SetField(GameObject go, string name, JsonElement value)
         {
             foreach (Component c in go.mComponents)
@@ -137,6 +137,7 @@ namespace UnityEngine
                 GameObject go = root.transform.FindExisting(v.GetString())?.mGameObject ?? throw new ArgumentException("Prefab path " + v.GetString() + " not found in " + root.name);
                 return type == typeof(GameObject) ? go : go.GetComponent(type);
             }
+            if (typeof(Object).IsAssignableFrom(type)) return Resources.Placeholder(v.GetString(), type);
             if (type.IsEnum) return Enum.Parse(type, v.GetString());
             return JsonSerializer.Deserialize(v.GetRawText(), type);
         }

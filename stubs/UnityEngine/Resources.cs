@@ -49,6 +49,7 @@ namespace UnityEngine
             if (type.IsAssignableFrom(typeof(GameObject))) return GameObject.Placeholder(name);
             if (typeof(Component).IsAssignableFrom(type)) return GameObject.Placeholder(name).GetComponent(type);
             if (type.IsAssignableFrom(typeof(Texture2D))) return new Texture2D(4, 4) { name = name };
+            if (type == typeof(Sprite)) return Sprite.Create(new Texture2D(4, 4) { name = name }, new Rect(0f, 0f, 4f, 4f), Vector2.zero);
             return null;
         }
 

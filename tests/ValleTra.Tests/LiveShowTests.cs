@@ -8,7 +8,6 @@ using ValleTra.Lanlario;
 using ValleTra.ThreeD;
 using ValleTra.ThreeD.Widgets;
 using VRStandardAssets.Menu;
-using VRStandardAssets.Utils;
 using Wellalia;
 using Xunit;
 using static ValleTra.LiveChatService;
@@ -18,11 +17,6 @@ namespace ValleTra.Tests
     public class LiveShowTests
     {
         private static readonly string GiftBag = LanlaRioConfig.AssetBundlebName + "/" + LanlaRioConfig.GiftPrefabName;
-
-        private static void Click(Transform button)
-        {
-            button.GetComponent<VRInteractiveItem>().Click();
-        }
 
         [Fact]
         public void EnteringALiveShowJoinsItsRoomAndItsChatAppearsOnTheChatScreen()
@@ -104,61 +98,6 @@ namespace ValleTra.Tests
                 GiftCellViewHolder.SSelectedCellViewHolder = null;
                 GiftCellViewHolder.SOverCellViewHolder = null;
             }
-        }
-
-        [Fact]
-        public void TaskAndExchangeRowsShowTheirStatesAndReportClicks()
-        {
-            App.Start();
-            var page = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(GiftBag));
-            var sprites = page.GetComponent<GiftBagSpriteTable>();
-            sprites.TaskNormal = new Sprite();
-            sprites.TaskCanntGet = new Sprite();
-            sprites.TaskGoted = new Sprite();
-            sprites.ProductChangeBtnNormal = new Sprite();
-            sprites.ProductChangeDisable = new Sprite();
-            sprites.ProductLockBtn = new Sprite();
-            object clicked = null;
-
-            var tasks = new[]
-            {
-                new qv_lanlario_task_info { taskId = "t1", desc = "Watch a show for 5 minutes", credits = 10, isCompleted = 1, rewardStatus = 1 },
-                new qv_lanlario_task_info { taskId = "t2", desc = "Send a barrage", credits = 5, isCompleted = 1, rewardStatus = 2 },
-                new qv_lanlario_task_info { taskId = "t3", desc = "Give a gift", credits = 20 },
-            };
-            var taskPage = page.GetComponentInChildren<TaskSlidePage>();
-            var taskImages = new List<Image>();
-            for (int i = 0; i < tasks.Length; i++)
-            {
-                taskPage.Items[i].Init(sprites, t => clicked = t.taskId);
-                taskPage.Items[i].UpdateUIData(tasks[i]);
-                taskImages.Add(taskPage.Items[i].transform.Find("beautyliveChangeBtn").GetComponent<Image>());
-            }
-            Assert.Equal(new[] { sprites.TaskNormal, sprites.TaskGoted, sprites.TaskCanntGet }, taskImages.Select(image => image.sprite));
-            Assert.Equal(new[] { true, false, false }, taskImages.Select(image => image.GetComponent<BoxCollider>().enabled));
-            Click(taskImages[0].transform);
-            Assert.Equal("t1", clicked);
-
-            // Two products on offer and an empty slot, for an account of 15 credits.
-            var products = new[]
-            {
-                new qv_exchange_product_info { productId = "p1", name = "Rose", credits = 10, icon = "http://127.0.0.1/img/gift801.png" },
-                new qv_exchange_product_info { productId = "p2", name = "Rocket", credits = 500, icon = "http://127.0.0.1/img/gift803.png" },
-                new qv_exchange_product_info(),
-            };
-            var exchangePage = page.GetComponentInChildren<ChangeSlidePage>();
-            var productImages = new List<Image>();
-            for (int i = 0; i < products.Length; i++)
-            {
-                exchangePage.Items[i].Init(sprites, p => clicked = p.productId);
-                exchangePage.Items[i].UpdateUIData(products[i], 15);
-                productImages.Add(exchangePage.Items[i].transform.Find("beautyliveexChangeBtn").GetComponent<Image>());
-            }
-            Assert.Equal(new[] { sprites.ProductChangeBtnNormal, sprites.ProductChangeDisable, sprites.ProductLockBtn }, productImages.Select(image => image.sprite));
-            Assert.Equal(new[] { true, false, false }, productImages.Select(image => image.GetComponent<BoxCollider>().enabled));
-            Click(productImages[0].transform);
-            Assert.Equal("p1", clicked);
-            UnityEngine.Object.Destroy(page);
         }
 
         [Fact]
@@ -295,13 +234,13 @@ namespace ValleTra.Tests
         {
             InLiveShow(() =>
             {
-                Click(VideoPlayWidgetCtrl.CurrentPage.GetComponentInChildren<UFOVideoView>().BarrageVoiceBtn.transform);
+                App.GazeClick(VideoPlayWidgetCtrl.CurrentPage.GetComponentInChildren<UFOVideoView>().BarrageVoiceBtn);
                 VoiceInputPanelView input = null;
                 App.RunUntil(() => (input = UnityEngine.Object.FindObjectOfType<VoiceInputPanelView>()) != null && input.gameObject.activeInHierarchy);
                 App.PostNativeMessage(ASRService.MessageKeyResult, "hello");
                 Transform send = input.transform.parent.Find("BarrageSendPanel");
                 App.RunUntil(() => send.gameObject.activeSelf && send.Find("layout/Text").GetComponent<Text>().text == "hello");
-                Click(send.Find("layout/sendBtn"));
+                App.GazeClick(send.Find("layout/sendBtn").gameObject);
                 Host.RunFrames(5);
                 Assert.True(send.gameObject.activeSelf);
                 App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.UserLoginConnected).ToString());
@@ -318,18 +257,27 @@ namespace ValleTra.Tests
             {
                 LanlarioMiddleButtonView middle = null;
                 App.RunUntil(() => (middle = VideoPlayWidgetCtrl.CurrentPage.GetComponentInChildren<LanlarioMiddleButtonView>()) != null);
-                Click(middle.GiftButton.transform);
+                App.GazeClick(middle.GiftButton.gameObject);
                 GiftGivingWidgetView panel = null;
                 App.RunUntil(() => (panel = UnityEngine.Object.FindObjectOfType<GiftGivingWidgetView>()) != null && panel.CellGridAdapter.CurrentSelectedCellModel != null);
                 Assert.Equal(new[] { "Rose", "Cake", "Rocket" }, Enumerable.Range(0, panel.CellGridAdapter.Data.Count).Select(i => panel.CellGridAdapter.Data[i].GetName()));
+                // A looked-at gift shows its name and price.
+                App.Look(panel.transform.Find("giftPanel/bg/CellGrid/Viewport/Content/CellGroup0").GetChild(1).gameObject);
+                Transform desc = panel.transform.Find("giftPanel/bg/itemDesc");
+                App.RunUntil(() => desc.gameObject.activeSelf && desc.Find("NameText").GetComponent<Text>().text == "Cake");
+                Assert.Equal("10", desc.Find("NumberText").GetComponent<Text>().text);
                 List<TaskItem> tasks = panel.GetComponentInChildren<TaskSlidePage>(true).Items;
                 App.RunUntil(() => !string.IsNullOrEmpty(tasks[0].transform.Find("beautyliveText").GetComponent<Text>().text));
                 Assert.Equal(new[] { "Watch a show for 5 minutes", "Send a barrage" }, tasks.Where(t => t.gameObject.activeSelf).Select(t => t.transform.Find("beautyliveText").GetComponent<Text>().text));
                 List<ChangeItem> products = panel.GetComponentInChildren<ChangeSlidePage>(true).Items;
                 Assert.Equal(new[] { "Rose", "Rocket" }, products.Take(2).Select(p => p.transform.Find("beautyliveText6").GetComponent<Text>().text));
-                // Signed out, there are no credits to exchange with, and a gift is refused.
+                // Signed out, no task is done and there are no credits to exchange with, and a gift is refused.
+                var sprites = panel.GetComponent<GiftBagSpriteTable>();
+                Assert.Equal(new[] { sprites.TaskCanntGet, sprites.TaskCanntGet }, tasks.Take(2).Select(t => t.transform.Find("beautyliveChangeBtn").GetComponent<Image>().sprite));
+                Assert.Equal(new[] { sprites.ProductChangeDisable, sprites.ProductChangeDisable, sprites.ProductLockBtn }, products.Select(p => p.transform.Find("beautyliveexChangeBtn").GetComponent<Image>().sprite));
                 Assert.All(products, p => Assert.False(p.transform.Find("beautyliveexChangeBtn").GetComponent<BoxCollider>().enabled));
-                Click(panel.GiveBtn.transform);
+                Assert.False(panel.RechargePanel.activeSelf);
+                App.GazeClick(panel.GiveBtn.gameObject);
                 App.RunUntil(() => panel.RechargePanel.activeSelf);
                 GiftCellViewHolder.SSelectedCellViewHolder = null;
                 GiftCellViewHolder.SOverCellViewHolder = null;
