@@ -89,8 +89,11 @@ static class Program
                 }
                 else
                 {
-                    LookAt(GameObject.Find(words[1]) ?? throw new ArgumentException("no object at " + words[1]));
+                    LookAt(At(words[1]));
                 }
+                break;
+            case "text":
+                Console.WriteLine("text " + At(words[1]).GetComponent<UnityEngine.UI.Text>()?.text);
                 break;
             case "pause":
             case "resume":
@@ -110,6 +113,8 @@ static class Program
         }
         return true;
     }
+
+    static GameObject At(string path) => GameObject.Find(path) ?? throw new ArgumentException("no object at " + path);
 
     static float Number(string word) => float.Parse(word, System.Globalization.CultureInfo.InvariantCulture);
 
