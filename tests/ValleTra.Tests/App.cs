@@ -61,15 +61,23 @@ namespace ValleTra.Tests
         }
 
         /// <summary>
-        /// A click by gaze, once the camera rig takes input: the head turns to the target and Fire1
-        /// is pressed.
+        /// The head turns to the target, as the host's look does, once the camera rig takes input,
+        /// and the gaze ray is cast from there.
         /// </summary>
-        public static void GazeClick(GameObject target)
+        public static void Look(GameObject target)
         {
             RunUntil(() => ScriptManager.GetInstance().CameraController != null && ScriptManager.GetInstance().CameraController.CheckInputCancel());
             Transform camera = ScriptManager.GetInstance().CameraController.CameraView.MainCamera.transform;
             Gvr.Internal.BaseVRDevice.GetDevice().HeadRotation = Quaternion.LookRotation(target.transform.position - camera.position);
             Host.RunFrames(2);
+        }
+
+        /// <summary>
+        /// A click by gaze: the head turns to the target and Fire1 is pressed.
+        /// </summary>
+        public static void GazeClick(GameObject target)
+        {
+            Look(target);
             Input.SetButton("Fire1", true);
             Host.RunFrame();
             Input.SetButton("Fire1", false);
