@@ -174,8 +174,8 @@ public abstract class StatisticWorker
     }
 
     /// <summary>
-    /// Sends the records in order and stops at the first failure; the unsent ones go back to the
-    /// front of the cache and the file is rewritten.
+    /// Sends the records in order and stops at the first failure; each record leaves the cache once
+    /// the server has taken it, and the file is rewritten.
     /// </summary>
     private void SendStatisticTask(object param)
     {
@@ -183,7 +183,6 @@ public abstract class StatisticWorker
         lock (mLock)
         {
             sending = new List<StatisticEntity>(mCache);
-            mCache.Clear();
         }
         int sent = 0;
         try
@@ -195,15 +194,15 @@ public abstract class StatisticWorker
                 {
                     response.EnsureSuccessStatusCode();
                 }
+                lock (mLock)
+                {
+                    mCache.Remove(sending[sent]);
+                }
             }
         }
         catch (Exception e)
         {
             DordatorLog.LogWarning("StatisticWorker." + mType + " send failed: " + e.Message);
-        }
-        lock (mLock)
-        {
-            mCache.InsertRange(0, sending.GetRange(sent, sending.Count - sent));
         }
         DordatorLog.Log("StatisticWorker." + mType + " sent " + sent + "/" + sending.Count);
         SaveStatisticTask(null);

@@ -19,7 +19,8 @@ namespace ValleTra.Tests
     {
         /// <summary>
         /// The statistics address, pointed at a listener on 127.0.0.1 for the test's span; it answers
-        /// 500 while Fail is set and keeps each request's worker type and query pairs.
+        /// 500 while Fail is set, holds a request of the type Hold names (setting Held) until Hold is
+        /// cleared, and keeps each request's worker type and query pairs.
         /// </summary>
         private sealed class StatisticListener : IDisposable
         {
@@ -27,7 +28,8 @@ namespace ValleTra.Tests
             private readonly string mOldUrl = Environment.GetEnvironmentVariable(StatisticWorker.StatisticUrlEnvKey);
             public readonly ConcurrentQueue<(string type, List<KeyValuePair<string, string>> fields)> Sent = new ConcurrentQueue<(string, List<KeyValuePair<string, string>>)>();
             public readonly ConcurrentQueue<string> Refused = new ConcurrentQueue<string>();
-            public volatile bool Fail;
+            public volatile bool Fail, Held;
+            public volatile string Hold;
 
             public StatisticListener()
             {
@@ -44,6 +46,11 @@ namespace ValleTra.Tests
                     {
                         HttpListenerContext context = mListener.GetContext();
                         string type = context.Request.Url.AbsolutePath.Substring("/statistic/".Length);
+                        if (type == Hold)
+                        {
+                            Held = true;
+                            SpinWait.SpinUntil(() => Hold == null);
+                        }
                         if (Fail)
                         {
                             Refused.Enqueue(type);
@@ -287,11 +294,17 @@ namespace ValleTra.Tests
                 listener.Fail = true;
                 PauseUntil(() => listener.Refused.Contains("err") && SavedContains("err", Uri.EscapeDataString(Title)));
 
-                // The next start's worker reads the saved cache and sends it.
+                // The next start's worker reads the saved cache and sends it; a quit's save while the
+                // server has not yet answered keeps the records.
                 listener.Fail = false;
+                listener.Hold = "err";
                 var nextStart = new ErrStatisticWorker();
                 nextStart.LoadStatistic();
                 nextStart.CheckSendStatistic();
+                App.RunUntil(() => listener.Held);
+                nextStart.SaveStatisticTask(null);
+                Assert.True(SavedContains("err", Uri.EscapeDataString(Title)));
+                listener.Hold = null;
                 App.RunUntil(() => listener.Find("err", "excptnnm", Title) != null);
                 var error = listener.Find("err", "excptnnm", Title);
                 Assert.Equal("at a\r\nat b", Value(error, "errers"));
