@@ -4,8 +4,8 @@ namespace ValleTra
     using ValleTra.ThreeD;
 
     /// <summary>
-    /// Hosts the DebugPanel asset. Its handlers pass fixed codes to BackDoorUtil. This file does
-    /// not connect them to the panel buttons.
+    /// Hosts the DebugPanel asset. Its handlers pass fixed codes to BackDoorUtil; OnCreate connects
+    /// them to the panel's buttons.
     /// </summary>
     public class DebugPanelWidget : BaseWidgetCtrl
     {
