@@ -48,6 +48,8 @@ static class Program
                 }
             }
         }
+        // As the phone's engine does, the process ends with the quit, whatever threads remain.
+        Environment.Exit(0);
     }
 
     // Returns false on "quit".
