@@ -294,8 +294,9 @@ namespace ValleTra.Tests
                 listener.Fail = true;
                 PauseUntil(() => listener.Refused.Contains("err") && SavedContains("err", Uri.EscapeDataString(Title)));
 
-                // The next start's worker reads the saved cache and sends it; a quit's save while the
-                // server has not yet answered keeps the records.
+                // The next start's worker reads the saved cache once this run's saves have settled, and
+                // sends it; a quit's save while the server has not yet answered keeps the records.
+                App.RunUntil(() => DateTime.UtcNow - File.GetLastWriteTimeUtc(SavedFile("err")) > TimeSpan.FromMilliseconds(200));
                 listener.Fail = false;
                 listener.Hold = "err";
                 var nextStart = new ErrStatisticWorker();
