@@ -94,7 +94,7 @@ namespace ValleTra.Tests
                 host.StandardInput.Close();
                 var output = host.StandardOutput.ReadToEndAsync();
                 var log = host.StandardError.ReadToEndAsync();
-                // The process ends only once the native message thread, a foreground thread, has ended.
+                // After the quit sequence the host ends the process, whatever threads remain.
                 Assert.True(host.WaitForExit(30000), "the host did not end");
                 Assert.Contains("VRServiceManager: services initialized", log.Result);
                 Assert.Contains("StatisticService.OnApplicationQuit", log.Result);
