@@ -531,7 +531,7 @@ int qvGetLatestEpisodeRecord(uint64_t qpId, qv_record* o)
 }
 
 /* episode|<album qpId>|<order, from 1>|<episode qpId>|<vid>|<name>|<pic>|<len s>|<videoType>|<YYYYMMDD>|<bsRate mask>
-   Episode i (from 0) of an album is its i-th record; record and guess-like episodes are the same. */
+   Episode i (from 0) of an album is the one of order i + 1; record and guess-like episodes are the same. */
 static int fillEpisode(Rec* r, qv_episode_info* o)
 {
     memset(o, 0, sizeof *o);
@@ -552,7 +552,9 @@ static int fillEpisode(Rec* r, qv_episode_info* o)
 static int episodeOf(uint64_t qpId, uint32_t index, qv_episode_info* o)
 {
     lock();
-    Rec* r = find("episode", idKey(qpId), index);
+    Rec* r;
+    for (uint32_t i = 0; (r = find("episode", idKey(qpId), i)) && num(r, 2) != index + 1; i++)
+        ;
     return unlockWith(o ? fillEpisode(r, o) : r ? QV_OK : QV_FAILED);
 }
 

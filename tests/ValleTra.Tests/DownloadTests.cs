@@ -243,11 +243,25 @@ namespace ValleTra.Tests
                 panel = ShowDownloadPanel(10004, 6);
                 App.RunUntil(() => panel.GetComponentsInChildren<ZongyiEpisodeItemViewer>().Length == 2
                     && Array.TrueForAll(panel.GetComponentsInChildren<MenuButton>(), b => b.Enabled));
-                foreach (var item in panel.GetComponentsInChildren<ZongyiEpisodeItemViewer>())
+                var shows = panel.GetComponentsInChildren<ZongyiEpisodeItemViewer>();
+                foreach (var item in shows)
                 {
                     Assert.Equal(2018u, item.Year);
                     Assert.Equal(3u, item.Month);
                 }
+                // The first is the show's third episode (index 2); once queued, the panel asks
+                // each item's place in its month again, without an error.
+                App.GazeClick(shows[0].gameObject);
+                App.RunUntil(() =>
+                {
+                    VRServiceManager.GetVideoDownloadService().GetTaskByAlbumId("10004", 2, (t, p) => added = t, null);
+                    Host.RunFrame();
+                    return added != null;
+                });
+                Assert.Equal("Weekend Show 2018-03-10", added.GetTaskInfo().title);
+                Assert.False(Host.RunUntil(() => ToastManager.GetInstance().CurrentToast?.Text == "Oops, 网络异常请重试", 2f));
+                Remove(added);
+                added = null;
                 WidgetCtrlManager.GetInstance().HideWidget(WidgetType.DownloadIndex);
 
                 // Series 10002: three episodes; a clicked one is queued and its button disabled.

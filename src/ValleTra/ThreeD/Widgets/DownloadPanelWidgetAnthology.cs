@@ -176,7 +176,6 @@ namespace ValleTra.ThreeD.Widgets
                     zongyi.AlbumQPID = mData.AlbumInfo.qpId;
                     zongyi.Year = year;
                     zongyi.Month = month;
-                    zongyi.Index = i;
                 }
                 else if (viewer is CartonEpisodeItemViewer)
                 {
@@ -197,7 +196,10 @@ namespace ValleTra.ThreeD.Widgets
         {
             if (mEpisodeViewerType == typeof(ZongyiEpisodeItemViewer))
             {
-                Request(DownloadRequestType.RetrieveZongyiEpisodeInfo, item.GetComponent<ZongyiEpisodeItemViewer>(), mData);
+                // The model asks the month for Index and turns it into order - 1 on reply.
+                ZongyiEpisodeItemViewer zongyi = item.GetComponent<ZongyiEpisodeItemViewer>();
+                zongyi.Index = (uint)mEpisodeItems.IndexOf(item);
+                Request(DownloadRequestType.RetrieveZongyiEpisodeInfo, zongyi, mData);
             }
             else if (mEpisodeViewerType == typeof(CartonEpisodeItemViewer))
             {
