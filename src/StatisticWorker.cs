@@ -164,7 +164,9 @@ public abstract class StatisticWorker
                     }
                 }
                 Directory.CreateDirectory(Path.GetDirectoryName(mFilePath));
-                File.WriteAllText(mFilePath, sb.ToString());
+                // Written aside and moved in, so a process that ends mid-write leaves the last whole file.
+                File.WriteAllText(mFilePath + ".tmp", sb.ToString());
+                File.Move(mFilePath + ".tmp", mFilePath, true);
             }
         }
         catch (Exception e)
@@ -174,8 +176,8 @@ public abstract class StatisticWorker
     }
 
     /// <summary>
-    /// Sends the records in order and stops at the first failure; each record leaves the cache once
-    /// the server has taken it, and the file is rewritten.
+    /// Sends the records in order and stops at the first failure; each record leaves the cache and the
+    /// file once the server has taken it, before the next is sent.
     /// </summary>
     private void SendStatisticTask(object param)
     {
@@ -198,6 +200,7 @@ public abstract class StatisticWorker
                 {
                     mCache.Remove(sending[sent]);
                 }
+                SaveStatisticTask(null);
             }
         }
         catch (Exception e)

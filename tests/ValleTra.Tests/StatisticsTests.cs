@@ -19,8 +19,8 @@ namespace ValleTra.Tests
     {
         /// <summary>
         /// The statistics address, pointed at a listener on 127.0.0.1 for the test's span; it answers
-        /// 500 while Fail is set, holds a request of the type Hold names (setting Held) until Hold is
-        /// cleared, and keeps each request's worker type and query pairs.
+        /// 500 while Fail is set, holds a request whose query holds the text Hold names (setting Held)
+        /// until Hold is cleared, and keeps each request's worker type and query pairs.
         /// </summary>
         private sealed class StatisticListener : IDisposable
         {
@@ -46,7 +46,7 @@ namespace ValleTra.Tests
                     {
                         HttpListenerContext context = mListener.GetContext();
                         string type = context.Request.Url.AbsolutePath.Substring("/statistic/".Length);
-                        if (type == Hold)
+                        if (Hold != null && context.Request.Url.Query.Contains(Hold))
                         {
                             Held = true;
                             SpinWait.SpinUntil(() => Hold == null);
@@ -289,24 +289,27 @@ namespace ValleTra.Tests
             App.Start();
             using (var listener = new StatisticListener())
             {
-                const string Title = "saved & loaded = same\nsecond line %41";
+                const string Title = "saved & loaded = same\nsecond line %41", Next = "next_saved_record";
                 UnityEngine.Util.SendPingbackWithLog(Title, "at a\r\nat b");
+                UnityEngine.Util.SendPingbackWithLog(Next, "at c");
                 listener.Fail = true;
-                PauseUntil(() => listener.Refused.Contains("err") && SavedContains("err", Uri.EscapeDataString(Title)));
+                PauseUntil(() => listener.Refused.Contains("err") && SavedContains("err", Uri.EscapeDataString(Title)) && SavedContains("err", Next));
 
                 // The next start's worker reads the saved cache once this run's saves have settled, and
                 // sends it; a quit's save while the server has not yet answered keeps the records.
                 App.RunUntil(() => DateTime.UtcNow - File.GetLastWriteTimeUtc(SavedFile("err")) > TimeSpan.FromMilliseconds(200));
                 listener.Fail = false;
-                listener.Hold = "err";
+                listener.Hold = Next;
                 var nextStart = new ErrStatisticWorker();
                 nextStart.LoadStatistic();
                 nextStart.CheckSendStatistic();
                 App.RunUntil(() => listener.Held);
+                // A record the server took left the file before the next was sent.
+                Assert.False(SavedContains("err", Uri.EscapeDataString(Title)));
                 nextStart.SaveStatisticTask(null);
-                Assert.True(SavedContains("err", Uri.EscapeDataString(Title)));
+                Assert.True(SavedContains("err", Next));
                 listener.Hold = null;
-                App.RunUntil(() => listener.Find("err", "excptnnm", Title) != null);
+                App.RunUntil(() => listener.Find("err", "excptnnm", Next) != null);
                 var error = listener.Find("err", "excptnnm", Title);
                 Assert.Equal("at a\r\nat b", Value(error, "errers"));
                 Assert.Equal(new[] { "v", "de", "stime", "nu", "net_work", "rn", "ec", "excptnnm", "errers" }, error.Select(f => f.Key));
