@@ -87,6 +87,10 @@ namespace ValleTra.Tests
                 RedirectStandardOutput = true,
                 RedirectStandardError = true,
             };
+            // A fresh data folder, and a statistics address where nothing listens.
+            start.Environment["VALLETRA_DATA_DIR"] = Path.Combine(Path.GetTempPath(), "valletra-host-" + Guid.NewGuid().ToString("N"));
+            App.Listen("/statistic", out string url).Close();
+            start.Environment[StatisticWorker.StatisticUrlEnvKey] = url;
             using (var host = Process.Start(start))
             {
                 host.StandardInput.WriteLine("wait 1");
