@@ -216,6 +216,8 @@ namespace ValleTra.Tests
             App.Start();
             App.RunUntil(() => PageCtrlManager.GetInstance().CurrentPageBaseCtrl != null && ScriptManager.GetInstance().OpeningController != null);
             VideoDownloadService.VideoDownloadTask added = null;
+            // Queued episodes are served, so none fails and turns clickable again before the panel reads it.
+            using (new FileServer())
             try
             {
                 // Movie 10001: LC, GQ, 720 and a VIP-only 1080; the user is not VIP.

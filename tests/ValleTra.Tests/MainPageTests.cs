@@ -366,18 +366,20 @@ namespace ValleTra.Tests
             VRServiceManager.GetMessageService().RegisterMessageReceiver(MessageServiceKeys.OnVideoStarted, onStarted);
             try
             {
-                // The card holds nine albums: two pages of four (the model keeps whole pages).
+                // The card holds nine albums: two pages of four (the model keeps whole pages). Each page
+                // is let fill in whole before the next turn.
+                string[] first = { "Aurora Sky", "Night Concert", "Match Tonight", "River Town" }, second = { "Harbor Lights", "Glacier 360", "Weekend Show", "Long River" };
                 Assert.True(Click(Widget("primaryRecommend/list/down")));
-                App.RunUntil(() => Titles().SequenceEqual(new[] { "Harbor Lights", "Glacier 360", "Weekend Show", "Long River" }));
+                App.RunUntil(() => Titles().SequenceEqual(second));
                 VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnGlobalSwipe, VRInput.SwipeDirection.UP);
                 Host.RunFrames(5);
                 Assert.Equal("Long River", Titles()[3]);
                 VRServiceManager.GetMessageService().SendMessage(MessageServiceKeys.OnGlobalSwipe, VRInput.SwipeDirection.DOWN);
-                App.RunUntil(() => Titles()[0] == "Aurora Sky");
+                App.RunUntil(() => Titles().SequenceEqual(first));
                 Assert.True(Click(Widget("primaryRecommend/list/down")));
-                App.RunUntil(() => Titles()[1] == "Glacier 360");
+                App.RunUntil(() => Titles().SequenceEqual(second));
                 Assert.True(Click(Widget("primaryRecommend/list/up")));
-                App.RunUntil(() => Titles()[1] == "Night Concert");
+                App.RunUntil(() => Titles().SequenceEqual(first));
 
                 App.GazeClick(Widget("primaryRecommend/list/poster3"));
                 Assert.Equal(ViewType.PlayFilm, ViewManager.GetInstance().CurrentView);
