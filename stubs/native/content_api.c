@@ -552,8 +552,9 @@ static int fillEpisode(Rec* r, qv_episode_info* o)
 static int episodeOf(uint64_t qpId, uint32_t index, qv_episode_info* o)
 {
     lock();
+    const char* key = idKey(qpId);
     Rec* r;
-    for (uint32_t i = 0; (r = find("episode", idKey(qpId), i)) && num(r, 2) != index + 1; i++)
+    for (uint32_t i = 0; (r = find("episode", key, i)) && num(r, 2) != index + 1; i++)
         ;
     return unlockWith(o ? fillEpisode(r, o) : r ? QV_OK : QV_FAILED);
 }
