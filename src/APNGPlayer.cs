@@ -149,7 +149,7 @@ public class APNGPlayer : MonoBehaviour
                 RenderFrame(curFrame, prevFrame, Material);
 
                 // Delay in seconds, e.g. DelayNum 1 and DelayDen 10 give 0.1 s.
-                float delay = (float)curFrame.fcTLChunk.DelayNum / (float)curFrame.fcTLChunk.DelayDen;
+                float delay = (float)curFrame.fcTLChunk.DelayNum / (curFrame.fcTLChunk.DelayDen == 0 ? 100f : (float)curFrame.fcTLChunk.DelayDen);
                 yield return new WaitForSeconds(delay);
 
                 //Pause
