@@ -346,8 +346,7 @@ internal class ActionShowStatisticEntity : StatisticEntity
     }
 
     /// <summary>
-    /// True only for these listed page-to-parent pairs; a null parentRpage reaches StartsWith and
-    /// throws unless an earlier pair matched.
+    /// True only for these listed page-to-parent pairs; a null parentRpage matches none of them.
     /// </summary>
     public static bool isSwitchScene(string rpage, string parentRpage)
     {
@@ -357,7 +356,7 @@ internal class ActionShowStatisticEntity : StatisticEntity
             || (RPAGE.VR_VIDEOPLAY.Equals(rpage) && RPAGE.VR_HISTORY.Equals(parentRpage))          //视频播放页->历史页
             || (RPAGE.VR_VIDEOPLAY.Equals(rpage) && RPAGE.VR_LOCALPLAY_PG.Equals(parentRpage))     //视频播放页->本地缓存页
             || (RPAGE.VR_VIDEOPLAY.Equals(rpage) && RPAGE.VR_LOCALPLAY_TYPE_PG.Equals(parentRpage))//视频播放页->本地缓存详情页
-            || (RPAGE.VR_VIDEOPLAY.Equals(rpage) && parentRpage.StartsWith("vr_list"))             //视频播放页->列表页
+            || (RPAGE.VR_VIDEOPLAY.Equals(rpage) && parentRpage != null && parentRpage.StartsWith("vr_list"))             //视频播放页->列表页
             || (RPAGE.VR_HMPG.Equals(rpage) && RPAGE.VR_VIDEOPLAY.Equals(parentRpage)))            //首页->视频播放页
         {
             return true;
