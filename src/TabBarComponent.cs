@@ -52,11 +52,12 @@ public class TabBarComponent : MonoBehaviour
         }
 
         mCurrentIndex = 0;
-        // Hierarchy order sets the tab index: the i-th Image found is the tab whose index is
+        // Hierarchy order sets the tab index: the Image on the i-th child is the tab whose index is
         // reported on gaze.
-        mChildImage = transform.GetComponentsInChildren<Image>();
+        mChildImage = new Image[TabCount];
         for (int i = 0; i < TabCount; i++)
         {
+            mChildImage[i] = transform.GetChild(i).GetComponent<Image>();
             mChildImage[i].gameObject.GetComponent<MenuButton>().SetOnOver(i, OnTabOver);
         }
     }
