@@ -518,7 +518,7 @@ namespace UnityEngine
                 File.Delete(filename);
             }
             FileStream fs = new FileStream(filename, FileMode.CreateNew, FileAccess.Write);
-            byte[] bytes = Encoding.ASCII.GetBytes(alljson);
+            byte[] bytes = Encoding.UTF8.GetBytes(alljson);
             fs.Write(bytes, 0, bytes.Length);
             fs.Flush();
             fs.Close();
@@ -592,7 +592,7 @@ namespace UnityEngine
             }
             FileStream fs = new FileStream(filename, FileMode.CreateNew, FileAccess.Write);
 
-            byte[] bytes = Encoding.ASCII.GetBytes(rt);
+            byte[] bytes = Encoding.UTF8.GetBytes(rt);
             fs.Write(bytes, 0, bytes.Length);
             fs.Flush();
             fs.Close();
