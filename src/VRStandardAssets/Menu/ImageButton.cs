@@ -62,6 +62,8 @@ namespace VRStandardAssets.Menu
         public void SetEnable(bool enable)
         {
             // This calls the handlers directly, so the component's enabled flag stays as it was.
+            if (enable && Enabled)
+                return;
             if (enable) {
                 OnEnable();
             }
@@ -122,6 +124,10 @@ namespace VRStandardAssets.Menu
 
         protected override void OnDisable()
         {
+            // A button under the gaze leaves it while it still counts as enabled, so the radial and
+            // the hover look are reset and the out callback fires.
+            if (mProSelectionRadial != null && gameObject == mProSelectionRadial.mOverObj)
+                HandleOut();
             base.OnDisable();
             // HandleOut runs first so the radial leaves and the cancel callback fires. The
             // disabled sprite and colour are then applied after it.
