@@ -495,9 +495,10 @@ namespace VRThreadPool
                     foreach (TaskItem ti in result)
                     {
                         ti.handler.Priority = ThreadPriority.AboveNormal;
-                        // The retired worker is not signalled here, so its thread stays blocked in
-                        // WaitOne even after it is removed from Pool.
+                        // The retired worker is signalled here, so its thread leaves WaitOne,
+                        // sees aborted and exits after it is removed from Pool.
                         ti.taskState = TaskState.aborted;
+                        ti.mTaskEvent.Set();
 
                         this.Pool.Remove(ti);
                         --number;
@@ -587,18 +588,19 @@ namespace VRThreadPool
 
                 // The token is matched by its Guid, so a copy of the handle with the same ID
                 // cancels the same task.
-                TaskHandle handle = (from th in this.ReadyQueue where th.Token.ID == clientToken.ID select th).FirstOrDefault();
+                TaskHandle handle = (from th in this.ReadyQueue where th.Token != null && th.Token.ID == clientToken.ID select th).FirstOrDefault();
 
                 if (handle != null)
                 {
                     // The handle is left in the queue with a null task; the scheduler drops it
                     // when it reaches the front.
                     handle.task = null;
+                    // The cancel callback receives the token before it is cleared, and a null
+                    // callback is skipped. The callback runs on the calling thread, not on the
+                    // update loop.
+                    if (handle.callback != null)
+                        handle.callback(handle.Token, canceledState, null);
                     handle.Token = null;
-                    // Token was cleared just before, so the cancel callback receives a null
-                    // handle, and a null callback would throw here. The callback runs on the
-                    // calling thread, not on the update loop.
-                    handle.callback(handle.Token, canceledState, null);
                     handle.callback = null;
 
                     return;
@@ -633,8 +635,9 @@ namespace VRThreadPool
                                 item.mTaskEvent.Set();
 
                                 // The callback runs synchronously on the cancelling thread while
-                                // syncLock and the item lock are held.
-                                item.taskHandle.callback(item.taskHandle.Token, canceledState, null);
+                                // syncLock and the item lock are held. A null callback is skipped.
+                                if (item.taskHandle.callback != null)
+                                    item.taskHandle.callback(item.taskHandle.Token, canceledState, null);
                                 item.taskHandle.callback = null;
                             }
                             catch (Exception exception)
