@@ -174,8 +174,8 @@ namespace ValleTra
         }
 
         /// <summary>
-        /// The texture created here is neither returned nor released, and on success nothing
-        /// further is done with it.
+        /// The texture created here is not returned; it is released once the update returns, and
+        /// on success nothing further is done with it.
         /// </summary>
         protected void InternalCallback(string decodeKey, int width, int height)
         {
@@ -186,6 +186,7 @@ namespace ValleTra
             int textureID = (int)texture.GetNativeTexturePtr();
             DordatorLog.LogDebugInfo("@hh InternalCallback textureId=" + textureID);
             int resultCode = UpdateTextureWithImage(decodeKey, textureID, 0, TextureFormat.ARGB32, false, false);
+            UnityEngine.Object.Destroy(texture);
             if (resultCode != 0)
             {
                 DordatorLog.LogDebugInfo("@hh InternalCallback resultCode != 0");
