@@ -8,7 +8,7 @@ namespace ValleTra
     public class BluetoothHelper : BaseController
     {
         /// <summary>
-        /// Replaced on each native callback and cleared before each query.
+        /// Replaced on each native callback and with a new empty list before each query.
         /// </summary>
         private List<String> mListBTs = new List<String>();
         private Dictionary<String, float> mAxisValues = new Dictionary<string, float>();
@@ -38,11 +38,11 @@ namespace ValleTra
         /// </summary>
         public void GetKeyboardJoystickBTs(System.Action<List<String>> action)
         {
-            // Unity reports a destroyed component as null, so no coroutine starts on one. Clearing
-            // first means an older result cannot satisfy the poll.
+            // Unity reports a destroyed component as null, so no coroutine starts on one. Starting
+            // from a new empty list means an older result cannot satisfy the poll.
             if (this != null)
             {
-                mListBTs.Clear();
+                mListBTs = new List<String>();
                 StartCoroutine(GetBTsCoroutine(action));
             }
         }
