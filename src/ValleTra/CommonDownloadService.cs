@@ -1119,7 +1119,7 @@ namespace ValleTra
 
 		/// <summary>
 		/// When space is enough, this reuses the network check with false, so the head resumes
-		/// silently. When space is low, it only shows a tip while the head is Started.
+		/// silently. When space is low and the head is Started, it pauses the head and shows a tip.
 		/// </summary>
 		protected void OnCheckSpaceTimer()
 		{
@@ -1134,6 +1134,7 @@ namespace ValleTra
 				{
 					if (mListTasksDownloading.Count > 0 && mListTasksDownloading[0].GetTaskInfo().status == DownloadTaskStatus.Started)
 					{
+						mListTasksDownloading[0].InvokePause();
 						ShowTips(GetTips(TipsType.PausedBySpace));
 					}
 				}
