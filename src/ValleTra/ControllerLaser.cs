@@ -40,8 +40,8 @@ namespace ValleTra
 
             // These replace the green set above. The start is opaque and the end has alpha 0, so
             // the line fades toward the reticle.
-            mLineRender.startColor = new Color(0, 255, 0, 255);
-            mLineRender.endColor = new Color(0, 255, 0, 0);
+            mLineRender.startColor = new Color(0, 1, 0, 1);
+            mLineRender.endColor = new Color(0, 1, 0, 0);
             VRServiceManager.GetMessageService().RegisterMessageReceiver(MessageServiceKeys.OnProgressPanelShow, OnProgressPanelShow);
         }
 
