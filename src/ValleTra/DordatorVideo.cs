@@ -337,7 +337,7 @@ namespace ValleTra
         /// <param name="url"></param>
         /// <param name="path"></param>
         /// <returns></returns>
-        [DllImport(QV_DLL_NAME, EntryPoint = "qvDownloadAsset", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport(QV_DLL_NAME, EntryPoint = "qvDownloadSmallFile", CallingConvention = CallingConvention.Cdecl)]
         public static extern int qvDownloadSmallFile(string url, string path);
 
         #endregion
