@@ -244,7 +244,7 @@ namespace ValleTra
             PlayerRender((int)mPlayerServiceType, mPlayerId);
 
             // YUV to RGBA
-            if (GetRenderType() == RenderType.FrameCallback_GPU && mColorSpaceConvMat != null)
+            if (GetRenderType() == RenderType.FrameCallback_GPU && mColorSpaceConvMat != null && mRBGATexture != null)
             {
                 mColorSpaceConvMat.SetMatrix("_YUVMat", GetRenderColorMat());
                 // The active render target is saved and restored so this blit does not redirect
@@ -430,7 +430,7 @@ namespace ValleTra
                 // A new RGBA target is allocated on every frame change. If the payload was
                 // malformed, the size is still the previous one, or 0x0 after Reset.
                 if (mRBGATexture != null)
-                    mRBGATexture = null;
+                    mRBGATexture.Release();
 
                 mRBGATexture = new RenderTexture(mVideoSize[0], mVideoSize[1], 0, RenderTextureFormat.ARGB32);
                 mRBGATexture.Create();
