@@ -353,9 +353,9 @@ namespace ValleTra
             {
                 string deviceModel = SystemInfo.deviceModel;
                 DordatorLog.LogKeyInfo("SystemInfo: iPhone Model" + deviceModel);
-                // Only the model text from index 7 on is tested. It passes when that text starts
+                // Only the model text from index 6 on is tested. It passes when that text starts
                 // with "6" or "7".
-                if (deviceModel.Substring(7).StartsWith("6") || deviceModel.Substring(7).StartsWith("7"))
+                if (deviceModel.Length > 6 && (deviceModel.Substring(6).StartsWith("6") || deviceModel.Substring(6).StartsWith("7")))
                 {
                     DordatorLog.LogKeyInfo("SystemInfo: iPhone Peformance OK.");
                     return true;
