@@ -29,6 +29,7 @@ namespace ValleTra.Lanlario
         /// </summary>
         private bool mChangeOpended = false;
         private bool mIsInit = true;
+        private int mIconRequestId = 0;
 
 
         private void Awake()
@@ -120,8 +121,13 @@ namespace ValleTra.Lanlario
             // Placeholder shown until the download finishes; the callback overwrites it whenever
             // it arrives.
             mItemIcon.texture = mSpriteConfig.ProductStartIcon;
+            int requestId = ++mIconRequestId;
             ScriptManager.GetInstance().ImageMgr.GetImageFromUrl(mItemInfo.icon, delegate (Texture2D texture2d, object obj)
             {
+                if (mItemIcon == null || requestId != mIconRequestId)
+                {
+                    return;
+                }
                 mItemIcon.texture = texture2d;
             }, false, null);            
             
@@ -143,6 +149,7 @@ namespace ValleTra.Lanlario
 
         private void SetItemUnOpened()
         {
+            mIconRequestId++;
             mBtn.GetComponent<BoxCollider>().enabled = false;
             mItemIcon.texture = mSpriteConfig.ProductUnOpenIcon;
             mItemDesc.text = "未开放";
