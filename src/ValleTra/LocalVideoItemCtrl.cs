@@ -34,6 +34,7 @@ namespace ValleTra
 
         private BtnStatus mCurStatus;
         private bool mVisible = false;
+        private int mThumbRequestId;
 
         /// <summary>
         /// Setting the status shows the button and mask at once for Delete_Btn or Selected_Btn; for
@@ -138,8 +139,13 @@ namespace ValleTra
             DordatorLog.Log("---GetMediaThumbnial --- start ");
             // The thumbnail arrives asynchronously; only Succeed is decoded, and any other status
             // keeps the current poster texture.
+            int requestId = ++mThumbRequestId;
             VRServiceManager.GetMediaService().GetMediaThumbnial(mData.Path, 2000ul, delegate(byte[] bytes, MediaService.ThumbnialStatus status) {
                 DordatorLog.Log("---GetMediaThumbnial --- texture2d = " + bytes);
+                if (requestId != mThumbRequestId)
+                {
+                    return;
+                }
                 if (status == MediaService.ThumbnialStatus.Succeed)
                 {
                     DecodeImage(bytes);
@@ -151,8 +157,13 @@ namespace ValleTra
         {
             if (null != bytes && 0 < bytes.Length)
             {
+                int requestId = mThumbRequestId;
                 VRServiceManager.GetNativeImageDecodeService().DecodeImage(bytes, (ret, tex, param) =>
                 {
+                    if (requestId != mThumbRequestId)
+                    {
+                        return;
+                    }
                     // The callback can arrive after the tile has gone back to the object pool, so
                     // it returns without touching the poster.
                     if (mViewer == null || mViewer.Poster == null)
@@ -191,6 +202,7 @@ namespace ValleTra
             mData = (MediaService.MediaFile)data;
             mTextureRect = rect;
             mPackedTexture = texture;
+            mThumbRequestId++;
             mViewer.Time.text = FormatTime(mData.DurationMS);
             LoopedText loop = mViewer.Title.transform.GetComponent<LoopedText>();
             if (loop != null)
@@ -308,6 +320,7 @@ namespace ValleTra
                 mViewer.Poster.material.mainTexture = ScriptManager.GetInstance().CommonRsc.DefaultTextureLandscape;
             }
 
+            mThumbRequestId++;
             mViewer.Time.text = string.Empty;
             mViewer.Title.text = string.Empty;
         }
