@@ -34,6 +34,7 @@ namespace ValleTra
             = new Dictionary<string, MovieHallInfo>();
 
         private string mStrID                              = string.Empty;
+        private bool   mDownloading                        = false;
         /// <summary>
         /// Files smaller than this many bytes are treated as missing or partial downloads.
         /// </summary>
@@ -242,10 +243,15 @@ namespace ValleTra
         private void StartDownLoadTexture(MovieHallInfo info)
         {
             DordatorLog.LogKeyInfo("MovieHallManager::StartDownLoadTexture: " + info.strID);
-            // Moves this hall to the head of the queue so the next completion callback matches it
-            // to index 0.
+            // Moves this hall to the head of the queue, or just behind a running download, so each
+            // completion callback matches index 0.
             string strDefFileName = mFilePath + "MovieHall_" + info.strID + ".jpg";
             info.fileName = strDefFileName;
+            if (mDownloading && mMovieHallInfoList.Count > 0
+                && mMovieHallInfoList[0].strID == info.strID)
+            {
+                return;
+            }
 
             //可能存在没下载完的，先移除
             for (int i = 0; i < mMovieHallInfoList.Count; i++)
@@ -257,10 +263,16 @@ namespace ValleTra
                 }
             }
             //下载顺序重新调整
+            if (mDownloading && mMovieHallInfoList.Count > 0)
+            {
+                mMovieHallInfoList.Insert(1, info);
+                return;
+            }
             mMovieHallInfoList.Insert(0, info);
+            mDownloading = true;
 
-            // One download task is started per call. OnDownloadFinish assumes the finished task
-            // belongs to the queue head.
+            // A download task is started only when none is running. OnDownloadFinish assumes the
+            // finished task belongs to the queue head.
             VRServiceManager.GetWebClientService().OnDownloadTask(
                 new WebClientService.DownloadTask(
                     info.strHallDownloadURL,
@@ -284,6 +296,7 @@ namespace ValleTra
                 // ignored.
                 if (mMovieHallInfoList.Count <= 0)
                 {
+                    mDownloading = false;
                     return;
                 }
 
@@ -341,6 +354,7 @@ namespace ValleTra
             }
             else
             {
+                mDownloading = false;
                 SaveToJasonFile();
             }
         }
@@ -558,8 +572,11 @@ namespace ValleTra
                 }
             }
             // Runs after the loop so m_newDataDic holds every id the service returned. If it
-            // returned none, every cached entry is removed.
-            RemoveExpireData();
+            // returned none, the cached entries are kept.
+            if (m_newDataDic.Count != 0)
+            {
+                RemoveExpireData();
+            }
         }
         public string GetOpenColor(string strID)
         {
