@@ -11,7 +11,7 @@ namespace ValleTra
 	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
 	public struct qv_string_field_
 	{
-		[MarshalAs(UnmanagedType.LPStr)]
+		[MarshalAs(UnmanagedType.SysInt)]
 		public IntPtr data;
 
 		/// <summary>
