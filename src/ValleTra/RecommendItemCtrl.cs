@@ -298,11 +298,11 @@ namespace ValleTra
         /// </summary>
         protected void PosterTextureCallback(Texture tex, object index, PosterImageFlag imageFlag)
         {
-            LOG("PosterTextureCallback: " + tex + " index = " + index + " gameobject =" + gameObject);
+            LOG("PosterTextureCallback: " + tex + " index = " + index + " gameobject =" + this);
 
             try
             {
-                if (gameObject == null || mItemView == null || mItemView.PosterImg == null)
+                if (this == null || mItemView == null || mItemView.PosterImg == null)
                 {
                     return;
                 }

@@ -105,13 +105,13 @@ namespace ValleTra {
 
         /// <summary>
         /// Runs when the async load finishes, possibly after the tile has been reused or destroyed.
-        /// The gameObject check returns early on a destroyed object, because Unity's overloaded ==
+        /// The null check on this returns early on a destroyed component, because Unity's overloaded ==
         /// reports destroyed objects as null.
         /// </summary>
         private void PosterTextureCallback(Texture tex, object index, PosterImageFlag imageFlag)
         {
             DordatorLog.Log("SubHistoryPageItem.PosterTextureCallback: tex = " + tex + " index = " + index + "imageFlag = " + imageFlag);
-            if (gameObject == null)
+            if (this == null)
             {
                 return;
             }
