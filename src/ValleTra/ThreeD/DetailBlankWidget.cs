@@ -115,7 +115,7 @@ namespace ValleTra.ThreeD
                 // it stays where it was.
                 mWidgetObj.transform.SetParent(mRoot.transform);
                 mWidgetObj.transform.localPosition = new Vector3(0, 0, 0);
-                mWidgetObj.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                mWidgetObj.transform.localRotation = Quaternion.identity;
             }           
 
             mWidgetObj.SetActive(true);
