@@ -279,6 +279,15 @@ namespace ValleTra.Tests
                 Assert.False(panel.RechargePanel.activeSelf);
                 App.GazeClick(panel.GiveBtn.gameObject);
                 App.RunUntil(() => panel.RechargePanel.activeSelf);
+                // The backpack lists each item once, however often its tab is chosen.
+                panel.KnapsackTab.isOn = true;
+                App.RunUntil(() => panel.CellGridAdapter.Data.Count == 2);
+                panel.KnapsackTab.isOn = false;
+                panel.RoutineTab.isOn = true;
+                App.RunUntil(() => panel.CellGridAdapter.Data.Count == 3);
+                panel.KnapsackTab.isOn = true;
+                App.RunUntil(() => panel.CellGridAdapter.Data.Count != 3);
+                Assert.Equal(new[] { "Rose", "Star" }, Enumerable.Range(0, panel.CellGridAdapter.Data.Count).Select(i => panel.CellGridAdapter.Data[i].GetName()));
                 GiftCellViewHolder.SSelectedCellViewHolder = null;
                 GiftCellViewHolder.SOverCellViewHolder = null;
             });

@@ -319,10 +319,11 @@ namespace ValleTra.ThreeD
             VRServiceManager.GetTVApiService().GetQueryPackageGiftList(out packageInfoList);
             DordatorLog.LogKeyInfo("---GiftGivingWidgetModel:GetQueryPackageGiftList---count:"+packageInfoList.Count);
 
+            _PackageData.Clear();
             for ( int i=0; i<packageInfoList.Count; i++)
             {
-                // Entries are appended, never cleared, so every inventory load adds to what
-                // earlier loads left, and the returned list is the shared field itself.
+                // Entries are cleared before each inventory load, and the returned list is the
+                // shared field itself.
                 _PackageData.Add(new PackageGiftData(packageInfoList[i], BlockName));
             }
 
