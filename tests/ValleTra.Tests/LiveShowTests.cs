@@ -113,13 +113,16 @@ namespace ValleTra.Tests
             {
                 input.Create(widget, "VoiceInputPanel", null, model);
                 string heard = null;
-                input.VoiceInputListener += text => heard = text;
+                int heardTimes = 0;
+                input.VoiceInputListener += text => { heard = text; heardTimes++; };
                 input.ShowPanel(null);
                 Assert.Equal("倾听中", widget.Find("VoiceInputPanel/layout/beautyliveVoiceTextBg/Text").GetComponent<Text>().text);
                 App.PostNativeMessage(ASRService.MessageKeyResult, "hello everyone and you");
                 App.RunUntil(() => heard != null);
                 Assert.Equal("hello ever\nyone and y", widget.Find("VoiceInputPanel/layout/beautyliveVoiceTextBg/Text").GetComponent<Text>().text);
                 Assert.Equal("hello everyone and y", heard);
+                // A final text of 20 characters or more ends the round once.
+                Assert.Equal(1, heardTimes);
 
                 send.Create(widget, "BarrageSendPanel", null, model);
                 send.ShowPanel(new WellaliaTuple<string, float>(heard, 30f));

@@ -215,6 +215,7 @@ namespace ValleTra.ThreeD
                 {
                     mVoiceInputString = mVoiceInputString.Substring(0, 20);
                     EndVoiceListen();
+                    return;
                 }
                 SetVoiceText(mVoiceInputString);
             }
@@ -222,8 +223,7 @@ namespace ValleTra.ThreeD
             //对话终止（手机端接收到退出消息时认为终止）
             if (result.ResultType == ASRService.ASRResultType.ResultNormal)
             {
-                // A normal result ends the round, so a round can raise VoiceInputListener more
-                // than once.
+                // A normal result ends the round.
                 EndVoiceListen();
             }
         }
