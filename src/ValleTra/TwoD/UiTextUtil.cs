@@ -34,7 +34,7 @@ namespace ValleTra.TwoD
             CharacterInfo ch = new CharacterInfo();
             for (int i = 0; i < str.Length; i++)
             {
-                _font.GetCharacterInfo(str[i], out ch, textView.fontSize);
+                _font.GetCharacterInfo(str[i], out ch, textView.fontSize, textView.fontStyle);
                 // Marker width is the sum of its advances, e.g. three dots with an advance of 6
                 // each reserve 18.
                 newWidth = newWidth + ch.advance;
@@ -45,7 +45,7 @@ namespace ValleTra.TwoD
             _font.RequestCharactersInTexture(nameStr, textView.fontSize, textView.fontStyle);
             for (int i = 0; i < chars.Length; i++)
             {
-                _font.GetCharacterInfo(chars[i], out ch, textView.fontSize);
+                _font.GetCharacterInfo(chars[i], out ch, textView.fontSize, textView.fontStyle);
                 // The marker's width is reserved at every step, so a trailing character that would
                 // fit on its own is still cut once the marker no longer fits; the marker is
                 // appended only when a cut happens, and text that fits is left unchanged.
@@ -84,7 +84,7 @@ namespace ValleTra.TwoD
             int len = 0;
             for (int i = 0; i < chars.Length; i++)
             {
-                _font.GetCharacterInfo(chars[i], out ch, textView.fontSize);
+                _font.GetCharacterInfo(chars[i], out ch, textView.fontSize, textView.fontStyle);
                 len = len + ch.advance;
             }
             // The sum of integer advances; kerning and rich-text tags are not taken into account.
@@ -107,7 +107,7 @@ namespace ValleTra.TwoD
             int len = 0;
             for (int i = 0; i < chars.Length; i++)
             {
-                _font.GetCharacterInfo(chars[i], out ch, textView.fontSize);
+                _font.GetCharacterInfo(chars[i], out ch, textView.fontSize, textView.fontStyle);
                 // The height is that of the tallest glyph, and an empty string gives 0.
                 if (len < ch.glyphHeight)
                 {
