@@ -25,6 +25,16 @@ namespace ValleTra.Tests
             LiveChatService chat = VRServiceManager.GetLiveChatService();
             InLiveShow(() =>
             {
+                // A failed join is asked again once, not on every failure the phone side reports.
+                int joins = 0;
+                Application.LogCallback onLog = (text, stack, type) => { if (text.Contains(".connectRoom(")) joins++; };
+                Application.logMessageReceived += onLog;
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.ConnectFailure).ToString());
+                App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.ConnectFailure).ToString());
+                App.RunUntil(() => chat.mConnectStatus == LiveChatConnectStatusType.ConnectFailure);
+                Host.RunFrames(3);
+                Application.logMessageReceived -= onLog;
+                Assert.Equal(1, joins);
                 App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.Disconnected).ToString());
                 App.RunUntil(() => chat.mConnectStatus == LiveChatConnectStatusType.Disconnected);
                 App.PostNativeMessage(AndroidLiveChatService.MessageKeyConnectStatus, ((int)LiveChatConnectStatusType.Connected).ToString());

@@ -19,6 +19,7 @@ namespace ValleTra.UFO
 		private System.Action<CbParam> mCallBack;
 		private ulong mRoomId;
 		private LiveChatService.LiveChatConnectStatusType mConnectStatus;
+		private bool mReconnectTried;
 		/// <summary>
 		/// Kept so a reconnect can pass the same handler again, and so that disconnecting can hand
 		/// back the handler that was registered.
@@ -110,13 +111,21 @@ namespace ValleTra.UFO
 			DordatorLog.LogDebugInfo("UFOVideoDataController.LiveChatMsgReceiveCallback:connectStatus = " + JsonUtility.ToJson(connectStatus));
 			mConnectStatus = connectStatus;
 			// Connected, Disconnected and UserLoginConnected are the only statuses treated as
-			// settled. Any other status starts a new connect attempt with the same handler, so
-			// repeated failures keep retrying with no limit and no delay.
+			// settled. Any other status starts one new connect attempt with the same handler, and
+			// no further attempt is made until a settled status is reported.
 			if (connectStatus != LiveChatConnectStatusType.Connected
 					&& connectStatus != LiveChatService.LiveChatConnectStatusType.Disconnected
 					&& connectStatus != LiveChatService.LiveChatConnectStatusType.UserLoginConnected)
 			{
-				ConnectRoom(mLiveChatMsgReceiveCallback);
+				if (!mReconnectTried)
+				{
+					mReconnectTried = true;
+					ConnectRoom(mLiveChatMsgReceiveCallback);
+				}
+			}
+			else
+			{
+				mReconnectTried = false;
 			}
 		}
 
