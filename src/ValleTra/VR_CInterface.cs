@@ -180,7 +180,7 @@ namespace ValleTra
 		/* package 结束时间 */
 		public ulong endTime;
 		/* package 图url */
-		[System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPStr)]
+		[System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.SysInt)]
 		public System.IntPtr startPicUrlPtr;
 		public string startPicUrl;
 		public void MarshalData()
