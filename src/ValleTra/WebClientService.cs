@@ -383,12 +383,17 @@ namespace ValleTra
                                 try
                                 {
                                     Stream remoteStream = this.mClient.OpenRead(new System.Uri(mCurrentTask.DownLoadURL));
-                                    // A missing Content-Length header gives a null string, and
-                                    // Convert.ToInt64 maps null to 0. Any non-empty body then
-                                    // passes the size check below.
-                                    Int64 contentLength = Convert.ToInt64(this.mClient.ResponseHeaders["Content-Length"]);
+                                    Int64 contentLength;
+                                    byte[] array;
+                                    using (remoteStream)
+                                    {
+                                        // A missing Content-Length header gives a null string, and
+                                        // Convert.ToInt64 maps null to 0. Any non-empty body then
+                                        // passes the size check below.
+                                        contentLength = Convert.ToInt64(this.mClient.ResponseHeaders["Content-Length"]);
 
-                                    byte[] array = ReadFully(remoteStream);
+                                        array = ReadFully(remoteStream);
+                                    }
                                     int totalRead = array.Length;
 
                                     // An empty body always counts as a failure. Otherwise at least
@@ -460,9 +465,14 @@ namespace ValleTra
                                 try
                                 {
                                     Stream remoteStream = this.mClient.OpenRead(new System.Uri(mCurrentTask.DownLoadURL));
-                                    Int64 contentLength = Convert.ToInt64(this.mClient.ResponseHeaders["Content-Length"]);
+                                    Int64 contentLength;
+                                    byte[] array;
+                                    using (remoteStream)
+                                    {
+                                        contentLength = Convert.ToInt64(this.mClient.ResponseHeaders["Content-Length"]);
 
-                                    byte[] array = ReadFully(remoteStream);
+                                        array = ReadFully(remoteStream);
+                                    }
                                     int totalRead = array.Length;
                                     // Same size rule as the file path above. On failure data stays
                                     // null, but the caller's param is still returned so the
