@@ -52,13 +52,13 @@ namespace Wellalia {
     		ref2 = tuple.Item2;
     	}
 
-    	public static void Unpack<T1, T2, T3>( this WellaliaTuple<T1, T2, T3> tuple, out T1 ref1, out T2 ref2, T3 ref3 ){
+    	public static void Unpack<T1, T2, T3>( this WellaliaTuple<T1, T2, T3> tuple, out T1 ref1, out T2 ref2, out T3 ref3 ){
     		ref1 = tuple.Item1;
     		ref2 = tuple.Item2;
     		ref3 = tuple.Item3;
     	}
 
-    	public static void Unpack<T1, T2, T3, T4>( this WellaliaTuple<T1, T2, T3, T4> tuple, out T1 ref1, out T2 ref2, T3 ref3, T4 ref4 ){
+    	public static void Unpack<T1, T2, T3, T4>( this WellaliaTuple<T1, T2, T3, T4> tuple, out T1 ref1, out T2 ref2, out T3 ref3, out T4 ref4 ){
     		ref1 = tuple.Item1;
     		ref2 = tuple.Item2;
     		ref3 = tuple.Item3;
