@@ -383,15 +383,14 @@ namespace ValleTra
                                 try
                                 {
                                     Stream remoteStream = this.mClient.OpenRead(new System.Uri(mCurrentTask.DownLoadURL));
-                                    Int64 contentLength;
+                                    // A missing Content-Length header gives a null string, and
+                                    // Convert.ToInt64 maps null to 0. Any non-empty body then
+                                    // passes the size check below.
+                                    Int64 contentLength = Convert.ToInt64(this.mClient.ResponseHeaders["Content-Length"]);
+
                                     byte[] array;
                                     using (remoteStream)
                                     {
-                                        // A missing Content-Length header gives a null string, and
-                                        // Convert.ToInt64 maps null to 0. Any non-empty body then
-                                        // passes the size check below.
-                                        contentLength = Convert.ToInt64(this.mClient.ResponseHeaders["Content-Length"]);
-
                                         array = ReadFully(remoteStream);
                                     }
                                     int totalRead = array.Length;
@@ -465,12 +464,11 @@ namespace ValleTra
                                 try
                                 {
                                     Stream remoteStream = this.mClient.OpenRead(new System.Uri(mCurrentTask.DownLoadURL));
-                                    Int64 contentLength;
+                                    Int64 contentLength = Convert.ToInt64(this.mClient.ResponseHeaders["Content-Length"]);
+
                                     byte[] array;
                                     using (remoteStream)
                                     {
-                                        contentLength = Convert.ToInt64(this.mClient.ResponseHeaders["Content-Length"]);
-
                                         array = ReadFully(remoteStream);
                                     }
                                     int totalRead = array.Length;
