@@ -126,8 +126,8 @@ namespace ValleTra
 
 		/// <summary>
 		/// Fetches the user profile, packs it as JSON and starts native login; requestCallback is
-		/// kept and completed only after the 3D login signals it has finished, and never on a
-		/// failed fetch.
+		/// kept and completed only after the 3D login signals it has finished; a failed fetch
+		/// fails it at once.
 		/// </summary>
 		protected override void LoginUpdateUserInfo(string authCookie, bool isSubAccount, RequestCallback requestCallback)
         {
@@ -177,12 +177,16 @@ namespace ValleTra
                     VRServiceManager.GetMessageService().RegisterMessageReceiver(MessageKeyOnLogin3DFinished, OnLogin3DFinished);
                     mLoginBridge.Call("login", unityJsonStr);
                 }
+                else if(requestCallback != null)
+                {
+                    requestCallback.OnFailed("update user info failed");
+                }
             }));
         }
 
         /// <summary>
-        /// Unregisters itself so it runs once per login; it reports success through an UPDATE event
-        /// action even when the result is false.
+        /// Unregisters itself so it runs once per login; it reports the result through an UPDATE
+        /// event action, success when true and failure when false.
         /// </summary>
         protected void OnLogin3DFinished(object onLogin3DResult)
         {
@@ -190,9 +194,13 @@ namespace ValleTra
             VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageKeyOnLogin3DFinished, OnLogin3DFinished);
             VRServiceManager.GetGameObjectService().RegisterEventAction((int)GameObjectService.EventType.EVENT_ON_UPDATE, (_p) => 
             {
-                if(mUpdateUserInfoRequestCallback != null)
+                if(mUpdateUserInfoRequestCallback != null && (bool)onLogin3DResult)
                 {
                     mUpdateUserInfoRequestCallback.OnSuccess();
+                }
+                else if(mUpdateUserInfoRequestCallback != null)
+                {
+                    mUpdateUserInfoRequestCallback.OnFailed("login 3D failed");
                 }
             }, null, false);
         }
