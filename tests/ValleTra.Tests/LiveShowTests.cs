@@ -301,6 +301,9 @@ namespace ValleTra.Tests
                 panel.KnapsackTab.isOn = true;
                 App.RunUntil(() => panel.CellGridAdapter.Data.Count != 3);
                 Assert.Equal(new[] { "Rose", "Star" }, Enumerable.Range(0, panel.CellGridAdapter.Data.Count).Select(i => panel.CellGridAdapter.Data[i].GetName()));
+                // The cell looked at before shows its new item when looked at again.
+                App.Look(panel.transform.Find("giftPanel/bg/CellGrid/Viewport/Content/CellGroup0").GetChild(1).gameObject);
+                App.RunUntil(() => desc.gameObject.activeSelf && desc.Find("NameText").GetComponent<Text>().text == "Star");
                 GiftCellViewHolder.SSelectedCellViewHolder = null;
                 GiftCellViewHolder.SOverCellViewHolder = null;
             });

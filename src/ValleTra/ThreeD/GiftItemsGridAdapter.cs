@@ -216,6 +216,7 @@ namespace ValleTra.ThreeD
 				}
 
 			} else {
+				_CurrentOverCell = null;
 				if (_IsShowItemDesc) {
 					_IsShowItemDesc = false;
 					if (_CellItemDesc != null) {
