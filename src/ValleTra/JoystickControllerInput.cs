@@ -123,7 +123,7 @@ namespace ValleTra
 
        
         /// <summary>
-        /// The handlers added here are removed again in Destroy, so keep both lists in step.
+        /// The handlers added here are removed again in OnDestroy, so keep both lists in step.
         /// </summary>
         private new void Awake()
         {
@@ -163,7 +163,7 @@ namespace ValleTra
         }
 
 
-        private void Destroy()
+        private void OnDestroy()
         {
             mScriptMgr.NativeMessageMgr.OnBluetoothStatusChanged -= NativeMessageMgr_OnBluetoothStatusChanged;
             mScriptMgr.NativeMessageMgr.OnBluetoothKeyAndroid -= NativeMessageMgr_OnBluetoothKeyAndroid;

@@ -168,6 +168,17 @@ namespace ValleTra.Tests
                 Assert.False(laser.enabled);
                 Press(down => Input.SetButton("JoystickButton0", down));
                 Assert.Equal(1, selected);
+
+                // An input destroyed with its object no longer hears the controller's status.
+                UnityEngine.Object.Destroy(new GameObject("destroyedInput").AddComponent<JoystickControllerInput>().gameObject);
+                Host.RunFrame();
+                var enabled = new List<object>();
+                MessageService.MessageReceiver onEnabled = enabled.Add;
+                VRServiceManager.GetMessageService().RegisterMessageReceiver(MessageServiceKeys.OnCBControllerEnabled, onEnabled);
+                entry.SendMessage("MessageBluetoothStatus", "syleVo VR|Disconnected");
+                Host.RunFrame();
+                VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageServiceKeys.OnCBControllerEnabled, onEnabled);
+                Assert.Single(enabled);
             }
             finally
             {
