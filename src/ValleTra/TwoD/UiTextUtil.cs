@@ -43,13 +43,15 @@ namespace ValleTra.TwoD
             // The label text needs its own request, since only the marker's glyphs were requested
             // above.
             _font.RequestCharactersInTexture(nameStr, textView.fontSize, textView.fontStyle);
+            float nameWidth = GetWidth(textView, nameStr);
             for (int i = 0; i < chars.Length; i++)
             {
                 _font.GetCharacterInfo(chars[i], out ch, textView.fontSize, textView.fontStyle);
-                // The marker's width is reserved at every step, so a trailing character that would
-                // fit on its own is still cut once the marker no longer fits; the marker is
-                // appended only when a cut happens, and text that fits is left unchanged.
-                if (strWidth + ch.advance + newWidth > width)
+                // When the whole text is too wide, the marker's width is reserved at every step, so
+                // a trailing character that would fit on its own is still cut once the marker no
+                // longer fits; the marker is appended only when a cut happens, and text that fits
+                // is left unchanged.
+                if (nameWidth > width && strWidth + ch.advance + newWidth > width)
                 {
                     newStr += str;
                     break;
