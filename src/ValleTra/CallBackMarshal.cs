@@ -8,5 +8,5 @@ namespace ValleTra
     /// match the native struct exactly.
     /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-    public delegate void CallBackMarshal<T>(ref T StructData);
+    public delegate void CallBackMarshal(ref qv_lanlario_reclive_abstract StructData);
 }

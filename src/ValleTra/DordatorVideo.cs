@@ -1148,7 +1148,7 @@ namespace ValleTra
         /// <param name="callback"></param>
         /// <returns></returns>
         [DllImport(QV_DLL_NAME, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int qvGetLanlarioRecommendLive(int index, out qv_lanlario_reclive_abstract lanlarioAbstract, CallBackMarshal<qv_lanlario_reclive_abstract> callback);
+        public static extern int qvGetLanlarioRecommendLive(int index, out qv_lanlario_reclive_abstract lanlarioAbstract, CallBackMarshal callback);
 
         /// <summary>
         /// 根据直播ID查询直播信息
