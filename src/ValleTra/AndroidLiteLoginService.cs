@@ -194,13 +194,16 @@ namespace ValleTra
             VRServiceManager.GetMessageService().UnregisterMessageReceiver(MessageKeyOnLogin3DFinished, OnLogin3DFinished);
             VRServiceManager.GetGameObjectService().RegisterEventAction((int)GameObjectService.EventType.EVENT_ON_UPDATE, (_p) => 
             {
-                if(mUpdateUserInfoRequestCallback != null && (bool)onLogin3DResult)
+                if(mUpdateUserInfoRequestCallback != null)
                 {
-                    mUpdateUserInfoRequestCallback.OnSuccess();
-                }
-                else if(mUpdateUserInfoRequestCallback != null)
-                {
-                    mUpdateUserInfoRequestCallback.OnFailed("login 3D failed");
+                    if((bool)onLogin3DResult)
+                    {
+                        mUpdateUserInfoRequestCallback.OnSuccess();
+                    }
+                    else
+                    {
+                        mUpdateUserInfoRequestCallback.OnFailed("login 3D failed");
+                    }
                 }
             }, null, false);
         }
